@@ -10,7 +10,6 @@ namespace LanraVex.Modules.LanraVexGallery
     using System.Web.UI.WebControls;
     using System.Web.UI.WebControls.WebParts;
     using Newtonsoft.Json;
-    using DotNetNuke.UI.Utilities;
     
     
     public partial class Upload : DotNetNuke.Entities.Modules.PortalModuleBase, DotNetNuke.Entities.Modules.IActionable {

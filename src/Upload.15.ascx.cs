@@ -10,15 +10,12 @@ using System.Web.UI.WebControls.WebParts;
 using System.IO;
 using System.Text;
 using DotNetNuke.Entities.Users;
-using DotNetNuke.Security.Roles;
 
 using LanraVex.Modules.LanraVexGallery;
 using LanraVex.Modules.LanraVexGallery.Exif;
 
 using DotNetNuke.Entities.Host;
-using DotNetNuke.Security;
 using DotNetNuke.Services.Localization;
-using DotNetNuke.Services.FileSystem;
 using DotNetNuke.Entities.Modules.Actions;
 
 namespace LanraVex.Modules.LanraVexGallery

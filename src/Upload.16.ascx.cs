@@ -11,11 +11,6 @@ using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Modules.Actions;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Entities.Users;
-using DotNetNuke.ExtensionPoints;
-using DotNetNuke.Framework.Providers;
-using DotNetNuke.Security;
-using DotNetNuke.Services.Exceptions;
-using DotNetNuke.Services.FileSystem;
 using DotNetNuke.Services.Localization;
 using LanraVex.Modules.LanraVexGallery.Exif;
 using Newtonsoft.Json;
@@ -82,7 +77,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void btnCategoryLocalizationClose_Click(object sender, EventArgs e)
         {
-            BindCategoriesGrid();
+            EnableCategories();
             pnlCategoryContentLocalization.Visible = false;
             gvCategories.SelectedIndex = -1;
         }

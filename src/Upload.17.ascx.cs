@@ -9,14 +9,11 @@ using System.Web.UI.HtmlControls;
 using System.IO;
 using System.Drawing.Imaging;
 using DotNetNuke.Entities.Users;
-using DotNetNuke.UI.Modules;
-using DotNetNuke.Services.Log.EventLog;
 using System.Drawing.Drawing2D;
 using DotNetNuke.Entities.Modules.Actions;
 using DotNetNuke.Services.Localization;
 
 using System.Data.SqlClient;
-using DotNetNuke.Services.FileSystem;
 using DotNetNuke.Entities.Host;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Globalization;

@@ -7,13 +7,10 @@ using System.Web.UI.WebControls.WebParts;
 using DotNetNuke.Common;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Entities.Users;
-using DotNetNuke.Services.FileSystem;
 using DotNetNuke.Services.Localization;
 using ICSharpCode.SharpZipLib.Zip;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Modules.Actions;
-using DotNetNuke.Security.Roles;
-using Facebook;
 using System.Security.Cryptography;
 using System.Xml.XPath;
 using System.Text;
@@ -475,7 +472,7 @@ namespace LanraVex.Modules.LanraVexGallery
         protected void btnCategoryPermissionsClose_Click(object sender, EventArgs e)
         {
             pnlCategoryPermissionSettings.Visible = false;
-            ResetCategoriesSelectedIndex();
+            EnableCategories();
             gvCategories.SelectedIndex = -1; 
         }
 

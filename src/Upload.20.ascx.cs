@@ -5,12 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Users;
-using DotNetNuke.Security;
-using DotNetNuke.Security.Permissions;
-using DotNetNuke.UI.WebControls;
 using DotNetNuke.Entities.Modules.Actions;
-using DotNetNuke.Common.Utilities;
-using DotNetNuke.Services.FileSystem;
 using DotNetNuke.Entities.Portals;
 using System.Data.SqlClient;
 using System.Web.UI.HtmlControls;
@@ -176,7 +171,7 @@ namespace LanraVex.Modules.LanraVexGallery
             // Rebinding reloads the grids from storage so the page shows what was actually saved
             // rather than the posted state.
             CategoryInfo ci = DataAcess.LoadCategoryInfo(categoryID, "");
-            BindCategoryPermissions(categoryID, ci);
+            LoadCategoryData(categoryID, ci);
 
             lblSaveGalleryPermissionsMessage.Text = Localization.GetString("SavedMessage.Text", LocalResourceFile);
             lblSaveGalleryPermissionsMessage.CssClass = "lanravexSuccess";

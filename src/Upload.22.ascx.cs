@@ -16,7 +16,6 @@ using DotNetNuke.Services.Localization;
 
 using System.IO;
 
-using Facebook;
 
 using Newtonsoft.Json;
 

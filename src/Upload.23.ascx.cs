@@ -8,13 +8,9 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Drawing.Drawing2D;
 using System.IO;
-using SharpZipLib.Zip;
 using LanraVex.Modules.LanraVexGallery.Common;
 
 using DotNetNuke;
-using DotNetNuke.Security;
-using DotNetNuke.Services.Exceptions;
-using DotNetNuke.Services.Log.EventLog;
 using DotNetNuke.Entities.Users;
 
 using LanraVex.Modules.LanraVexGallery.ApiIntegration;

@@ -6,22 +6,15 @@ using System.Runtime.InteropServices;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using DotNetNuke.Common.Utilities;
-using DotNetNuke.Entities.Controllers;
 using DotNetNuke.Entities.Modules.Actions;
 using System.Xml.Linq;
 using System.Linq;
 using LanraVex.Modules.LanraVexGallery.Exif;
-using DotNetNuke.Security.Permissions;
-using DotNetNuke.Security.Roles;
 using DotNetNuke.Entities.Users;
-using DotNetNuke.Entities.Users.Membership;
 
 
-using DotNetNuke.Services.FileSystem;
 using System.Web.UI;
 using DotNetNuke.Services.Localization;
-using DotNetNuke.Services.Log.EventLog;
 
 using System.Web.UI.HtmlControls;
 using System.Security.Cryptography;
@@ -32,7 +25,6 @@ using System.Text;
 using System.Data;
 using System.Linq.Expressions;
 using LanraVex.Modules.LanraVexGallery.Notifications;
-using DotNetNuke.ComponentModel.DataAnnotations;
 using System.Security.AccessControl;
 
 

@@ -8,7 +8,6 @@ using DotNetNuke.Services.Localization;
 using System.Web.UI.HtmlControls;
 using DotNetNuke.Common;
 using ICSharpCode.SharpZipLib.Zip;
-using Facebook;
 using Newtonsoft.Json;
 
 namespace LanraVex.Modules.LanraVexGallery

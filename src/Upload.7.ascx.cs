@@ -11,14 +11,10 @@ using System.Web.UI.HtmlControls;
 using DotNetNuke;
 using DotNetNuke.Services.Localization;
 using DotNetNuke.Entities.Modules;
-using DotNetNuke.Entities.Tabs;
-using DotNetNuke.UI.Utilities;
 
 using LanraVex.Modules.LanraVexGallery.ApiIntegration;
 using Newtonsoft.Json;
 
-using Facebook;
-using DotNetNuke.Services.Exceptions;
 using LanraVex.Modules.LanraVexGallery.Notifications;
 
 namespace LanraVex.Modules.LanraVexGallery

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using LanraVex.Modules.LanraVexGallery.Provider;
 using System.Web.Security;
 using System.IO;
 using System.Data;
@@ -11,20 +10,14 @@ using System.Text;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Modules.Actions;
 using DotNetNuke.Common;
-using DotNetNuke.Common.Internal;
 using DotNetNuke.Framework;
-using DotNetNuke.Services.Exceptions;
 using DotNetNuke.Services.Localization;
-using DotNetNuke.Security;
-using DotNetNuke.Instrumentation;
-using DotNetNuke.Security.Roles;
 using DotNetNuke.Entities.Users;
 using DotNetNuke.Entities.Portals;
 using System.Web.Configuration;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Drawing.Imaging;
 using System.Web.Services;
-using SVExif;
 using Newtonsoft.Json;
 
 namespace LanraVex.Modules.LanraVexGallery

@@ -15,8 +15,6 @@ using System.Drawing.Drawing2D;
 using Newtonsoft.Json;
 using DotNetNuke.Entities.Portals;
 using System.Web.UI.HtmlControls;
-using Microsoft.WindowsAzure.StorageClient;
-using Microsoft.WindowsAzure;
 using System.Xml.XPath;
 using LanraVex.Modules;
 

@@ -8,12 +8,7 @@ using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Modules.Actions;
 using DotNetNuke.Common;
 using DotNetNuke.Entities.Portals;
-using DotNetNuke.Security;
-using DotNetNuke.Services.Exceptions;
-using DotNetNuke.Services.FileSystem;
-using DotNetNuke.UI.Utilities;
 
-using LanraVex.Modules.LanraVexGallery.Data;
 using LanraVex.Modules.LanraVexGallery.Common;
 
 

@@ -10,21 +10,12 @@ using DotNetNuke.Services.Localization;
 using DotNetNuke.Entities.Modules.Actions;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Common;
-using DotNetNuke.Services.Exceptions;
 using DotNetNuke.UI.UserControls;
-using DotNetNuke.Security;
-using DotNetNuke.Security.Roles;
 using DotNetNuke.Entities.Modules;
-using DotNetNuke.Common.Utilities;
-using DotNetNuke.Security.Permissions;
-using LanraVexGallery;
 using ICSharpCode.SharpZipLib.Zip;
 using DotNetNuke.Framework;
-using DotNetNuke.Services.Social.Messaging.Exceptions;
-using DotNetNuke.Services.FileSystem;
 using Newtonsoft.Json;
 
-using Thumbnail = LanraVexGallery.Thumbnail;
 
 namespace LanraVex.Modules.LanraVexGallery
 {
@@ -147,7 +138,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 HideCategoryControls();
 
                 pnlCategoryPermissionSettings.Visible = true;
-                BindPermissionData(cateId, cat);
+                LoadCategoryData(cateId, cat);
 
             }
         }

@@ -12,13 +12,10 @@ using System.IO;
 using System.Text;
 using System.Net;
 using DotNetNuke.Entities.Modules;
-using DotNetNuke.Security;
 using DotNetNuke.Entities.Modules.Actions;
 using DotNetNuke.Services.Localization;
-using LanraVex.Modules.LanraVexGallery.Helpers;
 using Newtonsoft.Json;
 
-using Facebook;
 
 namespace LanraVex.Modules.LanraVexGallery
 {

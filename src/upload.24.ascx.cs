@@ -8,14 +8,10 @@ using System.Text;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using DotNetNuke.Common.Utilities;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Users;
-using DotNetNuke.Services.Exceptions;
 using DotNetNuke.Services.Localization;
-using DotNetNuke.Services.Mail;
 
-using Facebook;
 
 using ICSharpCode.SharpZipLib.Zip;
 
@@ -33,8 +29,6 @@ namespace LanraVex.Modules.LanraVexGallery
     using System.Drawing.Imaging;
 
     using LanraVex.Modules.LanraVexGallery.Common;
-    using LanraVex.Modules.LanraVexGallery.Components;
-    using LanraVex.Modules.LanraVexGallery.Components.Objects;
 
     #endregion
 

@@ -3,14 +3,9 @@ using System.Web;
 using System.IO;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using DotNetNuke.Common.Utilities;
 using DotNetNuke.Entities.Modules;
-using DotNetNuke.Services.Exceptions;
-using DotNetNuke.Services.FileSystem;
 using DotNetNuke.Services.Localization;
 using DotNetNuke.Entities.Users;
-using DotNetNuke.Security.Roles;
-using DotNetNuke.Security;
 using System.Net;
 using System.Text;
 using System.Drawing;
@@ -22,15 +17,11 @@ using System.Linq;
 using DotNetNuke.Common;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Serialization;
-using LanraVex.Modules.LanraVexGallery.FTP;
 using DotNetNuke.Entities.Portals;
-using Facebook;
 using LanraVex.Modules.LanraVexGallery.Common;
 using LanraVex.Modules.LanraVexGallery.SocialMediaStream;
 using LanraVex.Modules.LanraVexGallery.ApiIntegration;
-using LanraVex.Modules.LanraVexGallery.Newtonsoft.Json.Linq;
 using LanraVex.Modules.LanraVexGallery.Exif;
-using LanraVex.Modules.LanraVexGallery.InstagramAPI;
 
 namespace LanraVex.Modules.LanraVexGallery
 {

@@ -9,10 +9,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Web.Security;
 using DotNetNuke;
-using DotNetNuke.Services.Exceptions;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Modules.Actions;
-using DotNetNuke.Security;
 using DotNetNuke.Services.Localization;
 using DotNetNuke.Entities.Users;
 namespace LanraVex.Modules.LanraVexGallery

@@ -1,17 +1,11 @@
 using System;
 using DotNetNuke.Entities.Modules.Actions;
-using DotNetNuke.Services.Exceptions;
-using DotNetNuke.Security;
-using DotNetNuke.Security.Roles;
 using DotNetNuke.Entities.Users;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Entities.Portals;
-using DotNetNuke.Entities.Portals.Internal;
 using DotNetNuke.Entities.Host;
 using System.Collections.Generic;
-using DotNetNuke.Entities.Controllers;
 using DotNetNuke.Common;
-using DotNetNuke.Common.Utilities;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 

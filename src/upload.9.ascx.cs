@@ -19,9 +19,7 @@ using System.Drawing.Text;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
-using Facebook;
 using Newtonsoft.Json;
-using FacebookPhoto = Facebook.FacebookPhoto;
 
 namespace LanraVex.Modules.LanraVexGallery
 {

@@ -8,12 +8,10 @@ using DotNetNuke.Entities.Users;
 using DotNetNuke.Entities.Portals;
 using System.Web.Caching;
 using System.Data;
-using PortalSecurity = DotNetNuke.Security.PortalSecurity;
 using System.Data.SqlTypes;
 using System.Data.SqlClient;
 using System.Xml.XPath;
 using System.Text;
-using DotNetNuke.Common.Utilities;
 using System.Security.Cryptography;
 using System.Globalization;
 

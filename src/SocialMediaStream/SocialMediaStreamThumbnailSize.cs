@@ -1,0 +1,7 @@
+namespace LanraVex.Modules.LanraVexGallery.SocialMediaStream
+{
+    public enum SocialMediaStreamThumbnailSize
+    {
+        large
+    }
+}

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+namespace LanraVex.Modules.LanraVexGallery.Tests
+{
+    /// <summary>
+    /// One example site per test run, started with host/start.sh on a free port in a folder of its own.
+    /// </summary>
+    public sealed class SiteFixture : IDisposable
+    {
+        public string Root { get; }
+        public string SiteDir { get; }
+        public string Url { get; }
+
+        public SiteFixture()
+        {
+            Root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(Root, "LanraVexGallery.slnx"))) Root = Path.GetDirectoryName(Root);
+            SiteDir = Path.Combine(Path.GetTempPath(), "lvg-site-" + Guid.NewGuid().ToString("N"));
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string log = SiteDir + ".log";
+            Shell($"SITE_DIR='{SiteDir}' NO_BUILD=1 '{Root}/host/start.sh' {port} > '{log}' 2>&1");
+            string[] lines = File.ReadAllLines(log);
+            Url = lines[lines.Length - 1].Trim();
+            Assert.StartsWith("http://127.0.0.1:", Url);
+            DataAcess.ConnectionString = "Data Source=" + Path.Combine(SiteDir, "App_Data", "LanraVexGallery.db");
+        }
+
+        public void Dispose() => Shell($"'{Root}/host/stop.sh' '{SiteDir}'; rm -rf '{SiteDir}' '{SiteDir}.log'");
+
+        private static void Shell(string command)
+        {
+            var psi = new ProcessStartInfo("bash", "-c \"" + command.Replace("\"", "\\\"") + "\"") { UseShellExecute = false };
+            using (var p = Process.Start(psi)) p.WaitForExit();
+        }
+    }
+
+    [CollectionDefinition("site")]
+    public class SiteCollection : ICollectionFixture<SiteFixture> { }
+
+    /// <summary>
+    /// Drives the site the way a browser does: reads the form's fields and posts them back.
+    /// </summary>
+    public sealed class Browser
+    {
+        private readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+        private string url;
+        public string Html { get; private set; }
+        public Dictionary<string, string> Fields { get; } = new Dictionary<string, string>();
+
+        public Browser Get(string address)
+        {
+            url = address;
+            return Load(http.GetAsync(address).Result);
+        }
+
+        /// <summary>Posts the form back as if the control named eventTarget raised its event.</summary>
+        public Browser PostBack(string eventTarget, string eventArgument = "")
+        {
+            Fields["__EVENTTARGET"] = eventTarget;
+            Fields["__EVENTARGUMENT"] = eventArgument;
+            var form = new MultipartFormDataContent();
+            foreach (var f in Fields) form.Add(new StringContent(f.Value), f.Key);
+            return Load(http.PostAsync(url, form).Result);
+        }
+
+        private Browser Load(HttpResponseMessage response)
+        {
+            Html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, Html);
+            Fields.Clear();
+            foreach (Match m in Regex.Matches(Html, @"<input\b[^>]*>"))
+            {
+                string type = Attr(m.Value, "type") ?? "text", name = Attr(m.Value, "name");
+                if (name == null || type == "submit" || type == "image" || type == "button" || type == "file") continue;
+                if ((type == "checkbox" || type == "radio") && !m.Value.Contains("checked")) continue;
+                Fields[name] = Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "");
+            }
+            foreach (Match m in Regex.Matches(Html, @"<select\b([^>]*)>(.*?)</select>", RegexOptions.Singleline))
+            {
+                string chosen = null;
+                foreach (Match o in Regex.Matches(m.Groups[2].Value, @"<option\b[^>]*>"))
+                    if (chosen == null || o.Value.Contains("selected=")) chosen = Attr(o.Value, "value");
+                if (chosen != null) Fields[Attr(m.Groups[1].Value, "name")] = chosen;
+            }
+            foreach (Match m in Regex.Matches(Html, @"<textarea\b([^>]*)>(.*?)</textarea>", RegexOptions.Singleline))
+                Fields[Attr(m.Groups[1].Value, "name")] = HttpUtility.HtmlDecode(m.Groups[2].Value);
+            return this;
+        }
+
+        /// <summary>The inner text of the element with the given id.</summary>
+        public string Text(string id)
+        {
+            Match m = Regex.Match(Html, "<(\\w+)[^>]*\\bid=\"" + Regex.Escape(id) + "\"[^>]*>(.*?)</\\1>", RegexOptions.Singleline);
+            return m.Success ? HttpUtility.HtmlDecode(m.Groups[2].Value) : null;
+        }
+
+        private static string Attr(string tag, string name)
+        {
+            Match m = Regex.Match(tag, "\\b" + name + "=\"([^\"]*)\"");
+            return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
+        }
+    }
+}
