@@ -14,6 +14,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public CategoryJobTests(SiteFixture site)
         {
             this.site = site;
+            DataAcess.ConnectionString = site.ConnectionString;
         }
 
         private string Resx(string key)

@@ -19,6 +19,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public string Root { get; }
         public string SiteDir { get; }
         public string Url { get; }
+        public string ConnectionString { get; }
 
         public SiteFixture()
         {
@@ -34,7 +35,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             string[] lines = File.ReadAllLines(log);
             Url = lines[lines.Length - 1].Trim();
             Assert.StartsWith("http://127.0.0.1:", Url);
-            DataAcess.ConnectionString = "Data Source=" + Path.Combine(SiteDir, "App_Data", "LanraVexGallery.db");
+            ConnectionString = "Data Source=" + Path.Combine(SiteDir, "App_Data", "LanraVexGallery.db");
         }
 
         public void Dispose() => Shell($"'{Root}/host/stop.sh' '{SiteDir}'; rm -rf '{SiteDir}' '{SiteDir}.log'");

@@ -127,8 +127,6 @@ namespace DotNetNuke.Entities.Modules
 
         public int PortalID { get; set; }
 
-        public string ModuleTitle { get; set; }
-
         public Hashtable ModuleSettings { get; set; }
     }
 
@@ -149,7 +147,6 @@ namespace DotNetNuke.Entities.Modules
             module.ModuleID = SiteData.Int(e, "id");
             module.TabID = SiteData.Int(e, "tabId");
             module.PortalID = SiteData.Int(e, "portalId");
-            module.ModuleTitle = e.GetAttribute("title");
             foreach (XmlElement setting in e.SelectNodes("setting"))
             {
                 module.ModuleSettings[setting.GetAttribute("name")] = setting.GetAttribute("value");

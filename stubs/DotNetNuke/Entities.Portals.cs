@@ -17,8 +17,6 @@ namespace DotNetNuke.Entities.Portals
     {
         public int PortalID { get; set; }
 
-        public string PortalName { get; set; }
-
         /// <summary>
         /// Application-relative folder of the portal without slashes at the ends, e.g. "Portals/0".
         /// </summary>
@@ -44,7 +42,6 @@ namespace DotNetNuke.Entities.Portals
             XmlElement e = SiteData.Find("portal", "id", portalId.ToString());
             PortalInfo portal = PortalController.FromElement(e);
             PortalId = portal.PortalID;
-            PortalName = portal.PortalName;
             HomeDirectory = VirtualPathUtility.ToAbsolute("~/" + portal.HomeDirectory + "/");
             HomeDirectoryMapPath = portal.HomeDirectoryMapPath;
             AdministratorRoleName = portal.AdministratorRoleName;
@@ -74,7 +71,6 @@ namespace DotNetNuke.Entities.Portals
 
         public int PortalId { get; private set; }
 
-        public string PortalName { get; private set; }
 
         /// <summary>
         /// Virtual path of the portal's folder, ending with "/", e.g. "/Portals/0/".
@@ -121,7 +117,6 @@ namespace DotNetNuke.Entities.Portals
         {
             PortalInfo portal = new PortalInfo();
             portal.PortalID = SiteData.Int(e, "id");
-            portal.PortalName = e.GetAttribute("name");
             portal.HomeDirectory = e.GetAttribute("homeDirectory").Trim('/');
             portal.AdministratorRoleName = e.GetAttribute("administratorRoleName");
             portal.DefaultLanguage = e.GetAttribute("defaultLanguage");

@@ -4,7 +4,6 @@
 using System;
 using System.Web;
 using System.Xml;
-using DotNetNuke.Entities.Portals;
 
 namespace DotNetNuke.Entities.Users
 {
@@ -22,14 +21,6 @@ namespace DotNetNuke.Entities.Users
         public int PortalID { get; set; }
 
         public string Username { get; set; }
-
-        public string DisplayName { get; set; }
-
-        public string FirstName { get; set; }
-
-        public string LastName { get; set; }
-
-        public string Email { get; set; }
 
         public bool IsSuperUser { get; set; }
 
@@ -59,21 +50,12 @@ namespace DotNetNuke.Entities.Users
                     user.UserID = SiteData.Int(e, "id");
                     user.PortalID = SiteData.Int(e, "portalId");
                     user.Username = username;
-                    user.DisplayName = e.GetAttribute("displayName");
-                    user.FirstName = e.GetAttribute("firstName");
-                    user.LastName = e.GetAttribute("lastName");
-                    user.Email = e.GetAttribute("email");
                     user.IsSuperUser = SiteData.Bool(e, "superUser");
                     user.Roles = e.GetAttribute("roles").Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                     return user;
                 }
             }
             return null;
-        }
-
-        public static UserInfo GetCurrentUserInfo()
-        {
-            return GetCurrentUser(PortalSettings.Current.PortalId);
         }
 
         internal static UserInfo GetCurrentUser(int portalId)
