@@ -29,10 +29,6 @@ namespace DotNetNuke.Entities.Portals
         {
             get { return HttpContext.Current.Server.MapPath("~/" + HomeDirectory).TrimEnd('/', '\\') + Path.DirectorySeparatorChar; }
         }
-
-        public string AdministratorRoleName { get; set; }
-
-        public string DefaultLanguage { get; set; }
     }
 
     public class PortalSettings
@@ -44,33 +40,14 @@ namespace DotNetNuke.Entities.Portals
             PortalId = portal.PortalID;
             HomeDirectory = VirtualPathUtility.ToAbsolute("~/" + portal.HomeDirectory + "/");
             HomeDirectoryMapPath = portal.HomeDirectoryMapPath;
-            AdministratorRoleName = portal.AdministratorRoleName;
-            DefaultLanguage = portal.DefaultLanguage;
+            AdministratorRoleName = e.GetAttribute("administratorRoleName");
+            DefaultLanguage = e.GetAttribute("defaultLanguage");
             PortalAlias = new PortalAliasInfo();
             PortalAlias.HTTPAlias = e.GetAttribute("httpAlias");
-            TimeZone = e.HasAttribute("timeZone") ? TimeZoneInfo.FindSystemTimeZoneById(e.GetAttribute("timeZone")) : TimeZoneInfo.Utc;
-        }
-
-        /// <summary>
-        /// The portal of the module on this request (set by PortalModuleBase), else the portal of the
-        /// first module in the site file.
-        /// </summary>
-        public static PortalSettings Current
-        {
-            get
-            {
-                PortalSettings current = HttpContext.Current.Items["PortalSettings"] as PortalSettings;
-                if (current == null)
-                {
-                    current = new PortalSettings(SiteData.Int(SiteData.FirstModule(), "portalId"));
-                    HttpContext.Current.Items["PortalSettings"] = current;
-                }
-                return current;
-            }
+            TimeZone = TimeZoneInfo.Utc;
         }
 
         public int PortalId { get; private set; }
-
 
         /// <summary>
         /// Virtual path of the portal's folder, ending with "/", e.g. "/Portals/0/".
@@ -118,8 +95,6 @@ namespace DotNetNuke.Entities.Portals
             PortalInfo portal = new PortalInfo();
             portal.PortalID = SiteData.Int(e, "id");
             portal.HomeDirectory = e.GetAttribute("homeDirectory").Trim('/');
-            portal.AdministratorRoleName = e.GetAttribute("administratorRoleName");
-            portal.DefaultLanguage = e.GetAttribute("defaultLanguage");
             return portal;
         }
     }

@@ -1,8 +1,6 @@
 // Stands in for DotNetNuke (DNN), the host program of the module, which can't be had here:
 // the texts and languages of DotNetNuke.Services.Localization.
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Web;
 using System.Xml;
 
@@ -10,14 +8,10 @@ namespace DotNetNuke.Services.Localization
 {
     public class Localization
     {
-        private static readonly object sync = new object();
-        private static readonly Dictionary<string, Dictionary<string, string>> files = new Dictionary<string, Dictionary<string, string>>();
-        private static readonly Dictionary<string, DateTime> fileTimes = new Dictionary<string, DateTime>();
-
         /// <summary>
         /// The text of the key in the resource file (a virtual path without ".resx", e.g.
         /// "/DesktopModules/LanraVexGallery/App_LocalResources/upload.ascx"); a key without "." is read
-        /// as key + ".Text". A key or file that is missing gives null.
+        /// as key + ".Text". A missing key gives null.
         /// </summary>
         public static string GetString(string key, string resourceFile)
         {
@@ -25,31 +19,16 @@ namespace DotNetNuke.Services.Localization
             {
                 key = key + ".Text";
             }
-            string path = HttpContext.Current.Server.MapPath(resourceFile + ".resx");
-            if (!File.Exists(path))
+            XmlDocument doc = new XmlDocument();
+            doc.Load(HttpContext.Current.Server.MapPath(resourceFile + ".resx"));
+            foreach (XmlElement data in doc.DocumentElement.SelectNodes("data"))
             {
-                return null;
-            }
-            DateTime time = File.GetLastWriteTimeUtc(path);
-            Dictionary<string, string> texts;
-            lock (sync)
-            {
-                if (!files.TryGetValue(path, out texts) || fileTimes[path] != time)
+                if (data.GetAttribute("name") == key)
                 {
-                    texts = new Dictionary<string, string>();
-                    XmlDocument doc = new XmlDocument();
-                    doc.Load(path);
-                    foreach (XmlElement data in doc.DocumentElement.SelectNodes("data"))
-                    {
-                        XmlNode value = data.SelectSingleNode("value");
-                        texts[data.GetAttribute("name")] = value == null ? "" : value.InnerText;
-                    }
-                    files[path] = texts;
-                    fileTimes[path] = time;
+                    return data.SelectSingleNode("value").InnerText;
                 }
             }
-            string text;
-            return texts.TryGetValue(key, out text) ? text : null;
+            return null;
         }
     }
 

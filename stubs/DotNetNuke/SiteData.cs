@@ -2,7 +2,6 @@
 // DNN keeps portals, modules, users, roles and languages in its database; the stand-in reads them
 // from one plain file of the example site, ~/App_Data/site.xml.
 using System;
-using System.IO;
 using System.Web;
 using System.Xml;
 
@@ -10,38 +9,17 @@ namespace DotNetNuke
 {
     internal static class SiteData
     {
-        private static readonly object sync = new object();
-        private static XmlDocument document;
-        private static string documentPath;
-        private static DateTime documentTime;
-
         /// <summary>
-        /// The site file, read again when it was written since the last read.
+        /// The root of the site file.
         /// </summary>
-        public static XmlDocument Document
+        public static XmlElement Site
         {
             get
             {
-                string path = HttpContext.Current.Server.MapPath("~/App_Data/site.xml");
-                DateTime time = File.GetLastWriteTimeUtc(path);
-                lock (sync)
-                {
-                    if (document == null || documentPath != path || documentTime != time)
-                    {
-                        XmlDocument doc = new XmlDocument();
-                        doc.Load(path);
-                        document = doc;
-                        documentPath = path;
-                        documentTime = time;
-                    }
-                    return document;
-                }
+                XmlDocument document = new XmlDocument();
+                document.Load(HttpContext.Current.Server.MapPath("~/App_Data/site.xml"));
+                return document.DocumentElement;
             }
-        }
-
-        public static XmlElement Site
-        {
-            get { return Document.DocumentElement; }
         }
 
         public static XmlElement Find(string element, string attribute, string value)

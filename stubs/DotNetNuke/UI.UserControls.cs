@@ -5,14 +5,12 @@ using System.Collections.Specialized;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using DotNetNuke.Entities.Modules;
 using DotNetNuke.Modules.HTMLEditorProvider;
 
 namespace DotNetNuke.UI.UserControls
 {
     /// <summary>
-    /// A field label, rendered as &lt;label&gt;. With no Text it shows the text of ResourceKey (else of
-    /// its ID) from the module's resource file, as DNN does; HelpText becomes the title.
+    /// A field label, rendered as &lt;label&gt; with its Text.
     /// </summary>
     public class LabelControl : WebControl
     {
@@ -26,57 +24,9 @@ namespace DotNetNuke.UI.UserControls
             set { ViewState["Text"] = value; }
         }
 
-        public string HelpText
-        {
-            get { return (string)ViewState["HelpText"] ?? ""; }
-            set { ViewState["HelpText"] = value; }
-        }
-
-        public string ResourceKey { get; set; }
-
-        public string ControlName { get; set; }
-
-        public string Suffix { get; set; }
-
-        protected override void AddAttributesToRender(HtmlTextWriter writer)
-        {
-            base.AddAttributesToRender(writer);
-            if (!string.IsNullOrEmpty(ControlName))
-            {
-                Control target = NamingContainer.FindControl(ControlName);
-                if (target != null)
-                {
-                    writer.AddAttribute(HtmlTextWriterAttribute.For, target.ClientID);
-                }
-            }
-            if (HelpText.Length > 0)
-            {
-                writer.AddAttribute(HtmlTextWriterAttribute.Title, HelpText);
-            }
-        }
-
         protected override void RenderContents(HtmlTextWriter writer)
         {
-            string text = Text;
-            if (text.Length == 0)
-            {
-                PortalModuleBase module = FindModule();
-                if (module != null)
-                {
-                    text = DotNetNuke.Services.Localization.Localization.GetString(string.IsNullOrEmpty(ResourceKey) ? ID : ResourceKey, module.LocalResourceFile) ?? "";
-                }
-            }
-            writer.Write(HttpUtility.HtmlEncode(text + Suffix));
-        }
-
-        private PortalModuleBase FindModule()
-        {
-            Control parent = Parent;
-            while (parent != null && !(parent is PortalModuleBase))
-            {
-                parent = parent.Parent;
-            }
-            return (PortalModuleBase)parent;
+            writer.Write(HttpUtility.HtmlEncode(Text));
         }
     }
 
