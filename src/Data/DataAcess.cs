@@ -9,7 +9,7 @@ namespace LanraVex.Modules.LanraVexGallery
     /// <summary>
     /// The gallery's data access: every read and write of the gallery's tables (SQLite).
     /// </summary>
-    public static class DataAcess
+    public static partial class DataAcess
     {
         public static string ConnectionString = ConfigurationManager.ConnectionStrings["SiteSqlServer"]?.ConnectionString;
 
@@ -149,11 +149,6 @@ namespace LanraVex.Modules.LanraVexGallery
         }
 
         public static int GetNumberOfGalleries(int categoryId, int userId)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static DataSet GetThumbsDataForNestedCats(int categoryId, int level)
         {
             throw new NotImplementedException();
         }
@@ -306,21 +301,6 @@ namespace LanraVex.Modules.LanraVexGallery
         }
 
         public static DataSet GetnewsSocialSecurityGroupsByUserAndGalleryID(int portalId, int userId, int galleryId)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static DataSet GetThumbs(int galleryId)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static void InsertViewerThumbData(int galMediaId, int galleryId, string thumbPath, int mediaPosition, int containerHeight, int eValue, int gValue, string phoneImageUrl, bool cropVerticalImages, bool cropMediaSquare, int sstnCornerRadius)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static void DeleteThumbsData(int galMediaId, int galleryId)
         {
             throw new NotImplementedException();
         }
