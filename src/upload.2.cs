@@ -41,7 +41,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 string langSelect = Localization.GetString("SelectLanguage", LocalResourceFile);
 
                 ddlCategoryLocalizationSelectLanguage.Items.Clear();
-                ddlCategoryLocalizationSelectLanguage.Items.Add(new ListItem(langSelect, ""));
+                ddlCategoryLocalizationSelectLanguage.Items.Add(new ListItem(langSelect, "[ALL]"));
 
                 LocaleController localCon = new LocaleController();
                 Dictionary<string, Locale> locales = localCon.GetLocales(PortalId);

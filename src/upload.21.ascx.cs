@@ -31,12 +31,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
             foreach (GridViewRow r in gvRolePermisionSettings.Rows)
             {
-                HiddenField hf = (HiddenField)r.FindControl("hfRoleCatPermRoleID");
+                HiddenField hf = (HiddenField)r.FindControl("hfRoleID");
                 int roleID = 0;
                 if (hf != null && Int32.TryParse(hf.Value, out roleID))
                 {
-                    CheckBox edit = (CheckBox)r.FindControl("cbRoleEditCategory");
-                    CheckBox c = (CheckBox)r.FindControl("cbRoleViewCategory");
+                    CheckBox edit = (CheckBox)r.FindControl("cbEditRole");
+                    CheckBox c = (CheckBox)r.FindControl("cbViewRole");
 
                     // Row order matters here. The administrators row (RoleID -2) is inserted at
                     // index 0 when binding, so these flags are set before any other role row is

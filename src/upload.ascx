@@ -2,7 +2,7 @@
 <%@ Register TagPrefix="dnn" Namespace="DotNetNuke.UI.UserControls" Assembly="DotNetNuke" %>
 <asp:Panel ID="pnlMainInfo" runat="server">
     <asp:Label ID="lblPortalID" runat="server" Visible="false" />
-    <asp:ObjectDataSource ID="odsCategories" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectCategories">
+    <asp:ObjectDataSource ID="odsCategories" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectCategories" UpdateMethod="UpdateCategory" DeleteMethod="DeleteCategory">
         <SelectParameters>
             <asp:ControlParameter Name="portalId" Type="Int32" ControlID="lblPortalID" PropertyName="Text" />
         </SelectParameters>
@@ -62,7 +62,7 @@
             </div>
             <asp:Label ID="lblCategoriesStatusMessage" runat="server" />
             <asp:Label ID="lblNoCategoryItems" runat="server" />
-            <asp:GridView ID="gvCategories" runat="server" DataSourceID="odsCategories" DataKeyNames="Category_ID" AutoGenerateColumns="false" AllowPaging="true" PageSize="10" ShowFooter="true" OnRowCommand="gvCategories_RowCommand" OnPreRender="gvCategories_PreRender" OnSelectedIndexChanged="gvCategories_SelectedIndexChanged">
+            <asp:GridView ID="gvCategories" runat="server" DataSourceID="odsCategories" DataKeyNames="Category_ID" AutoGenerateColumns="false" AllowPaging="true" PageSize="10" ShowFooter="true" OnRowCommand="gvCategories_RowCommand" OnPreRender="gvCategories_PreRender" OnSelectedIndexChanged="gvCategories_SelectedIndexChanged" OnRowUpdated="gvCategories_RowUpdated" OnRowDeleting="gvCategories_RowDeleting" OnRowDeleted="gvCategories_RowDeleted">
                 <Columns>
                     <asp:TemplateField HeaderText="Position">
                         <ItemTemplate>
@@ -74,6 +74,7 @@
                     </asp:TemplateField>
                     <asp:BoundField DataField="Title" HeaderText="Title" />
                     <asp:BoundField DataField="Description" HeaderText="Description" />
+                    <asp:CommandField ShowEditButton="true" ShowDeleteButton="true" CausesValidation="false" />
                     <asp:TemplateField>
                         <ItemTemplate>
                             <asp:LinkButton ID="lbCategorySelect" runat="server" CommandName="select" CommandArgument='<%# Container.DisplayIndex %>' CausesValidation="false" Text="Open" />
@@ -92,19 +93,54 @@
                     <asp:Label ID="lblPermissionsSettingTitle" runat="server" Text="Permissions setting title" />
                     <asp:Label ID="lblPermissinsCategoryName" runat="server" Text="Permissions category name" />
                     <asp:Label ID="lblPermissionsCategoryName" runat="server" />
-                    <asp:GridView ID="gvRolePermisionSettings" runat="server" />
-                    <asp:GridView ID="gvUserPermisionSettings" runat="server" />
+                    <asp:GridView ID="gvRolePermisionSettings" runat="server" AutoGenerateColumns="false" OnRowDataBound="gvRolePermisionSettings_RowDataBound" OnDataBound="gvRolePermisionSettings_DataBound">
+                        <Columns>
+                            <asp:TemplateField HeaderText="Role">
+                                <ItemTemplate>
+                                    <asp:HiddenField ID="hfRoleID" runat="server" Value='<%# Eval("RoleID") %>' />
+                                    <asp:HiddenField ID="hfRoleName" runat="server" Value='<%# Eval("RoleName") %>' />
+                                    <%# Eval("RoleName") %>
+                                </ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField HeaderText="View">
+                                <ItemTemplate><asp:CheckBox ID="cbViewRole" runat="server" Checked='<%# Eval("ViewPermission") %>' /></ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField HeaderText="Edit">
+                                <ItemTemplate><asp:CheckBox ID="cbEditRole" runat="server" Checked='<%# Eval("EditPermission") %>' /></ItemTemplate>
+                            </asp:TemplateField>
+                        </Columns>
+                    </asp:GridView>
+                    <asp:GridView ID="gvUserPermisionSettings" runat="server" AutoGenerateColumns="false" OnRowCommand="gvUserPermisionSettings_RowCommand">
+                        <Columns>
+                            <asp:TemplateField HeaderText="User">
+                                <ItemTemplate>
+                                    <asp:HiddenField ID="hfUserID" runat="server" Value='<%# Eval("UserID") %>' />
+                                    <asp:HiddenField ID="hfUserName" runat="server" Value='<%# Eval("Username") %>' />
+                                    <%# Eval("Username") %>
+                                </ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField HeaderText="View">
+                                <ItemTemplate><asp:CheckBox ID="cbUserViewEnabled" runat="server" Checked='<%# Eval("CanView") %>' /></ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField HeaderText="Edit">
+                                <ItemTemplate><asp:CheckBox ID="cbUserEditEnabled" runat="server" Checked='<%# Eval("CanEdit") %>' /></ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField>
+                                <ItemTemplate><asp:LinkButton ID="lbDeleteUser" runat="server" CommandName="DeleteUser" CommandArgument='<%# Eval("UserID") %>' CausesValidation="false" Text="Remove" /></ItemTemplate>
+                            </asp:TemplateField>
+                        </Columns>
+                    </asp:GridView>
                 </div>
                 <asp:Label ID="lblAdduserMessage" runat="server" />
                 <asp:Label ID="lblUsernameToAdd" runat="server" Text="Username to add" />
                 <asp:TextBox ID="tbUserNameToAdd" runat="server" />
-                <asp:LinkButton ID="lbUsernameAddPermissions" runat="server" Text="Username add permissions" />
+                <asp:LinkButton ID="lbUsernameAddPermissions" runat="server" Text="Username add permissions" OnClick="lbUsernameAddPermissions_Click" CausesValidation="false" />
                 <asp:HiddenField ID="hfPermissionsCategoryID" runat="server" />
                 <asp:HiddenField ID="hfCategoryRolesAndPermisionsView" runat="server" />
                 <asp:HiddenField ID="hfCategoryRolesAndPermisionsEdit" runat="server" />
                 <asp:Label ID="lblSaveGalleryPermissionsMessage" runat="server" />
-                <asp:LinkButton ID="btnSaveCategoryPermissions" runat="server" Text="Save category permissions" />
-                <asp:LinkButton ID="btnCategoryPermissionsClose" runat="server" Text="Category permissions close" />
+                <asp:LinkButton ID="btnSaveCategoryPermissions" runat="server" Text="Save category permissions" OnClick="btnSaveCategoryPermissions_Click" CausesValidation="false" />
+                <asp:LinkButton ID="btnCategoryPermissionsClose" runat="server" Text="Category permissions close" OnClick="btnCategoryPermissionsClose_Click" CausesValidation="false" />
             </asp:Panel>
             <asp:Panel ID="pnlCategoryContentLocalization" runat="server" Visible="false">
                 <asp:Label ID="lblCategoryContentLocalization" runat="server" Text="Category content localization" />
@@ -117,15 +153,15 @@
                 <asp:Label ID="lblCategoryLocalizationLocalizedLanguages" runat="server" Text="Category localization localized languages" />
                 <asp:Label ID="lblCategoryLocalizationLocalizedLanguagesList" runat="server" />
                 <dnn:LabelControl ID="lblCategoryLocalizationSelectLanguage" runat="server" Text="Category localization select language" />
-                <asp:DropDownList ID="ddlCategoryLocalizationSelectLanguage" runat="server" />
+                <asp:DropDownList ID="ddlCategoryLocalizationSelectLanguage" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlCategoryLocalizationSelectLanguage_SelectedIndexChanged" />
                 <dnn:LabelControl ID="lblCategoryLocalizationTitle" runat="server" Text="Category localization title" />
                 <asp:TextBox ID="tbCategoryLocalizationTitle" runat="server" />
-                <asp:LinkButton ID="btnCategoryLocalizationCopyDefault" runat="server" Text="Category localization copy default" />
+                <asp:LinkButton ID="btnCategoryLocalizationCopyDefault" runat="server" Text="Category localization copy default" OnClick="btnCategoryLocalizationCopyDefault_Click" CausesValidation="false" />
                 <dnn:LabelControl ID="lblCategoryLocalizationDescription" runat="server" Text="Category localization description" />
                 <dnn:TextEditor ID="txtCategoryLocalizationDescription" runat="server" />
                 <asp:Label ID="lblCategoryLocalizationUpdateMessage" runat="server" />
-                <asp:LinkButton ID="btnCategoryLocalizationUpdate" runat="server" Text="Category localization update" />
-                <asp:LinkButton ID="btnCategoryLocalizationClose" runat="server" Text="Category localization close" />
+                <asp:LinkButton ID="btnCategoryLocalizationUpdate" runat="server" Text="Category localization update" OnClick="btnCategoryLocalizationUpdate_Click" CausesValidation="false" />
+                <asp:LinkButton ID="btnCategoryLocalizationClose" runat="server" Text="Category localization close" OnClick="btnCategoryLocalizationClose_Click" CausesValidation="false" />
             </asp:Panel>
             <div id="categoryItemsPerPage" runat="server">
                 <dnn:LabelControl ID="lblNumberofCatlSelect" runat="server" Text="Categories per page" />

@@ -60,5 +60,46 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(2, DataAcess.GetNumberOfCategoriesByUser(0, 1, true));
             Assert.Equal(1, DataAcess.GetNumberOfCategoriesByUser(0, 1, false));
         }
+
+        [Fact]
+        public void ExchangingPositionsSwapsNeighboursButNotPastTheEnds()
+        {
+            DataAcess.InsertCategory(0, "A", "", 1);
+            DataAcess.InsertCategory(0, "B", "", 1);
+            DataAcess.InsertCategory(0, "C", "", 1);
+            Func<string> order = () => string.Concat(DataAcess.SelectCategories(0).Tables[0].Rows.Cast<DataRow>().Select(r => r["Title"]));
+
+            DataAcess.ExchangeCategoryPositions(1, 1);
+            DataAcess.ExchangeCategoryPositions(3, 0);
+            Assert.Equal("ABC", order());
+
+            DataAcess.ExchangeCategoryPositions(3, 1);
+            Assert.Equal("ACB", order());
+            DataAcess.ExchangeCategoryPositions(1, 0);
+            Assert.Equal("CAB", order());
+        }
+
+        [Fact]
+        public void GalleriesAreCountedForAllOrForTheirCreator()
+        {
+            DataAcess.InsertCategory(0, "A", "", 1);
+            DataAcess.InsertGallery(0, 1, "G1", "", 1);
+            DataAcess.InsertGallery(0, 1, "G2", "", 2);
+
+            Assert.Equal(2, DataAcess.GetNumberOfGalleries(1, 0));
+            Assert.Equal(1, DataAcess.GetNumberOfGalleries(1, 2));
+            Assert.Equal(0, DataAcess.GetNumberOfGalleries(2, 0));
+        }
+
+        [Fact]
+        public void TheTitleIsTheTranslationWhereOneIsSaved()
+        {
+            DataAcess.InsertCategory(0, "Default", "", 1);
+            DataAcess.InsertCategoryContentLocalization(1, 0, "de-DE", "Deutsch", "Übersetzt", "");
+
+            Assert.Equal("Übersetzt", DataAcess.LoadCategoryInfo(1, "de-DE").Title);
+            Assert.Equal("Default", DataAcess.LoadCategoryInfo(1, "fr-FR").Title);
+            Assert.Equal("Default", DataAcess.LoadCategoryInfo(1, "").Title);
+        }
     }
 }

@@ -38,6 +38,18 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             ConnectionString = "Data Source=" + Path.Combine(SiteDir, "App_Data", "LanraVexGallery.db");
         }
 
+        /// <summary>The first value of a query on the site's database.</summary>
+        public object Scalar(string sql, params object[] values)
+        {
+            using (var connection = new Mono.Data.Sqlite.SqliteConnection(ConnectionString))
+            using (var command = new Mono.Data.Sqlite.SqliteCommand(sql, connection))
+            {
+                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
+                connection.Open();
+                return command.ExecuteScalar();
+            }
+        }
+
         public void Dispose() => Shell($"'{Root}/host/stop.sh' '{SiteDir}'; rm -rf '{SiteDir}' '{SiteDir}.log'");
 
         private static void Shell(string command)
@@ -79,7 +91,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         private Browser Load(HttpResponseMessage response)
         {
             Html = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, Html);
+            Assert.True(response.IsSuccessStatusCode, Regex.Replace(Html, "<style.*?</style>|<[^>]+>", "", RegexOptions.Singleline).Trim());
             Fields.Clear();
             foreach (Match m in Regex.Matches(Html, @"<input\b[^>]*>"))
             {
@@ -98,6 +110,19 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             foreach (Match m in Regex.Matches(Html, @"<textarea\b([^>]*)>(.*?)</textarea>", RegexOptions.Singleline))
                 Fields[Attr(m.Groups[1].Value, "name")] = HttpUtility.HtmlDecode(m.Groups[2].Value);
             return this;
+        }
+
+        /// <summary>
+        /// The name prefix of the grid row (e.g. "Upload$gvCategories$ctl03") whose field named field holds value.
+        /// </summary>
+        public string Row(string grid, string field, object value)
+        {
+            string pattern = "name=\"(Upload\\$" + grid + "\\$ctl\\d+)\\$" + field + "\" value=\"" + value + "\"";
+            var pages = Regex.Matches(Html, "__doPostBack\\(&#39;Upload\\$" + grid + "&#39;,&#39;(Page\\$\\d+)&#39;\\)");
+            for (int i = 0; !Regex.IsMatch(Html, pattern) && i < pages.Count; i++) PostBack("Upload$" + grid, pages[i].Groups[1].Value);
+            Match m = Regex.Match(Html, pattern);
+            Assert.True(m.Success, grid + " has no row with " + field + " = " + value);
+            return m.Groups[1].Value;
         }
 
         /// <summary>The inner text of the element with the given id.</summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace LanraVex.Modules.LanraVexGallery
@@ -8,19 +7,21 @@ namespace LanraVex.Modules.LanraVexGallery
     /// </summary>
     public static class CategoryPermissionsDataDB
     {
+        private static readonly PermissionsData Data = new PermissionsData("LanraVexGallery_Category", "CategoryID", "LanraVexGallery_Categories", "Category_ID");
+
         public static void InsertUpdateRolesPermisionSettings(int roleId, int categoryId, bool viewPermission, bool editPermission)
         {
-            throw new NotImplementedException();
+            Data.InsertUpdateRolePermissions(roleId, categoryId, viewPermission, editPermission);
         }
 
         public static void RemoveAllUserPermisisonsByCategoryID(int categoryId)
         {
-            throw new NotImplementedException();
+            Data.RemoveAllUserPermissions(categoryId);
         }
 
         public static void InsertUpdateCategoryUserPermissions(int userId, int categoryId, bool canView, bool canEdit)
         {
-            throw new NotImplementedException();
+            Data.InsertUpdateUserPermissions(userId, categoryId, canView, canEdit);
         }
 
         /// <summary>
@@ -28,12 +29,15 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         public static DataSet GetRolePermissionsSettingsByCategoryID(int portalId, int categoryId)
         {
-            throw new NotImplementedException();
+            return Data.GetRolePermissions(portalId, categoryId);
         }
 
+        /// <summary>
+        /// Columns: UserID, Username, CanView, CanEdit.
+        /// </summary>
         public static DataSet GetUserPermissionsByCategoryID(int categoryId)
         {
-            throw new NotImplementedException();
+            return Data.GetUserPermissions(categoryId, "CanView", "CanEdit");
         }
     }
 }

@@ -15,7 +15,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
         #region Helpers
 
-        private static object ExecuteScalar(string sql, params SqliteParameter[] parameters)
+        internal static object ExecuteScalar(string sql, params SqliteParameter[] parameters)
         {
             using (SqliteConnection connection = new SqliteConnection(ConnectionString))
             using (SqliteCommand command = new SqliteCommand(sql, connection))
@@ -26,7 +26,7 @@ namespace LanraVex.Modules.LanraVexGallery
             }
         }
 
-        private static DataSet FillDataSet(string sql, params SqliteParameter[] parameters)
+        internal static DataSet FillDataSet(string sql, params SqliteParameter[] parameters)
         {
             using (SqliteConnection connection = new SqliteConnection(ConnectionString))
             using (SqliteCommand command = new SqliteCommand(sql, connection))
@@ -37,6 +37,32 @@ namespace LanraVex.Modules.LanraVexGallery
                 adapter.Fill(ds);
                 return ds;
             }
+        }
+
+        /// <summary>
+        /// Swaps the Position of the row idColumn = id with that of its neighbour in the list of the
+        /// rows that share its scopeColumn, ordered by Position then id: the one before it when
+        /// direction is 1 (up), the one after it when 0 (down). The first row does not go up, the
+        /// last does not go down.
+        /// </summary>
+        private static void ExchangePositions(string table, string idColumn, string scopeColumn, int id, int direction)
+        {
+            string before = direction == 1 ? "<" : ">";
+            string order = direction == 1 ? "DESC" : "ASC";
+            DataSet ds = FillDataSet(
+                "SELECT n." + idColumn + ", n.Position, r.Position FROM " + table + " r JOIN " + table + " n ON n." + scopeColumn + " = r." + scopeColumn + " " +
+                "WHERE r." + idColumn + " = @ID AND (n.Position " + before + " r.Position OR (n.Position = r.Position AND n." + idColumn + " " + before + " r." + idColumn + ")) " +
+                "ORDER BY n.Position " + order + ", n." + idColumn + " " + order + " LIMIT 1",
+                new SqliteParameter("@ID", id));
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                return;
+            }
+
+            DataRow neighbour = ds.Tables[0].Rows[0];
+            string update = "UPDATE " + table + " SET Position = @Position WHERE " + idColumn + " = @ID";
+            ExecuteScalar(update, new SqliteParameter("@Position", neighbour[2]), new SqliteParameter("@ID", neighbour[0]));
+            ExecuteScalar(update, new SqliteParameter("@Position", neighbour[1]), new SqliteParameter("@ID", id));
         }
 
         #endregion
@@ -71,6 +97,32 @@ namespace LanraVex.Modules.LanraVexGallery
         }
 
         /// <summary>
+        /// Saves a category's title and description (update method of odsCategories; the parameter
+        /// names are the grid's data key and fields).
+        /// </summary>
+        public static void UpdateCategory(int category_ID, string title, string description)
+        {
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Categories SET Title = @Title, Description = @Description WHERE Category_ID = @CategoryID",
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Description", description),
+                new SqliteParameter("@CategoryID", category_ID));
+        }
+
+        /// <summary>
+        /// Deletes a category with its permissions and translations (delete method of odsCategories).
+        /// </summary>
+        public static void DeleteCategory(int category_ID)
+        {
+            ExecuteScalar(
+                "DELETE FROM LanraVexGallery_CategoryRolePermissions WHERE CategoryID = @CategoryID; " +
+                "DELETE FROM LanraVexGallery_CategoryUserPermissions WHERE CategoryID = @CategoryID; " +
+                "DELETE FROM LanraVexGallery_CategoryLocalization WHERE CategoryID = @CategoryID; " +
+                "DELETE FROM LanraVexGallery_Categories WHERE Category_ID = @CategoryID",
+                new SqliteParameter("@CategoryID", category_ID));
+        }
+
+        /// <summary>
         /// Number of the portal's categories; all of them when allCategories is true, otherwise
         /// only those created by userId.
         /// </summary>
@@ -100,13 +152,16 @@ namespace LanraVex.Modules.LanraVexGallery
 
         /// <summary>
         /// The category's title and its ViewAll/EditAll flags; null when there is no such category.
-        /// languageCode is not used yet (no content localization table).
+        /// The title is the one saved for languageCode when there is one.
         /// </summary>
         public static CategoryInfo LoadCategoryInfo(int categoryId, string languageCode)
         {
             DataSet ds = FillDataSet(
-                "SELECT Title, ViewAll, EditAll FROM LanraVexGallery_Categories WHERE Category_ID = @CategoryID",
-                new SqliteParameter("@CategoryID", categoryId));
+                "SELECT IFNULL(NULLIF(l.Title, ''), c.Title) AS Title, c.ViewAll, c.EditAll FROM LanraVexGallery_Categories c " +
+                "LEFT JOIN LanraVexGallery_CategoryLocalization l ON l.CategoryID = c.Category_ID AND l.LanguageCode = @LanguageCode " +
+                "WHERE c.Category_ID = @CategoryID",
+                new SqliteParameter("@CategoryID", categoryId),
+                new SqliteParameter("@LanguageCode", languageCode));
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return null;
@@ -122,7 +177,10 @@ namespace LanraVex.Modules.LanraVexGallery
 
         public static void UpdateCategoryPosition(int categoryId, int position)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Categories SET Position = @Position WHERE Category_ID = @CategoryID",
+                new SqliteParameter("@Position", position),
+                new SqliteParameter("@CategoryID", categoryId));
         }
 
         /// <summary>
@@ -130,12 +188,16 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         public static void ExchangeCategoryPositions(int categoryId, int direction)
         {
-            throw new NotImplementedException();
+            ExchangePositions("LanraVexGallery_Categories", "Category_ID", "PortalID", categoryId, direction);
         }
 
         public static void UpdateCategoryPermissions(int categoryId, bool viewAll, bool editAll)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Categories SET ViewAll = @ViewAll, EditAll = @EditAll WHERE Category_ID = @CategoryID",
+                new SqliteParameter("@ViewAll", viewAll),
+                new SqliteParameter("@EditAll", editAll),
+                new SqliteParameter("@CategoryID", categoryId));
         }
 
         public static int SelectCategoryId(int portalId, int galleryId)
@@ -148,43 +210,94 @@ namespace LanraVex.Modules.LanraVexGallery
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Number of the category's galleries; with userId 0 all of them, otherwise those the user created.
+        /// </summary>
         public static int GetNumberOfGalleries(int categoryId, int userId)
         {
-            throw new NotImplementedException();
+            return Convert.ToInt32(ExecuteScalar(
+                "SELECT COUNT(*) FROM LanraVexGallery_Galleries WHERE Category_ID = @CategoryID AND (@UserID = 0 OR CreatedByUserID = @UserID)",
+                new SqliteParameter("@CategoryID", categoryId),
+                new SqliteParameter("@UserID", userId)));
         }
 
         public static bool CheckForCategoryContentLocalization(int categoryId, string languageCode, int portalId)
         {
-            throw new NotImplementedException();
+            return GetCategoryContentLocalization(categoryId, languageCode, portalId).Tables[0].Rows.Count > 0;
         }
 
+        /// <summary>
+        /// The category's translation into languageCode. Columns: CategoryID, PortalID, LanguageCode,
+        /// LanguageName, Title, Description.
+        /// </summary>
         public static DataSet GetCategoryContentLocalization(int categoryId, string languageCode, int portalId)
         {
-            throw new NotImplementedException();
+            return FillDataSet(
+                "SELECT CategoryID, PortalID, LanguageCode, LanguageName, Title, Description FROM LanraVexGallery_CategoryLocalization " +
+                "WHERE CategoryID = @CategoryID AND LanguageCode = @LanguageCode AND PortalID = @PortalID",
+                new SqliteParameter("@CategoryID", categoryId),
+                new SqliteParameter("@LanguageCode", languageCode),
+                new SqliteParameter("@PortalID", portalId));
         }
 
         public static void InsertCategoryContentLocalization(int categoryId, int portalId, string languageCode, string languageName, string title, string description)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "INSERT INTO LanraVexGallery_CategoryLocalization (CategoryID, PortalID, LanguageCode, LanguageName, Title, Description) " +
+                "VALUES (@CategoryID, @PortalID, @LanguageCode, @LanguageName, @Title, @Description)",
+                new SqliteParameter("@CategoryID", categoryId),
+                new SqliteParameter("@PortalID", portalId),
+                new SqliteParameter("@LanguageCode", languageCode),
+                new SqliteParameter("@LanguageName", languageName),
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Description", description));
         }
 
         public static void UpdateCategoryContentLocalization(int categoryId, int portalId, string languageCode, string languageName, string title, string description)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_CategoryLocalization SET LanguageName = @LanguageName, Title = @Title, Description = @Description " +
+                "WHERE CategoryID = @CategoryID AND PortalID = @PortalID AND LanguageCode = @LanguageCode",
+                new SqliteParameter("@CategoryID", categoryId),
+                new SqliteParameter("@PortalID", portalId),
+                new SqliteParameter("@LanguageCode", languageCode),
+                new SqliteParameter("@LanguageName", languageName),
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Description", description));
         }
 
+        /// <summary>
+        /// The category's translations, in the columns of GetCategoryContentLocalization.
+        /// </summary>
         public static DataSet GetCategoryLocalizedLanguages(int categoryId, int portalId)
         {
-            throw new NotImplementedException();
+            return FillDataSet(
+                "SELECT CategoryID, PortalID, LanguageCode, LanguageName, Title, Description FROM LanraVexGallery_CategoryLocalization " +
+                "WHERE CategoryID = @CategoryID AND PortalID = @PortalID ORDER BY LanguageName",
+                new SqliteParameter("@CategoryID", categoryId),
+                new SqliteParameter("@PortalID", portalId));
         }
 
         #endregion
 
         #region Galleries
 
+        /// <summary>
+        /// Adds a gallery at the end of its category's list (Position: the category's highest plus 10)
+        /// and returns its id.
+        /// </summary>
         public static int InsertGallery(int portalId, int categoryId, string title, string description, int userId)
         {
-            throw new NotImplementedException();
+            return Convert.ToInt32(ExecuteScalar(
+                "INSERT INTO LanraVexGallery_Galleries (Category_ID, PortalID, Title, Description, Position, CreatedByUserID, CreatedDate, LastModified) " +
+                "SELECT @CategoryID, @PortalID, @Title, @Description, IFNULL(MAX(Position), 0) + 10, @UserID, @Now, @Now " +
+                "FROM LanraVexGallery_Galleries WHERE Category_ID = @CategoryID; SELECT last_insert_rowid()",
+                new SqliteParameter("@CategoryID", categoryId),
+                new SqliteParameter("@PortalID", portalId),
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Description", description),
+                new SqliteParameter("@UserID", userId),
+                new SqliteParameter("@Now", DateTime.UtcNow)));
         }
 
         public static GalleryInfo LoadGalleryInfoByGalleryID(int galleryId, string languageCode)

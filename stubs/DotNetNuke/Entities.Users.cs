@@ -58,6 +58,15 @@ namespace DotNetNuke.Entities.Users
             return null;
         }
 
+        /// <summary>
+        /// The user of the portal with this id (super users belong to every portal), or null.
+        /// </summary>
+        public static UserInfo GetUserById(int portalId, int userId)
+        {
+            XmlElement e = SiteData.Find("user", "id", userId.ToString());
+            return e == null ? null : GetUserByName(portalId, e.GetAttribute("username"));
+        }
+
         internal static UserInfo GetCurrentUser(int portalId)
         {
             string username = HttpContext.Current.Request.QueryString["user"];

@@ -63,15 +63,12 @@ namespace DotNetNuke.UI.UserControls
             }
         }
 
-        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        /// <summary>
+        /// Written by hand: the writer's own textarea tag adds line breaks and tabs to the text.
+        /// </summary>
+        protected override void Render(HtmlTextWriter writer)
         {
-            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
-            base.AddAttributesToRender(writer);
-        }
-
-        protected override void RenderContents(HtmlTextWriter writer)
-        {
-            writer.Write(HttpUtility.HtmlEncode(Text));
+            writer.Write("<textarea name=\"" + UniqueID + "\" id=\"" + ClientID + "\">" + HttpUtility.HtmlEncode(Text) + "</textarea>");
         }
 
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
