@@ -1,12 +1,15 @@
 #!/bin/bash
 # Starts the example site that does DNN's part: builds the solution, lays out the site (bin/,
 # DesktopModules/LanraVexGallery/, Portals/0/, App_Data/), applies the gallery's schema to the
-# site's database and serves it with fastcgi-mono-server4 behind nginx on 127.0.0.1.
-# Usage: host/start.sh [PORT]   (default 8080; SITE_DIR sets the site's folder, NO_BUILD=1 skips the build)
+# site's database and serves it with fastcgi-mono-server4 behind nginx on 127.0.0.1. It also starts the stand-in for
+# the outside services (stubs/Services) on SERVICES_PORT and points the site's settings at it.
+# Usage: host/start.sh [PORT]   (default 8080; SITE_DIR sets the site's folder, NO_BUILD=1 skips the build,
+#                                SERVICES_PORT the stand-in services' port, default PORT+2)
 set -e
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"
 PORT="${1:-${PORT:-8080}}"
 FCGI_PORT="${FCGI_PORT:-$((PORT + 1))}"
+SERVICES_PORT="${SERVICES_PORT:-$((PORT + 2))}"
 SITE="${SITE_DIR:-$ROOT/host/site}"
 RUN="$SITE/.run"
 MODULE="$SITE/DesktopModules/LanraVexGallery"
@@ -19,6 +22,7 @@ mkdir -p "$SITE/bin" "$MODULE" "$SITE/Portals/0" "$SITE/App_Data" "$RUN/tmp"
 cp "$ROOT"/src/bin/Debug/net48/*.dll "$SITE/bin/"
 cp "$ROOT/host/Default.aspx" "$ROOT/host/web.config" "$SITE/"
 cp "$ROOT/host/App_Data/site.xml" "$SITE/App_Data/"
+sed -i "s#{SERVICES}#http://127.0.0.1:$SERVICES_PORT#g" "$SITE/App_Data/site.xml" "$SITE/web.config"
 (cd "$ROOT/src" && find . -type f ! -name '*.cs' ! -name '*.csproj' ! -path './bin/*' ! -path './obj/*' \
     ! -path './Schema/*' -exec cp --parents {} "$MODULE/" \;)
 sqlite3 "$SITE/App_Data/LanraVexGallery.db" < "$ROOT/src/Schema/LanraVexGallery.sql"
@@ -51,6 +55,10 @@ http {
     }
 }
 CONF
+
+nohup mono "$ROOT/stubs/Services/bin/Debug/net48/Services.exe" "$SERVICES_PORT" "$ROOT/stubs/Services/services.xml" \
+    "$RUN/services" > "$RUN/services.log" 2>&1 &
+echo $! > "$RUN/services.pid"
 
 nohup fastcgi-mono-server4 --applications=/:"$SITE" --socket=tcp:127.0.0.1:$FCGI_PORT \
     --logfile="$RUN/fastcgi.log" --loglevels=Error > "$RUN/fastcgi.out" 2>&1 &

@@ -74,13 +74,13 @@ namespace LanraVex.Modules.LanraVexGallery
                 // key. SHOWPERMISSIONSETTINGS passes the gallery ID itself.
                 gvGalleries.SelectedIndex = Convert.ToInt32(e.CommandArgument);
                 hfMainSelectedGallery.Value = gvGalleries.SelectedDataKey.Value.ToString();
-                ChangeManagmentSection("pnlUpload");
+                ChangeManagmentSection("hfCurrentManagment_Galleries_Add_Category");
                 hfCurrentManagment.Value = "pnlUpload";
 
                 pnlGalleryContentLocalization.Visible = true;
                 string language = Localization.GetString("LanraVexGallery_LabelSelectLanguages", LocalResourceFile);
                 ddlGalleryLocalizationSelectLanguage.Items.Clear();
-                ddlGalleryLocalizationSelectLanguage.Items.Add(new ListItem(language, ""));
+                ddlGalleryLocalizationSelectLanguage.Items.Add(new ListItem(language, "[ALL]"));
 
                 LocaleController lc = new LocaleController();
                 Dictionary<string, Locale> portalLocales = lc.GetLocales(PortalId);
@@ -142,7 +142,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 // Show gallery standard management section
                 gvGalleries.SelectedIndex = int.Parse(e.CommandArgument.ToString());
                 hfMainSelectedGallery.Value = gvGalleries.SelectedDataKey.Value.ToString();
-                ChangeManagmentSection("pnlManage");
+                ChangeManagmentSection("hfCurrentManagment_Media_Manage");
             }
             else if (e.CommandName == "SHOWPERMISSIONSETTINGS")
             {
@@ -189,7 +189,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 cbGalleryApproved.Checked = gi.Approved;
                 lblPermissionsGalleryName.Text = gi.Title;
 
-                ChangeManagmentSection("pnlUpload");
+                ChangeManagmentSection("hfCurrentManagment_Galleries_Add_Category");
                 hfCurrentManagment.Value = "pnlUpload";
 
                 pnlGalleryPermissionSettings.Visible = true;
@@ -242,7 +242,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     lblMedidaManagerMessage.Text = Localization.GetString("LanraVexGallery_MessageMediaCopied", LocalResourceFile);
                     lblMedidaManagerMessage.CssClass = "Normal";
                     CacheController.ClearGalleryCache();
-                    ChangeManagmentSection("pnlManage");
+                    ChangeManagmentSection("hfCurrentManagment_Media_Manage");
 
                 }
             }
@@ -479,7 +479,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     Localization.GetString("LanraVexGallery_MessageMediaMoved", LocalResourceFile);
                 lblMedidaManagerMessage.CssClass = "Normal";
 
-                ChangeManagmentSection("pnlManage");
+                ChangeManagmentSection("hfCurrentManagment_Media_Manage");
 
             }
             else

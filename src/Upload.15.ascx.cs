@@ -385,7 +385,7 @@ namespace LanraVex.Modules.LanraVexGallery
         protected void btnContentLocalizationClose_Click(object sender, EventArgs e)
         {
             gvGalleryImages.SelectedIndex = -1;
-            ChangeManagmentSection("ManageImage");
+            ChangeManagmentSection("hfCurrentManagment_Media_Manage");
             Page.SetFocus(gvGalleryImages);
             gvGalleryImages.Focus();
         }

@@ -69,7 +69,7 @@ namespace LanraVex.Modules.LanraVexGallery
      
         protected void btnGalleryLocalizationClose_Click(object sender, EventArgs e)
         {
-            ChangeManagmentSection("Main");
+            ChangeManagmentSection("hfCurrentManagment_Galleries_Add");
             gvGalleries.SelectedIndex = -1;
         }
 

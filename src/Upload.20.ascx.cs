@@ -527,7 +527,7 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             // Returns to the gallery list section and clears the selection so no gallery stays
             // highlighted.
-            ChangeManagmentSection("1");
+            ChangeManagmentSection("hfCurrentManagment_Galleries_Add");
             gvGalleries.SelectedIndex = -1;
         }
 

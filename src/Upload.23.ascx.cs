@@ -307,8 +307,8 @@ namespace LanraVex.Modules.LanraVexGallery
                 hfMainSelectedGallery.Value = galleryId;
                 lblSelCatNameAtMediaManager.Text = DataAcess.SelectCatName(Convert.ToInt32(hfMainSelectedCategory.Value));
                 ddlCategoryMove.DataBind();
-                ChangeManagmentSection("Galleries");
-                ChangeManagmentSection("Media");
+                ChangeManagmentSection("hfCurrentManagment_Galleries_Add");
+                ChangeManagmentSection("hfCurrentManagment_Media_Manage");
             }
         }
     }

@@ -30,17 +30,17 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             switch (hfCurrentManagment.Value)
             {
-                case "FromDesktop":
-                    ChangeManagmentSection("FromFlikr");
+                case "hfCurrentManagment_Galleries_Add":
+                    ChangeManagmentSection("hfCurrentManagment_Galleries_Select");
                     break;
-                case "FromFlikr":
-                    ChangeManagmentSection("FromMobileDevice");
+                case "hfCurrentManagment_Media_Manage":
+                    ChangeManagmentSection("hfCurrentManagment_Galleries_Add");
                     break;
-                case "FromMobileDevice":
-                    ChangeManagmentSection("FromDesktop");
+                case "hfCurrentManagment_Media_Edit":
+                    ChangeManagmentSection("hfCurrentManagment_Media_Manage");
                     break;
-                case "Audio":
-                    ChangeManagmentSection("FromDesktop");
+                case "pnlUpload":
+                    ChangeManagmentSection("hfCurrentManagment_Galleries_Add");
                     break;
             }
         }
@@ -81,7 +81,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         Encoding.UTF8.GetBytes(
                             fb.SerializeJson(new
                                 {
-                                   returnUrl = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Host+"/DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=" + ModuleId + UserId),
+                                   returnUrl = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Authority+"/DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=" + ModuleId + UserId),
                                     
                                     someState = Guid.NewGuid().ToString()
                                 }
@@ -90,7 +90,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     client_id = portalSettings.FacebookAppID,
                     client_secret = portalSettings.FacebookAppSecret,
-                    redirect_uri = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Host+"/DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=" + ModuleId + UserId),
+                    redirect_uri = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Authority+"/DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=" + ModuleId + UserId),
                                 
                     response_type = "code",
                     scope = "user_photos,offline_access,publish_stream,read_stream",

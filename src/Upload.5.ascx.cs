@@ -175,7 +175,7 @@ namespace LanraVex.Modules.LanraVexGallery
         protected void gvGalleries_SelectedIndexChanged(object sender, EventArgs e)
         {
             hfMainSelectedGallery.Value = gvGalleries.SelectedDataKey.Value.ToString();
-            ChangeManagmentSection("mediamanager");
+            ChangeManagmentSection("hfCurrentManagment_Media_Manage");
 
         }
 
@@ -263,7 +263,7 @@ namespace LanraVex.Modules.LanraVexGallery
         protected void gvCategories_SelectedIndexChanged(object sender, EventArgs e)
         {
             hfMainSelectedCategory.Value = gvCategories.SelectedDataKey.Value.ToString();
-            ChangeManagmentSection("catmanager");
+            ChangeManagmentSection("hfCurrentManagment_Galleries_Add");
         }
 
         protected void btnMoveGallery_Click(object sender, EventArgs e)

@@ -7,7 +7,8 @@ namespace LanraVex.Modules.LanraVexGallery
     {
         /// <summary>
         /// Loads the settings of this portal and module on every request, and opens the category
-        /// section on the first one.
+        /// section on the first one; in community mode the community categories take the place of
+        /// the category section.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -20,6 +21,12 @@ namespace LanraVex.Modules.LanraVexGallery
             if (!IsPostBack)
             {
                 ChangeManagmentSection("hfCurrentManagment_Galleries_Select");
+                if (CommunityMode)
+                {
+                    repCommunityModeCats.Visible = true;
+                    pnlCategoryManagment.Visible = false;
+                    pnlLastModGals.Visible = false;
+                }
             }
         }
     }

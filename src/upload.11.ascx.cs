@@ -382,7 +382,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 hfEditorMediaID.Value = e.CommandArgument.ToString();
 
                 //Change to Edit Window
-                ChangeManagmentSection("IsEditMedia");
+                ChangeManagmentSection("hfCurrentManagment_Media_Edit");
             }
             else if (e.CommandName == "MoveMediaSingle")
             {
@@ -391,7 +391,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 hfMultiMediaMoveList.Value = "";
                 // Here the command argument is a row index, not a media id.
                 gvGalleryImages.SelectedIndex = Convert.ToInt32(e.CommandArgument);
-                ChangeManagmentSection("IsMultiEditMedia");
+                ChangeManagmentSection("hfCurrentManagment_MoveMedia");
             }
             else if (e.CommandName == "MoveMedia")
             {
@@ -428,7 +428,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 }
                 else
                 {
-                    ChangeManagmentSection("IsMultiEditMedia");
+                    ChangeManagmentSection("hfCurrentManagment_MoveMedia");
                 }
             }
             else if (e.CommandName == "MoveUp")
@@ -475,7 +475,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 hfEditorMediaID.Value = e.CommandArgument.ToString();
                 // The rotation is reset so a new image edit starts from no rotation.
                 hfImageEditRotateValue.Value = "0";
-                ChangeManagmentSection("IsEditImage");
+                ChangeManagmentSection("hfCurrentManagment_Media_Edit");
             }
         }
 
@@ -509,7 +509,7 @@ namespace LanraVex.Modules.LanraVexGallery
         protected void btnMMMoveCancel_Click(object sender, EventArgs e)
         {
             gvGalleryImages.SelectedIndex = -1;
-            ChangeManagmentSection("IsGalleryEditMedia");
+            ChangeManagmentSection("hfCurrentManagment_Media_Manage");
         }
 
         /// <summary>

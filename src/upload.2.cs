@@ -122,7 +122,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 // the galleries section reads the selected category from there on later postbacks.
                 gvCategories.SelectedIndex = int.Parse(e.CommandArgument.ToString());
                 hfMainSelectedCategory.Value = gvCategories.SelectedDataKey.Value.ToString();
-                this.ChangeManagmentSection("GalleriesManagment");
+                this.ChangeManagmentSection("hfCurrentManagment_Galleries_Add");
             }
             else if (e.CommandName == "CategoryPermissions")
             {

@@ -86,12 +86,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
             foreach (GridViewRow r in gvGalleryRolePermisionSettings.Rows)
             {
-                HiddenField hf = (HiddenField)r.FindControl("hfRoleCatPermRoleID");
+                HiddenField hf = (HiddenField)r.FindControl("hfRoleID");
                 int roleID = 0;
                 if (hf != null && Int32.TryParse(hf.Value, out roleID))
                 {
-                    CheckBox edit = (CheckBox)r.FindControl("cbRoleEditGallery");
-                    CheckBox c = (CheckBox)r.FindControl("cbRoleViewGallery");
+                    CheckBox edit = (CheckBox)r.FindControl("cbGalleryEditRole");
+                    CheckBox c = (CheckBox)r.FindControl("cbGalleryViewRole");
 
                     // This follows the same ordering and inheritance rules as the category grid.
                     // It relies on the administrators row being inserted at index 0 in
@@ -133,7 +133,7 @@ namespace LanraVex.Modules.LanraVexGallery
            
                 if (e.Row.RowType == DataControlRowType.DataRow)
                 {
-                    HiddenField hf = (HiddenField)e.Row.FindControl("hfRoleCatPermRoleID");
+                    HiddenField hf = (HiddenField)e.Row.FindControl("hfRoleName");
 
                     if (hf != null)
                     {
@@ -143,7 +143,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         if (hf.Value == this.PortalSettings.AdministratorRoleName)
                         {
                             
-                            CheckBox c = (CheckBox)e.Row.FindControl("cbRoleEditGallery");
+                            CheckBox c = (CheckBox)e.Row.FindControl("cbGalleryEditRole");
                             
                             if (c != null)
                             {
@@ -152,7 +152,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 c.Enabled = false;
                             }
 
-                            c = (CheckBox)e.Row.FindControl("cbRoleViewGallery");
+                            c = (CheckBox)e.Row.FindControl("cbGalleryViewRole");
                             if (c != null)
                             {
                             
@@ -186,14 +186,14 @@ namespace LanraVex.Modules.LanraVexGallery
                         userData.Tables.Add("UserData");
                         userData.Tables[0].Columns.Add("UserID", typeof(int));
                         userData.Tables[0].Columns.Add("Username", typeof(string));
-                        userData.Tables[0].Columns.Add("ViewPermission", typeof(bool));
-                        userData.Tables[0].Columns.Add("EditPermission", typeof(bool));
+                        userData.Tables[0].Columns.Add("CanView", typeof(bool));
+                        userData.Tables[0].Columns.Add("CanEdit", typeof(bool));
 
                         int currentUserID = 0;
 
                         foreach (GridViewRow r in gvGalleryUserPermisionSettings.Rows)
                         {
-                            HiddenField hf = (HiddenField)r.FindControl("hfUserPermCatUserID");
+                            HiddenField hf = (HiddenField)r.FindControl("hfUserID");
 
                             // Rows whose hidden id does not parse are dropped from the rebuilt
                             // grid, as is the row matching deleteUserID. If several rows share
@@ -205,11 +205,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                     DataRow dr = userData.Tables[0].NewRow();
 
                                     dr["UserID"] = currentUserID;
-                                    dr["Username"] = ((HiddenField)r.FindControl("hfUserPermCatUsername")).Value;
+                                    dr["Username"] = ((HiddenField)r.FindControl("hfUserName")).Value;
 
-                                    dr["ViewPermission"] = ((CheckBox)r.FindControl("cbUserViewGallery")).Checked;
+                                    dr["CanView"] = ((CheckBox)r.FindControl("cbGalleryUserViewEnabled")).Checked;
 
-                                    dr["EditPermission"] = ((CheckBox)r.FindControl("cbUserEditGallery")).Checked;
+                                    dr["CanEdit"] = ((CheckBox)r.FindControl("cbGalleryUserEditEnabled")).Checked;
 
 
                                     userData.Tables[0].Rows.Add(dr);
@@ -624,7 +624,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     // requests created afterwards.
                     ServicePointManager.Expect100Continue = false;
 
-                    HttpWebRequest wrGETURL = (HttpWebRequest) WebRequest.Create("https://upload.wistia.com/");
+                    HttpWebRequest wrGETURL = (HttpWebRequest) WebRequest.Create(portalSettings.WistiaUploadUrl);
 
                    wrGETURL.Method = "POST";
                    wrGETURL.Expect = string.Empty;

@@ -7,12 +7,32 @@
             <asp:ControlParameter Name="portalId" Type="Int32" ControlID="lblPortalID" PropertyName="Text" />
         </SelectParameters>
     </asp:ObjectDataSource>
-    <asp:ObjectDataSource ID="odsMoveCategories" runat="server" />
+    <asp:ObjectDataSource ID="odsMoveCategories" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectMoveCategories" OnSelecting="odsMoveCategories_Selecting">
+        <SelectParameters>
+            <asp:ControlParameter Name="portalId" Type="Int32" ControlID="lblPortalID" PropertyName="Text" />
+            <asp:Parameter Name="userId" Type="Int32" DefaultValue="-1" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsMoveGalleries" runat="server" />
     <asp:ObjectDataSource ID="odsMoveGalleriesByUserID" runat="server" />
-    <asp:ObjectDataSource ID="odsGalleries" runat="server" />
-    <asp:ObjectDataSource ID="odsTopGalleris" runat="server" />
-    <asp:ObjectDataSource ID="odsCommunityCategories" runat="server" />
+    <asp:ObjectDataSource ID="odsGalleries" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectGalleries" UpdateMethod="UpdateGallery" DeleteMethod="DeleteGallery" OnSelecting="odsGalleries_Selecting" OnSelected="odsGalleries_Selected">
+        <SelectParameters>
+            <asp:Parameter Name="categoryId" Type="Int32" DefaultValue="-1" />
+            <asp:Parameter Name="userId" Type="Int32" DefaultValue="-1" />
+            <asp:Parameter Name="byUser" Type="String" DefaultValue="" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
+    <asp:ObjectDataSource ID="odsTopGalleris" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectLastModifiedGalleries" OnSelecting="odsTopGalleris_Selecting">
+        <SelectParameters>
+            <asp:ControlParameter Name="portalId" Type="Int32" ControlID="lblPortalID" PropertyName="Text" />
+            <asp:ControlParameter Name="count" Type="Int32" ControlID="ddlNumLastGals" PropertyName="SelectedValue" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
+    <asp:ObjectDataSource ID="odsCommunityCategories" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectCategories" OnSelecting="odsCommunityCategories_Selecting">
+        <SelectParameters>
+            <asp:ControlParameter Name="portalId" Type="Int32" ControlID="lblPortalID" PropertyName="Text" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsGalleryImages" runat="server" />
     <asp:HiddenField ID="hfCategoriesByUserID" runat="server" />
     <asp:HiddenField ID="hfGalleriesByUserID" runat="server" />
@@ -27,19 +47,19 @@
                     <asp:Label ID="lblManagmentSectionTitle" runat="server" />
                 </li>
             </ul>
-            <asp:Repeater ID="repCommunityModeCats" runat="server" Visible="false">
-                <ItemTemplate></ItemTemplate>
+            <asp:Repeater ID="repCommunityModeCats" runat="server" Visible="false" DataSourceID="odsCommunityCategories" OnItemCommand="repCommunityModeCats_ItemCommand">
+                <ItemTemplate><asp:LinkButton ID="lbTitle" runat="server" CssClass="MenuItem" CommandName="OpenCategory" CommandArgument='<%# Eval("Category_ID") %>' Text='<%# Eval("Title") %>' CausesValidation="false" /></ItemTemplate>
             </asp:Repeater>
             <asp:LinkButton ID="btnBackManagment" runat="server" OnClick="btnBackManagment_Click" CausesValidation="false" />
             <asp:HyperLink ID="hlClose" runat="server" Text="Close" />
         </asp:Panel>
         <asp:Panel ID="pnlLastModGals" runat="server">
             <asp:Label ID="lblLastModifiedGalleriesTitle" runat="server" Text="Last modified galleries" />
-            <asp:Repeater ID="dlLastModified" runat="server">
-                <ItemTemplate></ItemTemplate>
+            <asp:Repeater ID="dlLastModified" runat="server" DataSourceID="odsTopGalleris" OnItemCommand="dlLastModified_ItemCommand">
+                <ItemTemplate><asp:LinkButton ID="lbOpenGallery" runat="server" CommandName="OpenGallery" CommandArgument='<%# Eval("Gallery_ID") %>' Text='<%# Eval("Title") %>' CausesValidation="false" /></ItemTemplate>
             </asp:Repeater>
             <dnn:LabelControl ID="lblNumberOfLastModifiedGalleriesPerPage" runat="server" Text="Galleries shown" />
-            <asp:DropDownList ID="ddlNumLastGals" runat="server">
+            <asp:DropDownList ID="ddlNumLastGals" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlNumLastGals_SelectedIndexChanged">
                 <asp:ListItem Value="5">5</asp:ListItem>
                 <asp:ListItem Value="10">10</asp:ListItem>
                 <asp:ListItem Value="20">20</asp:ListItem>
@@ -178,7 +198,7 @@
             <asp:Label ID="lblGalleriesNumber" runat="server" />
             <asp:Panel ID="pnlAddGallery" runat="server">
                 <asp:Label ID="lblAddNewGallery" runat="server" Text="Add new gallery" />
-                <asp:RequiredFieldValidator ID="rfvEnterNewGalleryName" runat="server" ControlToValidate="tbAddGallery" Text="*" />
+                <asp:RequiredFieldValidator ID="rfvEnterNewGalleryName" runat="server" ControlToValidate="tbAddGallery" ValidationGroup="AddGallery" Text="*" />
                 <dnn:LabelControl ID="lblEnterNewGalleryName" runat="server" Text="Enter new gallery name" />
                 <asp:TextBox ID="tbAddGallery" runat="server" />
                 <dnn:LabelControl ID="lblEnterNewGalleryDescription" runat="server" Text="Enter new gallery description" />
@@ -189,13 +209,18 @@
                 </div>
                 <div id="trGallerysharing" runat="server">
                     <dnn:LabelControl ID="lblJournalSharing" runat="server" Text="Journal sharing" />
-                    <asp:DropDownList ID="ddlPostToJournal" runat="server" />
+                    <asp:DropDownList ID="ddlPostToJournal" runat="server">
+                        <asp:ListItem Value="4" Text="Everybody" />
+                        <asp:ListItem Value="3" Text="Signed-in users" />
+                        <asp:ListItem Value="2" Text="Friends and groups" />
+                        <asp:ListItem Value="1" Text="Only me" />
+                    </asp:DropDownList>
                     <div id="pnlSocialSecuritySelect" runat="server">
                         <dnn:LabelControl ID="lblGallerySocialGroupsCreate" runat="server" Text="Gallery social groups create" />
                         <asp:ListBox ID="lbSocialSecurityGroups" runat="server" SelectionMode="Multiple" />
                     </div>
                 </div>
-                <asp:LinkButton ID="btnAddGallery" runat="server" Text="Add gallery" />
+                <asp:LinkButton ID="btnAddGallery" runat="server" Text="Add gallery" OnClick="btnAddGallery_Click" ValidationGroup="AddGallery" />
             </asp:Panel>
             <asp:Label ID="lblSelectedCatategory" runat="server" Text="Selected category" />
             <div id="tblSelCatInGalleries" runat="server">
@@ -203,25 +228,98 @@
             </div>
             <asp:Label ID="lblGalleryStatusMessage" runat="server" />
             <asp:Label ID="lblNoGalleryItems" runat="server" />
-            <asp:GridView ID="gvGalleries" runat="server" />
+            <asp:GridView ID="gvGalleries" runat="server" DataSourceID="odsGalleries" DataKeyNames="Gallery_ID" AutoGenerateColumns="false" AllowPaging="true" PageSize="10" ShowFooter="true" OnRowCommand="gvGalleries_RowCommand" OnPreRender="gvGalleries_PreRender" OnSelectedIndexChanged="gvGalleries_SelectedIndexChanged" OnRowUpdated="gvGalleries_RowUpdated" OnRowDeleting="gvGalleries_RowDeleting" OnRowDeleted="gvGalleries_RowDeleted">
+                <Columns>
+                    <asp:TemplateField HeaderText="Position">
+                        <ItemTemplate>
+                            <asp:CheckBox ID="myCheckBox" runat="server" />
+                            <asp:HiddenField ID="hfRowGalleryID" runat="server" Value='<%# Eval("Gallery_ID") %>' />
+                            <asp:HiddenField ID="hfCategoryID" runat="server" Value='<%# Eval("Gallery_ID") %>' />
+                            <asp:TextBox ID="tbRowGalleryPos" runat="server" Text='<%# Eval("Position") %>' />
+                            <asp:LinkButton ID="lbPosUp" runat="server" CommandName="UP" CommandArgument='<%# Eval("Gallery_ID") %>' CausesValidation="false" Text="Up" />
+                            <asp:LinkButton ID="lbPosLow" runat="server" CommandName="DOWN" CommandArgument='<%# Eval("Gallery_ID") %>' CausesValidation="false" Text="Down" />
+                        </ItemTemplate>
+                        <FooterTemplate>
+                            <asp:LinkButton ID="btnGallerySavePositions" runat="server" OnClick="btnGallerySavePositions_Click" CausesValidation="false" Text="Save positions" />
+                            <asp:LinkButton ID="btnCatPosRearange" runat="server" OnClick="btnCatPosRearange_Click" CausesValidation="false" Text="Renumber positions" />
+                            <asp:LinkButton ID="lbMoveGalleries" runat="server" OnClick="lbMoveGalleries_Click" CausesValidation="false" Text="Move or copy the checked galleries" />
+                            <asp:Panel ID="pnlMultiMove" runat="server" Visible="false">
+                                <asp:DropDownList ID="ddlMoveCategory" runat="server" DataSourceID="odsCategories" DataTextField="Title" DataValueField="Category_ID" />
+                                <asp:LinkButton ID="btnmove" runat="server" OnClick="btnmove_Click" CausesValidation="false" Text="Move" />
+                                <asp:LinkButton ID="btnCopy" runat="server" OnClick="btnCopy_Click" CausesValidation="false" Text="Copy" />
+                                <asp:LinkButton ID="btnCancelMultipleGalleryMove" runat="server" OnClick="btnCancelMultipleGalleryMove_Click" CausesValidation="false" Text="Cancel" />
+                            </asp:Panel>
+                        </FooterTemplate>
+                    </asp:TemplateField>
+                    <asp:BoundField DataField="Title" HeaderText="Title" />
+                    <asp:BoundField DataField="Description" HeaderText="Description" />
+                    <asp:CommandField ShowEditButton="true" ShowDeleteButton="true" CausesValidation="false" />
+                    <asp:TemplateField>
+                        <ItemTemplate>
+                            <asp:LinkButton ID="lbGallerySelect" runat="server" CommandName="Select" CausesValidation="false" Text="Open" />
+                            <asp:LinkButton ID="lbGalleryManage" runat="server" CommandName="MANAGE" CommandArgument='<%# Container.DisplayIndex %>' CausesValidation="false" Text="Media" />
+                            <asp:LinkButton ID="lbGalleryLocalize" runat="server" CommandName="UPLOAD" CommandArgument='<%# Container.DisplayIndex %>' CausesValidation="false" Text="Localize" />
+                            <asp:LinkButton ID="lbGalleryPermissions" runat="server" CommandName="SHOWPERMISSIONSETTINGS" CommandArgument='<%# Eval("Gallery_ID") %>' CausesValidation="false" Text="Dates and permissions" />
+                        </ItemTemplate>
+                    </asp:TemplateField>
+                </Columns>
+            </asp:GridView>
             <asp:Panel ID="pnlGalleryPermissionSettings" runat="server" Visible="false">
                 <div id="pnlGalleryPermissions" runat="server">
                     <asp:Label ID="lblGalleryPermissionsSettingTitle" runat="server" Text="Gallery permissions setting title" />
                     <asp:Label ID="lblPermissinsGalleryNameTitle" runat="server" Text="Permissions gallery name title" />
                     <asp:Label ID="lblPermissionsGalleryName" runat="server" />
-                    <asp:GridView ID="gvGalleryRolePermisionSettings" runat="server" />
-                    <asp:GridView ID="gvGalleryUserPermisionSettings" runat="server" />
+                    <asp:GridView ID="gvGalleryRolePermisionSettings" runat="server" AutoGenerateColumns="false" OnRowDataBound="gvGalleryRolePermisionSettings_RowDataBound" OnDataBound="gvGalleryRolePermisionSettings_DataBound">
+                        <Columns>
+                            <asp:TemplateField HeaderText="Role">
+                                <ItemTemplate>
+                                    <asp:HiddenField ID="hfRoleID" runat="server" Value='<%# Eval("RoleID") %>' />
+                                    <asp:HiddenField ID="hfRoleName" runat="server" Value='<%# Eval("RoleName") %>' />
+                                    <%# Eval("RoleName") %>
+                                </ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField HeaderText="View">
+                                <ItemTemplate><asp:CheckBox ID="cbGalleryViewRole" runat="server" Checked='<%# Eval("ViewPermission") %>' /></ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField HeaderText="Edit">
+                                <ItemTemplate><asp:CheckBox ID="cbGalleryEditRole" runat="server" Checked='<%# Eval("EditPermission") %>' /></ItemTemplate>
+                            </asp:TemplateField>
+                        </Columns>
+                    </asp:GridView>
+                    <asp:GridView ID="gvGalleryUserPermisionSettings" runat="server" AutoGenerateColumns="false" OnRowCommand="gvGalleryUserPermisionSettings_RowCommand">
+                        <Columns>
+                            <asp:TemplateField HeaderText="User">
+                                <ItemTemplate>
+                                    <asp:HiddenField ID="hfUserID" runat="server" Value='<%# Eval("UserID") %>' />
+                                    <asp:HiddenField ID="hfUserName" runat="server" Value='<%# Eval("Username") %>' />
+                                    <%# Eval("Username") %>
+                                </ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField HeaderText="View">
+                                <ItemTemplate><asp:CheckBox ID="cbGalleryUserViewEnabled" runat="server" Checked='<%# Eval("CanView") %>' /></ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField HeaderText="Edit">
+                                <ItemTemplate><asp:CheckBox ID="cbGalleryUserEditEnabled" runat="server" Checked='<%# Eval("CanEdit") %>' /></ItemTemplate>
+                            </asp:TemplateField>
+                            <asp:TemplateField>
+                                <ItemTemplate><asp:LinkButton ID="lbDeleteGalleryUser" runat="server" CommandName="DeleteUserRecord" CommandArgument='<%# Eval("UserID") %>' CausesValidation="false" Text="Remove" /></ItemTemplate>
+                            </asp:TemplateField>
+                        </Columns>
+                    </asp:GridView>
                 </div>
                 <asp:Label ID="lblGalleryAdduserMessage" runat="server" />
                 <asp:Label ID="lblGalleryUsernameToAdd" runat="server" Text="Gallery username to add" />
                 <asp:TextBox ID="tbGalleryUserNameToAdd" runat="server" />
-                <asp:LinkButton ID="lbGalleryUsernameAddPermissions" runat="server" Text="Gallery username add permissions" />
+                <asp:LinkButton ID="lbGalleryUsernameAddPermissions" runat="server" Text="Gallery username add permissions" OnClick="lbGalleryUsernameAddPermissions_Click" CausesValidation="false" />
                 <asp:HiddenField ID="hfPermissionsGalleryID" runat="server" />
                 <asp:HiddenField ID="hfGalleryRolesAndPermisionsView" runat="server" />
                 <asp:HiddenField ID="hfGalleryRolesAndPermisionsEdit" runat="server" />
                 <asp:Label ID="lblGalleryActiveTitle" runat="server" Text="Gallery active title" />
                 <dnn:LabelControl ID="lblGalleryActiveMode" runat="server" Text="Gallery active mode" />
-                <asp:RadioButtonList ID="rblGalleryActiveMode" runat="server" />
+                <asp:RadioButtonList ID="rblGalleryActiveMode" runat="server">
+                    <asp:ListItem Value="True" Text="Active" Selected="True" />
+                    <asp:ListItem Value="False" Text="Not active" />
+                </asp:RadioButtonList>
                 <dnn:LabelControl ID="lblGalleryApproved" runat="server" Text="Gallery approved" />
                 <asp:CheckBox ID="cbGalleryApproved" runat="server" />
                 <asp:Label ID="lblGalleryDatesSettingTitle" runat="server" Text="Gallery dates setting title" />
@@ -229,16 +327,16 @@
                 <asp:TextBox ID="tbPublishDate" runat="server" />
                 <asp:Label ID="lblPubDateError" runat="server" />
                 <asp:TextBox ID="tbPublishTime" runat="server" />
-                <asp:RegularExpressionValidator ID="revPublishTIme" runat="server" ControlToValidate="tbPublishTime" Text="*" />
+                <asp:RegularExpressionValidator ID="revPublishTIme" runat="server" ControlToValidate="tbPublishTime" ValidationExpression="\d{1,2}:\d{2}" ValidationGroup="GalleryDates" Text="*" />
                 <dnn:LabelControl ID="lblGalleryExpireDate" runat="server" Text="Gallery expire date" />
                 <asp:TextBox ID="tbExpireDate" runat="server" />
                 <asp:Label ID="lblExpireDateError" runat="server" />
                 <asp:TextBox ID="tbExpireTime" runat="server" />
-                <asp:RegularExpressionValidator ID="revPublishTIme0" runat="server" ControlToValidate="tbExpireTime" Text="*" />
+                <asp:RegularExpressionValidator ID="revPublishTIme0" runat="server" ControlToValidate="tbExpireTime" ValidationExpression="\d{1,2}:\d{2}" ValidationGroup="GalleryDates" Text="*" />
                 <asp:Label ID="lblGalleryDatesPermissionsSaveMessage" runat="server" />
                 <asp:Label ID="lblMainDateMessage" runat="server" />
-                <asp:LinkButton ID="btnSaveGalleryPermissions" runat="server" Text="Save gallery permissions" />
-                <asp:LinkButton ID="btnGalleryPermissionsClose" runat="server" Text="Gallery permissions close" />
+                <asp:LinkButton ID="btnSaveGalleryPermissions" runat="server" Text="Save gallery permissions" OnClick="btnSaveGalleryPermissions_Click" ValidationGroup="GalleryDates" />
+                <asp:LinkButton ID="btnGalleryPermissionsClose" runat="server" Text="Gallery permissions close" OnClick="btnGalleryPermissionsClose_Click" CausesValidation="false" />
             </asp:Panel>
             <asp:Panel ID="pnlGalleryContentLocalization" runat="server" Visible="false">
                 <asp:Label ID="lblGalleryContentLocalization" runat="server" Text="Gallery content localization" />
@@ -251,31 +349,42 @@
                 <asp:Label ID="lblGalleryLocalizationLocalizedLanguages" runat="server" Text="Gallery localization localized languages" />
                 <asp:Label ID="lblGalleryLocalizationLocalizedLanguagesList" runat="server" />
                 <dnn:LabelControl ID="lblGalleryLocalizationSelectLanguage" runat="server" Text="Gallery localization select language" />
-                <asp:DropDownList ID="ddlGalleryLocalizationSelectLanguage" runat="server" />
+                <asp:DropDownList ID="ddlGalleryLocalizationSelectLanguage" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlGalleryLocalizationSelectLanguage_SelectedIndexChanged" />
                 <dnn:LabelControl ID="lblGalleryLocalizationTitle" runat="server" Text="Gallery localization title" />
                 <asp:TextBox ID="tbGalleryLocalizationTitle" runat="server" />
-                <asp:LinkButton ID="btnGalleryLocalizationCopyDefault" runat="server" Text="Gallery localization copy default" />
+                <asp:LinkButton ID="btnGalleryLocalizationCopyDefault" runat="server" Text="Gallery localization copy default" OnClick="btnGalleryLocalizationCopyDefault_Click" CausesValidation="false" />
                 <dnn:LabelControl ID="lblGalleryLocalizationDescription" runat="server" Text="Gallery localization description" />
                 <dnn:TextEditor ID="txtGalleryLocalizationDescription" runat="server" />
                 <asp:Label ID="lblGallerLocalizationMessage" runat="server" />
-                <asp:LinkButton ID="btnGalleryLocalizationUpdate" runat="server" Text="Gallery localization update" />
-                <asp:LinkButton ID="btnGalleryLocalizationClose" runat="server" Text="Gallery localization close" />
+                <asp:LinkButton ID="btnGalleryLocalizationUpdate" runat="server" Text="Gallery localization update" OnClick="btnGalleryLocalizationUpdate_Click" CausesValidation="false" />
+                <asp:LinkButton ID="btnGalleryLocalizationClose" runat="server" Text="Gallery localization close" OnClick="btnGalleryLocalizationClose_Click" CausesValidation="false" />
             </asp:Panel>
             <div id="tblNumOfGalSelect" runat="server">
                 <asp:Panel ID="pnlGalleryViewOptions" runat="server">
                     <dnn:LabelControl ID="lblNumberofGalleriesPerPage" runat="server" Text="Number of galleries per page" />
-                    <asp:DropDownList ID="ddlNumOfGalSelect" runat="server" />
+                    <asp:DropDownList ID="ddlNumOfGalSelect" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlNumOfGalSelect_SelectedIndexChanged">
+                        <asp:ListItem Value="10">10</asp:ListItem>
+                        <asp:ListItem Value="20">20</asp:ListItem>
+                        <asp:ListItem Value="50">50</asp:ListItem>
+                    </asp:DropDownList>
                 </asp:Panel>
             </div>
         </asp:Panel>
         <asp:Panel ID="pnlMediaManagerWrapper" runat="server" Visible="false">
+            <asp:LinkButton ID="Button1" runat="server" OnClick="Button1_Click1" CausesValidation="false" Text="Close the media manager" />
+            <asp:LinkButton ID="bntClose" runat="server" OnClick="bntClose_Click" CausesValidation="false" Text="Close" />
             <asp:Panel ID="pnlMediaListingWrapper" runat="server">
                 <asp:Label ID="lblMediaManagerTitle" runat="server" Text="Media manager title" />
                 <asp:Label ID="lblAddEditDelete" runat="server" Text="Add edit delete" />
                 <asp:Label ID="lblImagesVideoAudio" runat="server" Text="Images video audio" />
                 <div id="pnlUserGalleryPrivacy" runat="server">
                     <dnn:LabelControl ID="dnnUserGalleryPrivacy" runat="server" Text="User gallery privacy" />
-                    <asp:DropDownList ID="ddlPostToJournalSettings" runat="server" />
+                    <asp:DropDownList ID="ddlPostToJournalSettings" runat="server">
+                        <asp:ListItem Value="NO" Text="Not shared" />
+                        <asp:ListItem Value="AllFollowers" Text="All followers" />
+                        <asp:ListItem Value="3rdParty" Text="My followers" />
+                        <asp:ListItem Value="AllMinusAmFollowing" Text="All but those I follow" />
+                    </asp:DropDownList>
                     <table>
                         <tr id="divGalleryGroups" runat="server">
                             <td>
@@ -287,16 +396,16 @@
                     <table>
                         <tr id="trSaveGallerySharing" runat="server">
                             <td>
-                                <asp:LinkButton ID="btnSaveGallerySharing" runat="server" Text="Save gallery sharing" />
+                                <asp:LinkButton ID="btnSaveGallerySharing" runat="server" Text="Save gallery sharing" OnClick="btnSaveGallerySharing_Click" CausesValidation="false" />
                             </td>
                         </tr>
                     </table>
                 </div>
                 <div id="movecopyGal" runat="server">
                     <asp:Label ID="lblMoveCopyTitle" runat="server" Text="Move copy title" />
-                    <asp:DropDownList ID="ddlCategoryMove" runat="server" />
-                    <asp:LinkButton ID="btncopy0" runat="server" Text="Copy" />
-                    <asp:LinkButton ID="btnmove0" runat="server" Text="Move" />
+                    <asp:DropDownList ID="ddlCategoryMove" runat="server" DataSourceID="odsMoveCategories" DataTextField="Title" DataValueField="Category_ID" />
+                    <asp:LinkButton ID="btncopy0" runat="server" Text="Copy" OnClick="btncopy_Click" CausesValidation="false" />
+                    <asp:LinkButton ID="btnmove0" runat="server" Text="Move" OnClick="btnMoveGallery_Click" CausesValidation="false" />
                 </div>
                 <div id="showCatName" runat="server">
                     <asp:Label ID="lblSelectedCatName" runat="server" Text="Selected category name" />

@@ -1,9 +1,16 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Web;
+using DotNetNuke.Entities.Portals;
+using LanraVex.Modules.LanraVexGallery.Common;
+using Newtonsoft.Json.Linq;
 
 namespace LanraVex.Modules.LanraVexGallery.ApiIntegration
 {
     /// <summary>
-    /// Talks to the Wistia web service.
+    /// Talks to the Wistia web service (the data API at the current portal's WistiaApiUrl, with
+    /// its WistiaAPIKey). Uploads are posted to WistiaUploadUrl by the Upload control itself.
     /// </summary>
     public static class WistiaAPI
     {
@@ -13,7 +20,26 @@ namespace LanraVex.Modules.LanraVexGallery.ApiIntegration
         /// </summary>
         public static string DownloadVideoThumbnail(string folderUrl, ref string fileName, string videoId, bool overwrite)
         {
-            throw new NotImplementedException();
+            GalleryPortalSettings settings = PortalSettingsController.LoadPortalSettings(PortalSettings.Current.PortalId);
+            using (WebClient client = new WebClient())
+            {
+                string thumbnailUrl;
+                try
+                {
+                    JObject media = JObject.Parse(client.DownloadString(settings.WistiaApiUrl + "medias/" + Uri.EscapeDataString(videoId) + ".json?api_password=" + Uri.EscapeDataString(settings.WistiaAPIKey)));
+                    thumbnailUrl = (string)media["thumbnail"]["url"];
+                }
+                catch (WebException)
+                {
+                    return string.Empty;
+                }
+
+                string folderPath = HttpContext.Current.Server.MapPath(folderUrl).TrimEnd('/', '\\') + Path.DirectorySeparatorChar;
+                Directory.CreateDirectory(folderPath);
+                fileName = overwrite ? videoId + ".jpg" : FileManagment.GetAvailableFilename(videoId + ".jpg", folderPath);
+                client.DownloadFile(thumbnailUrl, folderPath + fileName);
+                return folderUrl + fileName;
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Xml;
 
 namespace LanraVex.Modules.LanraVexGallery
 {
@@ -25,9 +26,24 @@ namespace LanraVex.Modules.LanraVexGallery
             return cleanName.ToString();
         }
 
+        /// <summary>
+        /// Returns the text without the characters that XML 1.0 does not allow.
+        /// </summary>
         public static string CleanInvalidHexadecimalChars(string text)
         {
-            throw new NotImplementedException();
+            StringBuilder cleanText = new StringBuilder(text.Length);
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (char.IsSurrogatePair(text, i))
+                {
+                    cleanText.Append(text, i++, 2);
+                }
+                else if (XmlConvert.IsXmlChar(text[i]))
+                {
+                    cleanText.Append(text[i]);
+                }
+            }
+            return cleanText.ToString();
         }
     }
 }

@@ -37,7 +37,7 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         public static DataSet GetUserPermissionsByCategoryID(int categoryId)
         {
-            return Data.GetUserPermissions(categoryId, "CanView", "CanEdit");
+            return Data.GetUserPermissions(categoryId);
         }
     }
 }

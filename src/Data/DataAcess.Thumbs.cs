@@ -1,32 +1,66 @@
-using System;
 using System.Data;
 using Mono.Data.Sqlite;
 
 namespace LanraVex.Modules.LanraVexGallery
 {
     /// <summary>
-    /// The viewer thumbnails of the galleries' media.
+    /// The viewer thumbnails of the galleries' media, and the thumbnail configurations of the viewers
+    /// that show a gallery (written by the viewers).
     /// </summary>
     public static partial class DataAcess
     {
+        private const string ViewerThumbColumns =
+            "GalMediaID, GalleryID, ThumbPath, MediaPosition, ContainerHeight, EValue, GValue, PhoneImageURL, CropVerticalImages, CropMediaSquare, SSTNCornerRadius";
+
+        /// <summary>
+        /// The viewer thumbnails recorded for the galleries of a category. Categories are not nested, so
+        /// every level is the category's own galleries.
+        /// </summary>
         public static DataSet GetThumbsDataForNestedCats(int categoryId, int level)
         {
-            throw new NotImplementedException();
+            return FillDataSet(
+                "SELECT " + ViewerThumbColumns + " FROM LanraVexGallery_ViewerThumbs " +
+                "WHERE GalleryID IN (SELECT Gallery_ID FROM LanraVexGallery_Galleries WHERE Category_ID = @CategoryID)",
+                new SqliteParameter("@CategoryID", categoryId));
         }
 
+        /// <summary>
+        /// The thumbnail configurations of the viewers that show the gallery, one row each, columns in the
+        /// order the callers read them by index.
+        /// </summary>
         public static DataSet GetThumbs(int galleryId)
         {
-            throw new NotImplementedException();
+            return FillDataSet(
+                "SELECT ViewerThumbID, ModuleID, ThumbType, ThumbWidth, ThumbHeight, SSTNWidth, SSTNHeight, SSTNType, " +
+                "CropVerticalImages, CropMediaSquare, RandomSettings, TabID, PortalID, GrayScale, SSTNCornerRadius, ThumbMethod, " +
+                "TransparentBackground, GalleryId FROM LanraVexGallery_ViewerThumbSettings WHERE GalleryId = @GalleryID ORDER BY ViewerThumbID",
+                new SqliteParameter("@GalleryID", galleryId));
         }
 
         public static void InsertViewerThumbData(int galMediaId, int galleryId, string thumbPath, int mediaPosition, int containerHeight, int eValue, int gValue, string phoneImageUrl, bool cropVerticalImages, bool cropMediaSquare, int sstnCornerRadius)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "INSERT INTO LanraVexGallery_ViewerThumbs (" + ViewerThumbColumns + ") VALUES " +
+                "(@GalMediaID, @GalleryID, @ThumbPath, @MediaPosition, @ContainerHeight, @EValue, @GValue, @PhoneImageURL, @CropVerticalImages, @CropMediaSquare, @SSTNCornerRadius)",
+                new SqliteParameter("@GalMediaID", galMediaId),
+                new SqliteParameter("@GalleryID", galleryId),
+                new SqliteParameter("@ThumbPath", thumbPath),
+                new SqliteParameter("@MediaPosition", mediaPosition),
+                new SqliteParameter("@ContainerHeight", containerHeight),
+                new SqliteParameter("@EValue", eValue),
+                new SqliteParameter("@GValue", gValue),
+                new SqliteParameter("@PhoneImageURL", phoneImageUrl),
+                new SqliteParameter("@CropVerticalImages", cropVerticalImages),
+                new SqliteParameter("@CropMediaSquare", cropMediaSquare),
+                new SqliteParameter("@SSTNCornerRadius", sstnCornerRadius));
         }
 
         public static void DeleteThumbsData(int galMediaId, int galleryId)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "DELETE FROM LanraVexGallery_ViewerThumbs WHERE GalMediaID = @GalMediaID AND GalleryID = @GalleryID",
+                new SqliteParameter("@GalMediaID", galMediaId),
+                new SqliteParameter("@GalleryID", galleryId));
         }
     }
 }

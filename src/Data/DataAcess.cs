@@ -2,6 +2,8 @@ using System;
 using System.Configuration;
 using System.Data;
 using DotNetNuke.Entities.Portals;
+using DotNetNuke.Entities.Users;
+using DotNetNuke.Security.Roles;
 using Mono.Data.Sqlite;
 
 namespace LanraVex.Modules.LanraVexGallery
@@ -63,6 +65,37 @@ namespace LanraVex.Modules.LanraVexGallery
             string update = "UPDATE " + table + " SET Position = @Position WHERE " + idColumn + " = @ID";
             ExecuteScalar(update, new SqliteParameter("@Position", neighbour[2]), new SqliteParameter("@ID", neighbour[0]));
             ExecuteScalar(update, new SqliteParameter("@Position", neighbour[1]), new SqliteParameter("@ID", id));
+        }
+
+        /// <summary>
+        /// The translations of a category or gallery (kind "Category" or "Gallery") into languageCode,
+        /// or all of them when languageCode is null. Columns: id, PortalID, LanguageCode, LanguageName,
+        /// Title, Description.
+        /// </summary>
+        private static DataSet GetLocalization(string kind, int id, string languageCode, int portalId)
+        {
+            return FillDataSet(
+                "SELECT " + kind + "ID, PortalID, LanguageCode, LanguageName, Title, Description FROM LanraVexGallery_" + kind + "Localization " +
+                "WHERE " + kind + "ID = @ID AND PortalID = @PortalID AND (@LanguageCode IS NULL OR LanguageCode = @LanguageCode) ORDER BY LanguageName",
+                new SqliteParameter("@ID", id),
+                new SqliteParameter("@PortalID", portalId),
+                new SqliteParameter("@LanguageCode", languageCode));
+        }
+
+        /// <summary>
+        /// Adds or replaces the translation of a category or gallery into languageCode.
+        /// </summary>
+        private static void SaveLocalization(string kind, int id, int portalId, string languageCode, string languageName, string title, string description)
+        {
+            ExecuteScalar(
+                "INSERT OR REPLACE INTO LanraVexGallery_" + kind + "Localization (" + kind + "ID, PortalID, LanguageCode, LanguageName, Title, Description) " +
+                "VALUES (@ID, @PortalID, @LanguageCode, @LanguageName, @Title, @Description)",
+                new SqliteParameter("@ID", id),
+                new SqliteParameter("@PortalID", portalId),
+                new SqliteParameter("@LanguageCode", languageCode),
+                new SqliteParameter("@LanguageName", languageName),
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Description", description));
         }
 
         #endregion
@@ -200,14 +233,35 @@ namespace LanraVex.Modules.LanraVexGallery
                 new SqliteParameter("@CategoryID", categoryId));
         }
 
+        /// <summary>
+        /// The category of the portal's gallery.
+        /// </summary>
         public static int SelectCategoryId(int portalId, int galleryId)
         {
-            throw new NotImplementedException();
+            return Convert.ToInt32(ExecuteScalar(
+                "SELECT Category_ID FROM LanraVexGallery_Galleries WHERE Gallery_ID = @GalleryID AND PortalID = @PortalID",
+                new SqliteParameter("@GalleryID", galleryId),
+                new SqliteParameter("@PortalID", portalId)));
         }
 
+        /// <summary>
+        /// The category that takes the media posted from the portal's journal; the gallery keeps no
+        /// such category of its own, so there is none (0).
+        /// </summary>
         public static int GetJOurnalCategoryID(int portalId)
         {
-            throw new NotImplementedException();
+            return 0;
+        }
+
+        /// <summary>
+        /// The portal's categories that the user created (select method of odsMoveCategories).
+        /// </summary>
+        public static DataSet SelectMoveCategories(int portalId, int userId)
+        {
+            return FillDataSet(
+                "SELECT Category_ID, Title FROM LanraVexGallery_Categories WHERE PortalID = @PortalID AND CreatedByUserID = @UserID ORDER BY Position, Category_ID",
+                new SqliteParameter("@PortalID", portalId),
+                new SqliteParameter("@UserID", userId));
         }
 
         /// <summary>
@@ -232,38 +286,17 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         public static DataSet GetCategoryContentLocalization(int categoryId, string languageCode, int portalId)
         {
-            return FillDataSet(
-                "SELECT CategoryID, PortalID, LanguageCode, LanguageName, Title, Description FROM LanraVexGallery_CategoryLocalization " +
-                "WHERE CategoryID = @CategoryID AND LanguageCode = @LanguageCode AND PortalID = @PortalID",
-                new SqliteParameter("@CategoryID", categoryId),
-                new SqliteParameter("@LanguageCode", languageCode),
-                new SqliteParameter("@PortalID", portalId));
+            return GetLocalization("Category", categoryId, languageCode, portalId);
         }
 
         public static void InsertCategoryContentLocalization(int categoryId, int portalId, string languageCode, string languageName, string title, string description)
         {
-            ExecuteScalar(
-                "INSERT INTO LanraVexGallery_CategoryLocalization (CategoryID, PortalID, LanguageCode, LanguageName, Title, Description) " +
-                "VALUES (@CategoryID, @PortalID, @LanguageCode, @LanguageName, @Title, @Description)",
-                new SqliteParameter("@CategoryID", categoryId),
-                new SqliteParameter("@PortalID", portalId),
-                new SqliteParameter("@LanguageCode", languageCode),
-                new SqliteParameter("@LanguageName", languageName),
-                new SqliteParameter("@Title", title),
-                new SqliteParameter("@Description", description));
+            SaveLocalization("Category", categoryId, portalId, languageCode, languageName, title, description);
         }
 
         public static void UpdateCategoryContentLocalization(int categoryId, int portalId, string languageCode, string languageName, string title, string description)
         {
-            ExecuteScalar(
-                "UPDATE LanraVexGallery_CategoryLocalization SET LanguageName = @LanguageName, Title = @Title, Description = @Description " +
-                "WHERE CategoryID = @CategoryID AND PortalID = @PortalID AND LanguageCode = @LanguageCode",
-                new SqliteParameter("@CategoryID", categoryId),
-                new SqliteParameter("@PortalID", portalId),
-                new SqliteParameter("@LanguageCode", languageCode),
-                new SqliteParameter("@LanguageName", languageName),
-                new SqliteParameter("@Title", title),
-                new SqliteParameter("@Description", description));
+            SaveLocalization("Category", categoryId, portalId, languageCode, languageName, title, description);
         }
 
         /// <summary>
@@ -271,11 +304,7 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         public static DataSet GetCategoryLocalizedLanguages(int categoryId, int portalId)
         {
-            return FillDataSet(
-                "SELECT CategoryID, PortalID, LanguageCode, LanguageName, Title, Description FROM LanraVexGallery_CategoryLocalization " +
-                "WHERE CategoryID = @CategoryID AND PortalID = @PortalID ORDER BY LanguageName",
-                new SqliteParameter("@CategoryID", categoryId),
-                new SqliteParameter("@PortalID", portalId));
+            return GetLocalization("Category", categoryId, null, portalId);
         }
 
         #endregion
@@ -300,29 +329,118 @@ namespace LanraVex.Modules.LanraVexGallery
                 new SqliteParameter("@Now", DateTime.UtcNow)));
         }
 
+        /// <summary>
+        /// The category's galleries, ordered by Position then Gallery_ID (select method of odsGalleries);
+        /// Gallery_ID is the first column. With byUser "1" only those the user created.
+        /// </summary>
+        public static DataSet SelectGalleries(int categoryId, int userId, string byUser)
+        {
+            return FillDataSet(
+                "SELECT Gallery_ID, Category_ID, Title, Description, Position, CreatedByUserID, LastModified, Active, Approved FROM LanraVexGallery_Galleries " +
+                "WHERE Category_ID = @CategoryID AND (@ByUser <> '1' OR CreatedByUserID = @UserID) ORDER BY Position, Gallery_ID",
+                new SqliteParameter("@CategoryID", categoryId),
+                new SqliteParameter("@UserID", userId),
+                new SqliteParameter("@ByUser", byUser ?? ""));
+        }
+
+        /// <summary>
+        /// Saves a gallery's title and description (update method of odsGalleries).
+        /// </summary>
+        public static void UpdateGallery(int gallery_ID, string title, string description)
+        {
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Galleries SET Title = @Title, Description = @Description, LastModified = @Now WHERE Gallery_ID = @GalleryID",
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Description", description),
+                new SqliteParameter("@Now", DateTime.UtcNow),
+                new SqliteParameter("@GalleryID", gallery_ID));
+        }
+
+        /// <summary>
+        /// Deletes a gallery with its media rows, translations, permissions and sharing (delete method
+        /// of odsGalleries; the media files go before, through DeleteManager).
+        /// </summary>
+        public static void DeleteGallery(int gallery_ID)
+        {
+            ExecuteScalar(
+                "DELETE FROM LanraVexGallery_Media WHERE GalleryID = @GalleryID; " +
+                "DELETE FROM LanraVexGallery_GalleryLocalization WHERE GalleryID = @GalleryID; " +
+                "DELETE FROM LanraVexGallery_GalleryRolePermissions WHERE GalleryID = @GalleryID; " +
+                "DELETE FROM LanraVexGallery_GalleryUserPermissions WHERE GalleryID = @GalleryID; " +
+                "DELETE FROM LanraVexGallery_GallerySecurity WHERE GalleryID = @GalleryID; " +
+                "DELETE FROM LanraVexGallery_GallerySocialGroups WHERE GalleryID = @GalleryID; " +
+                "DELETE FROM LanraVexGallery_Galleries WHERE Gallery_ID = @GalleryID",
+                new SqliteParameter("@GalleryID", gallery_ID));
+        }
+
+        /// <summary>
+        /// The portal's galleries, the last modified first (select method of odsTopGalleris).
+        /// </summary>
+        public static DataSet SelectLastModifiedGalleries(int portalId, int count)
+        {
+            return FillDataSet(
+                "SELECT Gallery_ID, Category_ID, Title, LastModified FROM LanraVexGallery_Galleries WHERE PortalID = @PortalID " +
+                "ORDER BY LastModified DESC, Gallery_ID DESC LIMIT @Count",
+                new SqliteParameter("@PortalID", portalId),
+                new SqliteParameter("@Count", count));
+        }
+
+        /// <summary>
+        /// The gallery; its title is the one saved for languageCode when there is one. Dates are UTC,
+        /// DateTime.MinValue when not set. Null when there is no such gallery.
+        /// </summary>
         public static GalleryInfo LoadGalleryInfoByGalleryID(int galleryId, string languageCode)
         {
-            throw new NotImplementedException();
+            DataSet ds = FillDataSet(
+                "SELECT IFNULL(NULLIF(l.Title, ''), g.Title) AS Title, IFNULL(NULLIF(l.Description, ''), g.Description) AS Description, " +
+                "g.PublishDate, g.ExpireDate, g.Active, g.Approved, g.ViewAll, g.EditAll FROM LanraVexGallery_Galleries g " +
+                "LEFT JOIN LanraVexGallery_GalleryLocalization l ON l.GalleryID = g.Gallery_ID AND l.LanguageCode = @LanguageCode " +
+                "WHERE g.Gallery_ID = @GalleryID",
+                new SqliteParameter("@GalleryID", galleryId),
+                new SqliteParameter("@LanguageCode", languageCode));
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                return null;
+            }
+
+            DataRow dr = ds.Tables[0].Rows[0];
+            GalleryInfo gi = new GalleryInfo();
+            gi.Title = dr["Title"].ToString();
+            gi.Description = dr["Description"].ToString();
+            gi.PublishDate = dr["PublishDate"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(dr["PublishDate"]);
+            gi.ExpireDate = dr["ExpireDate"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(dr["ExpireDate"]);
+            gi.Active = Convert.ToBoolean(dr["Active"]);
+            gi.Approved = Convert.ToBoolean(dr["Approved"]);
+            gi.ViewAll = Convert.ToBoolean(dr["ViewAll"]);
+            gi.EditAll = Convert.ToBoolean(dr["EditAll"]);
+            return gi;
         }
 
         public static string GetGalleryName(int galleryId)
         {
-            throw new NotImplementedException();
+            return SelectGalleryName(galleryId);
         }
 
         public static string SelectGalleryName(int galleryId)
         {
-            throw new NotImplementedException();
+            return Convert.ToString(ExecuteScalar(
+                "SELECT Title FROM LanraVexGallery_Galleries WHERE Gallery_ID = @GalleryID",
+                new SqliteParameter("@GalleryID", galleryId)));
         }
 
         public static string SelectGalleryDescription(int galleryId)
         {
-            throw new NotImplementedException();
+            return Convert.ToString(ExecuteScalar(
+                "SELECT Description FROM LanraVexGallery_Galleries WHERE Gallery_ID = @GalleryID",
+                new SqliteParameter("@GalleryID", galleryId)));
         }
 
         public static void UpdateGalleryPosition(int galleryId, int position)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Galleries SET Position = @Position WHERE Gallery_ID = @GalleryID",
+                new SqliteParameter("@Position", position),
+                new SqliteParameter("@GalleryID", galleryId));
         }
 
         /// <summary>
@@ -330,107 +448,191 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         public static void ExchangeGalleryPositions(int galleryId, int direction)
         {
-            throw new NotImplementedException();
+            ExchangePositions("LanraVexGallery_Galleries", "Gallery_ID", "Category_ID", galleryId, direction);
         }
 
         public static void UpdateGalleryLastModified(int galleryId, DateTime lastModified)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Galleries SET LastModified = @LastModified WHERE Gallery_ID = @GalleryID",
+                new SqliteParameter("@LastModified", lastModified),
+                new SqliteParameter("@GalleryID", galleryId));
         }
 
+        /// <summary>
+        /// Saves the gallery's publish and expire dates (UTC; DateTime.MinValue: none) and flags.
+        /// </summary>
         public static void UpdateGalleryPublishExpireDateActive(int galleryId, DateTime publishDate, DateTime expireDate, bool active, bool approved)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Galleries SET PublishDate = @PublishDate, ExpireDate = @ExpireDate, Active = @Active, Approved = @Approved " +
+                "WHERE Gallery_ID = @GalleryID",
+                new SqliteParameter("@PublishDate", publishDate == DateTime.MinValue ? (object)DBNull.Value : publishDate),
+                new SqliteParameter("@ExpireDate", expireDate == DateTime.MinValue ? (object)DBNull.Value : expireDate),
+                new SqliteParameter("@Active", active),
+                new SqliteParameter("@Approved", approved),
+                new SqliteParameter("@GalleryID", galleryId));
         }
 
         public static void UpdateGalleryPermissions(int galleryId, bool viewAll, bool editAll)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Galleries SET ViewAll = @ViewAll, EditAll = @EditAll WHERE Gallery_ID = @GalleryID",
+                new SqliteParameter("@ViewAll", viewAll),
+                new SqliteParameter("@EditAll", editAll),
+                new SqliteParameter("@GalleryID", galleryId));
         }
 
         public static void MoveGalley(int galleryId, int newCategoryId)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Galleries SET Category_ID = @CategoryID WHERE Gallery_ID = @GalleryID; " +
+                "UPDATE LanraVexGallery_Media SET CategoryID = @CategoryID WHERE GalleryID = @GalleryID",
+                new SqliteParameter("@CategoryID", newCategoryId),
+                new SqliteParameter("@GalleryID", galleryId));
         }
 
+        /// <summary>
+        /// Points the stored addresses of the gallery's media from the gallery's folder in the old
+        /// category (.../LanraVexGallery/old/gallery/) to the one in the new category.
+        /// </summary>
         public static void UpdateMovedGalleyMediaPaths(int galleryId, int newCategoryId, int oldCategoryId)
         {
-            throw new NotImplementedException();
+            string update = "";
+            foreach (string column in MediaPathColumns)
+            {
+                update += (update.Length == 0 ? "" : ", ") + column + " = REPLACE(" + column + ", @Old, @New)";
+            }
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET " + update + " WHERE GalleryID = @GalleryID",
+                new SqliteParameter("@Old", "/" + FoldersAndFilenames.RootFolderName + oldCategoryId + "/" + galleryId + "/"),
+                new SqliteParameter("@New", "/" + FoldersAndFilenames.RootFolderName + newCategoryId + "/" + galleryId + "/"),
+                new SqliteParameter("@GalleryID", galleryId));
         }
 
         public static void CopyGalleryLocalization(int oldGalleryId, int newGalleryId)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "INSERT INTO LanraVexGallery_GalleryLocalization (GalleryID, PortalID, LanguageCode, LanguageName, Title, Description) " +
+                "SELECT @NewGalleryID, PortalID, LanguageCode, LanguageName, Title, Description FROM LanraVexGallery_GalleryLocalization WHERE GalleryID = @OldGalleryID",
+                new SqliteParameter("@NewGalleryID", newGalleryId),
+                new SqliteParameter("@OldGalleryID", oldGalleryId));
         }
 
         public static bool CheckForGalleryContentLocalization(int galleryId, string languageCode, int portalId)
         {
-            throw new NotImplementedException();
+            return GetGalleryContentLocalization(galleryId, languageCode, portalId).Tables[0].Rows.Count > 0;
         }
 
+        /// <summary>
+        /// The gallery's translation into languageCode. Columns: GalleryID, PortalID, LanguageCode,
+        /// LanguageName, Title, Description.
+        /// </summary>
         public static DataSet GetGalleryContentLocalization(int galleryId, string languageCode, int portalId)
         {
-            throw new NotImplementedException();
+            return GetLocalization("Gallery", galleryId, languageCode, portalId);
         }
 
         public static void InsertGalleryContentLocalization(int galleryId, int portalId, string languageCode, string languageName, string title, string description)
         {
-            throw new NotImplementedException();
+            SaveLocalization("Gallery", galleryId, portalId, languageCode, languageName, title, description);
         }
 
         public static void UpdateGalleryContentLocalization(int galleryId, int portalId, string languageCode, string languageName, string title, string description)
         {
-            throw new NotImplementedException();
+            SaveLocalization("Gallery", galleryId, portalId, languageCode, languageName, title, description);
         }
 
         public static DataSet GetGalelryLocalizedLanguages(int galleryId, int portalId)
         {
-            throw new NotImplementedException();
+            return GetLocalization("Gallery", galleryId, null, portalId);
         }
 
+        /// <summary>
+        /// The gallery's sharing settings, one row each (column Settings).
+        /// </summary>
         public static DataSet SelectGallerySharing(int galleryId)
         {
-            throw new NotImplementedException();
+            return FillDataSet(
+                "SELECT GalleryID, Settings FROM LanraVexGallery_GallerySecurity WHERE GalleryID = @GalleryID",
+                new SqliteParameter("@GalleryID", galleryId));
         }
 
         public static void DeleteGallerySharing(int galleryId)
         {
-            throw new NotImplementedException();
+            ExecuteScalar("DELETE FROM LanraVexGallery_GallerySecurity WHERE GalleryID = @GalleryID", new SqliteParameter("@GalleryID", galleryId));
         }
 
         public static void InsertGallerySecurity(int galleryId, string securityKey)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "INSERT INTO LanraVexGallery_GallerySecurity (GalleryID, Settings) VALUES (@GalleryID, @Settings)",
+                new SqliteParameter("@GalleryID", galleryId),
+                new SqliteParameter("@Settings", securityKey));
         }
 
         public static void DeleteGallerySocialGroupSecurity(int galleryId)
         {
-            throw new NotImplementedException();
+            ExecuteScalar("DELETE FROM LanraVexGallery_GallerySocialGroups WHERE GalleryID = @GalleryID", new SqliteParameter("@GalleryID", galleryId));
         }
 
         public static void InsertGallerySocialGroupSecurity(int galleryId, int groupId)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "INSERT OR IGNORE INTO LanraVexGallery_GallerySocialGroups (GalleryID, GroupID) VALUES (@GalleryID, @GroupID)",
+                new SqliteParameter("@GalleryID", galleryId),
+                new SqliteParameter("@GroupID", groupId));
         }
 
+        /// <summary>
+        /// The social groups (the portal's roles) the user belongs to, each with whether the gallery is
+        /// shared with it. Columns: GroupKey, GroupName, Selected.
+        /// </summary>
         public static DataSet GetnewsSocialSecurityGroupsByUserAndGalleryID(int portalId, int userId, int galleryId)
         {
-            throw new NotImplementedException();
+            DataSet ds = new DataSet();
+            DataTable table = ds.Tables.Add("Groups");
+            table.Columns.Add("GroupKey", typeof(int));
+            table.Columns.Add("GroupName", typeof(string));
+            table.Columns.Add("Selected", typeof(bool));
+            UserInfo user = UserController.GetUserById(portalId, userId);
+            foreach (RoleInfo role in RoleController.GetRoles(portalId))
+            {
+                if (user != null && user.IsInRole(role.RoleName))
+                {
+                    table.Rows.Add(role.RoleID, role.RoleName, Convert.ToInt32(ExecuteScalar(
+                        "SELECT COUNT(*) FROM LanraVexGallery_GallerySocialGroups WHERE GalleryID = @GalleryID AND GroupID = @GroupID",
+                        new SqliteParameter("@GalleryID", galleryId),
+                        new SqliteParameter("@GroupID", role.RoleID))) > 0);
+                }
+            }
+            return ds;
         }
 
+        /// <summary>
+        /// Refreshes what the portal's rotator modules show of the gallery. The rotators keep no data
+        /// in the gallery's own tables, so there is nothing to refresh here.
+        /// </summary>
         public static void UpdateRotatorGalleryIntegration(int galleryId)
         {
-            throw new NotImplementedException();
         }
 
         public static int GetNumberOfImages(int galleryId)
         {
-            throw new NotImplementedException();
+            return Convert.ToInt32(ExecuteScalar(
+                "SELECT COUNT(*) FROM LanraVexGallery_Media WHERE GalleryID = @GalleryID",
+                new SqliteParameter("@GalleryID", galleryId)));
         }
 
+        /// <summary>
+        /// The gallery's media. Columns: MediaID, GalleryMediaType, FileName, MediaThumbPath.
+        /// </summary>
         public static DataSet GetImagesFromGallery(int galleryId)
         {
-            throw new NotImplementedException();
+            return FillDataSet(
+                "SELECT MediaID, MediaType AS GalleryMediaType, FileName, ThumbUrl AS MediaThumbPath FROM LanraVexGallery_Media " +
+                "WHERE GalleryID = @GalleryID ORDER BY Position, MediaID",
+                new SqliteParameter("@GalleryID", galleryId));
         }
 
         public static bool CheckForFileName(int galleryId, string fileName)
@@ -441,6 +643,11 @@ namespace LanraVex.Modules.LanraVexGallery
         #endregion
 
         #region Media
+
+        /// <summary>
+        /// The media columns that hold addresses of the media's files.
+        /// </summary>
+        private static readonly string[] MediaPathColumns = { "FileName", "ThumbUrl", "DownloadUrl", "HiResVersion", "StartupImage" };
 
         public static int InsertImage(int portalId, int moduleId, int userId, int galleryId, int categoryId, string title, string description, string fileName, string thumbUrl, string value10, string value11, string value12, string value13, string fileExtension, string mediaLink, string approved, string value17, string downloadUrl, string value19, long fileSize, string exifMetadata, float latitude, float longitude, string subtitle)
         {
@@ -545,9 +752,12 @@ namespace LanraVex.Modules.LanraVexGallery
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Refreshes what the portal's rotator modules show of the media. The rotators keep no data
+        /// in the gallery's own tables, so there is nothing to refresh here.
+        /// </summary>
         public static void UpdateRotatorPictureIntegration(int mediaId)
         {
-            throw new NotImplementedException();
         }
 
         public static bool CheckForMediaContentLocalization(int mediaId, string languageCode, int portalId)
@@ -574,14 +784,26 @@ namespace LanraVex.Modules.LanraVexGallery
 
         #region Other
 
+        /// <summary>
+        /// Clears the portal's cached gallery data, which the news and rotator views read.
+        /// </summary>
         public static void ClearNewsAndRotatorCacheByPortal(int portalId)
         {
-            throw new NotImplementedException();
+            CacheController.ClearGalleryCacheByPortal(portalId);
         }
 
+        /// <summary>
+        /// Writes the exception, with what was being done, to the gallery's error log.
+        /// </summary>
         public static void LogException(Exception exception, string message, int userId, PortalSettings portalSettings)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "INSERT INTO LanraVexGallery_ErrorLog (PortalID, UserID, Message, Exception, LogDate) VALUES (@PortalID, @UserID, @Message, @Exception, @Now)",
+                new SqliteParameter("@PortalID", portalSettings.PortalId),
+                new SqliteParameter("@UserID", userId),
+                new SqliteParameter("@Message", message),
+                new SqliteParameter("@Exception", exception.ToString()),
+                new SqliteParameter("@Now", DateTime.UtcNow));
         }
 
         #endregion

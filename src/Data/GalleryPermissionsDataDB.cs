@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace LanraVex.Modules.LanraVexGallery
@@ -8,19 +7,21 @@ namespace LanraVex.Modules.LanraVexGallery
     /// </summary>
     public static class GalleryPermissionsDataDB
     {
+        private static readonly PermissionsData Data = new PermissionsData("LanraVexGallery_Gallery", "GalleryID", "LanraVexGallery_Galleries", "Gallery_ID");
+
         public static void InsertUpdateRolesPermisionSettings(int roleId, int galleryId, bool viewPermission, bool editPermission)
         {
-            throw new NotImplementedException();
+            Data.InsertUpdateRolePermissions(roleId, galleryId, viewPermission, editPermission);
         }
 
         public static void RemoveAllUserPermisisonsByGalleryID(int galleryId)
         {
-            throw new NotImplementedException();
+            Data.RemoveAllUserPermissions(galleryId);
         }
 
         public static void InsertUpdateGalleryUserPermissions(int userId, int galleryId, bool canView, bool canEdit)
         {
-            throw new NotImplementedException();
+            Data.InsertUpdateUserPermissions(userId, galleryId, canView, canEdit);
         }
 
         /// <summary>
@@ -28,12 +29,15 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         public static DataSet GetRolePermissionsSettingsByGalleryID(int portalId, int galleryId)
         {
-            throw new NotImplementedException();
+            return Data.GetRolePermissions(portalId, galleryId);
         }
 
+        /// <summary>
+        /// Columns: UserID, Username, CanView, CanEdit.
+        /// </summary>
         public static DataSet GetUserPermissionsByGalleryID(int galleryId)
         {
-            throw new NotImplementedException();
+            return Data.GetUserPermissions(galleryId);
         }
     }
 }

@@ -86,9 +86,9 @@ namespace LanraVex.Modules.LanraVexGallery
         }
 
         /// <summary>
-        /// The users with stored permissions on the item. Columns: UserID, Username, viewColumn, editColumn.
+        /// The users with stored permissions on the item. Columns: UserID, Username, CanView, CanEdit.
         /// </summary>
-        public DataSet GetUserPermissions(int itemId, string viewColumn, string editColumn)
+        public DataSet GetUserPermissions(int itemId)
         {
             DataSet stored = DataAcess.FillDataSet(
                 "SELECT p.UserID, p.CanView, p.CanEdit, i.PortalID FROM " + userTable + " p JOIN " + itemTable + " i ON i." + itemIdColumn + " = p." + idColumn + " " +
@@ -99,8 +99,8 @@ namespace LanraVex.Modules.LanraVexGallery
             DataTable table = ds.Tables.Add("UserPermissions");
             table.Columns.Add("UserID", typeof(int));
             table.Columns.Add("Username", typeof(string));
-            table.Columns.Add(viewColumn, typeof(bool));
-            table.Columns.Add(editColumn, typeof(bool));
+            table.Columns.Add("CanView", typeof(bool));
+            table.Columns.Add("CanEdit", typeof(bool));
             foreach (DataRow row in stored.Tables[0].Rows)
             {
                 UserInfo user = UserController.GetUserById(Convert.ToInt32(row["PortalID"]), Convert.ToInt32(row["UserID"]));

@@ -16,6 +16,31 @@ namespace LanraVex.Modules.LanraVexGallery
 
         public string VimeoAPIToken { get; set; }
 
+        /// <summary>
+        /// Base address of the Facebook Graph API, ending with "/".
+        /// </summary>
+        public string FacebookGraphUrl { get; set; }
+
+        /// <summary>
+        /// Address of the Flickr REST API.
+        /// </summary>
+        public string FlickrApiUrl { get; set; }
+
+        /// <summary>
+        /// Base address of the Wistia data API, ending with "/".
+        /// </summary>
+        public string WistiaApiUrl { get; set; }
+
+        /// <summary>
+        /// Address that Wistia uploads are posted to.
+        /// </summary>
+        public string WistiaUploadUrl { get; set; }
+
+        /// <summary>
+        /// Base address of the Vimeo API, ending with "/".
+        /// </summary>
+        public string VimeoApiUrl { get; set; }
+
         public VideoServices PreferedVideoService { get; set; }
 
         /// <summary>

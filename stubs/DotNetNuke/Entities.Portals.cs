@@ -47,6 +47,24 @@ namespace DotNetNuke.Entities.Portals
             TimeZone = TimeZoneInfo.Utc;
         }
 
+        /// <summary>
+        /// The settings of the current request's portal: those a module of the request has loaded,
+        /// else those of the site file's first portal.
+        /// </summary>
+        public static PortalSettings Current
+        {
+            get
+            {
+                PortalSettings current = HttpContext.Current.Items["PortalSettings"] as PortalSettings;
+                if (current == null)
+                {
+                    current = new PortalSettings(SiteData.Int((XmlElement)SiteData.Site.SelectSingleNode("portal"), "id"));
+                    HttpContext.Current.Items["PortalSettings"] = current;
+                }
+                return current;
+            }
+        }
+
         public int PortalId { get; private set; }
 
         /// <summary>
