@@ -63,13 +63,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal((count + 1).ToString(), page.Text("Upload_lblCategoriesNumber"));
         }
 
-        /// <summary>Adds a category through the page and returns its id.</summary>
-        private int AddCategory(Browser page, string title)
-        {
-            page.Fields["Upload$tbCatName"] = title;
-            page.PostBack("Upload$btnAddcat");
-            return Convert.ToInt32(site.Scalar("SELECT MAX(Category_ID) FROM LanraVexGallery_Categories WHERE Title = @p0", title));
-        }
+        private int AddCategory(Browser page, string title) => Jobs.AddCategory(site, page, title);
 
         private int GridIndex(Browser page, string row) => int.Parse(row.Substring(row.Length - 2)) - 2;
 

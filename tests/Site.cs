@@ -138,4 +138,45 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
         }
     }
+
+    /// <summary>
+    /// The steps that most jobs start with, done through the page as an editor does them.
+    /// </summary>
+    public static class Jobs
+    {
+        public static string NewName(string prefix) => prefix + " " + Guid.NewGuid().ToString("N");
+
+        /// <summary>Adds a category and returns its id.</summary>
+        public static int AddCategory(SiteFixture site, Browser page, string title)
+        {
+            page.Fields["Upload$tbCatName"] = title;
+            page.PostBack("Upload$btnAddcat");
+            return Convert.ToInt32(site.Scalar("SELECT MAX(Category_ID) FROM LanraVexGallery_Categories WHERE Title = @p0", title));
+        }
+
+        /// <summary>Adds a category and opens it: the page shows its galleries.</summary>
+        public static int OpenNewCategory(SiteFixture site, Browser page)
+        {
+            int id = AddCategory(site, page, NewName("Category"));
+            page.PostBack(page.Row("gvCategories", "hfCategoryId", id) + "$lbCategorySelect");
+            return id;
+        }
+
+        /// <summary>Adds a gallery to the open category and returns its id.</summary>
+        public static int AddGallery(SiteFixture site, Browser page, string title)
+        {
+            page.Fields["Upload$tbAddGallery"] = title;
+            page.PostBack("Upload$btnAddGallery");
+            return Convert.ToInt32(site.Scalar("SELECT MAX(Gallery_ID) FROM LanraVexGallery_Galleries WHERE Title = @p0", title));
+        }
+
+        /// <summary>Adds a category and a gallery and opens the gallery's media manager.</summary>
+        public static int OpenNewGallery(SiteFixture site, Browser page)
+        {
+            OpenNewCategory(site, page);
+            int id = AddGallery(site, page, NewName("Gallery"));
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGallerySelect");
+            return id;
+        }
+    }
 }

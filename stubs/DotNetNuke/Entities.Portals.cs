@@ -44,7 +44,7 @@ namespace DotNetNuke.Entities.Portals
             DefaultLanguage = e.GetAttribute("defaultLanguage");
             PortalAlias = new PortalAliasInfo();
             PortalAlias.HTTPAlias = e.GetAttribute("httpAlias");
-            TimeZone = TimeZoneInfo.Utc;
+            TimeZone = e.HasAttribute("timeZone") ? TimeZoneInfo.FindSystemTimeZoneById(e.GetAttribute("timeZone")) : TimeZoneInfo.Utc;
         }
 
         /// <summary>

@@ -1,0 +1,199 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Xunit;
+
+namespace LanraVex.Modules.LanraVexGallery.Tests
+{
+    [Collection("site")]
+    public class GalleryJobTests
+    {
+        private readonly SiteFixture site;
+
+        public GalleryJobTests(SiteFixture site)
+        {
+            this.site = site;
+            DataAcess.ConnectionString = site.ConnectionString;
+        }
+
+        private string Resx(string key)
+        {
+            var resx = XDocument.Load(Path.Combine(site.Root, "src", "App_LocalResources", "upload.ascx.resx"));
+            return resx.Root.Elements("data").Single(d => (string)d.Attribute("name") == key + ".Text").Element("value").Value;
+        }
+
+        private static int Index(string row) => int.Parse(row.Substring(row.Length - 2)) - 2;
+
+        private static string[] GalleryIds(Browser page) =>
+            Regex.Matches(page.Html, "\\$hfRowGalleryID\" value=\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+
+        [Fact]
+        public void OpeningACategoryListsItsOwnGalleriesAndBackReturnsToTheCategories()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewCategory(site, page);
+            int elsewhere = Jobs.AddGallery(site, page, Jobs.NewName("Elsewhere"));
+            page.PostBack("Upload$btnBackManagment");
+            Jobs.OpenNewCategory(site, page);
+            int mine = Jobs.AddGallery(site, page, Jobs.NewName("Mine"));
+
+            Assert.Equal(new[] { mine.ToString() }, GalleryIds(page));
+            Assert.Equal(Resx("CreatedSuccessfully"), page.Text("Upload_lblGalleryStatusMessage"));
+            Assert.Equal("1", page.Text("Upload_lblGalleriesNumber"));
+            page.Fields["Upload$ddlNumOfGalSelect"] = "20";
+            page.PostBack("Upload$ddlNumOfGalSelect");
+            Assert.Equal(new[] { mine.ToString() }, GalleryIds(page));
+
+            page.PostBack("Upload$btnBackManagment");
+            Assert.Equal(Resx("hfCurrentManagment_Galleries_Select"), page.Text("Upload_lblManagmentSectionTitle"));
+            Assert.NotNull(page.Text("Upload_gvCategories"));
+            Assert.Empty(GalleryIds(page));
+        }
+
+        [Fact]
+        public void EditingAndDeletingAGallery()
+        {
+            var page = new Browser().Get(site.Url);
+            int category = Jobs.OpenNewCategory(site, page);
+            int id = Jobs.AddGallery(site, page, Jobs.NewName("Edit"));
+            int index = Index(page.Row("gvGalleries", "hfRowGalleryID", id));
+
+            page.PostBack("Upload$gvGalleries", "Edit$" + index);
+            page.Fields["Upload$gvGalleries$ctl" + (index + 2).ToString("00") + "$ctl00"] = "Edited gallery";
+            page.PostBack("Upload$gvGalleries", "Update$" + index);
+            Assert.Equal(Resx("GalleryUpdateMessage"), page.Text("Upload_lblGalleryStatusMessage"));
+            Assert.Equal("Edited gallery", DataAcess.SelectGalleryName(id));
+
+            page.PostBack("Upload$gvGalleries", "Delete$" + index);
+            Assert.Equal(Resx("GalleryDeleteMessage"), page.Text("Upload_lblGalleryStatusMessage"));
+            Assert.Empty(GalleryIds(page));
+            Assert.Equal(0, DataAcess.GetNumberOfGalleries(category, 0));
+        }
+
+        [Fact]
+        public void ReorderingGalleriesMovesTypesAndRenumbers()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewCategory(site, page);
+            int first = Jobs.AddGallery(site, page, Jobs.NewName("First"));
+            int second = Jobs.AddGallery(site, page, Jobs.NewName("Second"));
+
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", first) + "$lbPosLow");
+            Assert.Equal(new[] { second.ToString(), first.ToString() }, GalleryIds(page));
+
+            page.Fields[page.Row("gvGalleries", "hfRowGalleryID", first) + "$tbRowGalleryPos"] = "5";
+            page.Fields[page.Row("gvGalleries", "hfRowGalleryID", second) + "$tbRowGalleryPos"] = "five";
+            page.PostBack(Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$btnGallerySavePositions").Value);
+            Assert.Equal(Resx("LanraVexGallery_Message_PositionIntegerSaveError"), page.Text("Upload_lblGalleryStatusMessage"));
+            Assert.Equal(new[] { first.ToString(), second.ToString() }, GalleryIds(page));
+
+            page.PostBack(Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$btnCatPosRearange").Value);
+            Assert.Equal(new[] { 10L, 20L }, new[] { first, second }.Select(id => (long)site.Scalar("SELECT Position FROM LanraVexGallery_Galleries WHERE Gallery_ID = @p0", id)));
+        }
+
+        [Fact]
+        public void DatesAndPermissionsAreSavedInUtcAndShownInPortalTime()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewCategory(site, page);
+            int id = Jobs.AddGallery(site, page, Jobs.NewName("Dated"));
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGalleryPermissions");
+
+            page.Fields["Upload$tbPublishDate"] = "2026-12-24";
+            page.Fields["Upload$tbPublishTime"] = "18:30";
+            page.Fields["Upload$tbGalleryUserNameToAdd"] = "editor";
+            page.PostBack("Upload$lbGalleryUsernameAddPermissions");
+            page.Fields[page.Row("gvGalleryUserPermisionSettings", "hfUserID", 2) + "$cbGalleryUserEditEnabled"] = "on";
+            page.Fields["Upload$hfGalleryRolesAndPermisionsView"] = "||-2||";
+            page.PostBack("Upload$btnSaveGalleryPermissions");
+
+            Assert.Equal(Resx("SavedMessage"), page.Text("Upload_lblGalleryDatesPermissionsSaveMessage"));
+            GalleryInfo gallery = DataAcess.LoadGalleryInfoByGalleryID(id, "");
+            Assert.Equal(new DateTime(2026, 12, 24, 17, 30, 0), gallery.PublishDate);
+            Assert.Equal(DateTime.MinValue, gallery.ExpireDate);
+            Assert.True(gallery.ViewAll);
+            Assert.Equal(1L, site.Scalar("SELECT ViewPermission FROM LanraVexGallery_GalleryRolePermissions WHERE GalleryID = @p0 AND RoleID = 2", id));
+            Assert.Equal(1L, site.Scalar("SELECT CanEdit FROM LanraVexGallery_GalleryUserPermissions WHERE GalleryID = @p0 AND UserID = 2", id));
+
+            page.PostBack(page.Row("gvGalleryUserPermisionSettings", "hfUserID", 2) + "$lbDeleteGalleryUser");
+            Assert.Null(page.Text("Upload_gvGalleryUserPermisionSettings"));
+            page.PostBack("Upload$btnGalleryPermissionsClose");
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGalleryPermissions");
+            Assert.Equal("18:30", page.Fields["Upload$tbPublishTime"]);
+        }
+
+        [Fact]
+        public void LocalizingAGallerySavesItsTranslatedTitle()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewCategory(site, page);
+            string title = Jobs.NewName("Original");
+            int id = Jobs.AddGallery(site, page, title);
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGalleryLocalize");
+            Assert.Equal(title, page.Text("Upload_lblContentLocalizationGalleryTitleOriginal"));
+
+            page.Fields["Upload$ddlGalleryLocalizationSelectLanguage"] = "de-DE";
+            page.PostBack("Upload$ddlGalleryLocalizationSelectLanguage");
+            page.PostBack("Upload$btnGalleryLocalizationCopyDefault");
+            Assert.Equal(title, page.Fields["Upload$tbGalleryLocalizationTitle"]);
+            page.Fields["Upload$tbGalleryLocalizationTitle"] = "Galerie";
+            page.PostBack("Upload$btnGalleryLocalizationUpdate");
+
+            Assert.Equal(Resx("UpdateMessage"), page.Text("Upload_lblGallerLocalizationMessage"));
+            Assert.Equal("Galerie", DataAcess.LoadGalleryInfoByGalleryID(id, "de-DE").Title);
+            Assert.Equal(title, DataAcess.LoadGalleryInfoByGalleryID(id, "").Title);
+            page.PostBack("Upload$btnBackManagment");
+            Assert.Contains(id.ToString(), GalleryIds(page));
+        }
+
+        [Fact]
+        public void TheLastModifiedListOpensAGalleryInTheMediaManager()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewCategory(site, page);
+            string title = Jobs.NewName("Recent");
+            int id = Jobs.AddGallery(site, page, title);
+
+            page = new Browser().Get(site.Url);
+            page.Fields["Upload$ddlNumLastGals"] = "20";
+            page.PostBack("Upload$ddlNumLastGals");
+            Assert.Equal(Math.Min(20L, (long)site.Scalar("SELECT COUNT(*) FROM LanraVexGallery_Galleries WHERE PortalID = 0")),
+                Regex.Matches(page.Html, "\\$lbOpenGallery").Count);
+            page.PostBack(Regex.Match(page.Html, "(Upload\\$dlLastModified\\$ctl\\d+\\$lbOpenGallery)\"?[^>]*>" + title).Groups[1].Value);
+
+            Assert.Equal(Resx("hfCurrentManagment_Media_Manage"), page.Text("Upload_lblManagmentSectionTitle"));
+            Assert.Equal(title, page.Text("Upload_lblSelectedGalleryName"));
+            page.PostBack("Upload$btnBackManagment");
+            Assert.Contains(id.ToString(), GalleryIds(page));
+        }
+
+        [Fact]
+        public void CommunityModeListsCategoriesAsAMenuAndSharesGalleriesWithGroups()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewCategory(site, page);
+            int first = Jobs.AddGallery(site, page, Jobs.NewName("Shared"));
+            int second = Jobs.AddGallery(site, page, Jobs.NewName("Unshared"));
+
+            page = new Browser().Get(site.Url + "?mid=3");
+            Assert.Null(page.Text("Upload_gvCategories"));
+            string category = (string)site.Scalar("SELECT c.Title FROM LanraVexGallery_Categories c JOIN LanraVexGallery_Galleries g ON g.Category_ID = c.Category_ID WHERE g.Gallery_ID = @p0", first);
+            page.PostBack(Regex.Match(page.Html, "(Upload\\$repCommunityModeCats\\$ctl\\d+\\$lbTitle)[^>]*>" + category).Groups[1].Value);
+            Assert.Equal(new[] { first.ToString(), second.ToString() }, GalleryIds(page));
+
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", first) + "$lbGallerySelect");
+            page.Fields["Upload$ddlPostToJournalSettings"] = "AllFollowers";
+            page.Fields["Upload$lbGallerySocialSecurityGroups"] = "1";
+            page.PostBack("Upload$btnSaveGallerySharing");
+            Assert.Equal(2L, site.Scalar("SELECT COUNT(*) FROM LanraVexGallery_GallerySecurity WHERE GalleryID = @p0 AND Settings LIKE 'AllFollowers%'", first));
+            Assert.Equal(1L, site.Scalar("SELECT GroupID FROM LanraVexGallery_GallerySocialGroups WHERE GalleryID = @p0", first));
+
+            page.PostBack("Upload$Button1");
+            Assert.Null(page.Text("Upload_gvCategories"));
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", second) + "$lbGallerySelect");
+            Assert.DoesNotContain("selected", Regex.Match(page.Html, "<select[^>]*lbGallerySocialSecurityGroups.*?</select>", RegexOptions.Singleline).Value);
+        }
+    }
+}
