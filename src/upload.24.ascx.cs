@@ -221,9 +221,9 @@ namespace LanraVex.Modules.LanraVexGallery
                         // Calls the image-upload and upload-type handlers directly with null
                         // sender and args. Those handlers therefore must not depend on their
                         // arguments. The radio list value is set first so the handler sees
-                        // "Upload".
+                        // "IUSingle".
                         this.imgSelectImageUpload_Click(null, null);
-                        rblImageUploadType.SelectedValue = "Upload";
+                        rblImageUploadType.SelectedValue = "IUSingle";
                         this.rblUpload_SelectedIndexChanged(null, null);
 
                         // User media manager mode only hides move/copy. The community-mode branch

@@ -424,12 +424,18 @@
                 </div>
                 <asp:Panel ID="pnlMediaUpload" runat="server">
                     <asp:Label ID="lblUploadMediaStatus" runat="server" />
-                    <asp:LinkButton ID="imgSelectImageUpload" runat="server" Text="Select image upload" />
-                    <asp:LinkButton ID="imgSelectVidoeUpload" runat="server" Text="Select video upload" />
-                    <asp:LinkButton ID="imgSelectAudioUpload" runat="server" Text="Select audio upload" />
+                    <asp:LinkButton ID="imgSelectImageUpload" runat="server" Text="Select image upload" OnClick="imgSelectImageUpload_Click" CausesValidation="false" />
+                    <asp:LinkButton ID="imgSelectVidoeUpload" runat="server" Text="Select video upload" OnClick="imgSelectVidoeUpload_Click" CausesValidation="false" />
+                    <asp:LinkButton ID="imgSelectAudioUpload" runat="server" Text="Select audio upload" OnClick="imgSelectAudioUpload_Click" CausesValidation="false" />
                     <asp:Panel ID="pnlImageUploadContainer" runat="server">
                         <asp:Label ID="lblAddImages" runat="server" Text="Add images" />
-                        <asp:RadioButtonList ID="rblImageUploadType" runat="server" />
+                        <asp:RadioButtonList ID="rblImageUploadType" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblUpload_SelectedIndexChanged">
+                            <asp:ListItem Value="IUSingle" Text="One image" Selected="True" />
+                            <asp:ListItem Value="IUZip" Text="A ZIP of images" />
+                            <asp:ListItem Value="IUMulti" Text="Several images" />
+                            <asp:ListItem Value="IUAddFolder" Text="All images of a folder" />
+                            <asp:ListItem Value="SocialMedia" Text="From Facebook or Flickr" />
+                        </asp:RadioButtonList>
                         <asp:Panel ID="pnlImageSettings" runat="server">
                             <asp:Label ID="lblSingleImageTitle" runat="server" Text="Single image title" />
                             <asp:RadioButtonList ID="rblSingleImageUploadSelectSource" runat="server" />

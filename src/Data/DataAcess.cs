@@ -649,19 +649,55 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         private static readonly string[] MediaPathColumns = { "FileName", "ThumbUrl", "DownloadUrl", "HiResVersion", "StartupImage" };
 
+        /// <summary>
+        /// Adds an image at the end of its gallery's list and returns its id. fileName, thumbUrl and
+        /// downloadUrl are addresses; approved is "True" or "False". value10 to value19 carry what
+        /// the callers put there (empty or the thumbnail's other outputs) and are not stored.
+        /// </summary>
         public static int InsertImage(int portalId, int moduleId, int userId, int galleryId, int categoryId, string title, string description, string fileName, string thumbUrl, string value10, string value11, string value12, string value13, string fileExtension, string mediaLink, string approved, string value17, string downloadUrl, string value19, long fileSize, string exifMetadata, float latitude, float longitude, string subtitle)
         {
-            throw new NotImplementedException();
+            return InsertMedia(portalId, moduleId, userId, galleryId, categoryId, "Image",
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Description", description),
+                new SqliteParameter("@FileName", fileName),
+                new SqliteParameter("@ThumbUrl", thumbUrl),
+                new SqliteParameter("@FileExtension", fileExtension),
+                new SqliteParameter("@MediaLink", mediaLink),
+                new SqliteParameter("@Approved", approved),
+                new SqliteParameter("@DownloadUrl", downloadUrl),
+                new SqliteParameter("@FileSize", fileSize),
+                new SqliteParameter("@ExifMetadata", exifMetadata),
+                new SqliteParameter("@Latitude", latitude),
+                new SqliteParameter("@Longitude", longitude),
+                new SqliteParameter("@Subtitle", subtitle));
         }
 
-        public static int InsertVideoAudioMediaDataIntoGallery(int portalId, int moduleId, int userId, int galleryId, int categoryId, string title, string description, string fileName, string thumbUrl, string value10, string value11, string thumbFileName, string value13, string fileType, string approved, string startupImage, long fileSize, string subtitle)
+        /// <summary>
+        /// Adds a media row of mediaType at the end of its gallery's list, with the given column
+        /// values (each parameter is named "@" + its column), and returns its id.
+        /// </summary>
+        private static int InsertMedia(int portalId, int moduleId, int userId, int galleryId, int categoryId, string mediaType, params SqliteParameter[] values)
         {
-            throw new NotImplementedException();
-        }
+            string columns = "PortalID, ModuleID, UserID, GalleryID, CategoryID, MediaType, Position, CreatedDate";
+            string names = "@PortalID, @ModuleID, @UserID, @GalleryID, @CategoryID, @MediaType, " +
+                "(SELECT IFNULL(MAX(Position), 0) + 10 FROM LanraVexGallery_Media WHERE GalleryID = @GalleryID), @Now";
+            foreach (SqliteParameter value in values)
+            {
+                columns += ", " + value.ParameterName.Substring(1);
+                names += ", " + value.ParameterName;
+            }
 
-        public static int InsertEmbed(int portalId, int moduleId, int userId, int galleryId, int categoryId, string title, string description, string embedCode, string thumbUrl, string value10, string url, string thumbFileName, string value13, string approved, string subtitle)
-        {
-            throw new NotImplementedException();
+            SqliteParameter[] parameters = new SqliteParameter[values.Length + 7];
+            values.CopyTo(parameters, 7);
+            parameters[0] = new SqliteParameter("@PortalID", portalId);
+            parameters[1] = new SqliteParameter("@ModuleID", moduleId);
+            parameters[2] = new SqliteParameter("@UserID", userId);
+            parameters[3] = new SqliteParameter("@GalleryID", galleryId);
+            parameters[4] = new SqliteParameter("@CategoryID", categoryId);
+            parameters[5] = new SqliteParameter("@MediaType", mediaType);
+            parameters[6] = new SqliteParameter("@Now", DateTime.UtcNow);
+            return Convert.ToInt32(ExecuteScalar(
+                "INSERT INTO LanraVexGallery_Media (" + columns + ") VALUES (" + names + "); SELECT last_insert_rowid()", parameters));
         }
 
         public static GalleryMedia LoadSingleMediaWithInfo(int mediaId, string languageCode)

@@ -192,3 +192,18 @@ CREATE TABLE IF NOT EXISTS LanraVexGallery_ErrorLog
     Exception TEXT,
     LogDate TEXT
 );
+
+CREATE TABLE IF NOT EXISTS LanraVexGallery_Tags
+(
+    TagID INTEGER PRIMARY KEY AUTOINCREMENT,
+    PortalID INTEGER NOT NULL,
+    Name TEXT NOT NULL,
+    UNIQUE (PortalID, Name)
+);
+
+CREATE TABLE IF NOT EXISTS LanraVexGallery_MediaTags
+(
+    TagID INTEGER NOT NULL,
+    MediaID INTEGER NOT NULL,
+    PRIMARY KEY (TagID, MediaID)
+);

@@ -49,7 +49,8 @@ namespace DotNetNuke.Entities.Portals
 
         /// <summary>
         /// The settings of the current request's portal: those a module of the request has loaded,
-        /// else those of the site file's first portal.
+        /// else those of the portal of the module that the query-string value "mid" names, else those
+        /// of the site file's first portal.
         /// </summary>
         public static PortalSettings Current
         {
@@ -58,7 +59,8 @@ namespace DotNetNuke.Entities.Portals
                 PortalSettings current = HttpContext.Current.Items["PortalSettings"] as PortalSettings;
                 if (current == null)
                 {
-                    current = new PortalSettings(SiteData.Int((XmlElement)SiteData.Site.SelectSingleNode("portal"), "id"));
+                    XmlElement module = SiteData.Find("module", "id", HttpContext.Current.Request.QueryString["mid"]);
+                    current = new PortalSettings(module != null ? SiteData.Int(module, "portalId") : SiteData.Int((XmlElement)SiteData.Site.SelectSingleNode("portal"), "id"));
                     HttpContext.Current.Items["PortalSettings"] = current;
                 }
                 return current;

@@ -2,8 +2,10 @@
 // the users of DotNetNuke.Entities.Users, read from the site file. The current user is the one named
 // by the query-string value "user", else the site's defaultUser; a name not in the file is anonymous.
 using System;
+using System.Collections.Generic;
 using System.Web;
 using System.Xml;
+using DotNetNuke.Entities.Portals;
 
 namespace DotNetNuke.Entities.Users
 {
@@ -21,6 +23,8 @@ namespace DotNetNuke.Entities.Users
         public int PortalID { get; set; }
 
         public string Username { get; set; }
+
+        public string Email { get; set; }
 
         public bool IsSuperUser { get; set; }
 
@@ -50,6 +54,7 @@ namespace DotNetNuke.Entities.Users
                     user.UserID = SiteData.Int(e, "id");
                     user.PortalID = SiteData.Int(e, "portalId");
                     user.Username = username;
+                    user.Email = e.GetAttribute("email");
                     user.IsSuperUser = SiteData.Bool(e, "superUser");
                     user.Roles = e.GetAttribute("roles").Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                     return user;
@@ -65,6 +70,31 @@ namespace DotNetNuke.Entities.Users
         {
             XmlElement e = SiteData.Find("user", "id", userId.ToString());
             return e == null ? null : GetUserByName(portalId, e.GetAttribute("username"));
+        }
+
+        /// <summary>
+        /// The users of the portal in the role.
+        /// </summary>
+        public static List<UserInfo> GetUsersByRole(int portalId, string roleName)
+        {
+            List<UserInfo> users = new List<UserInfo>();
+            foreach (XmlElement e in SiteData.Site.SelectNodes("user"))
+            {
+                UserInfo user = GetUserByName(portalId, e.GetAttribute("username"));
+                if (user != null && user.IsInRole(roleName))
+                {
+                    users.Add(user);
+                }
+            }
+            return users;
+        }
+
+        /// <summary>
+        /// The user signed in to the portal of the current request.
+        /// </summary>
+        public static UserInfo GetCurrentUserInfo()
+        {
+            return GetCurrentUser(PortalSettings.Current.PortalId);
         }
 
         internal static UserInfo GetCurrentUser(int portalId)

@@ -1,6 +1,10 @@
 // Stands in for DotNetNuke (DNN), the host program of the module, which can't be had here:
-// the journal (activity stream) of DotNetNuke.Services.Journal. The example site has no journal.
+// the journal (activity stream) of DotNetNuke.Services.Journal. The example site keeps each saved
+// item as a file in ~/App_Data/Journal/, where a run can read it.
 using System;
+using System.IO;
+using System.Web;
+using System.Xml.Serialization;
 using DotNetNuke.Framework;
 
 namespace DotNetNuke.Services.Journal
@@ -10,6 +14,10 @@ namespace DotNetNuke.Services.Journal
         public string Title { get; set; }
 
         public string Description { get; set; }
+
+        public string Url { get; set; }
+
+        public string ImageUrl { get; set; }
     }
 
     public class JournalItem
@@ -32,11 +40,11 @@ namespace DotNetNuke.Services.Journal
 
         public string Body { get; set; }
 
+        public DateTime DateCreated { get; set; }
+
         public string SecuritySet { get; set; }
 
         public ItemData ItemData { get; set; }
-
-        public DateTime DateCreated { get; set; }
     }
 
     public interface IJournalController
@@ -47,10 +55,16 @@ namespace DotNetNuke.Services.Journal
     public class JournalController : ServiceLocator<IJournalController, JournalController>, IJournalController
     {
         /// <summary>
-        /// The example site keeps no journal: the item is dropped.
+        /// Keeps the item as XML in ~/App_Data/Journal/.
         /// </summary>
         public void SaveJournalItem(JournalItem journalItem, int tabId)
         {
+            string folder = HttpContext.Current.Server.MapPath("~/App_Data/Journal/");
+            Directory.CreateDirectory(folder);
+            using (StreamWriter writer = new StreamWriter(Path.Combine(folder, DateTime.UtcNow.Ticks + "-" + Guid.NewGuid().ToString("N") + ".xml")))
+            {
+                new XmlSerializer(typeof(JournalItem)).Serialize(writer, journalItem);
+            }
         }
     }
 }
