@@ -72,6 +72,9 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public string Html { get; private set; }
         public Dictionary<string, string> Fields { get; } = new Dictionary<string, string>();
 
+        /// <summary>The files to post with the next postback, by input name: the file's name and bytes.</summary>
+        public Dictionary<string, KeyValuePair<string, byte[]>> Files { get; } = new Dictionary<string, KeyValuePair<string, byte[]>>();
+
         public Browser Get(string address)
         {
             url = address;
@@ -85,7 +88,18 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Fields["__EVENTARGUMENT"] = eventArgument;
             var form = new MultipartFormDataContent();
             foreach (var f in Fields) form.Add(new StringContent(f.Value), f.Key);
+            foreach (var f in Files) form.Add(new ByteArrayContent(f.Value.Value), f.Key, f.Value.Key);
+            Files.Clear();
             return Load(http.PostAsync(url, form).Result);
+        }
+
+        /// <summary>Posts one file to another address of the site (an upload handler), as a client-side uploader does.</summary>
+        public void PostFile(string address, string fileName, byte[] data)
+        {
+            var form = new MultipartFormDataContent();
+            form.Add(new ByteArrayContent(data), "file", fileName);
+            var response = http.PostAsync(address, form).Result;
+            Assert.True(response.IsSuccessStatusCode, response.Content.ReadAsStringAsync().Result);
         }
 
         private Browser Load(HttpResponseMessage response)
