@@ -49,9 +49,9 @@ namespace LanraVex.Modules.LanraVexGallery
                 int categoryId = int.Parse(hfMainSelectedCategory.Value);
                 int galleryId = int.Parse(hfMainSelectedGallery.Value);
 
-                if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery\\" + categoryId + "\\" + galleryId))
+                if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryId + "\\" + galleryId))
                 {
-                    Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery\\" + categoryId + "\\" + galleryId);
+                    Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryId + "\\" + galleryId);
                 }
 
                 int itemcount = 0;
@@ -74,15 +74,15 @@ namespace LanraVex.Modules.LanraVexGallery
                         string newfname = filed.Name.Insert(filed.Name.LastIndexOf('.'), randomnum);
 
 
-                        if (!File.Exists(PortalSettings.HomeDirectoryMapPath + "Gallery\\" + categoryId + @"\" + galleryId + @"\" + newfname))
+                        if (!File.Exists(PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + categoryId + @"\" + galleryId + @"\" + newfname))
                         {
-                            File.Copy(PortalSettings.HomeDirectoryMapPath + ddlAddImageFolder.SelectedValue + @"\" + filed.Name, PortalSettings.HomeDirectoryMapPath + "Gallery\\" + categoryId + @"\" + galleryId + @"\" + newfname);
+                            File.Copy(PortalSettings.HomeDirectoryMapPath + ddlAddImageFolder.SelectedValue + @"\" + filed.Name, PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + categoryId + @"\" + galleryId + @"\" + newfname);
                         }
 
 
-                        string imagepath = PortalSettings.HomeDirectory + "Gallery" + "/" + categoryId + "/" + galleryId + "/" + newfname;
+                        string imagepath = PortalSettings.HomeDirectory + "LanraVexGallery" + "/" + categoryId + "/" + galleryId + "/" + newfname;
 
-                        lblFileName.Text = PortalSettings.HomeDirectory + "Gallery" + "/" + categoryId + "/" + galleryId + "/" + newfname;
+                        lblFileName.Text = PortalSettings.HomeDirectory + "LanraVexGallery" + "/" + categoryId + "/" + galleryId + "/" + newfname;
 
                         float flatitude = 0;
                         float flongitude = 0;
@@ -113,7 +113,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                     File.Delete(Server.MapPath(lblFileName.Text));
                                 }
-                                lblFileName.Text = PortalSettings.HomeDirectory + "Gallery" + "/" + categoryId + "/" + galleryId + "/" + newfname.Insert(newfname.LastIndexOf('.'), "_RESIZED");
+                                lblFileName.Text = PortalSettings.HomeDirectory + "LanraVexGallery" + "/" + categoryId + "/" + galleryId + "/" + newfname.Insert(newfname.LastIndexOf('.'), "_RESIZED");
                             }
                         }
 

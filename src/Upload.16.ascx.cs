@@ -148,9 +148,9 @@ namespace LanraVex.Modules.LanraVexGallery
             var categoryFolder = Convert.ToInt32(hfMainSelectedCategory.Value).ToString();
             var galleryFolder = Convert.ToInt32(hfMainSelectedGallery.Value).ToString();
             //Generate Directories if needed
-            if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"Images\" + categoryFolder + @"\" + galleryFolder))
+            if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery\" + categoryFolder + @"\" + galleryFolder))
             {
-                Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + @"Images\" + categoryFolder + @"\" + galleryFolder);
+                Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery\" + categoryFolder + @"\" + galleryFolder);
             }
 
             if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"Images\_Upload\"))
@@ -180,20 +180,20 @@ namespace LanraVex.Modules.LanraVexGallery
                     var fileTitle = "";
                     var slt = Path.GetFileNameWithoutExtension(NewFileName);
 
-                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"Images\" + categoryFolder + @"\" + galleryFolder + @"\" + NewFileName))
+                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery\" + categoryFolder + @"\" + galleryFolder + @"\" + NewFileName))
                     {
                         NewFileName = slt + fileNumber.ToString() + ext;
                         fileNumber++;
                     }
 
-                        File.Copy(PortalSettings.HomeDirectoryMapPath.ToString() + @"Images\_Upload\" + fileInfo.Name, PortalSettings.HomeDirectoryMapPath.ToString() + @"Images\" + categoryFolder + @"\" + galleryFolder + @"\" + NewFileName);
-                        var SelectedURL = PortalSettings.HomeDirectory.ToString() + @"Images/" + categoryFolder + "/" + galleryFolder + "/" + NewFileName;
+                        File.Copy(PortalSettings.HomeDirectoryMapPath.ToString() + @"Images\_Upload\" + fileInfo.Name, PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery\" + categoryFolder + @"\" + galleryFolder + @"\" + NewFileName);
+                        var SelectedURL = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + categoryFolder + "/" + galleryFolder + "/" + NewFileName;
 
                         finalUri = SelectedURL;
 
                         if (finalUri != "")
                         {
-                            lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"Images/" + categoryFolder + "/" + galleryFolder + "/" + NewFileName;
+                            lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + categoryFolder + "/" + galleryFolder + "/" + NewFileName;
 
                             var metaData = string.Empty;
                             var latitude = 0f;
@@ -262,7 +262,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         File.Delete(Server.MapPath(lblFileName.Text));
                                     }
 
-                                    lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"Images/" + categoryFolder + "/" + galleryFolder + "/" + NewFileName.Insert(NewFileName.LastIndexOf('.'), "-Resized");
+                                    lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + categoryFolder + "/" + galleryFolder + "/" + NewFileName.Insert(NewFileName.LastIndexOf('.'), "-Resized");
                                     if (!cbMIUOriginalAsDownload.Checked)
                                     {
                                         iFileInfo = new FileInfo(Server.MapPath(lblFileName.Text));

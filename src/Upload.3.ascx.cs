@@ -41,13 +41,13 @@ namespace LanraVex.Modules.LanraVexGallery
 
             try
             {
-                // category and gallery are numeric ids that name the folders below the portal's Gallery directory
+                // category and gallery are numeric ids that name the folders below the portal's LanraVexGallery directory
                 Convert.ToInt32(hfMainSelectedCategory.Value);
                 int.Parse(hfMainSelectedGallery.Value);
 
-                if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value))
+                if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value))
                 {
-                    Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value);
+                    Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value);
                 }
 
                 if (rblSingleImageUploadSelectSource.SelectedValue == "SOURCE_UPLOAD")
@@ -61,7 +61,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         string Extension = System.IO.Path.GetExtension(fileNameOnly);
                         int i = 1;
                         string tempFileName = System.IO.Path.GetFileNameWithoutExtension(fileNameOnly);
-                        while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly))
+                        while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly))
                         {
                             // File already exists
                             fileNameOnly = tempFileName + i.ToString() + Extension;
@@ -73,9 +73,9 @@ namespace LanraVex.Modules.LanraVexGallery
                         if (Extension.ToLower() == ".jpg" || Extension.ToLower() == ".jpeg" || Extension.ToLower() == ".gif" || Extension.ToLower() == ".png" || Extension.ToLower() == ".webp")
                         {
 
-                            fuImageUpload.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly);
-                            lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "Gallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
-                            anImagePath = PortalSettings.HomeDirectory.ToString() + "Gallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
+                            fuImageUpload.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly);
+                            lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
+                            anImagePath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
 
                             float Longitude = 0;
                             float Latitude = 0;
@@ -95,11 +95,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                 if (cbImageUploadResize.Checked == true)
                                 {
                                     string resizeImageMessage = ImageCreation.ResizeMainImage(PortalSettings.HomeDirectoryMapPath.ToString(), PortalSettings.HomeDirectory.ToString(), fileNameOnly, Convert.ToInt32(hfMainSelectedCategory.Value), int.Parse(hfMainSelectedGallery.Value), int.Parse(tbImageUploadResizeWidth.Text), int.Parse(tbImageUploadResizeHeight.Text));
-                                    if (resizeImageMessage != "<<ERROR>>")
+                                    if (resizeImageMessage != ConstantStrings.NoResizeNecessary)
                                     {
                                         if (cbSIUOriginalAsDownload.Checked == false) File.Delete(Server.MapPath(lblFileName.Text));
                                         else fileNameOrigSiu = lblFileName.Text;
-                                        lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "Gallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly.Insert(fileNameOnly.LastIndexOf('.'), "_Resized");
+                                        lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly.Insert(fileNameOnly.LastIndexOf('.'), "_Resized");
                                         if (cbSIUOriginalAsDownload.Checked == false) fi = new System.IO.FileInfo(Server.MapPath(lblFileName.Text));
                                     }
 
@@ -233,7 +233,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         string fileNameOrigSiu = "";
                         string Extension = ddlSIUSelectFile.SelectedItem.Text.Remove(0, ddlSIUSelectFile.SelectedItem.Text.Length - 4);
                         string fileNameOnly = ddlSIUSelectFile.SelectedItem.Text.Replace("FILENAME_STRIP", "");
-                        string galleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly;
+                        string galleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly;
                         string sourceFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "\\" + ddlSIUSelectfolder.SelectedValue + "\\" + ddlSIUSelectFile.SelectedItem.Text;
 
                         if (!File.Exists(galleryFilePath))
@@ -241,8 +241,8 @@ namespace LanraVex.Modules.LanraVexGallery
                             File.Copy(sourceFilePath, galleryFilePath);
                         }
 
-                        string anImagePath = PortalSettings.HomeDirectory.ToString() + "Gallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
-                        lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "Gallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
+                        string anImagePath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
+                        lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
 
                         float Longitude = 0;
                         float Latitude = 0;
@@ -260,11 +260,11 @@ namespace LanraVex.Modules.LanraVexGallery
                         if (cbImageUploadResize.Checked == true)
                         {
                             string resizeImageMessage = ImageCreation.ResizeMainImage(PortalSettings.HomeDirectoryMapPath.ToString(), PortalSettings.HomeDirectory.ToString(), fileNameOnly, Convert.ToInt32(hfMainSelectedCategory.Value), int.Parse(hfMainSelectedGallery.Value), int.Parse(tbImageUploadResizeWidth.Text), int.Parse(tbImageUploadResizeHeight.Text));
-                            if (resizeImageMessage != "<<ERROR>>")
+                            if (resizeImageMessage != ConstantStrings.NoResizeNecessary)
                             {
                                 if (cbSIUOriginalAsDownload.Checked == false) File.Delete(Server.MapPath(lblFileName.Text));
                                 else fileNameOrigSiu = lblFileName.Text;
-                                lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "Gallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly.Insert(fileNameOnly.LastIndexOf('.'), "_Resized");
+                                lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly.Insert(fileNameOnly.LastIndexOf('.'), "_Resized");
                                 if (cbSIUOriginalAsDownload.Checked == false) fi = new System.IO.FileInfo(Server.MapPath(lblFileName.Text));
                             }
                         }

@@ -254,13 +254,13 @@ namespace LanraVex.Modules.LanraVexGallery
                                     //final
                                     successfullyUploadedFiles++;
 
-                                    tbZipDescription.Text = "";
-                                    tbZipImagesTags.Text = string.Empty;
                                     lblUploadMediaStatus.Text = Localization.GetString("lblUploadMediaStatusGallery.Text", this.LocalResourceFile);
 
                                 }
 
                                 s.Close();
+                                tbZipDescription.Text = "";
+                                tbZipImagesTags.Text = string.Empty;
 
                                 gvGalleryImages.DataBind();
 
@@ -331,7 +331,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                     string fileNameTemp = Path.GetFileName(theEntry.Name);
                                     string fileName = fileNameTemp.Replace(ZENVELIOConst.PNGEXTENSION, "").Replace(ZENVELIOConst.GIFEXTENSION, "");
-                                    fileName = System.Text.RegularExpressions.Regex.Replace(fileName, @"~!@#$%^&-+,;*(){}[]¤", ZENVELIOConst.MINUS);
+                                    fileName = System.Text.RegularExpressions.Regex.Replace(fileName, @"[~!@#$%^&+,;*(){}\[\]¤]", ZENVELIOConst.MINUS);
 
                                     lblZipUploadMessage.Text = PortalSettings.HomeDirectory.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder + fileName;
                                     mi_ThumbPath = PortalSettings.HomeDirectory.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder + fileName;
@@ -470,8 +470,6 @@ namespace LanraVex.Modules.LanraVexGallery
                                     //final
                                     successfullyUploadedFiles++;
 
-                                    tbZipDescription.Text = "";
-                                    tbZipImagesTags.Text = string.Empty;
                                     lblUploadMediaStatus.Text = Localization.GetString("lblUploadMediaStatusGallery.Text", this.LocalResourceFile);
 
                                     //Notification
@@ -485,6 +483,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
 
                                 s.Close();
+                                tbZipDescription.Text = "";
+                                tbZipImagesTags.Text = string.Empty;
 
                                 gvGalleryImages.DataBind();
 

@@ -205,13 +205,13 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
 
-            if (rblSingleImageUploadSelectSource.SelectedValue == "MyComputer")
+            if (rblSingleImageUploadSelectSource.SelectedValue == "SOURCE_UPLOAD")
             {
                 pnlSIUCOmp.Visible = true;
                 pnlSIUAddfromServer.Visible = false;
                 lblSingleImageUploadMessage.Text = "";
             }
-            if (rblSingleImageUploadSelectSource.SelectedValue == "FromServer")
+            if (rblSingleImageUploadSelectSource.SelectedValue == "SOURCE_FOLDER")
             {
                 pnlSIUCOmp.Visible = false;
                 pnlSIUAddfromServer.Visible = true;

@@ -438,19 +438,22 @@
                         </asp:RadioButtonList>
                         <asp:Panel ID="pnlImageSettings" runat="server">
                             <asp:Label ID="lblSingleImageTitle" runat="server" Text="Single image title" />
-                            <asp:RadioButtonList ID="rblSingleImageUploadSelectSource" runat="server" />
+                            <asp:RadioButtonList ID="rblSingleImageUploadSelectSource" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblSIUSelction_SelectedIndexChanged">
+                                <asp:ListItem Value="SOURCE_UPLOAD" Text="From my computer" Selected="True" />
+                                <asp:ListItem Value="SOURCE_FOLDER" Text="From a folder of the site" />
+                            </asp:RadioButtonList>
                             <asp:Panel ID="pnlSIUCOmp" runat="server">
                                 <dnn:LabelControl ID="lblSingleImageUploadSelectFile" runat="server" Text="Single image upload select file" />
                                 <asp:FileUpload ID="fuImageUpload" runat="server" />
                             </asp:Panel>
-                            <asp:Panel ID="pnlSIUAddfromServer" runat="server">
+                            <asp:Panel ID="pnlSIUAddfromServer" runat="server" Visible="false">
                                 <asp:Label ID="lblSingleImageUploadServerTitle" runat="server" Text="Single image upload server title" />
                                 <dnn:LabelControl ID="lblSingleImageUploadServerSelectFolder" runat="server" Text="Single image upload server select folder" />
-                                <asp:DropDownList ID="ddlSIUSelectfolder" runat="server" />
+                                <asp:DropDownList ID="ddlSIUSelectfolder" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlSIUSelectfolder_SelectedIndexChanged" />
                                 <dnn:LabelControl ID="lblSingleImageUploadServerSelectFile" runat="server" Text="Single image upload server select file" />
                                 <asp:DropDownList ID="ddlSIUSelectFile" runat="server" />
                                 <dnn:LabelControl ID="lblSingleImageUploadServerShowMainGalleryFolder" runat="server" Text="Single image upload server show main gallery folder" />
-                                <asp:CheckBox ID="cbSIUShowMinGalFOlder" runat="server" />
+                                <asp:CheckBox ID="cbSIUShowMinGalFOlder" runat="server" AutoPostBack="true" OnCheckedChanged="cbSIUShowMinGalFOlder_CheckedChanged" />
                                 <dnn:LabelControl ID="lblSingleImageUploadServerDeleteOriginal" runat="server" Text="Single image upload server delete original" />
                                 <asp:CheckBox ID="cbSIUDeleteOriginalFile" runat="server" />
                             </asp:Panel>
@@ -466,14 +469,26 @@
                                     <asp:CheckBox ID="cbSingleImageUploadRemoveExtenzion" runat="server" />
                                     <asp:CheckBox ID="cbSingleImageUploadTitleReplaceUnderscore" runat="server" />
                                     <asp:CheckBox ID="cbSinbleImageUploadTitleReplaceMinus" runat="server" />
-                                    <asp:RadioButtonList ID="rblSingleImageUploadFilenameTitleOptions" runat="server" />
+                                    <asp:RadioButtonList ID="rblSingleImageUploadFilenameTitleOptions" runat="server">
+                                        <asp:ListItem Value="0" Text="UPPER CASE" />
+                                        <asp:ListItem Value="1" Text="lower case" />
+                                        <asp:ListItem Value="2" Text="Title Case" />
+                                        <asp:ListItem Value="3" Text="Sentence case" />
+                                    </asp:RadioButtonList>
                                 </asp:Panel>
                             </div>
                             <div id="DivUseExifMetada" runat="server">
                                 <asp:CheckBox ID="cbSingleImageUploadTitleUseMetadata" runat="server" />
                             </div>
                             <div id="DivSIUseExifMetadata" runat="server">
-                                <asp:CheckBoxList ID="cblSingleImageUploadTitleUseMetadataOptions" runat="server" />
+                                <asp:CheckBoxList ID="cblSingleImageUploadTitleUseMetadataOptions" runat="server">
+                                    <asp:ListItem Value="ImageDescription" Text="Description" />
+                                    <asp:ListItem Value="Make" Text="Camera make" />
+                                    <asp:ListItem Value="Model" Text="Camera model" />
+                                    <asp:ListItem Value="DateTimeOriginal" Text="Date taken" />
+                                    <asp:ListItem Value="Artist" Text="Artist" />
+                                    <asp:ListItem Value="Copyright" Text="Copyright" />
+                                </asp:CheckBoxList>
                             </div>
                             <dnn:LabelControl ID="lblSingleImageSubtitle" runat="server" Text="Single image subtitle" />
                             <asp:TextBox ID="tbSingleImageSubtitle" runat="server" />
@@ -485,7 +500,14 @@
                                 <asp:CheckBox ID="cbSingleImageUploadseExifMetadataDescription" runat="server" />
                             </div>
                             <div id="DivSIUseExifMetadataDescriptionOptions" runat="server">
-                                <asp:CheckBoxList ID="cbSingleImageUploadseExifMetadataDescriptionOptions" runat="server" />
+                                <asp:CheckBoxList ID="cbSingleImageUploadseExifMetadataDescriptionOptions" runat="server">
+                                    <asp:ListItem Value="ImageDescription" Text="Description" />
+                                    <asp:ListItem Value="Make" Text="Camera make" />
+                                    <asp:ListItem Value="Model" Text="Camera model" />
+                                    <asp:ListItem Value="DateTimeOriginal" Text="Date taken" />
+                                    <asp:ListItem Value="Artist" Text="Artist" />
+                                    <asp:ListItem Value="Copyright" Text="Copyright" />
+                                </asp:CheckBoxList>
                             </div>
                             <dnn:LabelControl ID="lblSingleUmageUploadUrl" runat="server" Text="Single image upload url" />
                             <asp:TextBox ID="tbSIImageUrl" runat="server" />
@@ -495,20 +517,20 @@
                                 <tr id="trSiUploadImageResize" runat="server">
                                     <td>
                                         <dnn:LabelControl ID="lblSingleImageUploadResize" runat="server" Text="Single image upload resize" />
-                                        <asp:CheckBox ID="cbImageUploadResize" runat="server" />
+                                        <asp:CheckBox ID="cbImageUploadResize" runat="server" AutoPostBack="true" OnCheckedChanged="cbImageUploadResize_CheckedChanged" />
                                     </td>
                                 </tr>
                             </table>
                             <div id="divSIUResize" runat="server">
                                 <asp:Panel ID="pnlImageUploadResize" runat="server">
                                     <asp:Label ID="lblImageUploadResizeWidth" runat="server" Text="Image upload resize width" />
-                                    <asp:TextBox ID="tbImageUploadResizeWidth" runat="server" />
-                                    <asp:CompareValidator ID="cvImagerResize" runat="server" ControlToValidate="tbImageUploadResizeWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
-                                    <asp:RequiredFieldValidator ID="rfvImageUpload" runat="server" ControlToValidate="tbImageUploadResizeWidth" Text="*" />
+                                    <asp:TextBox ID="tbImageUploadResizeWidth" runat="server" Text="800" />
+                                    <asp:CompareValidator ID="cvImagerResize" runat="server" ValidationGroup="SingleImage" ControlToValidate="tbImageUploadResizeWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                    <asp:RequiredFieldValidator ID="rfvImageUpload" runat="server" ValidationGroup="SingleImage" ControlToValidate="tbImageUploadResizeWidth" Text="*" />
                                     <asp:Label ID="lblImageUploadResizeHeight" runat="server" Text="Image upload resize height" />
-                                    <asp:TextBox ID="tbImageUploadResizeHeight" runat="server" />
-                                    <asp:CompareValidator ID="cvImagerResizeHeight" runat="server" ControlToValidate="tbImageUploadResizeHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
-                                    <asp:RequiredFieldValidator ID="rfvImageUploadHeight" runat="server" ControlToValidate="tbImageUploadResizeHeight" Text="*" />
+                                    <asp:TextBox ID="tbImageUploadResizeHeight" runat="server" Text="600" />
+                                    <asp:CompareValidator ID="cvImagerResizeHeight" runat="server" ValidationGroup="SingleImage" ControlToValidate="tbImageUploadResizeHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                    <asp:RequiredFieldValidator ID="rfvImageUploadHeight" runat="server" ValidationGroup="SingleImage" ControlToValidate="tbImageUploadResizeHeight" Text="*" />
                                     <asp:CheckBox ID="cbSIUOriginalAsDownload" runat="server" />
                                 </asp:Panel>
                             </div>
@@ -525,7 +547,7 @@
                             <dnn:LabelControl ID="lblSiuWatermarkrSelect" runat="server" Text="Siu watermark select" />
                             <asp:DropDownList ID="ddlSiuWatermarkrSelect" runat="server" />
                             <asp:Label ID="lblSingleImageUploadMessage" runat="server" />
-                            <asp:LinkButton ID="btnSingleImageUpload" runat="server" Text="Single image upload" />
+                            <asp:LinkButton ID="btnSingleImageUpload" runat="server" Text="Single image upload" OnClick="btnSingleImageUpload_Click" ValidationGroup="SingleImage" />
                         </asp:Panel>
                         <asp:Panel ID="pnlMultiImageUpload" runat="server">
                             <asp:Label ID="lblMultiImageTitle" runat="server" Text="Multi image title" />
@@ -541,14 +563,26 @@
                                     <asp:CheckBox ID="cbMultiImageUploadRemoveExtenzion" runat="server" />
                                     <asp:CheckBox ID="cbMultiImageUploadTitleReplaceUnderscore" runat="server" />
                                     <asp:CheckBox ID="cbMultiImageUploadTitleReplaceMinus" runat="server" />
-                                    <asp:RadioButtonList ID="rblMultiImageUploadFilenameTitleOptions" runat="server" />
+                                    <asp:RadioButtonList ID="rblMultiImageUploadFilenameTitleOptions" runat="server">
+                                        <asp:ListItem Value="1" Text="UPPER CASE" />
+                                        <asp:ListItem Value="2" Text="lower case" />
+                                        <asp:ListItem Value="3" Text="Title Case" />
+                                        <asp:ListItem Value="4" Text="Sentence case" />
+                                    </asp:RadioButtonList>
                                 </asp:Panel>
                             </div>
                             <div id="MultiDivUseExifMetada" runat="server">
                                 <asp:CheckBox ID="cbMultiImageUploadTitleUseMetadata" runat="server" />
                             </div>
                             <div id="MultiDivSIUseExifMetadata" runat="server">
-                                <asp:CheckBoxList ID="cblMultiImageUploadTitleUseMetadataOptions" runat="server" />
+                                <asp:CheckBoxList ID="cblMultiImageUploadTitleUseMetadataOptions" runat="server">
+                                    <asp:ListItem Value="ImageDescription" Text="Description" />
+                                    <asp:ListItem Value="Make" Text="Camera make" />
+                                    <asp:ListItem Value="Model" Text="Camera model" />
+                                    <asp:ListItem Value="DateTimeOriginal" Text="Date taken" />
+                                    <asp:ListItem Value="Artist" Text="Artist" />
+                                    <asp:ListItem Value="Copyright" Text="Copyright" />
+                                </asp:CheckBoxList>
                             </div>
                             <dnn:LabelControl ID="lblMultiImageSubtitle" runat="server" Text="Multi image subtitle" />
                             <asp:TextBox ID="tbMultiImageSubtitle" runat="server" />
@@ -560,7 +594,14 @@
                                 <asp:CheckBox ID="cbMultiImageUploadseExifMetadataDescription" runat="server" />
                             </div>
                             <div id="DivMIUseExifMetadataDescriptionOptions" runat="server">
-                                <asp:CheckBoxList ID="cbMultiImageUploadseExifMetadataDescriptionOptions" runat="server" />
+                                <asp:CheckBoxList ID="cbMultiImageUploadseExifMetadataDescriptionOptions" runat="server">
+                                    <asp:ListItem Value="ImageDescription" Text="Description" />
+                                    <asp:ListItem Value="Make" Text="Camera make" />
+                                    <asp:ListItem Value="Model" Text="Camera model" />
+                                    <asp:ListItem Value="DateTimeOriginal" Text="Date taken" />
+                                    <asp:ListItem Value="Artist" Text="Artist" />
+                                    <asp:ListItem Value="Copyright" Text="Copyright" />
+                                </asp:CheckBoxList>
                             </div>
                             <table>
                                 <tr id="trMultiIUEnterUrl" runat="server">
@@ -586,13 +627,13 @@
                                         <div id="divMIUResize" runat="server">
                                             <asp:Panel ID="pnlMultiImageUploadResize" runat="server">
                                                 <asp:Label ID="lblMultiImageUploadResizeWidth" runat="server" Text="Multi image upload resize width" />
-                                                <asp:TextBox ID="tbMultiImageUploadResizeWidth" runat="server" />
-                                                <asp:CompareValidator ID="cvImagerResize0" runat="server" ControlToValidate="tbMultiImageUploadResizeWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
-                                                <asp:RequiredFieldValidator ID="rfvImageUpload0" runat="server" ControlToValidate="tbMultiImageUploadResizeWidth" Text="*" />
+                                                <asp:TextBox ID="tbMultiImageUploadResizeWidth" runat="server" Text="800" />
+                                                <asp:CompareValidator ID="cvImagerResize0" runat="server" ValidationGroup="MultiImage" ControlToValidate="tbMultiImageUploadResizeWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                                <asp:RequiredFieldValidator ID="rfvImageUpload0" runat="server" ValidationGroup="MultiImage" ControlToValidate="tbMultiImageUploadResizeWidth" Text="*" />
                                                 <asp:Label ID="lblMultiImageUploadResizeHeight" runat="server" Text="Multi image upload resize height" />
-                                                <asp:TextBox ID="tbMultiImageUploadResizeHeight" runat="server" />
-                                                <asp:CompareValidator ID="cvImagerResizeHeight0" runat="server" ControlToValidate="tbMultiImageUploadResizeHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
-                                                <asp:RequiredFieldValidator ID="rfvImageUploadHeight0" runat="server" ControlToValidate="tbMultiImageUploadResizeHeight" Text="*" />
+                                                <asp:TextBox ID="tbMultiImageUploadResizeHeight" runat="server" Text="600" />
+                                                <asp:CompareValidator ID="cvImagerResizeHeight0" runat="server" ValidationGroup="MultiImage" ControlToValidate="tbMultiImageUploadResizeHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                                <asp:RequiredFieldValidator ID="rfvImageUploadHeight0" runat="server" ValidationGroup="MultiImage" ControlToValidate="tbMultiImageUploadResizeHeight" Text="*" />
                                                 <asp:CheckBox ID="cbMIUOriginalAsDownload" runat="server" />
                                             </asp:Panel>
                                         </div>
@@ -629,23 +670,26 @@
                                 <asp:Label ID="galleryFineUploaderStartUpload" runat="server" Text="Fine uploader start upload" />
                                 <asp:Label ID="galleryFineUploaderDragImagesHere" runat="server" Text="Fine uploader drag images here" />
                             </asp:Panel>
-                            <asp:Button ID="btnSaveMultiImageUpload" runat="server" Text="Save multi image upload" />
+                            <asp:Button ID="btnSaveMultiImageUpload" runat="server" Text="Save multi image upload" OnClick="MultiImageUpload" ValidationGroup="MultiImage" />
                         </asp:Panel>
                         <asp:Panel ID="pnlZipUpload" runat="server">
                             <asp:Label ID="lblZipUploadTitle" runat="server" Text="Zip upload title" />
-                            <asp:RadioButtonList ID="rblZipUploadSource" runat="server" />
+                            <asp:RadioButtonList ID="rblZipUploadSource" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblTUSelect_SelectedIndexChanged">
+                                <asp:ListItem Value="MyComputer" Text="From my computer" Selected="True" />
+                                <asp:ListItem Value="FromServer" Text="From a folder of the site" />
+                            </asp:RadioButtonList>
                             <asp:Panel ID="pnlZUpload" runat="server">
                                 <dnn:LabelControl ID="lblZipUploadFileSelect" runat="server" Text="Zip upload file select" />
                                 <asp:FileUpload ID="fuZipUpload" runat="server" />
                             </asp:Panel>
-                            <asp:Panel ID="pnlZUAddFromServer" runat="server">
+                            <asp:Panel ID="pnlZUAddFromServer" runat="server" Visible="false">
                                 <asp:Label ID="lblZipUploadFromServerFileSelect" runat="server" Text="Zip upload from server file select" />
                                 <dnn:LabelControl ID="lblZipUploadSelectFolder" runat="server" Text="Zip upload select folder" />
-                                <asp:DropDownList ID="ddlZUFolders" runat="server" />
+                                <asp:DropDownList ID="ddlZUFolders" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlZUFolders_SelectedIndexChanged" />
                                 <dnn:LabelControl ID="lblZipUploadFolderSelectFile" runat="server" Text="Zip upload folder select file" />
                                 <asp:DropDownList ID="ddlZUFiles" runat="server" />
                                 <dnn:LabelControl ID="lblZipUploadMainGallFolder" runat="server" Text="Zip upload main gallery folder" />
-                                <asp:CheckBox ID="cbZUShowMainGalFolder" runat="server" />
+                                <asp:CheckBox ID="cbZUShowMainGalFolder" runat="server" AutoPostBack="true" OnCheckedChanged="cbZUShowMainGalFolder_CheckedChanged" />
                             </asp:Panel>
                             <div id="ZIPTitleTextBox" runat="server">
                                 <dnn:LabelControl ID="lblZipUploadFilenameAsTitle" runat="server" Text="Zip upload filename as title" />
@@ -658,13 +702,25 @@
                                 <asp:CheckBox ID="cbZipUploadTitleRemoveExtenzion" runat="server" />
                                 <asp:CheckBox ID="cbZipUploadTitleReplaceUnderscore" runat="server" />
                                 <asp:CheckBox ID="cbZipUploadTitleReplaceMinus" runat="server" />
-                                <asp:RadioButtonList ID="rblZipUploadTitleOptions" runat="server" />
+                                <asp:RadioButtonList ID="rblZipUploadTitleOptions" runat="server">
+                                    <asp:ListItem Value="1" Text="UPPER CASE" />
+                                    <asp:ListItem Value="2" Text="lower case" />
+                                    <asp:ListItem Value="3" Text="Title Case" />
+                                    <asp:ListItem Value="4" Text="Sentence case" />
+                                </asp:RadioButtonList>
                             </div>
                             <div id="DivZipUseMetadataCB" runat="server">
                                 <asp:CheckBox ID="cbZipUploadUseExifMetadataTitle" runat="server" />
                             </div>
                             <div id="DivZipUseMetadataOptions" runat="server">
-                                <asp:CheckBoxList ID="cblZipUploadMetadataOptions" runat="server" />
+                                <asp:CheckBoxList ID="cblZipUploadMetadataOptions" runat="server">
+                                    <asp:ListItem Value="ImageDescription" Text="Description" />
+                                    <asp:ListItem Value="Make" Text="Camera make" />
+                                    <asp:ListItem Value="Model" Text="Camera model" />
+                                    <asp:ListItem Value="DateTimeOriginal" Text="Date taken" />
+                                    <asp:ListItem Value="Artist" Text="Artist" />
+                                    <asp:ListItem Value="Copyright" Text="Copyright" />
+                                </asp:CheckBoxList>
                             </div>
                             <dnn:LabelControl ID="lblZipSubtitle" runat="server" Text="Zip subtitle" />
                             <asp:TextBox ID="tbZipSubtitle" runat="server" />
@@ -676,7 +732,14 @@
                                 <asp:CheckBox ID="cbZipUploadUseExifMetadataDescription" runat="server" />
                             </div>
                             <div id="DivZipUseMetadataDescriptionOptions" runat="server">
-                                <asp:CheckBoxList ID="cblZipUploadMetadataDescriptionOptions" runat="server" />
+                                <asp:CheckBoxList ID="cblZipUploadMetadataDescriptionOptions" runat="server">
+                                    <asp:ListItem Value="ImageDescription" Text="Description" />
+                                    <asp:ListItem Value="Make" Text="Camera make" />
+                                    <asp:ListItem Value="Model" Text="Camera model" />
+                                    <asp:ListItem Value="DateTimeOriginal" Text="Date taken" />
+                                    <asp:ListItem Value="Artist" Text="Artist" />
+                                    <asp:ListItem Value="Copyright" Text="Copyright" />
+                                </asp:CheckBoxList>
                             </div>
                             <dnn:LabelControl ID="lblZipUploadMediaUrl" runat="server" Text="Zip upload media url" />
                             <asp:TextBox ID="tbZipImageUrl" runat="server" />
@@ -696,13 +759,13 @@
                                         <div id="divZUImageResize" runat="server">
                                             <asp:Panel ID="pnlZipUploadImageResize" runat="server">
                                                 <asp:Label ID="lblZipUploadResizeWidth" runat="server" Text="Zip upload resize width" />
-                                                <asp:TextBox ID="tbZipUploadImageResizeWidth" runat="server" />
-                                                <asp:CompareValidator ID="cvZipUploadResizeWidth" runat="server" ControlToValidate="tbZipUploadImageResizeWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
-                                                <asp:RequiredFieldValidator ID="rfvZipUploadResizeWidth" runat="server" ControlToValidate="tbZipUploadImageResizeWidth" Text="*" />
+                                                <asp:TextBox ID="tbZipUploadImageResizeWidth" runat="server" Text="800" />
+                                                <asp:CompareValidator ID="cvZipUploadResizeWidth" runat="server" ValidationGroup="ZipImages" ControlToValidate="tbZipUploadImageResizeWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                                <asp:RequiredFieldValidator ID="rfvZipUploadResizeWidth" runat="server" ValidationGroup="ZipImages" ControlToValidate="tbZipUploadImageResizeWidth" Text="*" />
                                                 <asp:Label ID="lblZipUploadResizeHeight" runat="server" Text="Zip upload resize height" />
-                                                <asp:TextBox ID="tbZipUploadImageResizeHeight" runat="server" />
-                                                <asp:CompareValidator ID="cvZipUploadResizeHeight" runat="server" ControlToValidate="tbZipUploadImageResizeHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
-                                                <asp:RequiredFieldValidator ID="rfvZipUploadResizeHeight" runat="server" ControlToValidate="tbZipUploadImageResizeHeight" Text="*" />
+                                                <asp:TextBox ID="tbZipUploadImageResizeHeight" runat="server" Text="600" />
+                                                <asp:CompareValidator ID="cvZipUploadResizeHeight" runat="server" ValidationGroup="ZipImages" ControlToValidate="tbZipUploadImageResizeHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                                <asp:RequiredFieldValidator ID="rfvZipUploadResizeHeight" runat="server" ValidationGroup="ZipImages" ControlToValidate="tbZipUploadImageResizeHeight" Text="*" />
                                                 <asp:CheckBox ID="cbZipOriginalAsDownload" runat="server" />
                                             </asp:Panel>
                                         </div>
@@ -710,14 +773,14 @@
                                 </tr>
                             </table>
                             <asp:Label ID="lblZipUploadMessage" runat="server" />
-                            <asp:LinkButton ID="btnUploadZipFile" runat="server" Text="Upload zip file" />
+                            <asp:LinkButton ID="btnUploadZipFile" runat="server" Text="Upload zip file" OnClick="UploadZipButton_Click" ValidationGroup="ZipImages" />
                         </asp:Panel>
                         <asp:Panel ID="pnaAddFolder" runat="server">
                             <asp:Label ID="lblImageUpladoFromFolderTitle" runat="server" Text="Image upload from folder title" />
                             <dnn:LabelControl ID="lblAddImagesFromFolderSelectFolder" runat="server" Text="Add images from folder select folder" />
                             <asp:DropDownList ID="ddlAddImageFolder" runat="server" />
                             <dnn:LabelControl ID="lblAddImagesFromFolderShowMainGallery" runat="server" Text="Add images from folder show main gallery" />
-                            <asp:CheckBox ID="chIUShowMainGalFolder" runat="server" />
+                            <asp:CheckBox ID="chIUShowMainGalFolder" runat="server" AutoPostBack="true" OnCheckedChanged="chIUShowMainGalFolder_CheckedChanged" />
                             <div id="ServerFolderTitleTextBox" runat="server">
                                 <dnn:LabelControl ID="lblAddImagesFromFolderTitleUse" runat="server" Text="Add images from folder title use" />
                                 <asp:TextBox ID="tbServerFolderTitleName" runat="server" />
@@ -729,13 +792,25 @@
                                 <asp:CheckBox ID="cbIUAFRemoveExtenzion" runat="server" />
                                 <asp:CheckBox ID="cbAFReplaceTitle" runat="server" />
                                 <asp:CheckBox ID="cbAFReplaceMinus" runat="server" />
-                                <asp:RadioButtonList ID="rblImageFolderTitleOptions" runat="server" />
+                                <asp:RadioButtonList ID="rblImageFolderTitleOptions" runat="server">
+                                    <asp:ListItem Value="Upper" Text="UPPER CASE" />
+                                    <asp:ListItem Value="Lower" Text="lower case" />
+                                    <asp:ListItem Value="FirstUpper" Text="Title Case" />
+                                    <asp:ListItem Value="FirstLetter" Text="Sentence case" />
+                                </asp:RadioButtonList>
                             </div>
                             <div id="DivImageFolderMetadataCB" runat="server">
                                 <asp:CheckBox ID="cbAddImagesFromFolderTitleMetadata" runat="server" />
                             </div>
                             <div id="DivImageFolderTitleUseExifMetadataOptions" runat="server">
-                                <asp:CheckBoxList ID="cblImageFolderMetadataOptions" runat="server" />
+                                <asp:CheckBoxList ID="cblImageFolderMetadataOptions" runat="server">
+                                    <asp:ListItem Value="ImageDescription" Text="Description" />
+                                    <asp:ListItem Value="Make" Text="Camera make" />
+                                    <asp:ListItem Value="Model" Text="Camera model" />
+                                    <asp:ListItem Value="DateTimeOriginal" Text="Date taken" />
+                                    <asp:ListItem Value="Artist" Text="Artist" />
+                                    <asp:ListItem Value="Copyright" Text="Copyright" />
+                                </asp:CheckBoxList>
                             </div>
                             <dnn:LabelControl ID="lblImagesFromFolderSubstitle" runat="server" Text="Images from folder subtitle" />
                             <asp:TextBox ID="tbImagesFromFolderSubstitle" runat="server" />
@@ -747,7 +822,14 @@
                                 <asp:CheckBox ID="cbAddImagesFromFolderDescriptionUseMetadata" runat="server" />
                             </div>
                             <div id="DivImageFolderuseMetadaDescriptionOptions" runat="server">
-                                <asp:CheckBoxList ID="cblAddImagesFromFolderDescriptionMetadataOptions" runat="server" />
+                                <asp:CheckBoxList ID="cblAddImagesFromFolderDescriptionMetadataOptions" runat="server">
+                                    <asp:ListItem Value="ImageDescription" Text="Description" />
+                                    <asp:ListItem Value="Make" Text="Camera make" />
+                                    <asp:ListItem Value="Model" Text="Camera model" />
+                                    <asp:ListItem Value="DateTimeOriginal" Text="Date taken" />
+                                    <asp:ListItem Value="Artist" Text="Artist" />
+                                    <asp:ListItem Value="Copyright" Text="Copyright" />
+                                </asp:CheckBoxList>
                             </div>
                             <dnn:LabelControl ID="lblAddImagesFromFolderUrl" runat="server" Text="Add images from folder url" />
                             <asp:TextBox ID="tbAFImagesUrl" runat="server" />
@@ -766,20 +848,20 @@
                                     <td>
                                         <div id="divAIFImagResize" runat="server">
                                             <asp:Label ID="lblAddImagesFromFolderResizeWidth" runat="server" Text="Add images from folder resize width" />
-                                            <asp:TextBox ID="tbAFImageUploadResizeWidth" runat="server" />
-                                            <asp:CompareValidator ID="cvAddImagesFromFolderResizeWidth" runat="server" ControlToValidate="tbAFImageUploadResizeWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
-                                            <asp:RequiredFieldValidator ID="rfvAddImagesFromFolderResize" runat="server" ControlToValidate="tbAFImageUploadResizeWidth" Text="*" />
+                                            <asp:TextBox ID="tbAFImageUploadResizeWidth" runat="server" Text="800" />
+                                            <asp:CompareValidator ID="cvAddImagesFromFolderResizeWidth" runat="server" ValidationGroup="FolderImages" ControlToValidate="tbAFImageUploadResizeWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                            <asp:RequiredFieldValidator ID="rfvAddImagesFromFolderResize" runat="server" ValidationGroup="FolderImages" ControlToValidate="tbAFImageUploadResizeWidth" Text="*" />
                                             <asp:Label ID="lblAddImagesFromFolderResizeHeight" runat="server" Text="Add images from folder resize height" />
-                                            <asp:TextBox ID="tbAFImageUploadResizeHeight" runat="server" />
-                                            <asp:CompareValidator ID="cvAddImagesFromFolderResizeHeight" runat="server" ControlToValidate="tbAFImageUploadResizeHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
-                                            <asp:RequiredFieldValidator ID="rfvAddImagesFromFolderHeight" runat="server" ControlToValidate="tbAFImageUploadResizeHeight" Text="*" />
+                                            <asp:TextBox ID="tbAFImageUploadResizeHeight" runat="server" Text="600" />
+                                            <asp:CompareValidator ID="cvAddImagesFromFolderResizeHeight" runat="server" ValidationGroup="FolderImages" ControlToValidate="tbAFImageUploadResizeHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                            <asp:RequiredFieldValidator ID="rfvAddImagesFromFolderHeight" runat="server" ValidationGroup="FolderImages" ControlToValidate="tbAFImageUploadResizeHeight" Text="*" />
                                             <asp:CheckBox ID="cbServerFolderOriginalAsDownload" runat="server" />
                                         </div>
                                     </td>
                                 </tr>
                             </table>
                             <asp:Label ID="lblImageFromFolderMessage" runat="server" />
-                            <asp:LinkButton ID="btnAddImagesFromFolder" runat="server" Text="Add images from folder" />
+                            <asp:LinkButton ID="btnAddImagesFromFolder" runat="server" Text="Add images from folder" OnClick="btnAddImagesFromFolder_Click" ValidationGroup="FolderImages" />
                         </asp:Panel>
                         <asp:Panel ID="pnlSocialMediaImport" runat="server">
                             <asp:Label ID="lblSocialMediaImport" runat="server" Text="Social media import" />

@@ -12,30 +12,8 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
     /// <summary>
     /// The categories' data rules, on a new database made from the shipped schema.
     /// </summary>
-    public class CategoryDataTests : IDisposable
+    public class CategoryDataTests : TempDatabase
     {
-        private readonly string file = Path.Combine(Path.GetTempPath(), "lvg-" + Guid.NewGuid().ToString("N") + ".db");
-        private readonly string previous = DataAcess.ConnectionString;
-
-        public CategoryDataTests()
-        {
-            DataAcess.ConnectionString = "Data Source=" + file;
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "LanraVexGallery.slnx"))) root = Path.GetDirectoryName(root);
-            using (var connection = new SqliteConnection(DataAcess.ConnectionString))
-            using (var command = new SqliteCommand(File.ReadAllText(Path.Combine(root, "src", "Schema", "LanraVexGallery.sql")), connection))
-            {
-                connection.Open();
-                command.ExecuteNonQuery();
-            }
-        }
-
-        public void Dispose()
-        {
-            DataAcess.ConnectionString = previous;
-            File.Delete(file);
-        }
-
         [Fact]
         public void NewCategoriesGoLastInTheirOwnPortalsList()
         {

@@ -17,11 +17,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             DataAcess.ConnectionString = site.ConnectionString;
         }
 
-        private string Resx(string key)
-        {
-            var resx = XDocument.Load(Path.Combine(site.Root, "src", "App_LocalResources", "upload.ascx.resx"));
-            return resx.Root.Elements("data").Single(d => (string)d.Attribute("name") == key).Element("value").Value;
-        }
+        private string Resx(string key) => Jobs.Resx(site, key);
 
         [Fact]
         public void OpeningTheControlListsThisPortalsCategoriesOnly()

@@ -53,11 +53,20 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(new Size(75, 150), SizeOf(Gallery + "thumbs/b.jpg"));
         }
 
-        [Fact]
-        public void ExifAndTheGpsPositionAreReadFromTheImage()
+        /// <summary>A JPEG of the given size.</summary>
+        internal static byte[] Jpeg(int width, int height)
         {
-            // libgdiplus saves no PropertyItems into a JPEG, so its EXIF segment is written here: Make "Nik",
-            // GPS 33°52'30" S, 151°12'36" E.
+            var file = new MemoryStream();
+            using (var image = new Bitmap(width, height)) image.Save(file, ImageFormat.Jpeg);
+            return file.ToArray();
+        }
+
+        /// <summary>
+        /// The JPEG with an EXIF segment: Make "Nik", GPS 33°52'30" S, 151°12'36" E (libgdiplus saves no
+        /// PropertyItems into a JPEG, so the segment is written here).
+        /// </summary>
+        internal static byte[] WithGps(byte[] jpeg)
+        {
             var tiff = new MemoryStream();
             var w = new BinaryWriter(tiff);
             w.Write(Encoding.ASCII.GetBytes("II*\0"));
@@ -73,13 +82,18 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Entry(w, 4, 5, 3, 116);
             w.Write(0);
             foreach (int v in new[] { 33, 1, 52, 1, 3000, 100, 151, 1, 12, 1, 36, 1 }) w.Write(v);
-            byte[] jpeg = File.ReadAllBytes(MakeJpeg("plain.jpg", 40, 30));
             var file = new MemoryStream();
             file.Write(new byte[] { 0xFF, 0xD8, 0xFF, 0xE1, 0, (byte)(tiff.Length + 8) }, 0, 6);
             file.Write(Encoding.ASCII.GetBytes("Exif\0\0"), 0, 6);
             tiff.WriteTo(file);
             file.Write(jpeg, 2, jpeg.Length - 2);
-            File.WriteAllBytes(Gallery + "gps.jpg", file.ToArray());
+            return file.ToArray();
+        }
+
+        [Fact]
+        public void ExifAndTheGpsPositionAreReadFromTheImage()
+        {
+            File.WriteAllBytes(Gallery + "gps.jpg", WithGps(Jpeg(40, 30)));
 
             float latitude = 0, longitude = 0;
             string metaData = ExifTagsManipulation.GetExifAndGPSMetada(Gallery + "gps.jpg", ref latitude, ref longitude);

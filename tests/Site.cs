@@ -50,6 +50,20 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             }
         }
 
+        /// <summary>The rows of a query on the site's database.</summary>
+        public System.Data.DataTable Rows(string sql, params object[] values)
+        {
+            using (var connection = new Mono.Data.Sqlite.SqliteConnection(ConnectionString))
+            using (var command = new Mono.Data.Sqlite.SqliteCommand(sql, connection))
+            using (var adapter = new Mono.Data.Sqlite.SqliteDataAdapter(command))
+            {
+                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
+                var table = new System.Data.DataTable();
+                adapter.Fill(table);
+                return table;
+            }
+        }
+
         public void Dispose() => Shell($"'{Root}/host/stop.sh' '{SiteDir}'; rm -rf '{SiteDir}' '{SiteDir}.log'");
 
         private static void Shell(string command)
@@ -160,6 +174,16 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
     {
         public static string NewName(string prefix) => prefix + " " + Guid.NewGuid().ToString("N");
 
+        /// <summary>The control's text for the key (".Text" is added to a key without a dot).</summary>
+        public static string Resx(SiteFixture site, string key)
+        {
+            var resx = System.Xml.Linq.XDocument.Load(Path.Combine(site.Root, "src", "App_LocalResources", "upload.ascx.resx"));
+            key = key.Contains(".") ? key : key + ".Text";
+            foreach (var data in resx.Root.Elements("data"))
+                if ((string)data.Attribute("name") == key) return data.Element("value").Value;
+            return null;
+        }
+
         /// <summary>Adds a category and returns its id.</summary>
         public static int AddCategory(SiteFixture site, Browser page, string title)
         {
@@ -191,6 +215,34 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             int id = AddGallery(site, page, NewName("Gallery"));
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGallerySelect");
             return id;
+        }
+    }
+
+    /// <summary>
+    /// A new database made from the shipped schema, which DataAcess uses while the test runs.
+    /// </summary>
+    public abstract class TempDatabase : IDisposable
+    {
+        private readonly string file = Path.Combine(Path.GetTempPath(), "lvg-" + Guid.NewGuid().ToString("N") + ".db");
+        private readonly string previous = DataAcess.ConnectionString;
+
+        protected TempDatabase()
+        {
+            DataAcess.ConnectionString = "Data Source=" + file;
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "LanraVexGallery.slnx"))) root = Path.GetDirectoryName(root);
+            using (var connection = new Mono.Data.Sqlite.SqliteConnection(DataAcess.ConnectionString))
+            using (var command = new Mono.Data.Sqlite.SqliteCommand(File.ReadAllText(Path.Combine(root, "src", "Schema", "LanraVexGallery.sql")), connection))
+            {
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+        }
+
+        public void Dispose()
+        {
+            DataAcess.ConnectionString = previous;
+            File.Delete(file);
         }
     }
 }
