@@ -221,15 +221,15 @@ namespace LanraVex.Modules.LanraVexGallery
                     int newCategoryID = int.Parse(ddlMoveCategory.SelectedValue);
 
                     // An empty hidden list means a single item, whose ID comes from
-                    // lblMoveMediaID2. Otherwise the list holds comma-separated IDs, and
-                    // RemoveEmptyEntries lets a trailing comma pass, so "4,7," copies 4 and 7.
+                    // lblMoveMediaID2. Otherwise the list holds semicolon-separated IDs, and
+                    // RemoveEmptyEntries lets a trailing semicolon pass, so "4;7;" copies 4 and 7.
                     if (string.IsNullOrEmpty(hfMultiMediaMoveList.Value))
                     {
                         MediaController.CopyMedia(PortalSettings, ModuleId, UserId, ControlPath, int.Parse(lblMoveMediaID2.Text), newGalleryID, newCategoryID);
                     }
                     else
                     {
-                        string[] idList = hfMultiMediaMoveList.Value.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                        string[] idList = hfMultiMediaMoveList.Value.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                         foreach (string id in idList)
                         {
                             MediaController.CopyMedia(PortalSettings, ModuleId, UserId, ControlPath, int.Parse(id), newGalleryID, newCategoryID);
@@ -274,10 +274,10 @@ namespace LanraVex.Modules.LanraVexGallery
                 string projectedUniqueFileName = "";
                 string verifiedUniqueFileName = "";
 
-                // Only PICTURE, PRESENTATION and OTHER files whose name does not contain "Copy"
+                // Only Image, PRESENTATION and OTHER files whose name does not contain "Copy"
                 // get their main file copied. All other media copy just the thumbnail and keep the
                 // old FileName in the database.
-                if (!oldInfo.FileName.Contains("Copy") && (oldInfo.MediaType == "PICTURE" || oldInfo.MediaType == "PRESENTATION" || oldInfo.MediaType == "OTHER"))
+                if (!oldInfo.FileName.Contains("Copy") && (oldInfo.MediaType == "Image" || oldInfo.MediaType == "PRESENTATION" || oldInfo.MediaType == "OTHER"))
                 {
 
                   
@@ -394,7 +394,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         // Pictures regenerate their thumbnails from the copied main file.
                         // Presentations and OTHER media use the copied thumbnail as the source
                         // image.
-                        if (oldInfo.MediaType == "PICTURE")
+                        if (oldInfo.MediaType == "Image")
                         {
                             verifiedUniqueFileName = projectedUniqueFileName;
                         }

@@ -310,7 +310,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                 if (xt.ToLower() == ".jpg" || xt.ToLower() == ".jpeg" || xt.ToLower() == ".gif" || xt.ToLower() == ".png" || xt.ToLower() == ".tiff")
                 {
-                    string GalleryFolder = "LanraVexGalleryMedia/" + int.Parse(hfMainSelectedCategory.Value).ToString() + "/" + int.Parse(hfMainSelectedGallery.Value).ToString();
+                    string GalleryFolder = "LanraVexGallery/" + int.Parse(hfMainSelectedCategory.Value).ToString() + "/" + int.Parse(hfMainSelectedGallery.Value).ToString();
                     fuIEHiResVersion.SaveAs(PortalSettings.HomeDirectoryMapPath + GalleryFolder + "/"+filename);
                     string HighResImage = PortalSettings.HomeDirectory + GalleryFolder + "/" + filename;
 

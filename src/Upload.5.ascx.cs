@@ -100,9 +100,9 @@ namespace LanraVex.Modules.LanraVexGallery
             string descr = tbAddGalleryDescription.Text;
             int newGalId = DataAcess.InsertGallery(PortalId, int.Parse(hfMainSelectedCategory.Value), title, descr,UserId);
 
-            if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGalleryData/Category" + hfMainSelectedCategory.Value + "/Gallery" + newGalId.ToString()))
+            if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + newGalId.ToString()))
             {
-                Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGalleryData/Category" + hfMainSelectedCategory.Value + "/Gallery" + newGalId.ToString());
+                Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + newGalId.ToString());
             }
          
             DataSet gds = DataAcess.GetThumbsDataForNestedCats(int.Parse(hfMainSelectedCategory.Value),1); 

@@ -470,9 +470,15 @@ namespace LanraVex.Modules.LanraVexGallery
                 gvGalleryImages.DataBind();
                 CacheController.ClearGalleryCache();
             }
-            else if (e.CommandName == "Edit")
+            else if (e.CommandName == "LocalizeMedia")
             {
                 hfEditorMediaID.Value = e.CommandArgument.ToString();
+                ChangeManagmentSection("hfCurrentManagment_ContentLocalization");
+            }
+            else if (e.CommandName == "Edit")
+            {
+                // The argument is the row index, which the grid also puts into edit mode.
+                hfEditorMediaID.Value = gvGalleryImages.DataKeys[Convert.ToInt32(e.CommandArgument)].Value.ToString();
                 // The rotation is reset so a new image edit starts from no rotation.
                 hfImageEditRotateValue.Value = "0";
                 ChangeManagmentSection("hfCurrentManagment_Media_Edit");

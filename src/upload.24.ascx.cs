@@ -444,11 +444,11 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 foreach (Tag t in media.Tags)
                                 {
-                                    // Tags are joined with ";" and the trailing separator is
-                                    // trimmed. For example, tags a and b give "a;b;" and then
-                                    // "a;b". A single one-letter tag "x;" has length 2 and is
+                                    // Tags are joined with "," and the trailing separator is
+                                    // trimmed. For example, tags a and b give "a,b," and then
+                                    // "a,b". A single one-letter tag "x," has length 2 and is
                                     // trimmed to "x".
-                                    tbxEditImageTags.Text += t.Name + ";";
+                                    tbxEditImageTags.Text += t.Name + ",";
                                 }
 
                                 if (tbxEditImageTags.Text.Length > 1)
@@ -495,7 +495,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 foreach (var tag in media.Tags)
                                 {
-                                    tbEmbedEditTags.Text += tag.Name + ";";
+                                    tbEmbedEditTags.Text += tag.Name + ",";
                                 }
 
                                 if (tbEmbedEditTags.Text.Length > 1)
@@ -529,7 +529,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 foreach (Tag t in media.Tags)
                                 {
-                                    tbxEditVideoTags.Text += t.Name + ";";
+                                    tbxEditVideoTags.Text += t.Name + ",";
                                 }
 
                                 if (tbxEditVideoTags.Text.Length > 1)
@@ -625,7 +625,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 foreach (Tag t in media.Tags)
                                 {
-                                    tbxAudioTagsEdit.Text += t.Name + ";";
+                                    tbxAudioTagsEdit.Text += t.Name + ",";
                                 }
 
                                 if (tbxAudioTagsEdit.Text.Length > 1)
@@ -669,7 +669,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         var chooseLanguage = Localization.GetString("Language.Default.Text", LocalResourceFile);
 
                         this.ddlContentLocalizationSelectLanguage.Items.Clear();
-                        this.ddlContentLocalizationSelectLanguage.Items.Add(new ListItem(chooseLanguage, "<none>"));
+                        this.ddlContentLocalizationSelectLanguage.Items.Add(new ListItem(chooseLanguage, "null"));
 
                         var localizedPortalLanguages = new DotNetNuke.Services.Localization.LocaleController().GetLocales(this.PortalId);
 

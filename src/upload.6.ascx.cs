@@ -303,16 +303,16 @@ namespace LanraVex.Modules.LanraVexGallery
                     string strRenamedimageFileExt = Path.GetExtension(strRenamedimageFile);
                     int counter = 1;
                     //If the file already exists in the gallery,  to avoid overwriting it,  change name of file
-                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "\\" + "Gallery" + "\\" + selectedCategoryID + "\\" + selectedGalleryID + "\\" + strRenamedimageFile))
+                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + selectedCategoryID + "\\" + selectedGalleryID + "\\" + strRenamedimageFile))
                     {
                         strRenamedimageFile = strRenamedimageFileName + counter.ToString() + strRenamedimageFileExt;
                         counter++;
                     }
-                    lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + selectedCategoryID + "/" + selectedGalleryID + "/" + strRenamedimageFile;
+                    lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + selectedCategoryID + "/" + selectedGalleryID + "/" + strRenamedimageFile;
 
                     //Save the original file in the gallery
                     string downloadImageURL = "";
-                    fuReplaceImage.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "\\" + "Gallery" + "\\" + selectedCategoryID + "\\" + selectedGalleryID + "\\" + strRenamedimageFile);
+                    fuReplaceImage.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + selectedCategoryID + "\\" + selectedGalleryID + "\\" + strRenamedimageFile);
 
 
                     if (cbIEResizeNewImage.Checked)
@@ -337,12 +337,12 @@ namespace LanraVex.Modules.LanraVexGallery
                                 File.Delete(Server.MapPath(lblFileName.Text));
 
                             }
-                            strRenamedimageFile = strRenamedimageFile.Insert(strRenamedimageFile.LastIndexOf('.'), "_resize");
+                            strRenamedimageFile = strRenamedimageFile.Insert(strRenamedimageFile.LastIndexOf('.'), ZENVELIOConst.MainSizeFileNameExtension);
                         }
                     }
                     // Generate thumbs for newly uploaded image 
-                    strWatermarkedImageURL = PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + selectedCategoryID + "/" + selectedGalleryID + "/" + strRenamedimageFile;
-                    strMainImageUrl = PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + selectedCategoryID + "/" + selectedGalleryID + "/" + strRenamedimageFile;
+                    strWatermarkedImageURL = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + selectedCategoryID + "/" + selectedGalleryID + "/" + strRenamedimageFile;
+                    strMainImageUrl = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + selectedCategoryID + "/" + selectedGalleryID + "/" + strRenamedimageFile;
                     strMainImageUrl = ImageCreation.GenerateMainThumb(PortalSettings.HomeDirectoryMapPath.ToString(), PortalSettings.HomeDirectory.ToString(), strRenamedimageFile, System.Convert.ToInt32(hfMainSelectedCategory.Value), int.Parse(hfMainSelectedGallery.Value), 150, 150);
                     string tmpThumbURLRaw = strMainImageUrl;
                     string tmpwatermarkAssetImageFullURL = "";

@@ -13,7 +13,13 @@
             <asp:Parameter Name="userId" Type="Int32" DefaultValue="-1" />
         </SelectParameters>
     </asp:ObjectDataSource>
-    <asp:ObjectDataSource ID="odsMoveGalleries" runat="server" />
+    <asp:ObjectDataSource ID="odsMoveGalleries" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectGalleries">
+        <SelectParameters>
+            <asp:ControlParameter Name="categoryId" Type="Int32" ControlID="ddlMoveCategory" PropertyName="SelectedValue" />
+            <asp:Parameter Name="userId" Type="Int32" DefaultValue="-1" />
+            <asp:Parameter Name="byUser" Type="String" DefaultValue="" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsMoveGalleriesByUserID" runat="server" />
     <asp:ObjectDataSource ID="odsGalleries" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectGalleries" UpdateMethod="UpdateGallery" DeleteMethod="DeleteGallery" OnSelecting="odsGalleries_Selecting" OnSelected="odsGalleries_Selected">
         <SelectParameters>
@@ -33,7 +39,11 @@
             <asp:ControlParameter Name="portalId" Type="Int32" ControlID="lblPortalID" PropertyName="Text" />
         </SelectParameters>
     </asp:ObjectDataSource>
-    <asp:ObjectDataSource ID="odsGalleryImages" runat="server" />
+    <asp:ObjectDataSource ID="odsGalleryImages" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectGalleryImages" UpdateMethod="UpdateGalleryImage" DeleteMethod="DeleteImage" OnSelecting="odsGalleryImages_Selecting">
+        <SelectParameters>
+            <asp:ControlParameter Name="galleryId" Type="Int32" ControlID="hfMainSelectedGallery" PropertyName="Value" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
     <asp:HiddenField ID="hfCategoriesByUserID" runat="server" />
     <asp:HiddenField ID="hfGalleriesByUserID" runat="server" />
     <asp:HiddenField ID="hfMainSelectedCategory" runat="server" />
@@ -417,10 +427,55 @@
                 <asp:Label ID="lblImagesNumber" runat="server" />
                 <asp:Label ID="lblMedidaManagerMessage" runat="server" />
                 <asp:Label ID="lblNoMediaItems" runat="server" />
-                <asp:GridView ID="gvGalleryImages" runat="server" />
+                <asp:GridView ID="gvGalleryImages" runat="server" DataSourceID="odsGalleryImages" DataKeyNames="MediaID" AutoGenerateColumns="false" AllowPaging="true" PageSize="10" ShowFooter="true" OnRowCommand="gvGalleryImages_RowCommand" OnPreRender="gvGalleryImages_PreRender" OnRowDeleting="gvGalleryImages_RowDeleting1" OnRowDeleted="gvGalleryImages_RowDeleted" OnRowEditing="gvGalleryImages_RowEditing" OnRowCancelingEdit="gvGalleryImages_RowCancelingEdit" OnRowUpdated="gvGalleryImages_RowUpdated">
+                    <Columns>
+                        <asp:TemplateField HeaderText="Position">
+                            <ItemTemplate>
+                                <asp:CheckBox ID="cbDelete" runat="server" />
+                                <asp:HiddenField ID="hfG_IImageID" runat="server" Value='<%# Eval("MediaID") %>' />
+                                <asp:HiddenField ID="hfImagRef" runat="server" Value='<%# Eval("MediaID") %>' />
+                                <asp:Image ID="imgMediaThumb" runat="server" ImageUrl='<%# GetThumbnailURL(Eval("ThumbUrl"), Eval("Info"), Eval("FileName")) %>' Width='<%# GetWidth(Eval("Info")) %>' Height='<%# GetHeight(Eval("Info")) %>' />
+                                <asp:TextBox ID="tbPosition" runat="server" Text='<%# Eval("Position") %>' />
+                                <asp:LinkButton ID="btnThumbSortUp" runat="server" CommandName="MoveUp" CommandArgument='<%# Eval("MediaID") %>' CausesValidation="false" Text="Up" />
+                                <asp:LinkButton ID="btnThumbSortDown" runat="server" CommandName="MoveDown" CommandArgument='<%# Eval("MediaID") %>' CausesValidation="false" Text="Down" />
+                            </ItemTemplate>
+                            <FooterTemplate>
+                                <asp:LinkButton ID="btnSavePositions" runat="server" OnClick="btnSavePositions_Click" CausesValidation="false" Text="Save positions" />
+                                <asp:LinkButton ID="btnOrgPozicije" runat="server" OnClick="btnOrgPozicije_Click" CausesValidation="false" Text="Renumber positions" />
+                                <asp:LinkButton ID="btnEraseChecked" runat="server" CommandName="Erase" CausesValidation="false" Text="Delete the checked media" />
+                                <asp:LinkButton ID="btnMoveChecked" runat="server" CommandName="MoveMedia" CausesValidation="false" Text="Move or copy the checked media" />
+                            </FooterTemplate>
+                        </asp:TemplateField>
+                        <asp:BoundField DataField="Title" HeaderText="Title" />
+                        <asp:TemplateField HeaderText="Published">
+                            <ItemTemplate>
+                                <asp:Label ID="lblApproved" runat="server" Text='<%# GetApproved(Eval("Approved")) %>' />
+                                <asp:LinkButton ID="btnPublish" runat="server" CommandName="PublishImage" CommandArgument='<%# Eval("MediaID") %>' CausesValidation="false" Text="Publish" />
+                                <asp:LinkButton ID="btnUnpublish" runat="server" CommandName="UnpublishImage" CommandArgument='<%# Eval("MediaID") %>' CausesValidation="false" Text="Unpublish" />
+                            </ItemTemplate>
+                        </asp:TemplateField>
+                        <asp:TemplateField>
+                            <ItemTemplate>
+                                <asp:LinkButton ID="btnEditImage" runat="server" CommandName="Edit" CommandArgument='<%# Container.DisplayIndex %>' CausesValidation="false" Text="Edit" />
+                                <asp:LinkButton ID="btnEditMedia" runat="server" CommandName="EditMedia" CommandArgument='<%# Eval("MediaID") %>' CausesValidation="false" Text="Edit media" />
+                                <asp:LinkButton ID="btnLocalizeMedia" runat="server" CommandName="LocalizeMedia" CommandArgument='<%# Eval("MediaID") %>' CausesValidation="false" Text="Localize" />
+                                <asp:LinkButton ID="btnMoveMediaSingle" runat="server" CommandName="MoveMediaSingle" CommandArgument='<%# Container.DisplayIndex %>' CausesValidation="false" Text="Move or copy" />
+                                <asp:LinkButton ID="btnDeleteMedia" runat="server" CommandName="Delete" CausesValidation="false" Text="Delete" />
+                            </ItemTemplate>
+                            <EditItemTemplate>
+                                <asp:LinkButton ID="btnUpdateMedia" runat="server" CommandName="Update" CausesValidation="false" Text="Update" />
+                                <asp:LinkButton ID="btnCancelMedia" runat="server" CommandName="Cancel" CausesValidation="false" Text="Cancel" />
+                            </EditItemTemplate>
+                        </asp:TemplateField>
+                    </Columns>
+                </asp:GridView>
                 <div id="mediaItemsPerPage" runat="server">
                     <dnn:LabelControl ID="lblNumberOfMediaPerPage" runat="server" Text="Number of media per page" />
-                    <asp:DropDownList ID="ddlImagesPerPage" runat="server" />
+                    <asp:DropDownList ID="ddlImagesPerPage" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlImagesPerPage_SelectedIndexChanged">
+                        <asp:ListItem Value="10">10</asp:ListItem>
+                        <asp:ListItem Value="20">20</asp:ListItem>
+                        <asp:ListItem Value="50">50</asp:ListItem>
+                    </asp:DropDownList>
                 </div>
                 <asp:Panel ID="pnlMediaUpload" runat="server">
                     <asp:Label ID="lblUploadMediaStatus" runat="server" />
@@ -1462,14 +1517,14 @@
                         <td>
                             <dnn:LabelControl ID="lblImageEditorReplaceImage" runat="server" Text="Image editor replace image" />
                             <asp:FileUpload ID="fuReplaceImage" runat="server" />
-                            <asp:LinkButton ID="btnImageEditorReplaceImage" runat="server" Text="Image editor replace image" />
-                            <asp:CheckBox ID="cbIEResizeNewImage" runat="server" />
-                            <asp:Panel ID="pnlIEResizeNewImage" runat="server">
+                            <asp:LinkButton ID="btnImageEditorReplaceImage" runat="server" Text="Image editor replace image" OnClick="btnReplacemage_Click" ValidationGroup="ReplaceImage" />
+                            <asp:CheckBox ID="cbIEResizeNewImage" runat="server" AutoPostBack="true" OnCheckedChanged="cbIEResizeNewImage_CheckedChanged" />
+                            <asp:Panel ID="pnlIEResizeNewImage" runat="server" Visible="false">
                                 <asp:Label ID="lblIEResizeWidth" runat="server" Text="Ie resize width" />
-                                <asp:RequiredFieldValidator ID="rfvIEWidth" runat="server" ControlToValidate="tbIEResizeWidth" Text="*" />
+                                <asp:RequiredFieldValidator ID="rfvIEWidth" runat="server" ControlToValidate="tbIEResizeWidth" ValidationGroup="ReplaceImage" Text="*" />
                                 <asp:TextBox ID="tbIEResizeWidth" runat="server" />
                                 <asp:Label ID="lblResizeHeight" runat="server" Text="Resize height" />
-                                <asp:RequiredFieldValidator ID="rfvIEHeight" runat="server" ControlToValidate="tbIEResizeHeight" Text="*" />
+                                <asp:RequiredFieldValidator ID="rfvIEHeight" runat="server" ControlToValidate="tbIEResizeHeight" ValidationGroup="ReplaceImage" Text="*" />
                                 <asp:TextBox ID="tbIEResizeHeight" runat="server" />
                                 <asp:CheckBox ID="cbIEUseUnresizedAsDownload" runat="server" />
                             </asp:Panel>
@@ -1481,13 +1536,13 @@
                             <asp:Image ID="imgEditPanelthumbDownload" runat="server" />
                             <asp:HyperLink ID="hlIEDownloadImage" runat="server" Text="Ie download image" />
                             <asp:FileUpload ID="fuIEHiResVersion" runat="server" />
-                            <asp:LinkButton ID="btnHiRes" runat="server" Text="Hi res" />
-                            <asp:LinkButton ID="btnUseViewVersionAsDownload" runat="server" Text="Use view version as download" />
+                            <asp:LinkButton ID="btnHiRes" runat="server" Text="Hi res" OnClick="btnHiRes_Click" CausesValidation="false" />
+                            <asp:LinkButton ID="btnUseViewVersionAsDownload" runat="server" Text="Use view version as download" OnClick="btnUseViewVersionAsDownload_Click" CausesValidation="false" />
                         </td>
                     </tr>
                 </table>
-                <asp:LinkButton ID="btnImageEditorSave" runat="server" Text="Image editor save" />
-                <asp:LinkButton ID="btnImageEditorCancel" runat="server" Text="Image editor cancel" />
+                <asp:LinkButton ID="btnImageEditorSave" runat="server" Text="Image editor save" OnClick="btnImageEditPanelSave_Click" CausesValidation="false" />
+                <asp:LinkButton ID="btnImageEditorCancel" runat="server" Text="Image editor cancel" OnClick="btnCancelEditPanel_Click" CausesValidation="false" />
             </asp:Panel>
             <asp:Panel ID="pnlEmbedVideoEdit" runat="server" Visible="false">
                 <asp:Label ID="lblEmbedVideoEditorTitle" runat="server" Text="Embed video editor title" />
@@ -1641,10 +1696,10 @@
                 <asp:Label ID="lblContentLocalizationLocalizedLanguages" runat="server" Text="Content localization localized languages" />
                 <asp:Label ID="lblContentLocalizationLocalizedLanguagesList" runat="server" />
                 <dnn:LabelControl ID="lblContentLocalizationSelectLanguage" runat="server" Text="Content localization select language" />
-                <asp:DropDownList ID="ddlContentLocalizationSelectLanguage" runat="server" />
+                <asp:DropDownList ID="ddlContentLocalizationSelectLanguage" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlImageEditorContentLocalizationSelectLanguage_SelectedIndexChanged" />
                 <dnn:LabelControl ID="lblContentLocalizationTitle" runat="server" Text="Content localization title" />
                 <asp:TextBox ID="tbContentLocalizationTitle" runat="server" />
-                <asp:LinkButton ID="btnContentLocalizationCopyDefault" runat="server" Text="Content localization copy default" />
+                <asp:LinkButton ID="btnContentLocalizationCopyDefault" runat="server" Text="Content localization copy default" OnClick="btnContentLocalizationCopyDefault_Click" CausesValidation="false" />
                 <dnn:LabelControl ID="lblContentLocalizationSubtitle" runat="server" Text="Content localization subtitle" />
                 <asp:TextBox ID="tbContentLocalizationSubTitle" runat="server" />
                 <dnn:LabelControl ID="lblContentLocalizationDescription" runat="server" Text="Content localization description" />
@@ -1666,8 +1721,8 @@
                     </tr>
                 </table>
                 <asp:Label ID="lblMediaLocalizationMessage" runat="server" />
-                <asp:LinkButton ID="btnContentLocalizationUpdate" runat="server" Text="Content localization update" />
-                <asp:LinkButton ID="btnContentLocalizationClose" runat="server" Text="Content localization close" />
+                <asp:LinkButton ID="btnContentLocalizationUpdate" runat="server" Text="Content localization update" OnClick="btnImageEditorContentLocalizationUpdate_Click" CausesValidation="false" />
+                <asp:LinkButton ID="btnContentLocalizationClose" runat="server" Text="Content localization close" OnClick="btnContentLocalizationClose_Click" CausesValidation="false" />
             </asp:Panel>
             <asp:Panel ID="pnlMoveMedia" runat="server" Visible="false">
                 <asp:Label ID="lblMoveORCopyMedia" runat="server" Text="Move or copy media" />
@@ -1675,15 +1730,15 @@
                 <asp:Label ID="lblMoveMediaID2" runat="server" />
                 <dnn:LabelControl ID="lblMoveMediaTitle" runat="server" Text="Move media title" />
                 <asp:Label ID="lblMoveMedoaTitle2" runat="server" />
-                <asp:LinkButton ID="btnRefrehsData" runat="server" Text="Refresh data" />
+                <asp:LinkButton ID="btnRefrehsData" runat="server" Text="Refresh data" OnClick="btnRefrehsData_Click" CausesValidation="false" />
                 <dnn:LabelControl ID="lblMoveMediaSelectCategory" runat="server" Text="Move media select category" />
-                <asp:DropDownList ID="ddlMoveCategory" runat="server" />
+                <asp:DropDownList ID="ddlMoveCategory" runat="server" AutoPostBack="true" DataSourceID="odsCategories" DataTextField="Title" DataValueField="Category_ID" />
                 <dnn:LabelControl ID="lblMedijaMoveGallerySelect" runat="server" Text="Media move gallery select" />
-                <asp:DropDownList ID="ddlMMSelectGallery" runat="server" />
+                <asp:DropDownList ID="ddlMMSelectGallery" runat="server" DataSourceID="odsMoveGalleries" DataTextField="Title" DataValueField="Gallery_ID" />
                 <asp:Label ID="lblMoveMediaMessage" runat="server" />
-                <asp:LinkButton ID="btnMoveMediaCopy" runat="server" Text="Move media copy" />
-                <asp:LinkButton ID="btnMoveMediaMove" runat="server" Text="Move media move" />
-                <asp:LinkButton ID="btnMoveMediaCancel" runat="server" Text="Move media cancel" />
+                <asp:LinkButton ID="btnMoveMediaCopy" runat="server" Text="Move media copy" OnClick="btnMMCopy_Click" CausesValidation="false" />
+                <asp:LinkButton ID="btnMoveMediaMove" runat="server" Text="Move media move" OnClick="btnMMMove_Click" CausesValidation="false" />
+                <asp:LinkButton ID="btnMoveMediaCancel" runat="server" Text="Move media cancel" OnClick="btnMMMoveCancel_Click" CausesValidation="false" />
             </asp:Panel>
         </asp:Panel>
     </div>

@@ -49,8 +49,8 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public void TheMainThumbnailHasTheAskedSize()
         {
             MakeJpeg("b.jpg", 300, 600);
-            Assert.Equal("/Portals/0/LanraVexGallery/1/1/thumbs/b.jpg", ImageCreation.GenerateMainThumb(home, "/Portals/0/", "b.jpg", 1, 1, 150, 150));
-            Assert.Equal(new Size(75, 150), SizeOf(Gallery + "thumbs/b.jpg"));
+            Assert.Equal("/Portals/0/LanraVexGallery/1/1/thumb_b.jpg", ImageCreation.GenerateMainThumb(home, "/Portals/0/", "b.jpg", 1, 1, 150, 150));
+            Assert.Equal(new Size(75, 150), SizeOf(Gallery + "thumb_b.jpg"));
         }
 
         /// <summary>A JPEG of the given size.</summary>

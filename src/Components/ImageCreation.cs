@@ -18,7 +18,7 @@ namespace LanraVex.Modules.LanraVexGallery
     /// </summary>
     public static class ImageCreation
     {
-        private const string MainThumbFolder = "thumbs/";
+        private const string MainThumbPrefix = "thumb_";
         private const string ViewerThumbFolder = "ViewerThumbs/";
         private const string SSTNPrefix = "SSTN_";
         private const int DefaultQuality = 95;
@@ -73,7 +73,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
         /// <summary>
         /// Makes the gallery's thumbnail of the file fileName of the gallery, fitted in width x height with
-        /// its aspect kept, in the gallery's thumbs/ folder.
+        /// its aspect kept, in the gallery's folder under the image's name with "thumb_" in front.
         /// </summary>
         public static string GenerateMainThumb(string homeDirectoryMapPath, string homeDirectory, string fileName, int categoryId, int galleryId, int width, int height)
         {
@@ -82,7 +82,7 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 Size size = Fit(source, width, height);
                 Bitmap thumb = Draw(source, new Rectangle(Point.Empty, source.Size), size.Width, size.Height, false, 0, true);
-                return Save(thumb, source.RawFormat, DefaultQuality, homeDirectoryMapPath, homeDirectory, folder + MainThumbFolder + fileName);
+                return Save(thumb, source.RawFormat, DefaultQuality, homeDirectoryMapPath, homeDirectory, folder + MainThumbPrefix + fileName);
             }
         }
 

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Entities.Users;
 using DotNetNuke.Security.Roles;
+using LanraVex.Modules.LanraVexGallery.Models;
 using Mono.Data.Sqlite;
 
 namespace LanraVex.Modules.LanraVexGallery
@@ -700,34 +702,160 @@ namespace LanraVex.Modules.LanraVexGallery
                 "INSERT INTO LanraVexGallery_Media (" + columns + ") VALUES (" + names + "); SELECT last_insert_rowid()", parameters));
         }
 
+        /// <summary>
+        /// The gallery's media, ordered by Position then MediaID (select method of odsGalleryImages);
+        /// MediaID is the first column.
+        /// </summary>
+        public static DataSet SelectGalleryImages(int galleryId)
+        {
+            return FillDataSet(
+                "SELECT MediaID, Title, Description, MediaType, FileName, ThumbUrl, Info, Approved, Position FROM LanraVexGallery_Media " +
+                "WHERE GalleryID = @GalleryID ORDER BY Position, MediaID",
+                new SqliteParameter("@GalleryID", galleryId));
+        }
+
+        /// <summary>
+        /// Saves a media item's title (update method of odsGalleryImages).
+        /// </summary>
+        public static void UpdateGalleryImage(int mediaID, string title)
+        {
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET Title = @Title WHERE MediaID = @MediaID",
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@MediaID", mediaID));
+        }
+
+        /// <summary>
+        /// The media item with its tags; title, subtitle, description and link are the ones saved for
+        /// languageCode where there are. Null when there is no such media.
+        /// </summary>
         public static GalleryMedia LoadSingleMediaWithInfo(int mediaId, string languageCode)
         {
-            throw new NotImplementedException();
+            DataSet ds = FillDataSet(
+                "SELECT m.MediaID, m.GalleryID, m.MediaType, IFNULL(NULLIF(l.Title, ''), m.Title) AS Title, IFNULL(NULLIF(l.Subtitle, ''), m.Subtitle) AS Subtitle, " +
+                "IFNULL(NULLIF(l.Description, ''), m.Description) AS Description, IFNULL(NULLIF(l.MediaLink, ''), m.MediaLink) AS MediaLink, " +
+                "m.FileName, m.ThumbUrl, m.HiResVersion, m.ShortEmbedUrl, m.Info, m.StartupImage FROM LanraVexGallery_Media m " +
+                "LEFT JOIN LanraVexGallery_MediaLocalization l ON l.MediaID = m.MediaID AND l.LanguageCode = @LanguageCode WHERE m.MediaID = @MediaID; " +
+                "SELECT t.Name, t.PortalID FROM LanraVexGallery_Tags t JOIN LanraVexGallery_MediaTags mt ON mt.TagID = t.TagID WHERE mt.MediaID = @MediaID ORDER BY t.Name",
+                new SqliteParameter("@MediaID", mediaId),
+                new SqliteParameter("@LanguageCode", languageCode));
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                return null;
+            }
+
+            DataRow dr = ds.Tables[0].Rows[0];
+            GalleryMedia media = new GalleryMedia();
+            media.PictureID = Convert.ToInt32(dr["MediaID"]);
+            media.GalleryID = Convert.ToInt32(dr["GalleryID"]);
+            media.MediaType = dr["MediaType"].ToString();
+            media.Title = dr["Title"].ToString();
+            media.Subtitle = dr["Subtitle"].ToString();
+            media.Description = dr["Description"].ToString();
+            media.MediaLink = dr["MediaLink"].ToString();
+            media.FileName = dr["FileName"].ToString();
+            media.ThumbUrl = dr["ThumbUrl"].ToString();
+            media.HiResVersion = dr["HiResVersion"].ToString();
+            media.ShortEmbedUrl = dr["ShortEmbedUrl"].ToString();
+            media.Info = dr["Info"].ToString();
+            media.StartupImage = dr["StartupImage"].ToString();
+            media.Tags = new List<Tag>();
+            foreach (DataRow tag in ds.Tables[1].Rows)
+            {
+                media.Tags.Add(new Tag { Name = tag["Name"].ToString(), PortalId = Convert.ToInt32(tag["PortalID"]) });
+            }
+            return media;
         }
 
         public static string SelectFileName(int mediaId)
         {
-            throw new NotImplementedException();
+            return Convert.ToString(ExecuteScalar(
+                "SELECT FileName FROM LanraVexGallery_Media WHERE MediaID = @MediaID",
+                new SqliteParameter("@MediaID", mediaId)));
+        }
+
+        /// <summary>
+        /// The addresses of the media item's files and of its viewer thumbnails.
+        /// </summary>
+        internal static List<string> SelectMediaFiles(int mediaId)
+        {
+            List<string> files = new List<string>();
+            DataSet ds = FillDataSet(
+                "SELECT " + string.Join(", ", MediaPathColumns) + " FROM LanraVexGallery_Media WHERE MediaID = @MediaID; " +
+                "SELECT ThumbPath FROM LanraVexGallery_ViewerThumbs WHERE GalMediaID = @MediaID",
+                new SqliteParameter("@MediaID", mediaId));
+            foreach (DataTable table in ds.Tables)
+            {
+                foreach (DataRow row in table.Rows)
+                {
+                    foreach (object value in row.ItemArray)
+                    {
+                        if (!string.IsNullOrEmpty(value as string))
+                        {
+                            files.Add((string)value);
+                        }
+                    }
+                }
+            }
+            return files;
+        }
+
+        /// <summary>
+        /// Adds a copy of the media item to the gallery newGalleryId of category newCategoryId, at the
+        /// end of its list, with the addresses of its copied files, and returns the copy's id.
+        /// </summary>
+        public static int CopyMediaRow(int mediaId, int newGalleryId, int newCategoryId, string fileName, string thumbUrl)
+        {
+            return Convert.ToInt32(ExecuteScalar(
+                "INSERT INTO LanraVexGallery_Media (PortalID, ModuleID, UserID, GalleryID, CategoryID, MediaType, Title, Subtitle, Description, FileName, ThumbUrl, " +
+                "ThumbFileName, FileExtension, MediaLink, Approved, DownloadUrl, HiResVersion, FileSize, ExifMetadata, Latitude, Longitude, ShortEmbedUrl, Info, StartupImage, Position, CreatedDate) " +
+                "SELECT PortalID, ModuleID, UserID, @GalleryID, @CategoryID, MediaType, Title, Subtitle, Description, @FileName, @ThumbUrl, " +
+                "ThumbFileName, FileExtension, MediaLink, Approved, DownloadUrl, HiResVersion, FileSize, ExifMetadata, Latitude, Longitude, ShortEmbedUrl, Info, StartupImage, " +
+                "(SELECT IFNULL(MAX(Position), 0) + 10 FROM LanraVexGallery_Media WHERE GalleryID = @GalleryID), @Now FROM LanraVexGallery_Media WHERE MediaID = @MediaID; " +
+                "SELECT last_insert_rowid()",
+                new SqliteParameter("@GalleryID", newGalleryId),
+                new SqliteParameter("@CategoryID", newCategoryId),
+                new SqliteParameter("@FileName", fileName),
+                new SqliteParameter("@ThumbUrl", thumbUrl),
+                new SqliteParameter("@Now", DateTime.UtcNow),
+                new SqliteParameter("@MediaID", mediaId)));
         }
 
         public static string SelectShortEmbedUrl(int mediaId)
         {
-            throw new NotImplementedException();
+            return Convert.ToString(ExecuteScalar(
+                "SELECT ShortEmbedUrl FROM LanraVexGallery_Media WHERE MediaID = @MediaID",
+                new SqliteParameter("@MediaID", mediaId)));
         }
 
+        /// <summary>
+        /// Moves the media item to the end of the list of the gallery newGalleryId (and its category).
+        /// </summary>
         public static void MoveMedia(int mediaId, int newGalleryId)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET GalleryID = @GalleryID, " +
+                "CategoryID = (SELECT Category_ID FROM LanraVexGallery_Galleries WHERE Gallery_ID = @GalleryID), " +
+                "Position = (SELECT IFNULL(MAX(Position), 0) + 10 FROM LanraVexGallery_Media WHERE GalleryID = @GalleryID) WHERE MediaID = @MediaID",
+                new SqliteParameter("@GalleryID", newGalleryId),
+                new SqliteParameter("@MediaID", mediaId));
         }
 
         public static void UpdateImageCopyData(int mediaId, string fileName, string thumbUrl)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET FileName = @FileName, ThumbUrl = @ThumbUrl WHERE MediaID = @MediaID",
+                new SqliteParameter("@FileName", fileName),
+                new SqliteParameter("@ThumbUrl", thumbUrl),
+                new SqliteParameter("@MediaID", mediaId));
         }
 
         public static void UpdateImagePosition(int mediaId, int position)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET Position = @Position WHERE MediaID = @MediaID",
+                new SqliteParameter("@Position", position),
+                new SqliteParameter("@MediaID", mediaId));
         }
 
         /// <summary>
@@ -735,22 +863,40 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         public static void ExchangeGalleryPicturePositions(int mediaId, int direction)
         {
-            throw new NotImplementedException();
+            ExchangePositions("LanraVexGallery_Media", "MediaID", "GalleryID", mediaId, direction);
         }
 
+        /// <summary>
+        /// approved: "True" publishes the media, "False" unpublishes it.
+        /// </summary>
         public static void UpdateApproveImage(int mediaId, string approved)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET Approved = @Approved WHERE MediaID = @MediaID",
+                new SqliteParameter("@Approved", approved),
+                new SqliteParameter("@MediaID", mediaId));
         }
 
-        public static void DeleteImage(int mediaId)
+        /// <summary>
+        /// Deletes the media row with its tags, translations and viewer thumbnail rows (delete method
+        /// of odsGalleryImages; the files go through DeleteManager).
+        /// </summary>
+        public static void DeleteImage(int mediaID)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "DELETE FROM LanraVexGallery_MediaTags WHERE MediaID = @MediaID; " +
+                "DELETE FROM LanraVexGallery_MediaLocalization WHERE MediaID = @MediaID; " +
+                "DELETE FROM LanraVexGallery_ViewerThumbs WHERE GalMediaID = @MediaID; " +
+                "DELETE FROM LanraVexGallery_Media WHERE MediaID = @MediaID",
+                new SqliteParameter("@MediaID", mediaID));
         }
 
+        /// <summary>
+        /// Forgets the media's viewer thumbnails, so that they are made again from its new file.
+        /// </summary>
         public static void DeleteGravityThumbCreated(int mediaId)
         {
-            throw new NotImplementedException();
+            ExecuteScalar("DELETE FROM LanraVexGallery_ViewerThumbs WHERE GalMediaID = @MediaID", new SqliteParameter("@MediaID", mediaId));
         }
 
         public static void UpdateThumb(int mediaId, string thumbUrl, string thumbFileName)
@@ -775,17 +921,39 @@ namespace LanraVex.Modules.LanraVexGallery
 
         public static void UpdateGalleryImageFromPanel(int mediaId, string title, string subtitle, string description, string mediaLink)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET Title = @Title, Subtitle = @Subtitle, Description = @Description, MediaLink = @MediaLink WHERE MediaID = @MediaID",
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Subtitle", subtitle),
+                new SqliteParameter("@Description", description),
+                new SqliteParameter("@MediaLink", mediaLink),
+                new SqliteParameter("@MediaID", mediaId));
         }
 
+        /// <summary>
+        /// Points the image at its new file, thumbnail and download version. thumbUrlRaw,
+        /// watermarkImageUrlRaw and watermarkImageUrl are the viewer thumbnails' outputs, which the
+        /// viewer thumbnail rows keep.
+        /// </summary>
         public static void ReplaceImageNew(int mediaId, string fileName, string thumbUrl, string thumbUrlRaw, string watermarkImageUrlRaw, string downloadUrl, string watermarkImageUrl)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET FileName = @FileName, ThumbUrl = @ThumbUrl, DownloadUrl = @DownloadUrl WHERE MediaID = @MediaID",
+                new SqliteParameter("@FileName", fileName),
+                new SqliteParameter("@ThumbUrl", thumbUrl),
+                new SqliteParameter("@DownloadUrl", downloadUrl),
+                new SqliteParameter("@MediaID", mediaId));
         }
 
+        /// <summary>
+        /// Sets the version of the image that is offered for download (fileSize: its size, not kept).
+        /// </summary>
         public static void UpdateHiResVersion(int mediaId, string hiResVersion, long fileSize)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET HiResVersion = @HiResVersion WHERE MediaID = @MediaID",
+                new SqliteParameter("@HiResVersion", hiResVersion),
+                new SqliteParameter("@MediaID", mediaId));
         }
 
         /// <summary>
@@ -798,22 +966,47 @@ namespace LanraVex.Modules.LanraVexGallery
 
         public static bool CheckForMediaContentLocalization(int mediaId, string languageCode, int portalId)
         {
-            throw new NotImplementedException();
+            return GetMediaContentLocalization(mediaId, languageCode, portalId).Tables[0].Rows.Count > 0;
         }
 
+        /// <summary>
+        /// The media's translation into languageCode, or all of them when languageCode is null.
+        /// Columns: MediaID, LanguageCode, LanguageName, LocalizedMediaTitle, LocalizedMediaSubtitle,
+        /// LocalizedMediaDescription, LocalizedMediaLink, LocalizedMediaAmazonUrl.
+        /// </summary>
         public static DataSet GetMediaContentLocalization(int mediaId, string languageCode, int portalId)
         {
-            throw new NotImplementedException();
+            return FillDataSet(
+                "SELECT MediaID, LanguageCode, LanguageName, Title AS LocalizedMediaTitle, Subtitle AS LocalizedMediaSubtitle, Description AS LocalizedMediaDescription, " +
+                "MediaLink AS LocalizedMediaLink, AmazonUrl AS LocalizedMediaAmazonUrl FROM LanraVexGallery_MediaLocalization " +
+                "WHERE MediaID = @MediaID AND PortalID = @PortalID AND (@LanguageCode IS NULL OR LanguageCode = @LanguageCode) ORDER BY LanguageName",
+                new SqliteParameter("@MediaID", mediaId),
+                new SqliteParameter("@PortalID", portalId),
+                new SqliteParameter("@LanguageCode", languageCode));
         }
 
         public static void InsertUpdateMediaContentLocalization(int mediaId, string languageCode, string languageName, string title, string subtitle, string description, string mediaLink, string amazonUrl, int portalId)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "INSERT OR REPLACE INTO LanraVexGallery_MediaLocalization (MediaID, PortalID, LanguageCode, LanguageName, Title, Subtitle, Description, MediaLink, AmazonUrl) " +
+                "VALUES (@MediaID, @PortalID, @LanguageCode, @LanguageName, @Title, @Subtitle, @Description, @MediaLink, @AmazonUrl)",
+                new SqliteParameter("@MediaID", mediaId),
+                new SqliteParameter("@PortalID", portalId),
+                new SqliteParameter("@LanguageCode", languageCode),
+                new SqliteParameter("@LanguageName", languageName),
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Subtitle", subtitle),
+                new SqliteParameter("@Description", description),
+                new SqliteParameter("@MediaLink", mediaLink),
+                new SqliteParameter("@AmazonUrl", amazonUrl));
         }
 
+        /// <summary>
+        /// The media's translations, in the columns of GetMediaContentLocalization.
+        /// </summary>
         public static DataSet GetMediaLocalizedLanguages(int mediaId, int portalId)
         {
-            throw new NotImplementedException();
+            return GetMediaContentLocalization(mediaId, null, portalId);
         }
 
         #endregion

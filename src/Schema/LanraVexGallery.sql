@@ -207,3 +207,17 @@ CREATE TABLE IF NOT EXISTS LanraVexGallery_MediaTags
     MediaID INTEGER NOT NULL,
     PRIMARY KEY (TagID, MediaID)
 );
+
+CREATE TABLE IF NOT EXISTS LanraVexGallery_MediaLocalization
+(
+    MediaID INTEGER NOT NULL,
+    PortalID INTEGER NOT NULL,
+    LanguageCode TEXT NOT NULL,
+    LanguageName TEXT,
+    Title TEXT,
+    Subtitle TEXT,
+    Description TEXT,
+    MediaLink TEXT,
+    AmazonUrl TEXT,
+    PRIMARY KEY (MediaID, LanguageCode)
+);
