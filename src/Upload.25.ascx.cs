@@ -97,6 +97,12 @@ namespace LanraVex.Modules.LanraVexGallery
                     state = state
                 });
                 hlConnectToFacebook.NavigateUrl = uri.AbsoluteUri;
+                ddlFacebookAccounts.DataSource = DataAcess.GetFacebookAccounts(ModuleId.ToString() + UserId).ToDictionary(fb.SerializeJson, account => account.Id);
+                ddlFacebookAccounts.DataBind();
+                if (ddlFacebookAccounts.Items.Count > 0)
+                {
+                    ddlFacebookAccounts_SelectedIndexChanged(null, null);
+                }
 
             }
             else
@@ -156,7 +162,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         int categoryId = Convert.ToInt32(hfMainSelectedCategory.Value);
                         int galleryId = Convert.ToInt32(hfMainSelectedGallery.Value);
-                        string galleryFolder = categoryId.ToString() + "/" + galleryId.ToString();
+                        string galleryFolder = PathConsts.GalleriesDefaultFolder + categoryId.ToString() + "/" + galleryId.ToString();
 
                         if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath + galleryFolder))
                         {
@@ -221,7 +227,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                             DataAcess.UpdateGalleryLastModified(Int32.Parse(hfMainSelectedGallery.Value), System.DateTime.UtcNow);
 
-                                            ImageCreation.GenerateAllThumbsForImage(this.PortalId, this.ControlPath, Int32.Parse(hfMainSelectedGallery.Value), imageID, lblFileName.Text, out message, out message2, out message3);
+                                            ImageCreation.GenerateAllThumbsForImage(this.PortalId, this.ControlPath, Int32.Parse(hfMainSelectedGallery.Value), imageID, newFileName, out message, out message2, out message3);
 
                                             importedCtr++;
                                         }

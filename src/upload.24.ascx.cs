@@ -170,7 +170,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                 // Opens the media manager for the selected gallery. Both the category and gallery
                 // hidden fields must hold numbers, otherwise Convert.ToInt32 throws. The gallery
-                // folder is nested under its category folder as home/category/gallery.
+                // folder is nested under its category folder as home/LanraVexGallery/category/gallery.
                 case "hfCurrentManagment_Media_Manage":
                     {
                         hfCurrentManagment.Value = "hfCurrentManagment_Media_Manage";
@@ -182,9 +182,9 @@ namespace LanraVex.Modules.LanraVexGallery
                         int categoryFolderId = Convert.ToInt32(this.hfMainSelectedCategory.Value);
                         int galleryFolderId = Convert.ToInt32(this.hfMainSelectedGallery.Value);
 
-                        if (!Directory.Exists(this.PortalSettings.HomeDirectoryMapPath.ToString() + "/" + categoryFolderId + "/" + galleryFolderId))
+                        if (!Directory.Exists(this.PortalSettings.HomeDirectoryMapPath.ToString() + PathConsts.GalleriesDefaultFolder + categoryFolderId + "/" + galleryFolderId))
                         {
-                            Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath.ToString() + "/" + categoryFolderId + "/" + galleryFolderId);
+                            Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath.ToString() + PathConsts.GalleriesDefaultFolder + categoryFolderId + "/" + galleryFolderId);
                         }
 
                         // The move-to-category list is filtered by the current user through the

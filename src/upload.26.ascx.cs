@@ -145,7 +145,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                         // This runs after the insert because it needs the new
                                         // image id.
-                                        ImageCreation.GenerateAllThumbsForImage(base.PortalId, base.ControlPath, int.Parse(hfMainSelectedGallery.Value), newImageId, lblFileName.Text, out medium, out small, out big_thumb);
+                                        ImageCreation.GenerateAllThumbsForImage(base.PortalId, base.ControlPath, int.Parse(hfMainSelectedGallery.Value), newImageId, fileToSave, out medium, out small, out big_thumb);
 
 
                                         // The count only includes pictures that passed the type
@@ -229,7 +229,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                                 int newImageId = DataAcess.InsertImage(base.PortalId, base.ModuleId, base.UserId, int.Parse(hfMainSelectedGallery.Value), int.Parse(hfMainSelectedCategory.Value), image.Name ?? "", "", fileToSave, FileName, "flickr", big_thumb = "", small = "", "", imageExtension, "", EnableApprove.ToString(), medium = "", "", null, fi.Length, exif, latitude, longitude, "");
                                                 DataAcess.UpdateGalleryLastModified(int.Parse(hfMainSelectedGallery.Value), DateTime.UtcNow);
 
-                                                ImageCreation.GenerateAllThumbsForImage(base.PortalId, base.ControlPath, int.Parse(hfMainSelectedGallery.Value), newImageId, lblFileName.Text, out medium, out small, out big_thumb);
+                                                ImageCreation.GenerateAllThumbsForImage(base.PortalId, base.ControlPath, int.Parse(hfMainSelectedGallery.Value), newImageId, fileToSave, out medium, out small, out big_thumb);
 
 
                                                 itemsImported++;

@@ -783,7 +783,10 @@
                         </asp:Panel>
                         <asp:Panel ID="pnlSocialMediaImport" runat="server">
                             <asp:Label ID="lblSocialMediaImport" runat="server" Text="Social media import" />
-                            <asp:RadioButtonList ID="rblSocialMediaImportSourceSelect" runat="server" />
+                            <asp:RadioButtonList ID="rblSocialMediaImportSourceSelect" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblSocialMediaImportSourceSelect_SelectedIndexChanged">
+                                <asp:ListItem Value="1" Text="Facebook" />
+                                <asp:ListItem Value="2" Text="Flickr" />
+                            </asp:RadioButtonList>
                             <div id="divImportFromFacebook" runat="server">
                                 <asp:Label ID="lbllImportFromFacebook" runat="server" Text="Import from facebook" />
                                 <asp:HiddenField ID="hfFacebookAccessToken" runat="server" />
@@ -794,20 +797,20 @@
                                 <asp:Label ID="lblGetFecbookAccountInfoMessage" runat="server" />
                                 <div id="divImportFromFacebookSettings" runat="server">
                                     <dnn:LabelControl ID="lblFacebookSelectPage" runat="server" Text="Facebook select page" />
-                                    <asp:DropDownList ID="ddlFacebookAccounts" runat="server" />
+                                    <asp:DropDownList ID="ddlFacebookAccounts" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlFacebookAccounts_SelectedIndexChanged" DataValueField="Key" DataTextField="Value" />
                                     <dnn:LabelControl ID="lblFacebookImportAllAlbums" runat="server" Text="Facebook import all albums" />
-                                    <asp:CheckBox ID="cbFacebookImportAllAlbums" runat="server" />
+                                    <asp:CheckBox ID="cbFacebookImportAllAlbums" runat="server" AutoPostBack="true" OnCheckedChanged="cbFacebookImportAllAlbums_CheckedChanged" />
                                     <table>
                                         <tr id="trFacbookImportalbumSelection" runat="server">
                                             <td>
                                                 <dnn:LabelControl ID="lblFacebookSelectAlbums" runat="server" Text="Facebook select albums" />
-                                                <asp:CheckBoxList ID="cblFacebookSelectAlbums" runat="server" />
+                                                <asp:CheckBoxList ID="cblFacebookSelectAlbums" runat="server" DataValueField="Id" DataTextField="Name" />
                                                 <asp:CustomValidator ID="cvMediaSelectValidator" runat="server" Text="*" />
                                             </td>
                                         </tr>
                                     </table>
                                     <asp:Label ID="lblFacebookImportMessage" runat="server" />
-                                    <asp:LinkButton ID="lbFacebookStartImport" runat="server" Text="Facebook start import" />
+                                    <asp:LinkButton ID="lbFacebookStartImport" runat="server" Text="Facebook start import" OnClick="lbFacebookStartImport_Click" />
                                 </div>
                             </div>
                             <div id="divImportFromFlickr" runat="server">
@@ -815,29 +818,29 @@
                                 <div id="divFlickUserIdSettings" runat="server">
                                     <dnn:LabelControl ID="lblFlickerUserName" runat="server" Text="Flickr user name" />
                                     <asp:TextBox ID="tbxFlickrUsername" runat="server" />
-                                    <asp:Button ID="btnCheckFlickUsername" runat="server" Text="Check flick username" />
-                                    <asp:Label ID="lblFlickUsernameError" runat="server" />
+                                    <asp:Button ID="btnCheckFlickUsername" runat="server" Text="Check flick username" OnClick="btnCheckFlickUsername_Click" />
+                                    <asp:Label ID="lblFlickUsernameError" runat="server" Text="Flickr user name not found" />
                                 </div>
                                 <div id="divImportFromFlickrSettings" runat="server">
                                     <dnn:LabelControl ID="lbFlickrImportAllalbums" runat="server" Text="Flickr import allalbums" />
-                                    <asp:CheckBox ID="cbFlickrImportAllalbums" runat="server" />
+                                    <asp:CheckBox ID="cbFlickrImportAllalbums" runat="server" AutoPostBack="true" OnCheckedChanged="cbFlickrImportAllalbums_CheckedChanged" />
                                     <table>
                                         <tr id="trFlickrImportAlbumSelection" runat="server">
                                             <td>
                                                 <dnn:LabelControl ID="lblFlickrSelectAlbums" runat="server" Text="Flickr select albums" />
-                                                <asp:CheckBoxList ID="cblFlickrSelectAlbums" runat="server" />
+                                                <asp:CheckBoxList ID="cblFlickrSelectAlbums" runat="server" DataValueField="Id" DataTextField="Name" />
                                                 <asp:CustomValidator ID="cvFlickrSelectAlbums" runat="server" Text="*" />
                                             </td>
                                         </tr>
                                     </table>
                                     <dnn:LabelControl ID="lblFlickrImportMaxNumberOfImages" runat="server" Text="Flickr import max number of images" />
                                     <asp:TextBox ID="tbxFlickrImportMaxNumberOfImages" runat="server" />
-                                    <asp:RequiredFieldValidator ID="rfvFlickrImportMaxNumberOfImages" runat="server" ControlToValidate="tbxFlickrImportMaxNumberOfImages" Text="*" />
-                                    <asp:RangeValidator ID="rvFlickrImportMaxNumberOfImages" runat="server" ControlToValidate="tbxFlickrImportMaxNumberOfImages" Type="Integer" MinimumValue="0" MaximumValue="2147483647" Text="*" />
+                                    <asp:RequiredFieldValidator ID="rfvFlickrImportMaxNumberOfImages" runat="server" ControlToValidate="tbxFlickrImportMaxNumberOfImages" Text="*" ValidationGroup="FlickrImport" />
+                                    <asp:RangeValidator ID="rvFlickrImportMaxNumberOfImages" runat="server" ControlToValidate="tbxFlickrImportMaxNumberOfImages" Type="Integer" MinimumValue="0" MaximumValue="2147483647" Text="*" ValidationGroup="FlickrImport" />
                                     <dnn:LabelControl ID="lblFlickrPictureTags" runat="server" Text="Flickr picture tags" />
                                     <asp:TextBox ID="tbFlickrPictureTags" runat="server" />
                                     <asp:Label ID="lblFlickrImportMessage" runat="server" />
-                                    <asp:LinkButton ID="lbFlickrStartImport" runat="server" Text="Flickr start import" />
+                                    <asp:LinkButton ID="lbFlickrStartImport" runat="server" Text="Flickr start import" OnClick="lbFlickrStartImport_Click" ValidationGroup="FlickrImport" />
                                 </div>
                             </div>
                         </asp:Panel>

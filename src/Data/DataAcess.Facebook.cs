@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using LanraVex.Modules.LanraVexGallery.Facebook;
@@ -6,8 +7,8 @@ using Mono.Data.Sqlite;
 namespace LanraVex.Modules.LanraVexGallery
 {
     /// <summary>
-    /// The connected Facebook accounts, saved by FacebookImport.aspx under the value it receives in
-    /// "mid" (the module's id followed by the user's id).
+    /// The photo imports' members: the connected Facebook accounts, saved by FacebookImport.aspx under the
+    /// value it receives in "mid" (the module's id followed by the user's id), and the imports' name check.
     /// </summary>
     public static partial class DataAcess
     {
@@ -45,6 +46,17 @@ namespace LanraVex.Modules.LanraVexGallery
                 });
             }
             return accounts;
+        }
+
+        /// <summary>
+        /// True when a media of the gallery has the file fileName (an address); the photo imports skip such photos.
+        /// </summary>
+        public static bool CheckForFileName(int galleryId, string fileName)
+        {
+            return Convert.ToInt32(ExecuteScalar(
+                "SELECT COUNT(*) FROM LanraVexGallery_Media WHERE GalleryID = @GalleryID AND FileName = @FileName",
+                new SqliteParameter("@GalleryID", galleryId),
+                new SqliteParameter("@FileName", fileName))) > 0;
         }
     }
 }

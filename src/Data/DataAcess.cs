@@ -635,11 +635,6 @@ namespace LanraVex.Modules.LanraVexGallery
                 new SqliteParameter("@GalleryID", galleryId));
         }
 
-        public static bool CheckForFileName(int galleryId, string fileName)
-        {
-            throw new NotImplementedException();
-        }
-
         #endregion
 
         #region Media
