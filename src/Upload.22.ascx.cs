@@ -234,17 +234,17 @@ namespace LanraVex.Modules.LanraVexGallery
         #region Vimeo
         protected void rblVimeoVideoThumbnail_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (rblVimeoVideoThumbnail.SelectedValue == "DownloadThumbnail")
+            if (rblVimeoVideoThumbnail.SelectedValue == "2")
             {
                 this.divVimeoStandardThumbnail.Style["display"] = "none";
                 this.divVimeoUploadThumbnail.Style["display"] = "none";
             }
-            else if (rblVimeoVideoThumbnail.SelectedValue == "UploadThumbnail")
+            else if (rblVimeoVideoThumbnail.SelectedValue == "0")
             {
                 this.divVimeoStandardThumbnail.Style["display"] = "none";
                 this.divVimeoUploadThumbnail.Style["display"] = "inline";
             }
-            else if (rblVimeoVideoThumbnail.SelectedValue == "SelectAvailable")
+            else if (rblVimeoVideoThumbnail.SelectedValue == "1")
             {
                 this.divVimeoStandardThumbnail.Style["display"] = "inline";
                 this.divVimeoUploadThumbnail.Style["display"] = "none";

@@ -292,12 +292,22 @@ namespace LanraVex.Modules.LanraVexGallery
                                 PreviewImage = VimeoAPI.DownloadVideoThumbnail(PreviewImage, ref fName, videoId, false, PortalSettings.PortalAlias.HTTPAlias);
                                 if (string.IsNullOrEmpty(PreviewImage))
                                 {
-                                    PreviewImage = ControlPath + Resources.StringTable.GetString(7022);
-                                    fName = Resources.StringTable.GetString(7058);
-                                    fName = Common.FileManagment.GetAvailableFilename(fName, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
-                                    string strSrc = Server.MapPath(PreviewImage);
-                                    File.Copy(strSrc,
-                                        PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    try
+                                    {
+                                        PreviewImage = ControlPath + Resources.StringTable.GetString(7022);
+                                        fName = Resources.StringTable.GetString(7058);
+                                        fName = Common.FileManagment.GetAvailableFilename(fName, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                        string strSrc = Server.MapPath(PreviewImage);
+                                        File.Copy(strSrc,
+                                            PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    }
+                                    catch (IOException)
+                                    {
+                                        // No default image at that address: the thumbnail chosen in the list stands in, as in the YouTube branch.
+                                        fName = Common.FileManagment.GetAvailableFilename(ddlVUEVSelectThumbnail.SelectedValue, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                        File.Copy(Server.MapPath(ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue),
+                                            PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    }
                                     PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                             }
@@ -585,29 +595,40 @@ namespace LanraVex.Modules.LanraVexGallery
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "0")
                             {
-                                ServicePointManager.Expect100Continue = false;
-                                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Resources.StringTable.GetString(8660) + mediaId);
-                                request.Method = Resources.StringTable.GetString(8796);
-                                request.Expect = string.Empty;
-                                request.Credentials = CredentialCache.DefaultCredentials;
-                                request.Headers.Clear();
-                                request.ContentType = Resources.StringTable.GetString(8806);
-                                request.Accept = Resources.StringTable.GetString(8876);
-                                using (WebResponse response = request.GetResponse())
+                                try
                                 {
-                                    Stream responseStream = response.GetResponseStream();
-                                    StreamReader reader = new StreamReader(responseStream);
-                                    string responseJson = reader.ReadToEnd();
-                                    WistiaMediaInfo mediaInfo = JsonConvert.DeserializeObject<WistiaMediaInfo>(responseJson);
-                                    WebClient webClient = new WebClient();
-                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + mediaId + ".jpg";
-                                    webClient.DownloadFile(mediaInfo.thumbnail_url, Server.MapPath(PreviewImage));
-                                    webClient.Dispose();
-                                    fName = PreviewImage;
-                                    if (PreviewImage.Contains("/"))
+                                    ServicePointManager.Expect100Continue = false;
+                                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Resources.StringTable.GetString(8660) + mediaId);
+                                    request.Method = Resources.StringTable.GetString(8796);
+                                    request.Expect = string.Empty;
+                                    request.Credentials = CredentialCache.DefaultCredentials;
+                                    request.Headers.Clear();
+                                    request.ContentType = Resources.StringTable.GetString(8806);
+                                    request.Accept = Resources.StringTable.GetString(8876);
+                                    using (WebResponse response = request.GetResponse())
                                     {
-                                        fName = PreviewImage.Substring(PreviewImage.LastIndexOf("/") + 1);
+                                        Stream responseStream = response.GetResponseStream();
+                                        StreamReader reader = new StreamReader(responseStream);
+                                        string responseJson = reader.ReadToEnd();
+                                        WistiaMediaInfo mediaInfo = JsonConvert.DeserializeObject<WistiaMediaInfo>(responseJson);
+                                        WebClient webClient = new WebClient();
+                                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + mediaId + ".jpg";
+                                        webClient.DownloadFile(mediaInfo.thumbnail_url, Server.MapPath(PreviewImage));
+                                        webClient.Dispose();
+                                        fName = PreviewImage;
+                                        if (PreviewImage.Contains("/"))
+                                        {
+                                            fName = PreviewImage.Substring(PreviewImage.LastIndexOf("/") + 1);
+                                        }
                                     }
+                                }
+                                catch
+                                {
+                                    // The service's address is a hidden string: the thumbnail chosen in the list stands in, as in the YouTube branch.
+                                    fName = Common.FileManagment.GetAvailableFilename(ddlVUEVSelectThumbnail.SelectedValue, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                    File.Copy(Server.MapPath(ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue),
+                                        PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                             }
                         }

@@ -144,17 +144,17 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void rblEVThumbCreate_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (rblEmbedVideoThumbnail.SelectedValue == "New")
+            if (rblEmbedVideoThumbnail.SelectedValue == "0")
             {
                 divEVESelectThumb.Style["display"] = "none";
                 divEVEFileUpload.Style["display"] = "none";
             }
-            else if (rblEmbedVideoThumbnail.SelectedValue == "UploadThumb")
+            else if (rblEmbedVideoThumbnail.SelectedValue == "3")
             {
                 divEVESelectThumb.Style["display"] = "none";
                 divEVEFileUpload.Style["display"] = "block";
             }
-            else if (rblEmbedVideoThumbnail.SelectedValue == "ChooseThumb")
+            else if (rblEmbedVideoThumbnail.SelectedValue == "2")
             {
                 divEVESelectThumb.Style["display"] = "block";
                 divEVEFileUpload.Style["display"] = "none";

@@ -373,9 +373,9 @@ namespace LanraVex.Modules.LanraVexGallery
             // attribute is set again on each change so the IDs match the current render.
             rblEmbedVideoThumbnail.Attributes.Add("onchange", "javascript:SetFileBrowserVisibility('" + rblEmbedVideoThumbnail.ClientID + "', '" + divEVEFileUpload.ClientID + "', '" + divEVESelectThumb.ClientID + "');");
 
-            // Sources "0", "1" and "2" take width and height; any other value needs pasted embed
+            // Sources "y", "v" and "d" take width and height; any other value needs pasted embed
             // code.
-            if (rblEmbedVideoSourceSelect.SelectedValue == "0" || rblEmbedVideoSourceSelect.SelectedValue == "1" || rblEmbedVideoSourceSelect.SelectedValue == "2")
+            if (rblEmbedVideoSourceSelect.SelectedValue == "y" || rblEmbedVideoSourceSelect.SelectedValue == "v" || rblEmbedVideoSourceSelect.SelectedValue == "d")
             {
                 trEnterEmbedCodeRow.Visible = false;
                 trEmbedVideoDimensions.Visible = true;

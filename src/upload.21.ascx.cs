@@ -552,19 +552,19 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void rblWistiaVideoThumbnail_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // The values "fetched", "upload" and "none" must match the list items. Any other value
-            // leaves both panels unchanged.
-            if (rblWistiaVideoThumbnail.SelectedValue == "fetched")
+            // The values are those ProcessWistiaUpload reads. Any other value leaves both panels
+            // unchanged.
+            if (rblWistiaVideoThumbnail.SelectedValue == "SelectAvailable")
             {
                 divWistiaStandardThumbnail.Style["display"] = "";
                 divWistiaUploadThumbnail.Style["display"] = "none";
             }
-            else if (rblWistiaVideoThumbnail.SelectedValue == "upload")
+            else if (rblWistiaVideoThumbnail.SelectedValue == "UploadThumbnail")
             {
                 divWistiaStandardThumbnail.Style["display"] = "none";
                 divWistiaUploadThumbnail.Style["display"] = "";
             }
-            else if (rblWistiaVideoThumbnail.SelectedValue == "none")
+            else if (rblWistiaVideoThumbnail.SelectedValue == "DownloadThumbnail")
             {
                 divWistiaStandardThumbnail.Style["display"] = "none";
                 divWistiaUploadThumbnail.Style["display"] = "none";

@@ -182,9 +182,9 @@ namespace LanraVex.Modules.LanraVexGallery
                         int categoryFolderId = Convert.ToInt32(this.hfMainSelectedCategory.Value);
                         int galleryFolderId = Convert.ToInt32(this.hfMainSelectedGallery.Value);
 
-                        if (!Directory.Exists(this.PortalSettings.HomeDirectoryMapPath.ToString() + "/" + categoryFolderId + "/" + galleryFolderId))
+                        if (!Directory.Exists(this.PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolderId + "/" + galleryFolderId))
                         {
-                            Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath.ToString() + "/" + categoryFolderId + "/" + galleryFolderId);
+                            Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolderId + "/" + galleryFolderId);
                         }
 
                         // The move-to-category list is filtered by the current user through the

@@ -987,32 +987,36 @@
                         </asp:Panel>
                         <asp:Panel ID="pnlFlashEmbeedFlasf" runat="server">
                             <asp:Label ID="lblEmbedVideoTitle" runat="server" Text="Embed video title" />
-                            <asp:RadioButtonList ID="rblEmbedVideoSourceSelect" runat="server" />
-                            <asp:RequiredFieldValidator ID="rfvEmbedVideoSourceSelect" runat="server" ControlToValidate="rblEmbedVideoSourceSelect" Text="*" />
+                            <asp:RadioButtonList ID="rblEmbedVideoSourceSelect" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblVideoSources_SelectedIndexChanged">
+                                <asp:ListItem Value="y" Text="YouTube" />
+                                <asp:ListItem Value="v" Text="Vimeo" />
+                                <asp:ListItem Value="d" Text="Dailymotion" />
+                            </asp:RadioButtonList>
+                            <asp:RequiredFieldValidator ID="rfvEmbedVideoSourceSelect" runat="server" ControlToValidate="rblEmbedVideoSourceSelect" ValidationGroup="EmbedVideo" Text="*" />
                             <table>
                                 <tr id="trEnterEmbedCodeRow" runat="server">
                                     <td>
                                         <dnn:LabelControl ID="lblEmbedVideoCode" runat="server" Text="Embed video code" />
                                         <asp:TextBox ID="tbVideoEmbedCode" runat="server" />
-                                        <asp:RequiredFieldValidator ID="rfvEmbedVideoCode" runat="server" ControlToValidate="tbVideoEmbedCode" Text="*" />
+                                        <asp:RequiredFieldValidator ID="rfvEmbedVideoCode" runat="server" ControlToValidate="tbVideoEmbedCode" ValidationGroup="EmbedVideo" Text="*" />
                                     </td>
                                 </tr>
                             </table>
                             <dnn:LabelControl ID="lblEembedVideoUrl" runat="server" Text="Embed video url" />
                             <asp:TextBox ID="tbEmbedVideoURL" runat="server" />
-                            <asp:RequiredFieldValidator ID="rfvEmbedVideoURL" runat="server" ControlToValidate="tbEmbedVideoURL" Text="*" />
+                            <asp:RequiredFieldValidator ID="rfvEmbedVideoURL" runat="server" ControlToValidate="tbEmbedVideoURL" ValidationGroup="EmbedVideo" Text="*" />
                             <table>
                                 <tr id="trEmbedVideoDimensions" runat="server">
                                     <td>
                                         <dnn:LabelControl ID="lblEmbedVideoDimensions" runat="server" Text="Embed video dimensions" />
                                         <asp:Label ID="lblEmbedVideoWidth" runat="server" Text="Embed video width" />
                                         <asp:TextBox ID="tbEmbedVideoWidth" runat="server" />
-                                        <asp:RequiredFieldValidator ID="rfvEmbedVideoWidth" runat="server" ControlToValidate="tbEmbedVideoWidth" Text="*" />
-                                        <asp:CompareValidator ID="cvEmbedVideoWidth" runat="server" ControlToValidate="tbEmbedVideoWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                        <asp:RequiredFieldValidator ID="rfvEmbedVideoWidth" runat="server" ControlToValidate="tbEmbedVideoWidth" ValidationGroup="EmbedVideo" Text="*" />
+                                        <asp:CompareValidator ID="cvEmbedVideoWidth" runat="server" ControlToValidate="tbEmbedVideoWidth" Operator="DataTypeCheck" Type="Integer" ValidationGroup="EmbedVideo" Text="*" />
                                         <asp:Label ID="lblEmbedVideoHeight" runat="server" Text="Embed video height" />
                                         <asp:TextBox ID="tbEmbedVideoHeight" runat="server" />
-                                        <asp:RequiredFieldValidator ID="rfvEmbedVideoCode0" runat="server" ControlToValidate="tbEmbedVideoHeight" Text="*" />
-                                        <asp:CompareValidator ID="cvEmbedVideoHeight" runat="server" ControlToValidate="tbEmbedVideoHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                        <asp:RequiredFieldValidator ID="rfvEmbedVideoCode0" runat="server" ControlToValidate="tbEmbedVideoHeight" ValidationGroup="EmbedVideo" Text="*" />
+                                        <asp:CompareValidator ID="cvEmbedVideoHeight" runat="server" ControlToValidate="tbEmbedVideoHeight" Operator="DataTypeCheck" Type="Integer" ValidationGroup="EmbedVideo" Text="*" />
                                     </td>
                                 </tr>
                             </table>
@@ -1024,12 +1028,18 @@
                             <asp:TextBox ID="tbFlashEmbedDescription" runat="server" TextMode="MultiLine" />
                             <dnn:LabelControl ID="lblEmbedVideoTags" runat="server" Text="Embed video tags" />
                             <asp:TextBox ID="tbxEmbedVideoTags" runat="server" />
-                            <asp:RadioButtonList ID="rblEmbedVideoThumbnail" runat="server" />
+                            <asp:RadioButtonList ID="rblEmbedVideoThumbnail" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblEVThumbCreate_SelectedIndexChanged">
+                                <asp:ListItem Value="0" Text="New thumbnail" />
+                                <asp:ListItem Value="3" Text="Upload a thumbnail" />
+                                <asp:ListItem Value="2" Text="Choose a thumbnail" />
+                            </asp:RadioButtonList>
                             <div id="divEVEFileUpload" runat="server">
                                 <asp:FileUpload ID="fuEmbedAddThumb" runat="server" />
                             </div>
                             <div id="divEVESelectThumb" runat="server">
-                                <asp:DropDownList ID="ddlVUEVSelectThumbnail" runat="server" />
+                                <asp:DropDownList ID="ddlVUEVSelectThumbnail" runat="server">
+                                    <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                                </asp:DropDownList>
                             </div>
                             <table>
                                 <tr id="trMVUPostToJournal" runat="server">
@@ -1040,7 +1050,7 @@
                                 </tr>
                             </table>
                             <asp:Label ID="lblEVUploadMessage" runat="server" />
-                            <asp:LinkButton ID="btnAddEmbedVideo" runat="server" Text="Add embed video" />
+                            <asp:LinkButton ID="btnAddEmbedVideo" runat="server" Text="Add embed video" OnClick="btnAddEmbedFlash_Click" ValidationGroup="EmbedVideo" />
                         </asp:Panel>
                         <asp:Panel ID="pnlAmazonS3VideoAupload" runat="server">
                             <asp:Label ID="lblAmazonS3Title" runat="server" Text="Amazon s3 title" />
@@ -1094,7 +1104,12 @@
                                 <asp:CheckBox ID="cbWistiaVideoUploadTitleRemoveExtenzion" runat="server" />
                                 <asp:CheckBox ID="cbWistiaVideoUploadTitleReplaceUnderscore" runat="server" />
                                 <asp:CheckBox ID="cbWistiaVideoUploadTitleReplaceMinus" runat="server" />
-                                <asp:RadioButtonList ID="rblWistiaVideoUploadTitleOptions" runat="server" />
+                                <asp:RadioButtonList ID="rblWistiaVideoUploadTitleOptions" runat="server">
+                                    <asp:ListItem Value="EveryWordFirstUpper" Text="Upper case" />
+                                    <asp:ListItem Value="EveryWordFirstLower" Text="Lower case" />
+                                    <asp:ListItem Value="SentenceFirstUpper" Text="Every word capitalised" />
+                                    <asp:ListItem Value="FirstWordFirstUpper" Text="First letter capitalised" />
+                                </asp:RadioButtonList>
                             </div>
                             <dnn:LabelControl ID="lblWistiaVideoUploadSubstitle" runat="server" Text="Wistia video upload subtitle" />
                             <asp:TextBox ID="tbWistiaVideoUploadSubstitle" runat="server" />
@@ -1105,7 +1120,7 @@
                                     <td>
                                         <dnn:LabelControl ID="lblWistiaUploadWidth" runat="server" Text="Wistia upload width" />
                                         <asp:TextBox ID="tbWistiaVideoWidth" runat="server" />
-                                        <asp:CompareValidator ID="cvWistiaVideoUploadWidth" runat="server" ControlToValidate="tbWistiaVideoWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                        <asp:CompareValidator ID="cvWistiaVideoUploadWidth" runat="server" ControlToValidate="tbWistiaVideoWidth" Operator="DataTypeCheck" Type="Integer" ValidationGroup="WistiaVideo" Text="*" />
                                     </td>
                                 </tr>
                             </table>
@@ -1114,22 +1129,28 @@
                                     <td>
                                         <dnn:LabelControl ID="lblWistiaVideoUploadHeight" runat="server" Text="Wistia video upload height" />
                                         <asp:TextBox ID="tbWistiaVideoHeight" runat="server" />
-                                        <asp:CompareValidator ID="cvWistiaVideoUploadHeight" runat="server" ControlToValidate="tbWistiaVideoHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                        <asp:CompareValidator ID="cvWistiaVideoUploadHeight" runat="server" ControlToValidate="tbWistiaVideoHeight" Operator="DataTypeCheck" Type="Integer" ValidationGroup="WistiaVideo" Text="*" />
                                     </td>
                                 </tr>
                             </table>
-                            <asp:RadioButtonList ID="rblWistiaVideoThumbnail" runat="server" />
+                            <asp:RadioButtonList ID="rblWistiaVideoThumbnail" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblWistiaVideoThumbnail_SelectedIndexChanged">
+                                <asp:ListItem Value="DownloadThumbnail" Text="Thumbnail from Wistia" />
+                                <asp:ListItem Value="UploadThumbnail" Text="Upload a thumbnail" />
+                                <asp:ListItem Value="SelectAvailable" Text="Choose a thumbnail" />
+                            </asp:RadioButtonList>
                             <div id="divWistiaUploadThumbnail" runat="server">
                                 <asp:FileUpload ID="fuWistiaUploadThumbnail" runat="server" />
                             </div>
                             <div id="divWistiaStandardThumbnail" runat="server">
-                                <asp:DropDownList ID="ddlWistiaVideoThumbSelect" runat="server" />
+                                <asp:DropDownList ID="ddlWistiaVideoThumbSelect" runat="server">
+                                    <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                                </asp:DropDownList>
                             </div>
                             <asp:Label ID="lblWistiaUploadMessage" runat="server" />
                             <asp:Panel ID="pnlWistiaUploadSingleVideo" runat="server">
                                 <asp:Label ID="lblWistiaSingleUploadMessage" runat="server" />
                                 <asp:FileUpload ID="fuWistiaVideoFileInput" runat="server" />
-                                <asp:Button ID="btnWistiaSingleUpload" runat="server" Text="Wistia single upload" />
+                                <asp:Button ID="btnWistiaSingleUpload" runat="server" Text="Wistia single upload" OnClick="btnWistiaSingleUpload_Click" ValidationGroup="WistiaVideo" />
                             </asp:Panel>
                             <asp:Panel ID="pnlWistiaUploadfineUploader" runat="server">
                                 <asp:Label ID="galleryWistiaFineUploaderSelectFiles" runat="server" Text="Wistia fine uploader select files" />
@@ -1137,7 +1158,7 @@
                                 <asp:Label ID="galleryWistiaFineUploaderDragImagesHere" runat="server" Text="Wistia fine uploader drag images here" />
                                 <asp:HiddenField ID="hfWistiaUploadedVideos" runat="server" />
                             </asp:Panel>
-                            <asp:Button ID="btnSaveWistiaVideoUpload" runat="server" Text="Save wistia video upload" />
+                            <asp:Button ID="btnSaveWistiaVideoUpload" runat="server" Text="Save wistia video upload" OnClick="WistiaMultiVideoUpload" ValidationGroup="WistiaVideo" />
                         </asp:Panel>
                         <asp:Panel ID="pnlVimeoVideoUpload" runat="server">
                             <asp:Label ID="lblVimeoTitle" runat="server" Text="Vimeo title" />
@@ -1150,7 +1171,12 @@
                                 <asp:CheckBox ID="cbVimeoVideoUploadTitleRemoveExtenzion" runat="server" />
                                 <asp:CheckBox ID="cbVimeoVideoUploadTitleReplaceUnderscore" runat="server" />
                                 <asp:CheckBox ID="cbVimeoVideoUploadTitleReplaceMinus" runat="server" />
-                                <asp:RadioButtonList ID="rblVimeoVideoUploadTitleOptions" runat="server" />
+                                <asp:RadioButtonList ID="rblVimeoVideoUploadTitleOptions" runat="server">
+                                    <asp:ListItem Value="0" Text="Upper case" />
+                                    <asp:ListItem Value="1" Text="Lower case" />
+                                    <asp:ListItem Value="2" Text="Every word capitalised" />
+                                    <asp:ListItem Value="3" Text="First letter capitalised" />
+                                </asp:RadioButtonList>
                             </div>
                             <dnn:LabelControl ID="lblVimeoVideoUploadSubstitle" runat="server" Text="Vimeo video upload subtitle" />
                             <asp:TextBox ID="tbVimeoVideoUploadSubstitle" runat="server" />
@@ -1161,7 +1187,7 @@
                                     <td>
                                         <dnn:LabelControl ID="lblVimeoUploadWidth" runat="server" Text="Vimeo upload width" />
                                         <asp:TextBox ID="tbVimeoVideoWidth" runat="server" />
-                                        <asp:CompareValidator ID="cvVimeoVideoUploadWidth" runat="server" ControlToValidate="tbVimeoVideoWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                        <asp:CompareValidator ID="cvVimeoVideoUploadWidth" runat="server" ControlToValidate="tbVimeoVideoWidth" Operator="DataTypeCheck" Type="Integer" ValidationGroup="VimeoVideo" Text="*" />
                                     </td>
                                 </tr>
                             </table>
@@ -1170,22 +1196,28 @@
                                     <td>
                                         <dnn:LabelControl ID="lblVimeoVideoUploadHeight" runat="server" Text="Vimeo video upload height" />
                                         <asp:TextBox ID="tbVimeoVideoHeight" runat="server" />
-                                        <asp:CompareValidator ID="cvVimeoVideoUploadHeight" runat="server" ControlToValidate="tbVimeoVideoHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                                        <asp:CompareValidator ID="cvVimeoVideoUploadHeight" runat="server" ControlToValidate="tbVimeoVideoHeight" Operator="DataTypeCheck" Type="Integer" ValidationGroup="VimeoVideo" Text="*" />
                                     </td>
                                 </tr>
                             </table>
-                            <asp:RadioButtonList ID="rblVimeoVideoThumbnail" runat="server" />
+                            <asp:RadioButtonList ID="rblVimeoVideoThumbnail" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblVimeoVideoThumbnail_SelectedIndexChanged">
+                                <asp:ListItem Value="2" Text="Thumbnail from Vimeo" />
+                                <asp:ListItem Value="0" Text="Upload a thumbnail" />
+                                <asp:ListItem Value="1" Text="Choose a thumbnail" />
+                            </asp:RadioButtonList>
                             <div id="divVimeoUploadThumbnail" runat="server">
                                 <asp:FileUpload ID="fuVimeoUploadThumbnail" runat="server" />
                             </div>
                             <div id="divVimeoStandardThumbnail" runat="server">
-                                <asp:DropDownList ID="ddlVimeoVideoThumbSelect" runat="server" />
+                                <asp:DropDownList ID="ddlVimeoVideoThumbSelect" runat="server">
+                                    <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                                </asp:DropDownList>
                             </div>
                             <asp:Label ID="lblVimeoUploadMessage" runat="server" />
                             <asp:Panel ID="pnlVimeoUploadSingleVideo" runat="server">
                                 <asp:Label ID="lblVimeoSingleUploadMessage" runat="server" />
                                 <asp:FileUpload ID="fuVimeoVideoFileInput" runat="server" />
-                                <asp:Button ID="btnVimeoSingleUpload" runat="server" Text="Vimeo single upload" />
+                                <asp:Button ID="btnVimeoSingleUpload" runat="server" Text="Vimeo single upload" OnClick="btnVimeoSingleUpload_Click" ValidationGroup="VimeoVideo" />
                             </asp:Panel>
                             <asp:Panel ID="pnlVimeoUploadfineUploader" runat="server">
                                 <asp:Label ID="galleryVimeoFineUploaderSelectFiles" runat="server" Text="Vimeo fine uploader select files" />
@@ -1193,7 +1225,7 @@
                                 <asp:Label ID="galleryVimeoFineUploaderDragImagesHere" runat="server" Text="Vimeo fine uploader drag images here" />
                                 <asp:HiddenField ID="hfVimeoUploadedVideos" runat="server" />
                             </asp:Panel>
-                            <asp:Button ID="btnSaveVimeoVideoUpload" runat="server" Text="Save vimeo video upload" />
+                            <asp:Button ID="btnSaveVimeoVideoUpload" runat="server" Text="Save vimeo video upload" OnClick="VimeoMultiVideoUpload" ValidationGroup="VimeoVideo" />
                         </asp:Panel>
                     </asp:Panel>
                     <asp:Panel ID="pnlAudioUploadContainer" runat="server">

@@ -207,3 +207,11 @@ CREATE TABLE IF NOT EXISTS LanraVexGallery_MediaTags
     MediaID INTEGER NOT NULL,
     PRIMARY KEY (TagID, MediaID)
 );
+
+CREATE TABLE IF NOT EXISTS LanraVexGallery_VideoServiceSchedulerItems
+(
+    ItemID INTEGER PRIMARY KEY AUTOINCREMENT,
+    VideoID TEXT NOT NULL,
+    PictureID INTEGER NOT NULL,
+    VideoService TEXT NOT NULL
+);

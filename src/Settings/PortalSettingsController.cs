@@ -1,4 +1,3 @@
-using System;
 using DotNetNuke.Entities.Portals;
 
 namespace LanraVex.Modules.LanraVexGallery
@@ -15,11 +14,19 @@ namespace LanraVex.Modules.LanraVexGallery
 
         /// <summary>
         /// Returns the value of the video upload type list item of the portal's preferred video
-        /// service ("WistiaVideo" or "VimeoVideo").
+        /// service ("WistiaVideo" or "VimeoVideo"), or an empty value when the portal prefers none.
         /// </summary>
         public static string GetPreferredVideoService(GalleryPortalSettings portalSettings)
         {
-            throw new NotImplementedException();
+            if (portalSettings.PreferedVideoService == VideoServices.Wistia)
+            {
+                return "WistiaVideo";
+            }
+            if (portalSettings.PreferedVideoService == VideoServices.Vimeo)
+            {
+                return "VimeoVideo";
+            }
+            return string.Empty;
         }
     }
 }
