@@ -221,3 +221,11 @@ CREATE TABLE IF NOT EXISTS LanraVexGallery_MediaLocalization
     AmazonUrl TEXT,
     PRIMARY KEY (MediaID, LanguageCode)
 );
+
+CREATE TABLE IF NOT EXISTS LanraVexGallery_VideoServiceSchedulerItems
+(
+    ItemID INTEGER PRIMARY KEY AUTOINCREMENT,
+    VideoID TEXT NOT NULL,
+    PictureID INTEGER NOT NULL,
+    VideoService TEXT NOT NULL
+);
