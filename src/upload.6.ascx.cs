@@ -22,21 +22,21 @@ namespace LanraVex.Modules.LanraVexGallery
         private void MoveGalleryAndRebuildThumbs(int gallID, int catNum, int subNum)
         {
 
-            if (Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + subNum + "/" + gallID)))
+            if (Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + subNum + "/" + gallID)))
             {
-                if (!Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + catNum + "/")))
+                if (!Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/")))
                 {
-                    Directory.CreateDirectory(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + catNum + "/"));
+                    Directory.CreateDirectory(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/"));
                 }
-                if (Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + catNum + "/" + gallID)))
+                if (Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/" + gallID)))
                 {
-                    Directory.Delete(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + catNum + "/" + gallID), true);
+                    Directory.Delete(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/" + gallID), true);
                 }
                 DataAcess.MoveGalley( gallID, catNum);
                 DataAcess.UpdateMovedGalleyMediaPaths(gallID, catNum, subNum);
                DataSet dsAll;
                 dsAll = DataAcess.GetThumbsDataForNestedCats(catNum, 1);
-                Directory.Move(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + subNum + "/" + gallID), Server.MapPath(PortalSettings.HomeDirectory.ToString() + "\\" + "Gallery" + "\\" + catNum + "/" + gallID));
+                Directory.Move(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + subNum + "/" + gallID), Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/" + gallID));
                 foreach (DataRow row in dsAll.Tables[0].Rows)
                 {
 			//USING a delete populate to avoid inserting DUPLICATES IN TABLE 

@@ -191,5 +191,39 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", second) + "$lbGallerySelect");
             Assert.DoesNotContain("selected", Regex.Match(page.Html, "<select[^>]*lbGallerySocialSecurityGroups.*?</select>", RegexOptions.Singleline).Value);
         }
+
+        [Fact]
+        public void MovingAndCopyingGalleriesTakesTheirMediaFilesAlong()
+        {
+            var page = new Browser().Get(site.Url);
+            int other = Jobs.OpenNewCategory(site, page);
+            page.PostBack("Upload$btnBackManagment");
+            int home = Jobs.OpenNewCategory(site, page);
+            int gallery = Jobs.AddGallery(site, page, Jobs.NewName("Travelling"));
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", gallery) + "$lbGallerySelect");
+            int image = Jobs.UploadImage(site, page, "Travelling image");
+            Func<object, bool> served = address => File.Exists(Path.Combine(site.SiteDir, ((string)address).TrimStart('/')));
+
+            page.Fields["Upload$ddlCategoryMove"] = other.ToString();
+            page.PostBack("Upload$btncopy0");
+            object copy = site.Scalar("SELECT FileName FROM LanraVexGallery_Media m JOIN LanraVexGallery_Galleries g ON g.Gallery_ID = m.GalleryID WHERE g.Category_ID = @p0", other);
+            Assert.StartsWith("/Portals/0/LanraVexGallery/" + other + "/", (string)copy);
+            Assert.True(served(copy));
+
+            page.Fields["Upload$ddlCategoryMove"] = other.ToString();
+            page.PostBack("Upload$btnmove0");
+            string moved = (string)site.Scalar("SELECT FileName FROM LanraVexGallery_Media WHERE MediaID = @p0", image);
+            Assert.Equal(other, DataAcess.SelectCategoryId(0, gallery));
+            Assert.StartsWith("/Portals/0/LanraVexGallery/" + other + "/" + gallery + "/", moved);
+            Assert.True(served(moved));
+
+            page.PostBack(page.Row("gvCategories", "hfCategoryId", other) + "$lbCategorySelect");
+            page.PostBack(Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$lbMoveGalleries").Value);
+            page.Fields[page.Row("gvGalleries", "hfRowGalleryID", gallery) + "$myCheckBox"] = "on";
+            page.Fields[Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$ddlMoveCategory").Value] = home.ToString();
+            page.PostBack(Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$btnmove").Value);
+            Assert.Equal(home, DataAcess.SelectCategoryId(0, gallery));
+            Assert.True(served(site.Scalar("SELECT FileName FROM LanraVexGallery_Media WHERE MediaID = @p0", image)));
+        }
     }
 }

@@ -216,6 +216,16 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGallerySelect");
             return id;
         }
+
+        /// <summary>Uploads one image from the computer into the open gallery and returns its media id.</summary>
+        public static int UploadImage(SiteFixture site, Browser page, string title, string tags = "")
+        {
+            page.Fields["Upload$tbImageTitle"] = title;
+            page.Fields["Upload$tbxSingleUploadPictureTags"] = tags;
+            page.Files["Upload$fuImageUpload"] = new KeyValuePair<string, byte[]>(Guid.NewGuid().ToString("N") + ".jpg", ImageHelperTests.Jpeg(60, 40));
+            page.PostBack("Upload$btnSingleImageUpload");
+            return Convert.ToInt32(site.Scalar("SELECT MAX(MediaID) FROM LanraVexGallery_Media WHERE Title = @p0", title));
+        }
     }
 
     /// <summary>

@@ -1,0 +1,186 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace LanraVex.Modules.LanraVexGallery.Tests
+{
+    [Collection("site")]
+    public class MediaManagerJobTests
+    {
+        private readonly SiteFixture site;
+
+        public MediaManagerJobTests(SiteFixture site)
+        {
+            this.site = site;
+            DataAcess.ConnectionString = site.ConnectionString;
+        }
+
+        private static string[] Listed(Browser page) =>
+            Regex.Matches(page.Html, "\\$hfG_IImageID\" value=\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+
+        private string Row(Browser page, int media) => page.Row("gvGalleryImages", "hfG_IImageID", media);
+
+        private string Footer(Browser page, string button) => Regex.Match(page.Html, "Upload\\$gvGalleryImages\\$ctl\\d+\\$" + button).Value;
+
+        private object Column(int media, string column) => site.Scalar("SELECT " + column + " FROM LanraVexGallery_Media WHERE MediaID = @p0", media);
+
+        private bool Served(object address) => File.Exists(Path.Combine(site.SiteDir, ((string)address).TrimStart('/')));
+
+        [Fact]
+        public void OpeningAGalleryListsItsMediaAPageAtATime()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewGallery(site, page);
+            int[] media = Enumerable.Range(0, 11).Select(i => Jobs.UploadImage(site, page, "Listed " + i)).ToArray();
+
+            Assert.Equal("11", page.Text("Upload_lblImagesNumber"));
+            Assert.Equal(media.Take(10).Select(m => m.ToString()), Listed(page));
+            page.PostBack("Upload$gvGalleryImages", "Page$2");
+            Assert.Equal(new[] { media[10].ToString() }, Listed(page));
+            page.Fields["Upload$ddlImagesPerPage"] = "20";
+            page.PostBack("Upload$ddlImagesPerPage");
+            Assert.Equal(11, Listed(page).Length);
+        }
+
+        [Fact]
+        public void ReorderingPublishingAndDeletingMedia()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewGallery(site, page);
+            int a = Jobs.UploadImage(site, page, "A"), b = Jobs.UploadImage(site, page, "B"), c = Jobs.UploadImage(site, page, "C");
+
+            page.PostBack(Row(page, a) + "$btnThumbSortDown");
+            Assert.Equal(new[] { b, a, c }.Select(m => m.ToString()), Listed(page));
+            page.Fields[Row(page, c) + "$tbPosition"] = "1";
+            page.Fields[Row(page, a) + "$tbPosition"] = "one";
+            page.PostBack(Footer(page, "btnSavePositions"));
+            Assert.Equal(new[] { c, b, a }.Select(m => m.ToString()), Listed(page));
+            page.PostBack(Footer(page, "btnOrgPozicije"));
+            Assert.Equal(new[] { 10L, 20L, 30L }, new[] { c, b, a }.Select(m => (long)Column(m, "Position")));
+
+            page.PostBack(Row(page, b) + "$btnUnpublish");
+            Assert.Equal("False", Column(b, "Approved"));
+            page.PostBack(Row(page, b) + "$btnPublish");
+            Assert.Equal("True", Column(b, "Approved"));
+
+            string file = (string)Column(a, "FileName"), thumb = (string)Column(a, "ThumbUrl");
+            page.PostBack(Row(page, a) + "$btnDeleteMedia");
+            Assert.Equal(new[] { c, b }.Select(m => m.ToString()), Listed(page));
+            Assert.False(Served(file) || Served(thumb));
+            page.Fields[Row(page, b) + "$cbDelete"] = "on";
+            page.PostBack(Footer(page, "btnEraseChecked"));
+            Assert.Equal(new[] { c.ToString() }, Listed(page));
+        }
+
+        [Fact]
+        public void MovingOneAndCopyingCheckedMediaToAnotherGallery()
+        {
+            var page = new Browser().Get(site.Url);
+            int target = Jobs.OpenNewGallery(site, page);
+            int targetCategory = DataAcess.SelectCategoryId(0, target);
+            page.PostBack("Upload$btnBackManagment");
+            page.PostBack("Upload$btnBackManagment");
+            Jobs.OpenNewGallery(site, page);
+            int moved = Jobs.UploadImage(site, page, "Moved"), copied = Jobs.UploadImage(site, page, "Copied", "kept");
+            string folder = "/LanraVexGallery/" + targetCategory + "/" + target + "/";
+
+            page.PostBack(Row(page, moved) + "$btnMoveMediaSingle");
+            page.Fields["Upload$ddlMoveCategory"] = targetCategory.ToString();
+            page.PostBack("Upload$ddlMoveCategory");
+            page.Fields["Upload$ddlMMSelectGallery"] = target.ToString();
+            page.PostBack("Upload$btnMoveMediaMove");
+            Assert.Equal(new[] { copied.ToString() }, Listed(page));
+            Assert.Equal(target, Convert.ToInt32(Column(moved, "GalleryID")));
+            Assert.Contains(folder, (string)Column(moved, "FileName"));
+            Assert.True(Served(Column(moved, "FileName")));
+
+            page.Fields[Row(page, copied) + "$cbDelete"] = "on";
+            page.PostBack(Footer(page, "btnMoveChecked"));
+            page.Fields["Upload$ddlMoveCategory"] = targetCategory.ToString();
+            page.PostBack("Upload$ddlMoveCategory");
+            page.Fields["Upload$ddlMMSelectGallery"] = target.ToString();
+            page.PostBack("Upload$btnMoveMediaCopy");
+            int copy = Convert.ToInt32(site.Scalar("SELECT MediaID FROM LanraVexGallery_Media WHERE GalleryID = @p0 AND Title = 'Copied'", target));
+            Assert.Contains(folder, (string)Column(copy, "FileName"));
+            Assert.True(Served(Column(copy, "FileName")) && Served(Column(copy, "ThumbUrl")) && Served(Column(copied, "FileName")));
+            Assert.Equal("kept", DataAcess.LoadSingleMediaWithInfo(copy, "").Tags.Single().Name);
+        }
+
+        [Fact]
+        public void EditingAnImageSavesItsTextsTagsAndRotationThenTheGridEditsItsTitle()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewGallery(site, page);
+            int image = Jobs.UploadImage(site, page, "Before", "red, blue");
+
+            page.PostBack(Row(page, image) + "$btnEditImage");
+            Assert.Equal("Before", page.Fields["Upload$tbEditTitlePanel"]);
+            Assert.Equal("blue,red", page.Fields["Upload$tbxEditImageTags"]);
+            page.Fields["Upload$tbEditTitlePanel"] = "After";
+            page.Fields["Upload$tbxEditImageTags"] += ",green";
+            page.Fields["Upload$hfImageEditRotateValue"] = "90";
+            page.PostBack("Upload$btnImageEditorSave");
+
+            var media = DataAcess.LoadSingleMediaWithInfo(image, "");
+            Assert.Equal("After", media.Title);
+            Assert.Equal(new[] { "blue", "green", "red" }, media.Tags.Select(t => t.Name));
+            using (var rotated = System.Drawing.Image.FromFile(Path.Combine(site.SiteDir, media.FileName.TrimStart('/')))) Assert.Equal(40, rotated.Width);
+
+            page.Fields[Row(page, image) + "$ctl00"] = "Inline";
+            page.PostBack(Row(page, image) + "$btnUpdateMedia");
+            Assert.Equal("Inline", Column(image, "Title"));
+            Assert.NotEmpty(Footer(page, "btnOrgPozicije"));
+        }
+
+        [Fact]
+        public void ReplacingAnImageWithAResizedOneAndSettingItsDownloadVersion()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewGallery(site, page);
+            int image = Jobs.UploadImage(site, page, "Replaced");
+            page.PostBack(Row(page, image) + "$btnEditImage");
+
+            page.Fields["Upload$cbIEResizeNewImage"] = "on";
+            page.PostBack("Upload$cbIEResizeNewImage");
+            page.Fields["Upload$tbIEResizeWidth"] = "100";
+            page.Fields["Upload$tbIEResizeHeight"] = "100";
+            page.Files["Upload$fuReplaceImage"] = new System.Collections.Generic.KeyValuePair<string, byte[]>("new.jpg", ImageHelperTests.Jpeg(400, 200));
+            page.PostBack("Upload$btnImageEditorReplaceImage");
+            string file = (string)Column(image, "FileName");
+            Assert.EndsWith("new_Resized.jpg", file);
+            using (var resized = System.Drawing.Image.FromFile(Path.Combine(site.SiteDir, file.TrimStart('/')))) Assert.Equal(100, resized.Width);
+
+            page.Files["Upload$fuIEHiResVersion"] = new System.Collections.Generic.KeyValuePair<string, byte[]>("big.jpg", ImageHelperTests.Jpeg(800, 400));
+            page.PostBack("Upload$btnHiRes");
+            Assert.True(Served(Column(image, "HiResVersion")));
+            page.PostBack("Upload$btnUseViewVersionAsDownload");
+            Assert.Equal(file, Column(image, "HiResVersion"));
+            page.PostBack("Upload$btnImageEditorCancel");
+            Assert.Contains(image.ToString(), Listed(page));
+        }
+
+        [Fact]
+        public void LocalizingAMediaItem()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewGallery(site, page);
+            int image = Jobs.UploadImage(site, page, "Sunset");
+
+            page.PostBack(Row(page, image) + "$btnLocalizeMedia");
+            Assert.Equal("Sunset", page.Text("Upload_lblContentLocalizationMediaTitleOriginal"));
+            page.Fields["Upload$ddlContentLocalizationSelectLanguage"] = "de-DE";
+            page.PostBack("Upload$ddlContentLocalizationSelectLanguage");
+            page.PostBack("Upload$btnContentLocalizationCopyDefault");
+            Assert.Equal("Sunset", page.Fields["Upload$tbContentLocalizationTitle"]);
+            page.Fields["Upload$tbContentLocalizationTitle"] = "Sonnenuntergang";
+            page.PostBack("Upload$btnContentLocalizationUpdate");
+
+            Assert.Equal("Sonnenuntergang", DataAcess.LoadSingleMediaWithInfo(image, "de-DE").Title);
+            Assert.Equal("Sunset", DataAcess.LoadSingleMediaWithInfo(image, "").Title);
+            page.PostBack("Upload$btnContentLocalizationClose");
+            Assert.Contains(image.ToString(), Listed(page));
+        }
+    }
+}
