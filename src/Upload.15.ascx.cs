@@ -232,12 +232,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void rblFlashThumbnail_Load(object sender, EventArgs e)
         {
-            if (rblVideoThumbnailSelect.SelectedValue == "Auto")
+            if (rblVideoThumbnailSelect.SelectedValue == "S")
             {
                 divVUStandardImage.Style["display"] = "none";
                 divVUUploadThumb.Style["display"] = "block";
             }
-            else if (rblVideoThumbnailSelect.SelectedValue == "Upload")
+            else if (rblVideoThumbnailSelect.SelectedValue == "U")
             {
                 divVUStandardImage.Style["display"] = "block";
                 divVUUploadThumb.Style["display"] = "none";
@@ -299,17 +299,17 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void cbAVFShowMainGalFolder_CheckedChanged(object sender, EventArgs e)
         {
-            if (rblVideoThumbnailSelect.SelectedValue == "Auto")
+            if (rblVideoThumbnailSelect.SelectedValue == "S")
             {
                 divVUStandardImage.Style["display"] = "none";
                 divVUUploadThumb.Style["display"] = "block";
             }
-            else if (rblVideoThumbnailSelect.SelectedValue == "Upload")
+            else if (rblVideoThumbnailSelect.SelectedValue == "U")
             {
                 divVUStandardImage.Style["display"] = "block";
                 divVUUploadThumb.Style["display"] = "none";
             }
-            if (cbVideoUploadFilenameAsTitle.Checked)
+            if (!cbVideoUploadFilenameAsTitle.Checked)
             {
                 divVideoTitle.Style["display"] = "none";
                 divVUFilenameAsTitle.Style["display"] = "block";

@@ -104,19 +104,19 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 foreach (DataRow dr in wsdt.Tables[0].Rows)
                 {
-                    if (dr["RoleName"].ToString().Contains((".Public")))
+                    if (dr["Settings"].ToString().Contains((".Public")))
                     {
                         securityLevel += ".Public";
                     }
-                    else if (dr["RoleName"].ToString().Contains((".Members")))
+                    else if (dr["Settings"].ToString().Contains((".Members")))
                     {
                         securityLevel += ".Members";
                     }
-                    else if (dr["RoleName"].ToString().Contains((".Friends")))
+                    else if (dr["Settings"].ToString().Contains((".Friends")))
                     {
                         securityLevel += ".Friends";
                     }
-                    else if (dr["RoleName"].ToString().Contains((".Private")))
+                    else if (dr["Settings"].ToString().Contains((".Private")))
                     {
                         securityLevel += ".Private";
                     }
@@ -153,12 +153,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void btnAmazonVideoUpload_Click(object sender, EventArgs e)
         {
-            if (rblVideoThumbnailSelect.SelectedValue == (".Standard"))
+            if (rblVideoThumbnailSelect.SelectedValue == ("U"))
             {
                 divVUStandardImage.Style[("display")] = ("block");
                 divVUUploadThumb.Style[("display")] = ("none");
             }
-            else if (rblVideoThumbnailSelect.SelectedValue == (".Custom"))
+            else if (rblVideoThumbnailSelect.SelectedValue == ("S"))
             {
                 divVUStandardImage.Style[("display")] = ("none");
                 divVUUploadThumb.Style[("display")] = ("block");
@@ -173,19 +173,19 @@ namespace LanraVex.Modules.LanraVexGallery
                 divVideoTitle.Style[("display")] = ("none");
                 divVUFilenameAsTitle.Style[("display")] = ("block");
             }
-            if (rblVideoUploadSelctSource.SelectedValue == ("Computer"))
+            if (rblVideoUploadSelctSource.SelectedValue == ("U"))
             {
                 pnlUVUpload.Visible = true;
                 pnlVideoUploadFromServer.Visible = false;
                 pnlAVF.Visible = false;
             }
-            if (rblVideoUploadSelctSource.SelectedValue == ("Server"))
+            if (rblVideoUploadSelctSource.SelectedValue == ("F"))
             {
                 pnlUVUpload.Visible = false;
                 pnlVideoUploadFromServer.Visible = true;
                 pnlAVF.Visible = false;
             }
-            if (rblVideoUploadSelctSource.SelectedValue == ("Online"))
+            if (rblVideoUploadSelctSource.SelectedValue == ("A"))
             {
                 pnlUVUpload.Visible = false;
                 pnlVideoUploadFromServer.Visible = false;
@@ -225,7 +225,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
                     thumbImageToUse = base.ControlPath + ("Images/videobackimage.png");
                     embedCode = tbAmazonVideoURL.Text;
-                    if (rblVideoThumbnailSelect.SelectedValue == (".Custom"))
+                    if (rblVideoThumbnailSelect.SelectedValue == ("S"))
                     {
                         thumbImageToUse = base.ControlPath + ("Images/HiddenVideoUploadImages/") + ddlAmazobVideoThumbSelect.SelectedItem.Text;
                     }

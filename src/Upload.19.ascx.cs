@@ -27,18 +27,18 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void btnAmazonAudioUpload_Click(Object sender, EventArgs e)
         {
-            if (rblVideoThumbnailSelect.SelectedValue == "0")
+            if (rblVideoThumbnailSelect.SelectedValue == "S")
             {
                 divVUStandardImage.Style["display"] = "none";
                 divVUUploadThumb.Style["display"] = "block";
             }
-            else if (rblVideoThumbnailSelect.SelectedValue == "1")
+            else if (rblVideoThumbnailSelect.SelectedValue == "U")
             {
                 divVUStandardImage.Style["display"] = "block";
                 divVUUploadThumb.Style["display"] = "none";
             }
 
-            if (cbVideoUploadFilenameAsTitle.Checked)
+            if (!cbVideoUploadFilenameAsTitle.Checked)
             {
                 divVideoTitle.Style["display"] = "none";
                 divVUFilenameAsTitle.Style["display"] = "block";
@@ -48,19 +48,19 @@ namespace LanraVex.Modules.LanraVexGallery
                 divVideoTitle.Style["display"] = "block";
                 divVUFilenameAsTitle.Style["display"] = "none";
             }
-            if (rblVideoUploadSelctSource.SelectedValue == "0")
+            if (rblVideoUploadSelctSource.SelectedValue == "U")
             {
                 pnlUVUpload.Visible = true;
                 pnlVideoUploadFromServer.Visible = false;
                 pnlAVF.Visible = false;
             }
-            else if (rblVideoUploadSelctSource.SelectedValue == "1")
+            else if (rblVideoUploadSelctSource.SelectedValue == "F")
             {
                 pnlUVUpload.Visible = false;
                 pnlVideoUploadFromServer.Visible = true;
                 pnlAVF.Visible = false;
             }
-            else if (rblVideoUploadSelctSource.SelectedValue == "2")
+            else if (rblVideoUploadSelctSource.SelectedValue == "A")
             {
                 pnlUVUpload.Visible = false;
                 pnlVideoUploadFromServer.Visible = false;

@@ -56,9 +56,9 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void rblVideoUploadTypeSelect_PreRender(object sender, EventArgs e)
         {
-            if (ModuleSettings.EnableCommunityMode && rblVideoUploadTypeSelect.Items.FindByValue("Wistia") != null)
+            if (ModuleSettings.EnableCommunityMode && rblVideoUploadTypeSelect.Items.FindByValue("WistiaVideo") != null)
             {
-                rblVideoUploadTypeSelect.Items.FindByValue("Wistia").Attributes["disabled"] = "disabled";
+                rblVideoUploadTypeSelect.Items.FindByValue("WistiaVideo").Attributes["disabled"] = "disabled";
                 lblWistiaTitle.Attributes["disabled"] = "disabled";
             }
         }

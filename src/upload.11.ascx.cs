@@ -239,18 +239,18 @@ namespace LanraVex.Modules.LanraVexGallery
                 divAUTitleTextBox.Style["display"] = "block";
             }
             //thumb select 
-            if (rblAudioUploadSelectThumbSource.SelectedValue == "Standard")
+            if (rblAudioUploadSelectThumbSource.SelectedValue == "ds")
             {
                 divAUSelectStantard.Style["display"] = "block";
                 divAUUploadThumb.Style["display"] = "none";
             }
-            else if (rblAudioUploadSelectThumbSource.SelectedValue == "Computer")
+            else if (rblAudioUploadSelectThumbSource.SelectedValue == "np")
             {
                 divAUSelectStantard.Style["display"] = "none";
                 divAUUploadThumb.Style["display"] = "block";
             }
             //upload select
-            if (rblAudioUploadSelectType.SelectedValue == "Computer")
+            if (rblAudioUploadSelectType.SelectedValue == "np")
             {
                 pnlMultiAudioFileUpload.Visible = false;
                 pnlAuFile.Visible = true;
@@ -260,7 +260,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 lblUploadMediaStatus.Text = "";
                 pnlAmazonS3AudioUpload.Visible = false;
             }
-            if (rblAudioUploadSelectType.SelectedValue == "GalleryFolder")
+            if (rblAudioUploadSelectType.SelectedValue == "ser")
             {
                 pnlMultiAudioFileUpload.Visible = false;
                 pnlAuFile.Visible = true;
@@ -295,7 +295,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                 }
             }
-            if (rblAudioUploadSelectType.SelectedValue == "FileFromGallery")
+            if (rblAudioUploadSelectType.SelectedValue == "afs")
             {
                 pnlMultiAudioFileUpload.Visible = false;
                 pnlAuFile.Visible = true;

@@ -28,22 +28,22 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             // Display styles are reapplied on every postback so the rendered page matches the
             // current radio and checkbox selections, whichever control raised the event.
-            if (rblVideoThumbnailSelect.SelectedValue == "Standard")
+            if (rblVideoThumbnailSelect.SelectedValue == "U")
             {
                 divVUStandardImage.Style["display"] = "block";
                 divVUUploadThumb.Style["display"] = "none";
             }
-            else if (rblVideoThumbnailSelect.SelectedValue == "Upload")
+            else if (rblVideoThumbnailSelect.SelectedValue == "S")
             {
                 divVUStandardImage.Style["display"] = "none";
                 divVUUploadThumb.Style["display"] = "block";
             }
-            if (rblMultiVideoThumbnailSelect.SelectedValue == "Standard")
+            if (rblMultiVideoThumbnailSelect.SelectedValue == "sel")
             {
                 divMultiVUStandardImage.Style["display"] = "block";
                 divMultiVUUploadThumb.Style["display"] = "none";
             }
-            else if (rblMultiVideoThumbnailSelect.SelectedValue == "Upload")
+            else if (rblMultiVideoThumbnailSelect.SelectedValue == "upload")
             {
                 divMultiVUStandardImage.Style["display"] = "none";
                 divMultiVUUploadThumb.Style["display"] = "block";
@@ -60,7 +60,7 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             // Each source choice sets the visibility of its panels explicitly, so switching
             // sources hides the panels of the one chosen before.
-            if (rblVideoUploadSelctSource.SelectedValue == "Computer")
+            if (rblVideoUploadSelctSource.SelectedValue == "U")
             {
                 pnlMultiVideoUpload.Visible = false;
                 pnlSingleVideoUpload.Visible = true;
@@ -68,7 +68,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 pnlVideoUploadFromServer.Visible = false;
                 pnlAVF.Visible = false;
             }
-            else if (rblVideoUploadSelctSource.SelectedValue == "FTP")
+            else if (rblVideoUploadSelctSource.SelectedValue == "F")
             {
                 pnlMultiVideoUpload.Visible = false;
                 pnlSingleVideoUpload.Visible = true;
@@ -99,7 +99,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         ddlVUFiles.Items.Add(new ListItem(filevideoupload[i].Name, filevideoupload[i].Name));
                 }
             }
-            else if (rblVideoUploadSelctSource.SelectedValue == "AzureFiles")
+            else if (rblVideoUploadSelctSource.SelectedValue == "A")
             {
                 pnlMultiVideoUpload.Visible = false;
                 pnlSingleVideoUpload.Visible = true;
@@ -127,12 +127,12 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         protected void ddlFolders_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (rblVideoThumbnailSelect.SelectedValue == "Standard")
+            if (rblVideoThumbnailSelect.SelectedValue == "U")
             {
                 divVUStandardImage.Style["display"] = "block";
                 divVUUploadThumb.Style["display"] = "none";
             }
-            else if (rblVideoThumbnailSelect.SelectedValue == "Upload")
+            else if (rblVideoThumbnailSelect.SelectedValue == "S")
             {
                 divVUStandardImage.Style["display"] = "none";
                 divVUUploadThumb.Style["display"] = "block";
@@ -185,14 +185,14 @@ namespace LanraVex.Modules.LanraVexGallery
                 divAUFilenameAsTitle.Style["display"] = "block";
                 divAUTitleTextBox.Style["display"] = "none";
             }
-            // The "Computer" thumbnail option shows the standard image section, and "Upload" shows
+            // The "ds" thumbnail option shows the standard image section, and "np" shows
             // the thumbnail upload field. Any other value leaves both as they were.
-            if (rblAudioUploadSelectThumbSource.SelectedValue == "Computer")
+            if (rblAudioUploadSelectThumbSource.SelectedValue == "ds")
             {
                 divAUSelectStantard.Style["display"] = "block";
                 divAUUploadThumb.Style["display"] = "none";
             }
-            else if (rblAudioUploadSelectThumbSource.SelectedValue == "Upload")
+            else if (rblAudioUploadSelectThumbSource.SelectedValue == "np")
             {
                 divAUSelectStantard.Style["display"] = "none";
                 divAUUploadThumb.Style["display"] = "block";
@@ -282,12 +282,12 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         protected void cbVUShowMainGalFolder_CheckedChanged(object sender, EventArgs e)
         {
-            if (rblVideoThumbnailSelect.SelectedValue == "Standard")
+            if (rblVideoThumbnailSelect.SelectedValue == "U")
             {
                 divVUStandardImage.Style["display"] = "block";
                 divVUUploadThumb.Style["display"] = "none";
             }
-            else if (rblVideoThumbnailSelect.SelectedValue == "Upload")
+            else if (rblVideoThumbnailSelect.SelectedValue == "S")
             {
                 divVUStandardImage.Style["display"] = "none";
                 divVUUploadThumb.Style["display"] = "block";
@@ -327,12 +327,12 @@ namespace LanraVex.Modules.LanraVexGallery
                 divAUFilenameAsTitle.Style["display"] = "block";
                 divAUTitleTextBox.Style["display"] = "none";
             }
-            if (rblAudioUploadSelectThumbSource.SelectedValue == "Computer")
+            if (rblAudioUploadSelectThumbSource.SelectedValue == "ds")
             {
                 divAUSelectStantard.Style["display"] = "block";
                 divAUUploadThumb.Style["display"] = "none";
             }
-            else if (rblAudioUploadSelectThumbSource.SelectedValue == "Upload")
+            else if (rblAudioUploadSelectThumbSource.SelectedValue == "np")
             {
                 divAUSelectStantard.Style["display"] = "none";
                 divAUUploadThumb.Style["display"] = "block";

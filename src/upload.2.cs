@@ -333,8 +333,8 @@ namespace LanraVex.Modules.LanraVexGallery
             this.imgSelectVidoeUpload.CssClass = "ed_buttonActive";
             this.imgSelectAudioUpload.CssClass = "";
 
-            // Value "0" selects file upload as the starting mode.
-            rblVideoUploadTypeSelect.SelectedValue = "0";//upload
+            // The file upload is the starting mode.
+            rblVideoUploadTypeSelect.SelectedValue = "FlashUpload";//upload
 
             // The handler is called directly because setting SelectedValue in code does not raise
             // SelectedIndexChanged, so the visible rows would not match otherwise.
@@ -352,7 +352,7 @@ namespace LanraVex.Modules.LanraVexGallery
             this.imgSelectAudioUpload.CssClass = "ed_buttonActive";
 
             // This resets the audio mode to upload, like the video case.
-            rblAudioUploadSelectType.SelectedValue = "0";//upload
+            rblAudioUploadSelectType.SelectedValue = "np";//upload
 
             // The handler is called so the panels match the reset selection.
             rblSelectAudioUpload_SelectedIndexChanged(sender, e);

@@ -149,7 +149,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     }
                                 }
                                 if (cbAudioUploadTitleReplaceUnderscore.Checked) { tbAudioTitle.Text = tbAudioTitle.Text.Replace("_", "-"); }
-                                if (cbAudioUploadTitleReplaceMinus.Checked) { tbAudioTitle.Text = tbAudioTitle.Text.Replace("-", "-"); }
+                                if (cbAudioUploadTitleReplaceMinus.Checked) { tbAudioTitle.Text = tbAudioTitle.Text.Replace("-", " "); }
                                 if (rblAudioUploadTitleOptions.SelectedValue == "uc") { tbAudioTitle.Text = tbAudioTitle.Text.ToUpper(); }
                                 else if (rblAudioUploadTitleOptions.SelectedValue == "ld") { tbAudioTitle.Text = tbAudioTitle.Text.ToLower(); }
                                 else if (rblAudioUploadTitleOptions.SelectedValue == "tc")
@@ -321,7 +321,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
                             }
                             if (cbAudioUploadTitleReplaceUnderscore.Checked) { tbAudioTitle.Text = tbAudioTitle.Text.Replace("_", "-"); }
-                            if (cbAudioUploadTitleReplaceMinus.Checked) { tbAudioTitle.Text = tbAudioTitle.Text.Replace("-", "-"); }
+                            if (cbAudioUploadTitleReplaceMinus.Checked) { tbAudioTitle.Text = tbAudioTitle.Text.Replace("-", " "); }
                             if (rblAudioUploadTitleOptions.SelectedValue == "uc") { tbAudioTitle.Text = tbAudioTitle.Text.ToUpper(); }
                             else if (rblAudioUploadTitleOptions.SelectedValue == "ld") { tbAudioTitle.Text = tbAudioTitle.Text.ToLower(); }
                             else if (rblAudioUploadTitleOptions.SelectedValue == "tc")
@@ -507,7 +507,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     }
                                 }
                                 if (cbAudioUploadTitleReplaceUnderscore.Checked) { tbAudioTitle.Text = tbAudioTitle.Text.Replace("_", "-"); }
-                                if (cbAudioUploadTitleReplaceMinus.Checked) { tbAudioTitle.Text = tbAudioTitle.Text.Replace("-", "-"); }
+                                if (cbAudioUploadTitleReplaceMinus.Checked) { tbAudioTitle.Text = tbAudioTitle.Text.Replace("-", " "); }
                                 if (rblAudioUploadTitleOptions.SelectedValue == "uc") { tbAudioTitle.Text = tbAudioTitle.Text.ToUpper(); }
                                 else if (rblAudioUploadTitleOptions.SelectedValue == "ld") { tbAudioTitle.Text = tbAudioTitle.Text.ToLower(); }
                                 else if (rblAudioUploadTitleOptions.SelectedValue == "tc")

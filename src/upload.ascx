@@ -844,32 +844,43 @@
                     </asp:Panel>
                     <asp:Panel ID="pnlVideoUploadContainer" runat="server">
                         <asp:Label ID="lblAddVideo" runat="server" Text="Add video" />
-                        <asp:RadioButtonList ID="rblVideoUploadTypeSelect" runat="server" />
+                        <asp:RadioButtonList ID="rblVideoUploadTypeSelect" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblVideoUpload_SelectedIndexChanged" OnPreRender="rblVideoUploadTypeSelect_PreRender">
+                            <asp:ListItem Value="FlashUpload" Text="Upload video" Selected="True" />
+                            <asp:ListItem Value="S3Upload" Text="Amazon S3 link" />
+                            <asp:ListItem Value="FlashEmbeed" Text="Embed video" />
+                            <asp:ListItem Value="WistiaVideo" Text="Wistia" />
+                            <asp:ListItem Value="VimeoVideo" Text="Vimeo" />
+                        </asp:RadioButtonList>
                         <asp:Panel ID="pnlFlashUploadFlash" runat="server">
                             <asp:Label ID="lblVideoUploadTitle" runat="server" Text="Video upload title" />
+                            <asp:RadioButtonList ID="rblVideoUploadSelctSource" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblVUSelctSorce_SelectedIndexChanged">
+                                <asp:ListItem Value="U" Text="From my computer" Selected="True" />
+                                <asp:ListItem Value="F" Text="A file of a portal folder" />
+                                <asp:ListItem Value="A" Text="All videos of a portal folder" />
+                                <asp:ListItem Value="Multiple" Text="Several videos" />
+                            </asp:RadioButtonList>
                             <asp:Panel ID="pnlSingleVideoUpload" runat="server">
                                 <asp:Label ID="lblVideoUploadHeader" runat="server" Text="Video upload header" />
-                                <asp:RadioButtonList ID="rblVideoUploadSelctSource" runat="server" />
                                 <asp:Panel ID="pnlUVUpload" runat="server">
                                     <dnn:LabelControl ID="lblVideoUploadFileSelect" runat="server" Text="Video upload file select" />
                                     <asp:FileUpload ID="fuSingleVideoUpload" runat="server" />
                                 </asp:Panel>
-                                <asp:Panel ID="pnlVideoUploadFromServer" runat="server">
+                                <asp:Panel ID="pnlVideoUploadFromServer" runat="server" Visible="false">
                                     <asp:Label ID="lblVideoUploadAddFileFromServer" runat="server" Text="Video upload add file from server" />
                                     <dnn:LabelControl ID="lblVideoUploadFolderSelect" runat="server" Text="Video upload folder select" />
-                                    <asp:DropDownList ID="ddlVideoUploadFolders" runat="server" />
+                                    <asp:DropDownList ID="ddlVideoUploadFolders" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlFolders_SelectedIndexChanged" />
                                     <dnn:LabelControl ID="lblVideoUploadFiles" runat="server" Text="Video upload files" />
                                     <asp:DropDownList ID="ddlVUFiles" runat="server" />
                                     <dnn:LabelControl ID="lblVideoUploadShowMainGalleryFolder" runat="server" Text="Video upload show main gallery folder" />
-                                    <asp:CheckBox ID="cbVUShowMainGalFolder" runat="server" />
+                                    <asp:CheckBox ID="cbVUShowMainGalFolder" runat="server" AutoPostBack="true" OnCheckedChanged="cbVUShowMainGalFolder_CheckedChanged" />
                                     <dnn:LabelControl ID="lblVideoUploadDeleteOriginalFile" runat="server" Text="Video upload delete original file" />
                                     <asp:CheckBox ID="cbVUDeleteFile" runat="server" />
                                 </asp:Panel>
-                                <asp:Panel ID="pnlAVF" runat="server">
+                                <asp:Panel ID="pnlAVF" runat="server" Visible="false">
                                     <dnn:LabelControl ID="lblAddVideoFolderSelectFolder" runat="server" Text="Add video folder select folder" />
                                     <asp:DropDownList ID="ddlAVFFolders" runat="server" />
                                     <dnn:LabelControl ID="lblAddVideoFolderShowMainGalleryFolder" runat="server" Text="Add video folder show main gallery folder" />
-                                    <asp:CheckBox ID="cbAVFShowMainGalFolder" runat="server" />
+                                    <asp:CheckBox ID="cbAVFShowMainGalFolder" runat="server" AutoPostBack="true" OnCheckedChanged="cbAVFShowMainGalFolder_CheckedChanged" />
                                     <dnn:LabelControl ID="lblAddVideoFolderDeleteOriginalFile" runat="server" Text="Add video folder delete original file" />
                                     <asp:CheckBox ID="cbAVFDeleteFile" runat="server" />
                                 </asp:Panel>
@@ -883,7 +894,12 @@
                                         <asp:CheckBox ID="cbVideoUploadTitleRemoveExtenzion" runat="server" />
                                         <asp:CheckBox ID="cbVideoUploadTitleReplaceUnderscore" runat="server" />
                                         <asp:CheckBox ID="cbVideoUploadTitleReplaceMinus" runat="server" />
-                                        <asp:RadioButtonList ID="rblVideoUploadTitleOptions" runat="server" />
+                                        <asp:RadioButtonList ID="rblVideoUploadTitleOptions" runat="server">
+                                            <asp:ListItem Value="All" Text="ALL CAPITALS" />
+                                            <asp:ListItem Value="None" Text="all lower case" />
+                                            <asp:ListItem Value="Titlecase" Text="Title Case" />
+                                            <asp:ListItem Value="First" Text="First letter capital" />
+                                        </asp:RadioButtonList>
                                     </asp:Panel>
                                 </div>
                                 <dnn:LabelControl ID="lblVideoUploadSubstitle" runat="server" Text="Video upload subtitle" />
@@ -899,10 +915,15 @@
                                 <asp:TextBox ID="tbFlashHeight" runat="server" />
                                 <asp:CompareValidator ID="cvVideoUploadheight" runat="server" ControlToValidate="tbFlashHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
                                 <dnn:LabelControl ID="lblVideoUploadThumbnail" runat="server" Text="Video upload thumbnail" />
-                                <asp:RadioButtonList ID="rblVideoThumbnailSelect" runat="server" />
+                                <asp:RadioButtonList ID="rblVideoThumbnailSelect" runat="server" OnLoad="rblFlashThumbnail_Load">
+                                    <asp:ListItem Value="U" Text="A standard thumbnail" Selected="True" />
+                                    <asp:ListItem Value="S" Text="Upload a thumbnail" />
+                                </asp:RadioButtonList>
                                 <div id="divVUStandardImage" runat="server">
                                     <asp:Label ID="lblVideoUploadSelectStandardThumbnail" runat="server" Text="Video upload select standard thumbnail" />
-                                    <asp:DropDownList ID="ddlVUThumbSelect" runat="server" />
+                                    <asp:DropDownList ID="ddlVUThumbSelect" runat="server">
+                                        <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                                    </asp:DropDownList>
                                 </div>
                                 <div id="divVUUploadThumb" runat="server">
                                     <asp:Label ID="lblVideoUploadSelectThumbnailToUpload" runat="server" Text="Video upload select thumbnail to upload" />
@@ -911,10 +932,15 @@
                                 <dnn:LabelControl ID="lblVideoUploadStartupImage" runat="server" Text="Video upload startup image" />
                                 <asp:CheckBox ID="cbVideoStartUp" runat="server" />
                                 <div id="DivVUStartupImagesetup" runat="server">
-                                    <asp:RadioButtonList ID="rblVideoStartupImageSelect" runat="server" />
+                                    <asp:RadioButtonList ID="rblVideoStartupImageSelect" runat="server">
+                                        <asp:ListItem Value="U" Text="A standard image" Selected="True" />
+                                        <asp:ListItem Value="S" Text="Upload an image" />
+                                    </asp:RadioButtonList>
                                     <div id="divVUStandardStartImage" runat="server">
                                         <asp:Label ID="lblVideoUploadSelectStartImage" runat="server" Text="Video upload select start image" />
-                                        <asp:DropDownList ID="ddlVUStartImageSelect" runat="server" />
+                                        <asp:DropDownList ID="ddlVUStartImageSelect" runat="server">
+                                            <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                                        </asp:DropDownList>
                                     </div>
                                     <div id="divVideoStartupImage" runat="server">
                                         <asp:Label ID="lblVideoStartupImage" runat="server" Text="Video startup image" />
@@ -922,9 +948,9 @@
                                     </div>
                                 </div>
                                 <asp:Label ID="lblSingleVideoUploadMessage" runat="server" />
-                                <asp:LinkButton ID="btnVideoUpload" runat="server" Text="Video upload" />
+                                <asp:LinkButton ID="btnVideoUpload" runat="server" Text="Video upload" OnClick="btnVideoUpload_Click" />
                             </asp:Panel>
-                            <asp:Panel ID="pnlMultiVideoUpload" runat="server">
+                            <asp:Panel ID="pnlMultiVideoUpload" runat="server" Visible="false">
                                 <div id="divMultiVideoTitle" runat="server">
                                     <dnn:LabelControl ID="lblMultiVideoUploadVideoTitle" runat="server" Text="Multi video upload video title" />
                                     <asp:TextBox ID="tbMultiFlashTitle" runat="server" />
@@ -935,7 +961,12 @@
                                         <asp:CheckBox ID="cbMultiVideoUploadTitleRemoveExtenzion" runat="server" />
                                         <asp:CheckBox ID="cbMultiVideoUploadTitleReplaceUnderscore" runat="server" />
                                         <asp:CheckBox ID="cbMultiVideoUploadTitleReplaceMinus" runat="server" />
-                                        <asp:RadioButtonList ID="rblMulitVideoUploadTitleOptionsList" runat="server" />
+                                        <asp:RadioButtonList ID="rblMulitVideoUploadTitleOptionsList" runat="server">
+                                            <asp:ListItem Value="upp" Text="ALL CAPITALS" />
+                                            <asp:ListItem Value="low" Text="all lower case" />
+                                            <asp:ListItem Value="title" Text="Title Case" />
+                                            <asp:ListItem Value="first" Text="First letter capital" />
+                                        </asp:RadioButtonList>
                                     </asp:Panel>
                                 </div>
                                 <dnn:LabelControl ID="lblMultiVideoUploadSubtitle" runat="server" Text="Multi video upload subtitle" />
@@ -951,10 +982,15 @@
                                 <asp:TextBox ID="tbMultiFlashHeight" runat="server" />
                                 <asp:CompareValidator ID="cvMultiVideoUploadheight" runat="server" ControlToValidate="tbMultiFlashHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
                                 <dnn:LabelControl ID="lblMultiVideoUploadThumbnail" runat="server" Text="Multi video upload thumbnail" />
-                                <asp:RadioButtonList ID="rblMultiVideoThumbnailSelect" runat="server" />
+                                <asp:RadioButtonList ID="rblMultiVideoThumbnailSelect" runat="server">
+                                    <asp:ListItem Value="sel" Text="A standard thumbnail" Selected="True" />
+                                    <asp:ListItem Value="upload" Text="Upload a thumbnail" />
+                                </asp:RadioButtonList>
                                 <div id="divMultiVUStandardImage" runat="server">
                                     <asp:Label ID="lblMultiVideoUploadSelectStandardThumbnail" runat="server" Text="Multi video upload select standard thumbnail" />
-                                    <asp:DropDownList ID="ddlMultiVUThumbSelect" runat="server" />
+                                    <asp:DropDownList ID="ddlMultiVUThumbSelect" runat="server">
+                                        <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                                    </asp:DropDownList>
                                 </div>
                                 <div id="divMultiVUUploadThumb" runat="server">
                                     <asp:Label ID="lblMultiVideoUploadSelectThumbnailToUpload" runat="server" Text="Multi video upload select thumbnail to upload" />
@@ -963,10 +999,15 @@
                                 <dnn:LabelControl ID="lblVideoMultiUploadStartupImage" runat="server" Text="Video multi upload startup image" />
                                 <asp:CheckBox ID="cbMultiVideoStartUp" runat="server" />
                                 <div id="DivMUltiVideoStartupSetup" runat="server">
-                                    <asp:RadioButtonList ID="rblMultiVideoStartupImageSelect" runat="server" />
+                                    <asp:RadioButtonList ID="rblMultiVideoStartupImageSelect" runat="server">
+                                        <asp:ListItem Value="sel" Text="A standard image" Selected="True" />
+                                        <asp:ListItem Value="upload" Text="Upload an image" />
+                                    </asp:RadioButtonList>
                                     <div id="divMultiVUStandardStartImage" runat="server">
                                         <asp:Label ID="lblMultiStartupImage" runat="server" Text="Multi startup image" />
-                                        <asp:DropDownList ID="ddlMultiStartupStandard" runat="server" />
+                                        <asp:DropDownList ID="ddlMultiStartupStandard" runat="server">
+                                            <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                                        </asp:DropDownList>
                                     </div>
                                     <div id="DivMultiStartupUpload" runat="server">
                                         <asp:Label ID="lblMultiStartupUpload" runat="server" Text="Multi startup upload" />
@@ -982,7 +1023,7 @@
                                     <asp:Label ID="galleryVideoFineUploaderStartUpload" runat="server" Text="Video fine uploader start upload" />
                                     <asp:Label ID="galleryVideoFineUploaderDragImagesHere" runat="server" Text="Video fine uploader drag images here" />
                                 </asp:Panel>
-                                <asp:Button ID="btnSaveMultiVideoUpload" runat="server" Text="Save multi video upload" />
+                                <asp:Button ID="btnSaveMultiVideoUpload" runat="server" Text="Save multi video upload" OnClick="MultiVideoUpload" />
                             </asp:Panel>
                         </asp:Panel>
                         <asp:Panel ID="pnlFlashEmbeedFlasf" runat="server">
@@ -1042,11 +1083,11 @@
                             <asp:Label ID="lblEVUploadMessage" runat="server" />
                             <asp:LinkButton ID="btnAddEmbedVideo" runat="server" Text="Add embed video" />
                         </asp:Panel>
-                        <asp:Panel ID="pnlAmazonS3VideoAupload" runat="server">
+                        <asp:Panel ID="pnlAmazonS3VideoAupload" runat="server" Visible="false">
                             <asp:Label ID="lblAmazonS3Title" runat="server" Text="Amazon s3 title" />
                             <dnn:LabelControl ID="lblAmazonUploadVideoURL" runat="server" Text="Amazon upload video url" />
                             <asp:TextBox ID="tbAmazonVideoURL" runat="server" />
-                            <asp:RequiredFieldValidator ID="rfvAmazonVideoURL" runat="server" ControlToValidate="tbAmazonVideoURL" Text="*" />
+                            <asp:RequiredFieldValidator ID="rfvAmazonVideoURL" runat="server" ControlToValidate="tbAmazonVideoURL" ValidationGroup="AmazonVideo" Text="*" />
                             <div id="divAmazonVideoTitle" runat="server">
                                 <dnn:LabelControl ID="lblAmazonUploadVideoTitle" runat="server" Text="Amazon upload video title" />
                                 <asp:TextBox ID="tbAmazonVideoTitle" runat="server" />
@@ -1055,7 +1096,12 @@
                                     <asp:CheckBox ID="cbAmazonVideoUploadTitleRemoveExtenzion" runat="server" />
                                     <asp:CheckBox ID="cbAmazonVideoUploadTitleReplaceUnderscore" runat="server" />
                                     <asp:CheckBox ID="cbAmazonVideoUploadTitleReplaceMinus" runat="server" />
-                                    <asp:RadioButtonList ID="rblAmazonVideoUploadTitleOptions" runat="server" />
+                                    <asp:RadioButtonList ID="rblAmazonVideoUploadTitleOptions" runat="server">
+                                        <asp:ListItem Value=".AllUpper" Text="ALL CAPITALS" />
+                                        <asp:ListItem Value=".AllLower" Text="all lower case" />
+                                        <asp:ListItem Value=".FirstLetter" Text="Title Case" />
+                                        <asp:ListItem Value=".FirstUpper" Text="First letter capital" />
+                                    </asp:RadioButtonList>
                                 </div>
                             </div>
                             <dnn:LabelControl ID="lblAmazonVideoUploadSubstitle" runat="server" Text="Amazon video upload subtitle" />
@@ -1066,22 +1112,26 @@
                             <asp:TextBox ID="tbxAmazonVideoTags" runat="server" />
                             <dnn:LabelControl ID="lblAmazonUploadWidth" runat="server" Text="Amazon upload width" />
                             <asp:TextBox ID="tbAmazonVideoWidth" runat="server" />
-                            <asp:CompareValidator ID="cvAmazonVideoUploadWidth" runat="server" ControlToValidate="tbAmazonVideoWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                            <asp:CompareValidator ID="cvAmazonVideoUploadWidth" runat="server" ControlToValidate="tbAmazonVideoWidth" Operator="DataTypeCheck" Type="Integer" ValidationGroup="AmazonVideo" Text="*" />
                             <dnn:LabelControl ID="lblAmazonVideoUploadHeight" runat="server" Text="Amazon video upload height" />
                             <asp:TextBox ID="tbAmazonVideoHeight" runat="server" />
-                            <asp:CompareValidator ID="cvAmazonVideoUploadHeight" runat="server" ControlToValidate="tbAmazonVideoHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                            <asp:CompareValidator ID="cvAmazonVideoUploadHeight" runat="server" ControlToValidate="tbAmazonVideoHeight" Operator="DataTypeCheck" Type="Integer" ValidationGroup="AmazonVideo" Text="*" />
                             <dnn:LabelControl ID="lblAmazonVideoUploadThumbnail" runat="server" Text="Amazon video upload thumbnail" />
-                            <asp:RadioButtonList ID="rblAmazonVideoThumbnailSelect" runat="server" />
+                            <asp:RadioButtonList ID="rblAmazonVideoThumbnailSelect" runat="server">
+                                <asp:ListItem Value=".Standard" Text="Upload a thumbnail or take a standard one" />
+                            </asp:RadioButtonList>
                             <div id="divAmazonStandardImage" runat="server">
                                 <asp:Label ID="lblAmazonVideoUploadSelectStandardThumbnail" runat="server" Text="Amazon video upload select standard thumbnail" />
-                                <asp:DropDownList ID="ddlAmazobVideoThumbSelect" runat="server" />
+                                <asp:DropDownList ID="ddlAmazobVideoThumbSelect" runat="server">
+                                    <asp:ListItem Value="video.png" Text="video.png" />
+                                </asp:DropDownList>
                             </div>
                             <div id="divAmazonUploadThumb" runat="server">
                                 <asp:Label ID="lblVideoUploadSelectThumbnailToUpload0" runat="server" Text="Video upload select thumbnail to upload" />
                                 <asp:FileUpload ID="fuAmazonThumbnail" runat="server" />
                             </div>
                             <asp:Label ID="lblAmazonUploadMessage" runat="server" />
-                            <asp:LinkButton ID="btnAmazonVideoUpload" runat="server" Text="Amazon video upload" />
+                            <asp:LinkButton ID="btnAmazonVideoUpload" runat="server" Text="Amazon video upload" OnClick="btnAmazonVideoUpload_Click" ValidationGroup="AmazonVideo" />
                         </asp:Panel>
                         <asp:Panel ID="pnlWistiaVideoUpload" runat="server">
                             <asp:Label ID="lblWistiaTitle" runat="server" Text="Wistia title" />
@@ -1198,28 +1248,34 @@
                     </asp:Panel>
                     <asp:Panel ID="pnlAudioUploadContainer" runat="server">
                         <asp:Label ID="lblAddAudio" runat="server" Text="Add audio" />
-                        <asp:RadioButtonList ID="rblAudioUploadSelectType" runat="server" />
+                        <asp:RadioButtonList ID="rblAudioUploadSelectType" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblSelectAudioUpload_SelectedIndexChanged">
+                            <asp:ListItem Value="np" Text="From my computer" Selected="True" />
+                            <asp:ListItem Value="ser" Text="A file of a portal folder" />
+                            <asp:ListItem Value="afs" Text="All audio files of a portal folder" />
+                            <asp:ListItem Value="MultiUpload" Text="Several audio files" />
+                            <asp:ListItem Value="AmazonS3" Text="Amazon S3 link" />
+                        </asp:RadioButtonList>
                         <asp:Panel ID="pnlAuFile" runat="server">
                             <asp:Label ID="lblAudioUploadFile" runat="server" Text="Audio upload file" />
                             <asp:Panel ID="pnlAUUploadFile" runat="server">
                                 <dnn:LabelControl ID="lblAudioUploadSelectFile" runat="server" Text="Audio upload select file" />
                                 <asp:FileUpload ID="fuAudio" runat="server" />
                             </asp:Panel>
-                            <asp:Panel ID="pnlAUAddFileFromServer" runat="server">
+                            <asp:Panel ID="pnlAUAddFileFromServer" runat="server" Visible="false">
                                 <dnn:LabelControl ID="lblAudioUploadSelectFolder" runat="server" Text="Audio upload select folder" />
-                                <asp:DropDownList ID="ddlAUFolders" runat="server" />
+                                <asp:DropDownList ID="ddlAUFolders" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlAUFolders_SelectedIndexChanged" />
                                 <dnn:LabelControl ID="lblAudioUploadSelectFileFromFolder" runat="server" Text="Audio upload select file from folder" />
                                 <asp:DropDownList ID="ddlAUFiles" runat="server" />
                                 <dnn:LabelControl ID="lblAudioUploadShowMainGalleryFolder" runat="server" Text="Audio upload show main gallery folder" />
-                                <asp:CheckBox ID="cbAUShowMinGalFolder" runat="server" />
+                                <asp:CheckBox ID="cbAUShowMinGalFolder" runat="server" AutoPostBack="true" OnCheckedChanged="cbAUShowMinGalFolder_CheckedChanged" />
                                 <dnn:LabelControl ID="lblAudioUploadDeleteOriginalFile" runat="server" Text="Audio upload delete original file" />
                                 <asp:CheckBox ID="cbAUDeleteOriginalFile" runat="server" />
                             </asp:Panel>
-                            <asp:Panel ID="pnlAAF" runat="server">
+                            <asp:Panel ID="pnlAAF" runat="server" Visible="false">
                                 <dnn:LabelControl ID="lblAudioUploadAddFolderSelect" runat="server" Text="Audio upload add folder select" />
                                 <asp:DropDownList ID="ddlAddAudioFolder" runat="server" />
                                 <dnn:LabelControl ID="lblAudioUploadAddFolderShowMainGalleryFolder" runat="server" Text="Audio upload add folder show main gallery folder" />
-                                <asp:CheckBox ID="cbAAFShowMainGalFolder" runat="server" />
+                                <asp:CheckBox ID="cbAAFShowMainGalFolder" runat="server" AutoPostBack="true" OnCheckedChanged="cbAAFShowMainGalFolder_CheckedChanged" />
                                 <dnn:LabelControl ID="lblAudioUploadAddFolderDeleteOriginalFile" runat="server" Text="Audio upload add folder delete original file" />
                                 <asp:CheckBox ID="cbAAFDeleteOriginalFile" runat="server" />
                             </asp:Panel>
@@ -1233,7 +1289,12 @@
                                     <asp:CheckBox ID="cbAudioUploadRemoveExtenzion" runat="server" />
                                     <asp:CheckBox ID="cbAudioUploadTitleReplaceUnderscore" runat="server" />
                                     <asp:CheckBox ID="cbAudioUploadTitleReplaceMinus" runat="server" />
-                                    <asp:RadioButtonList ID="rblAudioUploadTitleOptions" runat="server" />
+                                    <asp:RadioButtonList ID="rblAudioUploadTitleOptions" runat="server">
+                                        <asp:ListItem Value="uc" Text="ALL CAPITALS" />
+                                        <asp:ListItem Value="ld" Text="all lower case" />
+                                        <asp:ListItem Value="tc" Text="Title Case" />
+                                        <asp:ListItem Value="st" Text="First letter capital" />
+                                    </asp:RadioButtonList>
                                 </asp:Panel>
                             </div>
                             <dnn:LabelControl ID="lblAudioUploadSubtitle" runat="server" Text="Audio upload subtitle" />
@@ -1243,17 +1304,22 @@
                             <dnn:LabelControl ID="lblUploadAudioTags" runat="server" Text="Upload audio tags" />
                             <asp:TextBox ID="tbxUploadAudioTags" runat="server" />
                             <dnn:LabelControl ID="lblAudioUploadThumbnailSelect" runat="server" Text="Audio upload thumbnail select" />
-                            <asp:RadioButtonList ID="rblAudioUploadSelectThumbSource" runat="server" />
+                            <asp:RadioButtonList ID="rblAudioUploadSelectThumbSource" runat="server">
+                                <asp:ListItem Value="ds" Text="A standard thumbnail" Selected="True" />
+                                <asp:ListItem Value="np" Text="Upload a thumbnail" />
+                            </asp:RadioButtonList>
                             <div id="divAUSelectStantard" runat="server">
-                                <asp:DropDownList ID="ddlAUSelectSTandThumb" runat="server" />
+                                <asp:DropDownList ID="ddlAUSelectSTandThumb" runat="server">
+                                    <asp:ListItem Value="audio.png" Text="audio.png" />
+                                </asp:DropDownList>
                             </div>
                             <div id="divAUUploadThumb" runat="server">
                                 <asp:FileUpload ID="fuAudioUpload" runat="server" />
                             </div>
                             <asp:Label ID="lblAudioUploadMessage" runat="server" />
-                            <asp:LinkButton ID="btnUploadAudio" runat="server" Text="Upload audio" />
+                            <asp:LinkButton ID="btnUploadAudio" runat="server" Text="Upload audio" OnClick="btnUploadAudio_Click" />
                         </asp:Panel>
-                        <asp:Panel ID="pnlMultiAudioFileUpload" runat="server">
+                        <asp:Panel ID="pnlMultiAudioFileUpload" runat="server" Visible="false">
                             <asp:Label ID="lblMultiAudioUploadFile" runat="server" Text="Multi audio upload file" />
                             <div id="divMultiAUTitleTextBox" runat="server">
                                 <dnn:LabelControl ID="lblMultiAudioUploadEnterTitle" runat="server" Text="Multi audio upload enter title" />
@@ -1265,7 +1331,12 @@
                                     <asp:CheckBox ID="cbMultiAudioUploadRemoveExtenzion" runat="server" />
                                     <asp:CheckBox ID="cbMultiAudioUploadTitleReplaceUnderscore" runat="server" />
                                     <asp:CheckBox ID="cbMultiAudioUploadTitleReplaceMinus" runat="server" />
-                                    <asp:RadioButtonList ID="rblMultiAudioUploadTitleOptions" runat="server" />
+                                    <asp:RadioButtonList ID="rblMultiAudioUploadTitleOptions" runat="server">
+                                        <asp:ListItem Value="1" Text="ALL CAPITALS" />
+                                        <asp:ListItem Value="2" Text="all lower case" />
+                                        <asp:ListItem Value="3" Text="Title Case" />
+                                        <asp:ListItem Value="4" Text="First letter capital" />
+                                    </asp:RadioButtonList>
                                 </asp:Panel>
                             </div>
                             <dnn:LabelControl ID="lblMultiAudioUploadSubtitle" runat="server" Text="Multi audio upload subtitle" />
@@ -1275,9 +1346,14 @@
                             <dnn:LabelControl ID="lblMultiAudioTags" runat="server" Text="Multi audio tags" />
                             <asp:TextBox ID="tbxMultiAudioTags" runat="server" />
                             <dnn:LabelControl ID="lblMultiAudioUploadThumbnailSelect" runat="server" Text="Multi audio upload thumbnail select" />
-                            <asp:RadioButtonList ID="rblMultiAudioUploadSelectThumbSource" runat="server" />
+                            <asp:RadioButtonList ID="rblMultiAudioUploadSelectThumbSource" runat="server">
+                                <asp:ListItem Value="1" Text="A standard thumbnail" Selected="True" />
+                                <asp:ListItem Value="2" Text="Upload a thumbnail" />
+                            </asp:RadioButtonList>
                             <div id="divMultiAUSelectStantard" runat="server">
-                                <asp:DropDownList ID="ddlMultiAUSelectSTandThumb" runat="server" />
+                                <asp:DropDownList ID="ddlMultiAUSelectSTandThumb" runat="server">
+                                    <asp:ListItem Value="audio.png" Text="audio.png" />
+                                </asp:DropDownList>
                             </div>
                             <div id="divMultiAUUploadThumb" runat="server">
                                 <asp:FileUpload ID="fuMultiAudioUploadThumbnail" runat="server" />
@@ -1299,13 +1375,13 @@
                                 <asp:Label ID="galleryAudioFineUploaderStartUpload" runat="server" Text="Audio fine uploader start upload" />
                                 <asp:Label ID="galleryAudioFineUploaderDragImagesHere" runat="server" Text="Audio fine uploader drag images here" />
                             </asp:Panel>
-                            <asp:Button ID="btnSaveMultiAudioUpload" runat="server" Text="Save multi audio upload" />
+                            <asp:Button ID="btnSaveMultiAudioUpload" runat="server" Text="Save multi audio upload" OnClick="MultiAudioUpload" />
                         </asp:Panel>
-                        <asp:Panel ID="pnlAmazonS3AudioUpload" runat="server">
+                        <asp:Panel ID="pnlAmazonS3AudioUpload" runat="server" Visible="false">
                             <asp:Label ID="lblAmazonS3Title0" runat="server" Text="Amazon s3 title" />
                             <dnn:LabelControl ID="lblAmazonUploadAudioURL" runat="server" Text="Amazon upload audio url" />
                             <asp:TextBox ID="tbAmazonAudioURL" runat="server" />
-                            <asp:RequiredFieldValidator ID="rfvAmazonAudioURL" runat="server" ControlToValidate="tbAmazonAudioURL" Text="*" />
+                            <asp:RequiredFieldValidator ID="rfvAmazonAudioURL" runat="server" ControlToValidate="tbAmazonAudioURL" ValidationGroup="AmazonAudio" Text="*" />
                             <div id="divAmazonAudioTitle" runat="server">
                                 <dnn:LabelControl ID="lblAmazonUploadAudioTitle" runat="server" Text="Amazon upload audio title" />
                                 <asp:TextBox ID="tbAmazonAudioTitle" runat="server" />
@@ -1316,7 +1392,12 @@
                                     <asp:CheckBox ID="cbAmazonAudioUploadTitleRemoveExtenzion" runat="server" />
                                     <asp:CheckBox ID="cbAmazonAudioUploadTitleReplaceUnderscore" runat="server" />
                                     <asp:CheckBox ID="cbAmazonAudioUploadTitleReplaceMinus" runat="server" />
-                                    <asp:RadioButtonList ID="rblAmazonAudioUploadTitleOptions" runat="server" />
+                                    <asp:RadioButtonList ID="rblAmazonAudioUploadTitleOptions" runat="server">
+                                        <asp:ListItem Value="0" Text="ALL CAPITALS" />
+                                        <asp:ListItem Value="1" Text="all lower case" />
+                                        <asp:ListItem Value="2" Text="Title Case" />
+                                        <asp:ListItem Value="3" Text="First letter capital" />
+                                    </asp:RadioButtonList>
                                 </asp:Panel>
                             </div>
                             <dnn:LabelControl ID="lblAmazonAudioUploadSubtitle" runat="server" Text="Amazon audio upload subtitle" />
@@ -1326,17 +1407,22 @@
                             <dnn:LabelControl ID="lblAmazonAudioTags" runat="server" Text="Amazon audio tags" />
                             <asp:TextBox ID="tbxAmazonAudioTags" runat="server" />
                             <dnn:LabelControl ID="lblAmazonAudioUploadThumbnail" runat="server" Text="Amazon audio upload thumbnail" />
-                            <asp:RadioButtonList ID="rblAmazonAudioThumbnailSelect" runat="server" />
+                            <asp:RadioButtonList ID="rblAmazonAudioThumbnailSelect" runat="server">
+                                <asp:ListItem Value="1" Text="A standard thumbnail" Selected="True" />
+                                <asp:ListItem Value="0" Text="Upload a thumbnail" />
+                            </asp:RadioButtonList>
                             <div id="divAmazonAudioStandardImage" runat="server">
                                 <asp:Label ID="lblAmazonAudioUploadSelectStandardThumbnail" runat="server" Text="Amazon audio upload select standard thumbnail" />
-                                <asp:DropDownList ID="ddlAmazobAudioThumbSelect" runat="server" />
+                                <asp:DropDownList ID="ddlAmazobAudioThumbSelect" runat="server">
+                                    <asp:ListItem Value="audio.png" Text="audio.png" />
+                                </asp:DropDownList>
                             </div>
                             <div id="divAmazonAudioUploadThumb" runat="server">
                                 <asp:Label ID="lblAudioUploadSelectThumbnailToUpload" runat="server" Text="Audio upload select thumbnail to upload" />
                                 <asp:FileUpload ID="fuAmazonAudioThumbnail" runat="server" />
                             </div>
                             <asp:Label ID="lblAmazonAudioUploadMessage" runat="server" />
-                            <asp:LinkButton ID="btnAmazonAudioUpload" runat="server" Text="Amazon audio upload" />
+                            <asp:LinkButton ID="btnAmazonAudioUpload" runat="server" Text="Amazon audio upload" OnClick="btnAmazonAudioUpload_Click" ValidationGroup="AmazonAudio" />
                         </asp:Panel>
                     </asp:Panel>
                 </asp:Panel>

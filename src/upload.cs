@@ -14,12 +14,12 @@ namespace LanraVex.Modules.LanraVexGallery
     {
         protected void btnVideoUpload_Click(Object sender, EventArgs e)
         {
-            if (rblVideoThumbnailSelect.SelectedValue == "S")
+            if (rblVideoThumbnailSelect.SelectedValue == "U")
             {
                 divVUStandardImage.Style["display"] = "";
                 divVUUploadThumb.Style["display"] = "none";
             }
-            else if (rblVideoThumbnailSelect.SelectedValue == "U")
+            else if (rblVideoThumbnailSelect.SelectedValue == "S")
             {
                 divVUStandardImage.Style["display"] = "none";
                 divVUUploadThumb.Style["display"] = "";
@@ -239,7 +239,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         if (ddlVUFiles.SelectedIndex != -1)
                         {
-                            string ext = ddlVUFiles.SelectedItem.Text.Remove(0, ddlVUFiles.SelectedItem.Text.Length - 4);
+                            string ext = System.IO.Path.GetExtension(ddlVUFiles.SelectedItem.Text);
                             fileType = ext;
                             string newExt = System.IO.Path.GetExtension(ddlVUFiles.SelectedItem.Text);
                             if (newExt.ToLower() == ".avi" || ext.ToLower() == ".mp4")
@@ -287,11 +287,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                 vetroThumb = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;
                             }
 
-                            if (rblVideoStartupImageSelect.SelectedValue == "U")
+                            if (cbVideoStartUp.Checked == false && rblVideoStartupImageSelect.SelectedValue == "U")
                             {
                                 urlStartUp = ControlPath + "Uploads/" + ddlVUStartImageSelect.SelectedItem.Text;
                             }
-                            else if (rblVideoStartupImageSelect.SelectedValue == "S")
+                            else if (cbVideoStartUp.Checked == false && rblVideoStartupImageSelect.SelectedValue == "S")
                             {
                                 string startupFileName = GetPermittedFileName(fuVideoStartupImage.FileName);
                                 FileUpload thefu = fuVideoStartupImage;
@@ -444,11 +444,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                     vetroThumb = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;
                                 }
 
-                                if (rblVideoStartupImageSelect.SelectedValue == "U")
+                                if (cbVideoStartUp.Checked == false && rblVideoStartupImageSelect.SelectedValue == "U")
                                 {
                                     urlStartUp = ControlPath + "Uploads/" + ddlVUStartImageSelect.SelectedItem.Text;
                                 }
-                                else if (rblVideoStartupImageSelect.SelectedValue == "S")
+                                else if (cbVideoStartUp.Checked == false && rblVideoStartupImageSelect.SelectedValue == "S")
                                 {
                                     string startupFileName = GetPermittedFileName(fuVideoStartupImage.FileName);
                                     FileUpload thefu = fuVideoStartupImage;

@@ -15,11 +15,11 @@ namespace LanraVex.Modules.LanraVexGallery
 
         /// <summary>
         /// Returns the value of the video upload type list item of the portal's preferred video
-        /// service ("WistiaVideo" or "VimeoVideo").
+        /// service ("WistiaVideo" or "VimeoVideo"), or "" when the portal prefers none.
         /// </summary>
         public static string GetPreferredVideoService(GalleryPortalSettings portalSettings)
         {
-            throw new NotImplementedException();
+            return portalSettings.PreferedVideoService == VideoServices.None ? "" : portalSettings.PreferedVideoService + "Video";
         }
     }
 }
