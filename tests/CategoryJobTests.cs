@@ -138,6 +138,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.PostBack("Upload$gvCategories", "Page$2");
             Assert.NotEmpty(ids());
             Assert.Empty(ids().Intersect(first));
+            page.PostBack("Upload$gvCategories", "Page$1");
             page.Fields["Upload$ddlNumOfCatSelect"] = "50";
             page.PostBack("Upload$ddlNumOfCatSelect");
             long count = (long)site.Scalar("SELECT COUNT(*) FROM LanraVexGallery_Categories WHERE PortalID = 0");

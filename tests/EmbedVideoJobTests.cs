@@ -26,8 +26,11 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             services = Regex.Match(File.ReadAllText(Path.Combine(site.SiteDir, "web.config")), "http://127\\.0\\.0\\.1:\\d+").Value;
         }
 
-        /// <summary>Opens a new gallery's video panels, as the administrator or, in community mode, on module 3.</summary>
-        private Browser OpenVideoPanels(bool communityMode, out string folder, out int gallery)
+        /// <summary>
+        /// Opens a new gallery's video panel of the type (a value of the video upload type list), as the administrator or,
+        /// in community mode, on module 3.
+        /// </summary>
+        private Browser OpenVideoPanels(bool communityMode, string type, out string folder, out int gallery)
         {
             var page = new Browser().Get(site.Url);
             int category = Jobs.OpenNewCategory(site, page);
@@ -40,6 +43,8 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             }
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", gallery) + "$lbGallerySelect");
             page.PostBack("Upload$imgSelectVidoeUpload");
+            page.Fields["Upload$rblVideoUploadTypeSelect"] = type;
+            page.PostBack(Regex.Match(page.Html, "value=\"" + type + "\"[^>]*__doPostBack\\(\\&#39;(Upload\\$rblVideoUploadTypeSelect\\$\\d+)").Groups[1].Value);
             folder = "/Portals/0/LanraVexGallery/" + category + "/" + gallery + "/";
             return page;
         }
@@ -80,7 +85,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         [Fact]
         public void AnEmbeddedYouTubeVideoIsStoredWithItsCodeSizeTagsAndChosenThumbnail()
         {
-            var page = OpenVideoPanels(false, out string folder, out int gallery);
+            var page = OpenVideoPanels(false, "FlashEmbeed", out string folder, out int gallery);
             page.Fields["Upload$rblEmbedVideoSourceSelect"] = "y";
             page.PostBack("Upload$rblEmbedVideoSourceSelect$0");
             Assert.DoesNotContain("Upload_tbVideoEmbedCode", page.Html);
@@ -105,7 +110,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public void ANewThumbnailComesFromVimeoAndTheChosenOneStandsInWhereItsAddressIsUnknownOrHidden()
         {
             string id = UploadToVimeo().Split('/').Last();
-            var page = OpenVideoPanels(false, out string folder, out int gallery);
+            var page = OpenVideoPanels(false, "FlashEmbeed", out string folder, out int gallery);
             AddEmbed(page, "v", "https://vimeo.com/" + id, "0");
             AddEmbed(page, "v", "https://vimeo.com/990099", "0");
             AddEmbed(page, "d", "https://www.dailymotion.com/video/x7tgad0", "0");
@@ -120,7 +125,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         [Fact]
         public void CommunityModeRecognisesTheSourceFromTheUrlAndTheValidatorFlagsAnEmptyEmbedCode()
         {
-            var page = OpenVideoPanels(true, out string folder, out int gallery);
+            var page = OpenVideoPanels(true, "FlashEmbeed", out string folder, out int gallery);
             Assert.DoesNotContain("Upload$rblEmbedVideoSourceSelect", page.Html);
             int mails = Mails();
             AddEmbed(page, null, "https://youtu.be/Kx81?t=3", "2", "code");
@@ -144,7 +149,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         [Fact]
         public void OneVideoIsUploadedToWistiaAndSeveralUploadedThereByThePageAreRecorded()
         {
-            var page = OpenVideoPanels(false, out string folder, out int gallery);
+            var page = OpenVideoPanels(false, "WistiaVideo", out string folder, out int gallery);
             page.Fields["Upload$rblWistiaVideoThumbnail"] = "DownloadThumbnail";
             page.PostBack("Upload$rblWistiaVideoThumbnail$0");
             Assert.Equal(new[] { "none", "none" }, new[] { Display(page, "divWistiaUploadThumbnail"), Display(page, "divWistiaStandardThumbnail") });
@@ -174,7 +179,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         [Fact]
         public void OneVideoIsUploadedToVimeoAndSeveralUploadedThereByThePageAreRecorded()
         {
-            var page = OpenVideoPanels(false, out string folder, out int gallery);
+            var page = OpenVideoPanels(false, "VimeoVideo", out string folder, out int gallery);
             page.Fields["Upload$rblVimeoVideoThumbnail"] = "0";
             page.PostBack("Upload$rblVimeoVideoThumbnail$1");
             Assert.Equal(new[] { "inline", "none" }, new[] { Display(page, "divVimeoUploadThumbnail"), Display(page, "divVimeoStandardThumbnail") });
@@ -210,13 +215,14 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(new[] { "WistiaVideo", "VimeoVideo", "" }, new[] { VideoServices.Wistia, VideoServices.Vimeo, VideoServices.None }
                 .Select(s => PortalSettingsController.GetPreferredVideoService(new GalleryPortalSettings { PreferedVideoService = s })));
 
-            // Portal 0 prefers none and has a Wistia key: community mode hides neither hosted service.
-            var page = OpenVideoPanels(true, out string folder, out int gallery);
-            var titles = Regex.Matches(page.Html, "<span id=\"Upload_lbl(Wistia|Vimeo)Title\"[^>]*>").Cast<Match>().Select(m => m.Value).ToArray();
-            Assert.Equal(2, titles.Length);
-            Assert.DoesNotContain(titles, title => title.Contains("display:none"));
+            // Portal 0 prefers none and has a Wistia key: community mode drops the uploads of its own but keeps both hosted services.
+            var page = OpenVideoPanels(true, "WistiaVideo", out string folder, out int gallery);
+            var items = Regex.Matches(Regex.Match(page.Html, "<table id=\"Upload_rblVideoUploadTypeSelect\".*?</table>", RegexOptions.Singleline).Value, "value=\"(\\w+)\"")
+                .Cast<Match>().Select(m => m.Groups[1].Value);
+            Assert.Equal(new[] { "FlashEmbeed", "WistiaVideo", "VimeoVideo" }, items);
+            Assert.DoesNotContain("display:none", Regex.Match(page.Html, "<span id=\"Upload_lblWistiaTitle\"[^>]*>").Value);
             Assert.Contains("Upload$btnWistiaSingleUpload", page.Html);
-            Assert.Contains("Upload$btnVimeoSingleUpload", page.Html);
+            Assert.DoesNotContain("Upload$btnVimeoSingleUpload", page.Html);
         }
     }
 }

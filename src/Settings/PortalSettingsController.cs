@@ -14,19 +14,11 @@ namespace LanraVex.Modules.LanraVexGallery
 
         /// <summary>
         /// Returns the value of the video upload type list item of the portal's preferred video
-        /// service ("WistiaVideo" or "VimeoVideo"), or an empty value when the portal prefers none.
+        /// service ("WistiaVideo" or "VimeoVideo"), or "" when the portal prefers none.
         /// </summary>
         public static string GetPreferredVideoService(GalleryPortalSettings portalSettings)
         {
-            if (portalSettings.PreferedVideoService == VideoServices.Wistia)
-            {
-                return "WistiaVideo";
-            }
-            if (portalSettings.PreferedVideoService == VideoServices.Vimeo)
-            {
-                return "VimeoVideo";
-            }
-            return string.Empty;
+            return portalSettings.PreferedVideoService == VideoServices.None ? "" : portalSettings.PreferedVideoService + "Video";
         }
     }
 }
