@@ -325,7 +325,7 @@ namespace LanraVex.Modules.LanraVexGallery
         }
         protected void btnVideoEditRemoveStartupImage_Click(object sender, EventArgs e)
         {
-            imgVideoEditStartupImage.ImageUrl = base.ControlPath + ("images/nothumb.gif");
+            imgVideoEditStartupImage.ImageUrl = base.ControlPath + ("images/fallback.gif");
             btnVideoEditRemoveStartupImage.Enabled = false;
         }
     }

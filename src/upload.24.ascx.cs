@@ -575,8 +575,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                     this.tbVideoEditorHeight.Text = "400";
                                 }
 
-                                pnlEmbedVideoEdit.Focus();
-                                tbEMbedVideoEditTitle.Focus();
+                                pnlVideoEdit.Focus();
+                                tbFlashEditorTitle.Focus();
 
                                 this.lblVEGalleryName.Text = this.lblSelectedGalleryName.Text;
 
@@ -603,7 +603,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     // Without a startup image, a placeholder image from the
                                     // control folder is shown. The remove button is left in
                                     // whatever state it had.
-                                    this.imgVideoEditStartupImage.ImageUrl = this.ControlPath + "images/no_player.gif";
+                                    this.imgVideoEditStartupImage.ImageUrl = this.ControlPath + "images/fallback.gif";
                                 }
                             }
                             catch (Exception ex)

@@ -1690,7 +1690,11 @@
                             <dnn:LabelControl ID="lblEmbedVideoEditReplaceThumb" runat="server" Text="Embed video edit replace thumb" />
                             <asp:CheckBox ID="cbEVEReplaceThumbnail" runat="server" />
                             <div id="divEVEAddThumb" runat="server">
-                                <asp:RadioButtonList ID="rblEmbedVideoEditChangeThumb" runat="server" />
+                                <asp:RadioButtonList ID="rblEmbedVideoEditChangeThumb" runat="server">
+                                    <asp:ListItem Value="NEW" Text="Upload a thumbnail" Selected="True" />
+                                    <asp:ListItem Value="STANDARD" Text="Choose a standard thumbnail" />
+                                    <asp:ListItem Value="EXISTING" Text="The video service's thumbnail" />
+                                </asp:RadioButtonList>
                                 <div id="divEVEStandardThumb" runat="server">
                                     <asp:DropDownList ID="ddlEVESTandardThumbList" runat="server" />
                                 </div>
@@ -1704,8 +1708,8 @@
                     </tr>
                 </table>
                 <asp:Label ID="lblEmbedVideoEditorMessage" runat="server" />
-                <asp:LinkButton ID="bntEmbedVideoEditSave" runat="server" Text="Embed video edit save" />
-                <asp:LinkButton ID="btnEMbedVideoEditCancel" runat="server" Text="Cancel" />
+                <asp:LinkButton ID="bntEmbedVideoEditSave" runat="server" Text="Embed video edit save" OnClick="bntEmbedVideoEditSave_Click" CausesValidation="false" />
+                <asp:LinkButton ID="btnEMbedVideoEditCancel" runat="server" Text="Cancel" OnClick="btnEMbedVideoEditCancel_Click" CausesValidation="false" />
             </asp:Panel>
             <asp:Panel ID="pnlVideoEdit" runat="server" Visible="false">
                 <asp:Label ID="lblVideoEditTitle" runat="server" Text="Video edit title" />
@@ -1719,12 +1723,12 @@
                 <asp:TextBox ID="tbVideoEditorSubtitle" runat="server" />
                 <dnn:LabelControl ID="lblVideoEditorWidth" runat="server" Text="Video editor width" />
                 <asp:TextBox ID="tbVideoEditorWidth" runat="server" />
-                <asp:RequiredFieldValidator ID="rfvVideoEditorWidth" runat="server" ControlToValidate="tbVideoEditorWidth" Text="*" />
-                <asp:CompareValidator ID="cvVideoEditWidth" runat="server" ControlToValidate="tbVideoEditorWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                <asp:RequiredFieldValidator ID="rfvVideoEditorWidth" runat="server" ValidationGroup="VideoEdit" ControlToValidate="tbVideoEditorWidth" Text="*" />
+                <asp:CompareValidator ID="cvVideoEditWidth" runat="server" ValidationGroup="VideoEdit" ControlToValidate="tbVideoEditorWidth" Operator="DataTypeCheck" Type="Integer" Text="*" />
                 <dnn:LabelControl ID="lblVideoEditHeight" runat="server" Text="Video edit height" />
                 <asp:TextBox ID="tbVideoEditorHeight" runat="server" />
-                <asp:RequiredFieldValidator ID="rfvVideoEditorHeight" runat="server" ControlToValidate="tbVideoEditorHeight" Text="*" />
-                <asp:CompareValidator ID="cvVideoEditHeight" runat="server" ControlToValidate="tbVideoEditorHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
+                <asp:RequiredFieldValidator ID="rfvVideoEditorHeight" runat="server" ValidationGroup="VideoEdit" ControlToValidate="tbVideoEditorHeight" Text="*" />
+                <asp:CompareValidator ID="cvVideoEditHeight" runat="server" ValidationGroup="VideoEdit" ControlToValidate="tbVideoEditorHeight" Operator="DataTypeCheck" Type="Integer" Text="*" />
                 <dnn:LabelControl ID="lblVideoEditDescription" runat="server" Text="Video edit description" />
                 <dnn:TextEditor ID="txtVideoEditDescription" runat="server" />
                 <dnn:LabelControl ID="lblEditVideoTags" runat="server" Text="Edit video tags" />
@@ -1735,7 +1739,10 @@
                     <dnn:LabelControl ID="lblVideoEditReplaceThumbnail" runat="server" Text="Video edit replace thumbnail" />
                     <asp:CheckBox ID="cbVideoEditAddNewThumbnail" runat="server" />
                     <asp:Panel ID="pnlVEAddNewThumbnail" runat="server">
-                        <asp:RadioButtonList ID="rblVideoEditSelectNewThumb" runat="server" />
+                        <asp:RadioButtonList ID="rblVideoEditSelectNewThumb" runat="server">
+                            <asp:ListItem Value="Computer" Text="From my computer" Selected="True" />
+                            <asp:ListItem Value="Standard" Text="A standard thumbnail" />
+                        </asp:RadioButtonList>
                         <div id="divVEStandardThumb" runat="server">
                             <asp:DropDownList ID="ddlVEStandardImage" runat="server" />
                         </div>
@@ -1747,11 +1754,14 @@
                 <div id="DivReplaceStartupImage" runat="server">
                     <asp:Label ID="lblVideoEditStartupImage" runat="server" Text="Video edit startup image" />
                     <asp:Image ID="imgVideoEditStartupImage" runat="server" />
-                    <asp:LinkButton ID="btnVideoEditRemoveStartupImage" runat="server" Text="Video edit remove startup image" />
+                    <asp:LinkButton ID="btnVideoEditRemoveStartupImage" runat="server" Text="Video edit remove startup image" OnClick="btnVideoEditRemoveStartupImage_Click" CausesValidation="false" />
                     <dnn:LabelControl ID="lblVideoEditReplaceStartupImage" runat="server" Text="Video edit replace startup image" />
                     <asp:CheckBox ID="cbVideoEditAddNewStartupImage" runat="server" />
                     <asp:Panel ID="Panel1" runat="server">
-                        <asp:RadioButtonList ID="rblVideoEditSelectNewStartupImage" runat="server" />
+                        <asp:RadioButtonList ID="rblVideoEditSelectNewStartupImage" runat="server">
+                            <asp:ListItem Value="Computer" Text="From my computer" Selected="True" />
+                            <asp:ListItem Value="Standard" Text="A standard image" />
+                        </asp:RadioButtonList>
                         <div id="DivVideoEditSelectStartupStandard" runat="server">
                             <asp:DropDownList ID="ddlVideoEditStandardStartup" runat="server" />
                         </div>
@@ -1761,8 +1771,8 @@
                     </asp:Panel>
                 </div>
                 <asp:Label ID="lblFlashEditorHelper" runat="server" />
-                <asp:LinkButton ID="btnVideoEditSave" runat="server" Text="Video edit save" />
-                <asp:LinkButton ID="btnVideoEditCancel" runat="server" Text="Video edit cancel" />
+                <asp:LinkButton ID="btnVideoEditSave" runat="server" Text="Video edit save" OnClick="Button2btnFlashEditorSave_Click" ValidationGroup="VideoEdit" />
+                <asp:LinkButton ID="btnVideoEditCancel" runat="server" Text="Video edit cancel" OnClick="btnFlashEditorCancel_Click" CausesValidation="false" />
             </asp:Panel>
             <asp:Panel ID="pnlAudioEdit" runat="server" Visible="false">
                 <asp:Label ID="lblAudioEditorTitle" runat="server" Text="Audio editor title" />
@@ -1792,7 +1802,10 @@
                     <tr id="trEditAudeioReplace2" runat="server">
                         <td>
                             <div id="AENewThumbnail" runat="server">
-                                <asp:RadioButtonList ID="rblAESelectNewThumbnail" runat="server" />
+                                <asp:RadioButtonList ID="rblAESelectNewThumbnail" runat="server">
+                                    <asp:ListItem Value="MyComputer" Text="From my computer" Selected="True" />
+                                    <asp:ListItem Value="ServerAdded" Text="A standard thumbnail" />
+                                </asp:RadioButtonList>
                                 <div id="divAESelectStandardThumb" runat="server">
                                     <asp:DropDownList ID="ddlAESelectStandardThumb" runat="server" />
                                 </div>
@@ -1803,8 +1816,8 @@
                         </td>
                     </tr>
                 </table>
-                <asp:LinkButton ID="btnAudioEditSave" runat="server" Text="Audio edit save" />
-                <asp:LinkButton ID="btnAudioEditCancel" runat="server" Text="Audio edit cancel" />
+                <asp:LinkButton ID="btnAudioEditSave" runat="server" Text="Audio edit save" OnClick="btnAESaveSettings_Click" CausesValidation="false" />
+                <asp:LinkButton ID="btnAudioEditCancel" runat="server" Text="Audio edit cancel" OnClick="btnAECancel_Click" CausesValidation="false" />
             </asp:Panel>
             <asp:Panel ID="pnlContentLocalization" runat="server" Visible="false">
                 <asp:Label ID="lblContentLocalization" runat="server" Text="Content localization" />

@@ -182,5 +182,56 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.PostBack("Upload$btnContentLocalizationClose");
             Assert.Contains(image.ToString(), Listed(page));
         }
+
+        [Fact]
+        public void EditingAVideoAnEmbeddedVideoAndAnAudioItem()
+        {
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            page.PostBack("Upload$imgSelectVidoeUpload");
+            page.Fields["Upload$tbFlashTitle"] = "Clip";
+            page.Fields["Upload$tbFlashWidth"] = "640";
+            page.Fields["Upload$tbFlashHeight"] = "360";
+            page.Files["Upload$fuSingleVideoUpload"] = new System.Collections.Generic.KeyValuePair<string, byte[]>("clip.mp4", new byte[] { 1, 2, 3 });
+            page.PostBack("Upload$btnVideoUpload");
+            int video = Convert.ToInt32(site.Scalar("SELECT MediaID FROM LanraVexGallery_Media WHERE GalleryID = @p0", gallery));
+
+            page.PostBack(Row(page, video) + "$btnEditMedia");
+            Assert.Equal(new[] { "Clip", "640", "360" }, new[] { "tbFlashEditorTitle", "tbVideoEditorWidth", "tbVideoEditorHeight" }.Select(f => page.Fields["Upload$" + f]));
+            page.Fields["Upload$tbFlashEditorTitle"] = "Clip edited";
+            page.Fields["Upload$tbVideoEditorWidth"] = "800";
+            page.Fields["Upload$tbVideoEditorHeight"] = "450";
+            page.PostBack("Upload$btnVideoEditRemoveStartupImage");
+            page.PostBack("Upload$btnVideoEditSave");
+            page.PostBack(Row(page, video) + "$btnEditMedia");
+            Assert.Equal(new[] { "Clip edited", "800", "450" }, new[] { "tbFlashEditorTitle", "tbVideoEditorWidth", "tbVideoEditorHeight" }.Select(f => page.Fields["Upload$" + f]));
+            Assert.Equal("", Column(video, "StartupImage"));
+            page.PostBack("Upload$btnVideoEditCancel");
+
+            int embed = DataAcess.InsertEmbed(0, 1, 1, gallery, DataAcess.SelectCategoryId(0, gallery), "Embedded", "", "<iframe src=\"https://www.youtube.com/embed/x1\"></iframe>", "", "", "https://youtu.be/x1", "", "", "True", "");
+            page.Fields["Upload$ddlImagesPerPage"] = "20";
+            page.PostBack("Upload$ddlImagesPerPage");
+            page.PostBack(Row(page, embed) + "$btnEditMedia");
+            Assert.Equal("https://youtu.be/x1", page.Fields["Upload$tbEmbedEditURL"]);
+            page.Fields["Upload$tbEMbedVideoEditTitle"] = "Embedded edited";
+            page.Fields["Upload$tbEmbedEditTags"] = "film";
+            page.PostBack("Upload$bntEmbedVideoEditSave");
+            Assert.Equal("Embedded edited", Column(embed, "Title"));
+            Assert.Equal("film", DataAcess.LoadSingleMediaWithInfo(embed, "").Tags.Single().Name);
+
+            page.PostBack("Upload$imgSelectAudioUpload");
+            page.Fields["Upload$tbAudioTitle"] = "Song";
+            page.Files["Upload$fuAudio"] = new System.Collections.Generic.KeyValuePair<string, byte[]>("song.mp3", new byte[] { 4, 5 });
+            page.PostBack("Upload$btnUploadAudio");
+            int audio = Convert.ToInt32(site.Scalar("SELECT MediaID FROM LanraVexGallery_Media WHERE GalleryID = @p0 AND MediaType = 'MP3Audio'", gallery));
+            page.PostBack(Row(page, audio) + "$btnEditMedia");
+            Assert.Equal("Song", page.Fields["Upload$tbAEName"]);
+            page.Fields["Upload$tbAEName"] = "Song edited";
+            page.PostBack("Upload$btnAudioEditSave");
+            Assert.Equal("Song edited", Column(audio, "Title"));
+            page.PostBack(Row(page, audio) + "$btnEditMedia");
+            page.PostBack("Upload$btnAudioEditCancel");
+            Assert.Equal(3, Listed(page).Length);
+        }
     }
 }

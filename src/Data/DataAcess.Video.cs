@@ -21,15 +21,8 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         public static int InsertVideoAudioMediaDataIntoGallery(int portalId, int moduleId, int userId, int galleryId, int categoryId, string title, string description, string fileName, string thumbUrl, string value10, string size, string thumbFileName, string value13, string fileType, string approved, string startupImage, long fileSize, string subtitle)
         {
-            string address = fileName;
-            Match wh = Regex.Match(size, @"^(?:\^flw_|width=)(.*?)(?:¬fhi_|[,&]height=)(.*)$");
-            if (wh.Success && fileName.EndsWith(size))
-            {
-                address = fileName.Substring(0, fileName.Length - size.Length);
-                fileName = address + ";w=flw_" + wh.Groups[1].Value + ";h=¬fhi_" + wh.Groups[2].Value;
-            }
-
-            string extension = Path.GetExtension(address).ToLowerInvariant();
+            fileName = VideoFileName(fileName, size);
+            string extension = Path.GetExtension(fileName.Split(';')[0]).ToLowerInvariant();
             return InsertMedia(portalId, moduleId, userId, galleryId, categoryId, extension == ".mp3" ? "MP3Audio" : extension == ".flv" ? "FLV" : "Video",
                 new SqliteParameter("@Title", title),
                 new SqliteParameter("@Description", description),
@@ -42,6 +35,47 @@ namespace LanraVex.Modules.LanraVexGallery
                 new SqliteParameter("@StartupImage", startupImage),
                 new SqliteParameter("@FileSize", fileSize),
                 new SqliteParameter("@Subtitle", subtitle));
+        }
+
+        /// <summary>
+        /// Saves a video's texts and startup image. fileNameWithSize is its address followed by size,
+        /// the player size as "xWxH"; FileName keeps both in the form the video editor reads.
+        /// </summary>
+        public static void UpdateVideo(int mediaId, string title, string subtitle, string fileNameWithSize, string size, string description, string startupImage)
+        {
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET Title = @Title, Subtitle = @Subtitle, FileName = @FileName, Description = @Description, StartupImage = @StartupImage WHERE MediaID = @MediaID",
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Subtitle", subtitle),
+                new SqliteParameter("@FileName", VideoFileName(fileNameWithSize, size)),
+                new SqliteParameter("@Description", description),
+                new SqliteParameter("@StartupImage", startupImage),
+                new SqliteParameter("@MediaID", mediaId));
+        }
+
+        public static void UpdateAudio(int mediaId, string title, string subtitle, string description)
+        {
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET Title = @Title, Subtitle = @Subtitle, Description = @Description WHERE MediaID = @MediaID",
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Subtitle", subtitle),
+                new SqliteParameter("@Description", description),
+                new SqliteParameter("@MediaID", mediaId));
+        }
+
+        /// <summary>
+        /// The video's address with the player size that ends it (size: "^flw_W¬fhi_H", "width=W,height=H",
+        /// "width=W&amp;height=H" or "xWxH") in the form the video editor reads: address;w=flw_W;h=¬fhi_H. Any
+        /// other fileName is kept as it is.
+        /// </summary>
+        private static string VideoFileName(string fileName, string size)
+        {
+            Match wh = Regex.Match(size, @"^(?:\^flw_|width=|x)(.*?)(?:¬fhi_|[,&]height=|x)(.*)$");
+            if (!wh.Success || !fileName.EndsWith(size))
+            {
+                return fileName;
+            }
+            return fileName.Substring(0, fileName.Length - size.Length) + ";w=flw_" + wh.Groups[1].Value + ";h=¬fhi_" + wh.Groups[2].Value;
         }
     }
 }

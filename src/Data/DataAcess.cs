@@ -896,22 +896,27 @@ namespace LanraVex.Modules.LanraVexGallery
 
         public static void UpdateThumb(int mediaId, string thumbUrl, string thumbFileName)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET ThumbUrl = @ThumbUrl, ThumbFileName = @ThumbFileName WHERE MediaID = @MediaID",
+                new SqliteParameter("@ThumbUrl", thumbUrl),
+                new SqliteParameter("@ThumbFileName", thumbFileName),
+                new SqliteParameter("@MediaID", mediaId));
         }
 
-        public static void UpdateVideo(int mediaId, string title, string subtitle, string fileNameWithSize, string size, string description, string startupImage)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static void UpdateAudio(int mediaId, string title, string subtitle, string description)
-        {
-            throw new NotImplementedException();
-        }
-
+        /// <summary>
+        /// Saves an embedded video's texts: url is its embed code (kept in FileName), shortEmbedUrl its
+        /// address.
+        /// </summary>
         public static void UpdateEmbedVideoEdit(int mediaId, string title, string subtitle, string url, string shortEmbedUrl, string description)
         {
-            throw new NotImplementedException();
+            ExecuteScalar(
+                "UPDATE LanraVexGallery_Media SET Title = @Title, Subtitle = @Subtitle, FileName = @FileName, ShortEmbedUrl = @ShortEmbedUrl, Description = @Description WHERE MediaID = @MediaID",
+                new SqliteParameter("@Title", title),
+                new SqliteParameter("@Subtitle", subtitle),
+                new SqliteParameter("@FileName", url),
+                new SqliteParameter("@ShortEmbedUrl", shortEmbedUrl),
+                new SqliteParameter("@Description", description),
+                new SqliteParameter("@MediaID", mediaId));
         }
 
         public static void UpdateGalleryImageFromPanel(int mediaId, string title, string subtitle, string description, string mediaLink)
