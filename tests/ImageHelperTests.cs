@@ -16,14 +16,18 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
     /// <summary>
     /// The image helpers' rules, on images made in a temporary portal folder (no site: paths are physical).
     /// </summary>
-    public class ImageHelperTests : IDisposable
+    public class ImageHelperTests : TempDatabase
     {
         private readonly string home = Path.Combine(Path.GetTempPath(), "lvg-img-" + Guid.NewGuid().ToString("N")) + "/";
         private string Gallery => home + "LanraVexGallery/1/1/";
 
         public ImageHelperTests() => Directory.CreateDirectory(Gallery);
 
-        public void Dispose() => Directory.Delete(home, true);
+        public override void Dispose()
+        {
+            base.Dispose();
+            Directory.Delete(home, true);
+        }
 
         private string MakeJpeg(string name, int width, int height)
         {
@@ -127,39 +131,27 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         [Fact]
         public void AllThumbsOfAnImageAreMadeAndRecordedForEachConfigurationOfItsGallery()
         {
-            string previous = DataAcess.ConnectionString;
-            DataAcess.ConnectionString = "Data Source=" + home + "test.db";
-            try
+            using (var connection = new SqliteConnection(DataAcess.ConnectionString))
+            using (var command = new SqliteCommand("INSERT INTO LanraVexGallery_Galleries (Category_ID, PortalID, Title) VALUES (1, 0, 'G');" +
+                "INSERT INTO LanraVexGallery_ViewerThumbSettings (ThumbWidth, ThumbHeight, CropMediaSquare, GalleryId) VALUES (80, 80, 1, 1);", connection))
             {
-                string root = AppDomain.CurrentDomain.BaseDirectory;
-                while (!File.Exists(Path.Combine(root, "LanraVexGallery.slnx"))) root = Path.GetDirectoryName(root);
-                using (var connection = new SqliteConnection(DataAcess.ConnectionString))
-                using (var command = new SqliteCommand(File.ReadAllText(Path.Combine(root, "src", "Schema", "LanraVexGallery.sql")) +
-                    "INSERT INTO LanraVexGallery_Galleries (Category_ID, PortalID, Title) VALUES (1, 0, 'G');" +
-                    "INSERT INTO LanraVexGallery_ViewerThumbSettings (ThumbWidth, ThumbHeight, CropMediaSquare, GalleryId) VALUES (80, 80, 1, 1);", connection))
-                {
-                    connection.Open();
-                    command.ExecuteNonQuery();
-                }
-                string image = MakeJpeg("c.jpg", 400, 200);
-
-                ImageCreation.GenerateAllThumbsForImage(0, "", 1, 7, image, out string thumb, out string imageThumb, out string small);
-                ImageCreation.GenerateAllThumbsForImage(0, "", 1, 7, image, out thumb, out imageThumb, out small);
-                ImageCreation.GenerateAllThumbsForImage(0, "", 2, 8, image, out string none, out _, out _);
-
-                Assert.Equal(Gallery + "ViewerThumbs/1/c.jpg", thumb);
-                Assert.Equal(new Size(80, 80), SizeOf(thumb));
-                Assert.Equal(image, imageThumb);
-                Assert.Equal("", none);
-                DataRow row = Assert.Single(DataAcess.GetThumbsDataForNestedCats(1, 1).Tables[0].Rows.Cast<DataRow>());
-                Assert.Equal(7, Convert.ToInt32(row["GalMediaID"]));
-                Assert.Equal(thumb, row["ThumbPath"]);
-                Assert.True(Convert.ToBoolean(row["CropMediaSquare"].ToString()));
+                connection.Open();
+                command.ExecuteNonQuery();
             }
-            finally
-            {
-                DataAcess.ConnectionString = previous;
-            }
+            string image = MakeJpeg("c.jpg", 400, 200);
+
+            ImageCreation.GenerateAllThumbsForImage(0, "", 1, 7, image, out string thumb, out string imageThumb, out string small);
+            ImageCreation.GenerateAllThumbsForImage(0, "", 1, 7, image, out thumb, out imageThumb, out small);
+            ImageCreation.GenerateAllThumbsForImage(0, "", 2, 8, image, out string none, out _, out _);
+
+            Assert.Equal(Gallery + "ViewerThumbs/1/c.jpg", thumb);
+            Assert.Equal(new Size(80, 80), SizeOf(thumb));
+            Assert.Equal(image, imageThumb);
+            Assert.Equal("", none);
+            DataRow row = Assert.Single(DataAcess.GetThumbsDataForNestedCats(1, 1).Tables[0].Rows.Cast<DataRow>());
+            Assert.Equal(7, Convert.ToInt32(row["GalMediaID"]));
+            Assert.Equal(thumb, row["ThumbPath"]);
+            Assert.True(Convert.ToBoolean(row["CropMediaSquare"].ToString()));
         }
     }
 }

@@ -249,7 +249,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             }
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             DataAcess.ConnectionString = previous;
             File.Delete(file);

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Net;
-using System.Web;
 using DotNetNuke.Entities.Portals;
 using LanraVex.Modules.LanraVexGallery.Common;
 using Newtonsoft.Json.Linq;
@@ -34,11 +32,7 @@ namespace LanraVex.Modules.LanraVexGallery.ApiIntegration
                     return string.Empty;
                 }
 
-                string folderPath = HttpContext.Current.Server.MapPath(folderUrl).TrimEnd('/', '\\') + Path.DirectorySeparatorChar;
-                Directory.CreateDirectory(folderPath);
-                fileName = overwrite ? videoId + ".jpg" : FileManagment.GetAvailableFilename(videoId + ".jpg", folderPath);
-                client.DownloadFile(thumbnailUrl, folderPath + fileName);
-                return folderUrl + fileName;
+                return FileManagment.DownloadFile(client, thumbnailUrl, folderUrl, videoId + ".jpg", overwrite, ref fileName);
             }
         }
     }

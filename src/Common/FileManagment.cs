@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net;
+using System.Web;
 
 namespace LanraVex.Modules.LanraVexGallery.Common
 {
@@ -21,6 +23,19 @@ namespace LanraVex.Modules.LanraVexGallery.Common
                 counter++;
             }
             return availableName;
+        }
+
+        /// <summary>
+        /// Downloads address into the virtual folder folderUrl under name (with overwrite), or under
+        /// the first free name like it, and returns the file's address; fileName gets the name used.
+        /// </summary>
+        internal static string DownloadFile(WebClient client, string address, string folderUrl, string name, bool overwrite, ref string fileName)
+        {
+            string folderPath = HttpContext.Current.Server.MapPath(folderUrl).TrimEnd('/', '\\') + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(folderPath);
+            fileName = overwrite ? name : GetAvailableFilename(name, folderPath);
+            client.DownloadFile(address, folderPath + fileName);
+            return folderUrl + fileName;
         }
     }
 }
