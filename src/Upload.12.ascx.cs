@@ -484,7 +484,7 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             else
             {
-                lblMoveMediaMessage.Text = "LanraVexGallery_MessageMediaCopyNotAllowed";
+                lblMoveMediaMessage.Text = Localization.GetString("LanraVexGallery_MessageMediaCopyNotAllowed", LocalResourceFile);
                 lblMoveMediaMessage.CssClass = "NormalRed";
             }
         }

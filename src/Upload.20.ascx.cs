@@ -241,7 +241,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 if (UserExists)
                 {
                     //Show User already exists message
-                    lblAdduserMessage.Text = "UserExits.Text";
+                    lblAdduserMessage.Text = Localization.GetString("UserExits.Text", LocalResourceFile);
                     lblAdduserMessage.CssClass = "lanravexError";
                 }
                 else
@@ -367,7 +367,7 @@ namespace LanraVex.Modules.LanraVexGallery
             else
             {
                 //we need to have a main date for sorting purposes and to make sure gallery gets populated
-                lblMainDateMessage.Text = "NoMainDate.Text";
+                lblMainDateMessage.Text = Localization.GetString("NoMainDate.Text", LocalResourceFile);
                 lblMainDateMessage.CssClass = "lanravexError";
                 return;
             }
@@ -410,7 +410,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     // An expiry time without an expiry date shows an error but does not stop the
                     // save; the far-future default expiry is kept.
-                    lblMainDateMessage.Text = "NoMainDate.Text";
+                    lblMainDateMessage.Text = Localization.GetString("NoMainDate.Text", LocalResourceFile);
                     lblMainDateMessage.CssClass = "lanravexError";
                 }
             }
@@ -422,7 +422,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 if (publish_date != DateTime.MinValue && publish_date2 != DateTime.MinValue && publish_date > publish_date2)
                 {
                     lblMainDateMessage.Visible = true;
-                    lblMainDateMessage.Text = "ExpireGTMain.Text";
+                    lblMainDateMessage.Text = Localization.GetString("ExpireGTMain.Text", LocalResourceFile);
                     lblMainDateMessage.CssClass = "lanravexError";
                 }
                 else

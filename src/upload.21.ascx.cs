@@ -38,10 +38,10 @@ namespace LanraVex.Modules.LanraVexGallery
                     CheckBox edit = (CheckBox)r.FindControl("cbEditRole");
                     CheckBox c = (CheckBox)r.FindControl("cbViewRole");
 
-                    // Row order matters here. The administrators row (RoleID -2) is inserted at
+                    // Row order matters here. The all-users row (RoleID -2) is inserted at
                     // index 0 when binding, so these flags are set before any other role row is
                     // visited. Without it first, earlier rows would not inherit its state.
-                    if (roleID == -2) // admin
+                    if (roleID == -2) // all users
                     {
                         if (edit.Checked == true)
                         {
@@ -56,9 +56,9 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
                     else
                     {
-                        // Role rows follow two rules. A checked view box on the administrators
+                        // Role rows follow two rules. A checked view box on the all-users
                         // row, or edit on this row, forces view on and locks it, because edit
-                        // implies view. Edit on the administrators row also locks every role's
+                        // implies view. Edit on the all-users row also locks every role's
                         // edit box.
                         if (viewChecked == true || edit.Checked == true)
                         {
@@ -94,9 +94,9 @@ namespace LanraVex.Modules.LanraVexGallery
                     CheckBox c = (CheckBox)r.FindControl("cbGalleryViewRole");
 
                     // This follows the same ordering and inheritance rules as the category grid.
-                    // It relies on the administrators row being inserted at index 0 in
+                    // It relies on the all-users row being inserted at index 0 in
                     // BindGalleryPermissions.
-                    if (roleID == -2) // admin
+                    if (roleID == -2) // all users
                     {
                         if (edit.Checked == true)
                         {
@@ -238,12 +238,12 @@ namespace LanraVex.Modules.LanraVexGallery
             DataSet ds = GalleryPermissionsDataDB.GetRolePermissionsSettingsByGalleryID(this.PortalId, galleryID);
 
 
-            // This builds a synthetic administrators row from the gallery's ViewAll and EditAll
+            // This builds a synthetic all-users row from the gallery's ViewAll and EditAll
             // flags. It is inserted at index 0 because the DataBound handler needs it first. The
             // column names must match what the data source returns.
             DataRow dr = ds.Tables[0].NewRow();
             dr["RoleID"] = -2;
-            dr["RoleName"] = "Administrators";
+            dr["RoleName"] = "All Users";
             dr["ViewPermission"] = g.ViewAll;
             dr["EditPermission"] = g.EditAll;
 
@@ -268,12 +268,12 @@ namespace LanraVex.Modules.LanraVexGallery
             DataSet ds = CategoryPermissionsDataDB.GetRolePermissionsSettingsByCategoryID(this.PortalId, categoryID);
 
 
-            // This builds a synthetic administrators row from the category's ViewAll and EditAll
+            // This builds a synthetic all-users row from the category's ViewAll and EditAll
             // flags. It is inserted first so gvRolePermisionSettings_DataBound processes it before
             // the real roles.
             DataRow dr = ds.Tables[0].NewRow();
             dr["RoleID"] = -2;
-            dr["RoleName"] = "Administrators";
+            dr["RoleName"] = "All Users";
             dr["ViewPermission"] = ci.ViewAll;
             dr["EditPermission"] = ci.EditAll;
 

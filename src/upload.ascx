@@ -118,6 +118,19 @@
                     </asp:TemplateField>
                 </Columns>
             </asp:GridView>
+            <script type="text/javascript">
+                // Writes "||roleId||" for each ticked View and Edit box of a role grid into the hidden fields the save reads.
+                function lvgWriteRoles(grid, view, edit) {
+                    var rows = document.getElementById(grid).rows, v = "", e = "";
+                    for (var i = 1; i < rows.length; i++) {
+                        var f = rows[i].getElementsByTagName("input");
+                        if (f[2].checked) v += "||" + f[0].value + "||";
+                        if (f[3].checked) e += "||" + f[0].value + "||";
+                    }
+                    document.getElementById(view).value = v;
+                    document.getElementById(edit).value = e;
+                }
+            </script>
             <asp:Panel ID="pnlCategoryPermissionSettings" runat="server" Visible="false">
                 <div id="pnlPermissions" runat="server">
                     <asp:Label ID="lblPermissionsSettingTitle" runat="server" Text="Permissions setting title" />
@@ -170,6 +183,11 @@
                 <asp:HiddenField ID="hfCategoryRolesAndPermisionsEdit" runat="server" />
                 <asp:Label ID="lblSaveGalleryPermissionsMessage" runat="server" />
                 <asp:LinkButton ID="btnSaveCategoryPermissions" runat="server" Text="Save category permissions" OnClick="btnSaveCategoryPermissions_Click" CausesValidation="false" />
+                <script type="text/javascript">
+                    document.getElementById("<%= btnSaveCategoryPermissions.ClientID %>").onclick = function () {
+                        lvgWriteRoles("<%= gvRolePermisionSettings.ClientID %>", "<%= hfCategoryRolesAndPermisionsView.ClientID %>", "<%= hfCategoryRolesAndPermisionsEdit.ClientID %>");
+                    };
+                </script>
                 <asp:LinkButton ID="btnCategoryPermissionsClose" runat="server" Text="Category permissions close" OnClick="btnCategoryPermissionsClose_Click" CausesValidation="false" />
             </asp:Panel>
             <asp:Panel ID="pnlCategoryContentLocalization" runat="server" Visible="false">
@@ -346,6 +364,11 @@
                 <asp:Label ID="lblGalleryDatesPermissionsSaveMessage" runat="server" />
                 <asp:Label ID="lblMainDateMessage" runat="server" />
                 <asp:LinkButton ID="btnSaveGalleryPermissions" runat="server" Text="Save gallery permissions" OnClick="btnSaveGalleryPermissions_Click" ValidationGroup="GalleryDates" />
+                <script type="text/javascript">
+                    document.getElementById("<%= btnSaveGalleryPermissions.ClientID %>").onclick = function () {
+                        lvgWriteRoles("<%= gvGalleryRolePermisionSettings.ClientID %>", "<%= hfGalleryRolesAndPermisionsView.ClientID %>", "<%= hfGalleryRolesAndPermisionsEdit.ClientID %>");
+                    };
+                </script>
                 <asp:LinkButton ID="btnGalleryPermissionsClose" runat="server" Text="Gallery permissions close" OnClick="btnGalleryPermissionsClose_Click" CausesValidation="false" />
             </asp:Panel>
             <asp:Panel ID="pnlGalleryContentLocalization" runat="server" Visible="false">

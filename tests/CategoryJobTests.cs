@@ -158,15 +158,24 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(Resx("FindUser.Text"), page.Text("Upload_lblAdduserMessage"));
             page.Fields["Upload$tbUserNameToAdd"] = "editor";
             page.PostBack("Upload$lbUsernameAddPermissions");
+            page.Fields["Upload$tbUserNameToAdd"] = "editor";
+            page.PostBack("Upload$lbUsernameAddPermissions");
+            Assert.Equal(Resx("UserExits.Text"), page.Text("Upload_lblAdduserMessage"));
             page.Fields[page.Row("gvUserPermisionSettings", "hfUserID", 2) + "$cbUserViewEnabled"] = "on";
-            page.Fields["Upload$hfCategoryRolesAndPermisionsView"] = "||2||";
-            page.Fields["Upload$hfCategoryRolesAndPermisionsEdit"] = "";
+            Func<int, string> role = roleId => page.Row("gvRolePermisionSettings", "hfRoleID", roleId);
+            page.Fields.Remove(role(-2) + "$cbViewRole");
+            page.Fields[role(2) + "$cbEditRole"] = "on";
+            Jobs.WriteRoles(page, "gvRolePermisionSettings", "hfCategoryRolesAndPermisions");
             page.PostBack("Upload$btnSaveCategoryPermissions");
 
             Assert.Equal(Resx("SavedMessage.Text"), page.Text("Upload_lblSaveGalleryPermissionsMessage"));
-            Assert.Equal(1L, site.Scalar("SELECT ViewPermission FROM LanraVexGallery_CategoryRolePermissions WHERE CategoryID = @p0 AND RoleID = 2", id));
-            Assert.Equal(0L, site.Scalar("SELECT ViewPermission FROM LanraVexGallery_CategoryRolePermissions WHERE CategoryID = @p0 AND RoleID = 1", id));
+            Assert.Equal("00 0:11 1:10 2:11", site.Scalar("SELECT (SELECT ViewAll || EditAll FROM LanraVexGallery_Categories WHERE Category_ID = @p0) || ' ' || " +
+                "group_concat(RoleID || ':' || ViewPermission || EditPermission, ' ') FROM (SELECT * FROM LanraVexGallery_CategoryRolePermissions WHERE CategoryID = @p0 ORDER BY RoleID)", id));
             Assert.Equal(1L, site.Scalar("SELECT CanView + 2 * CanEdit FROM LanraVexGallery_CategoryUserPermissions WHERE CategoryID = @p0 AND UserID = 2", id));
+            page.PostBack("Upload$btnCategoryPermissionsClose");
+            page.PostBack(page.Row("gvCategories", "hfCategoryId", id) + "$lbCategoryPermissions");
+            Jobs.WriteRoles(page, "gvRolePermisionSettings", "hfCategoryRolesAndPermisions");
+            Assert.Equal("||0||||1||||2|| ||0||||2||", page.Fields["Upload$hfCategoryRolesAndPermisionsView"] + " " + page.Fields["Upload$hfCategoryRolesAndPermisionsEdit"]);
 
             page.PostBack(page.Row("gvUserPermisionSettings", "hfUserID", 2) + "$lbDeleteUser");
             page.PostBack("Upload$btnSaveCategoryPermissions");

@@ -33,9 +33,11 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             int elsewhere = Jobs.AddGallery(site, page, Jobs.NewName("Elsewhere"));
             page.PostBack("Upload$btnBackManagment");
             Jobs.OpenNewCategory(site, page);
+            page.Fields["Upload$tbAddGalleryDescription"] = "<p>Mine</p>";
             int mine = Jobs.AddGallery(site, page, Jobs.NewName("Mine"));
 
             Assert.Equal(new[] { mine.ToString() }, GalleryIds(page));
+            Assert.Equal("<p>Mine</p>", site.Scalar("SELECT Description FROM LanraVexGallery_Galleries WHERE Gallery_ID = @p0", mine));
             Assert.Equal(Resx("CreatedSuccessfully"), page.Text("Upload_lblGalleryStatusMessage"));
             Assert.Equal("1", page.Text("Upload_lblGalleriesNumber"));
             page.Fields["Upload$ddlNumOfGalSelect"] = "20";
@@ -96,21 +98,30 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Jobs.OpenNewCategory(site, page);
             int id = Jobs.AddGallery(site, page, Jobs.NewName("Dated"));
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGalleryPermissions");
+            Func<string> roleEdit = () => page.Row("gvGalleryRolePermisionSettings", "hfRoleID", 2) + "$cbGalleryEditRole";
 
+            page.Fields["Upload$tbPublishDate"] = "";
+            page.PostBack("Upload$btnSaveGalleryPermissions");
+            Assert.Equal(Resx("NoMainDate"), page.Text("Upload_lblMainDateMessage"));
             page.Fields["Upload$tbPublishDate"] = "2026-12-24";
             page.Fields["Upload$tbPublishTime"] = "18:30";
+            page.Fields["Upload$tbExpireDate"] = "2026-12-01";
+            page.PostBack("Upload$btnSaveGalleryPermissions");
+            Assert.Equal(Resx("ExpireGTMain"), page.Text("Upload_lblMainDateMessage"));
+            page.Fields["Upload$tbExpireDate"] = "";
             page.Fields["Upload$tbGalleryUserNameToAdd"] = "editor";
             page.PostBack("Upload$lbGalleryUsernameAddPermissions");
             page.Fields[page.Row("gvGalleryUserPermisionSettings", "hfUserID", 2) + "$cbGalleryUserEditEnabled"] = "on";
-            page.Fields["Upload$hfGalleryRolesAndPermisionsView"] = "||-2||";
+            page.Fields[roleEdit()] = "on";
+            Jobs.WriteRoles(page, "gvGalleryRolePermisionSettings", "hfGalleryRolesAndPermisions");
             page.PostBack("Upload$btnSaveGalleryPermissions");
 
             Assert.Equal(Resx("SavedMessage"), page.Text("Upload_lblGalleryDatesPermissionsSaveMessage"));
             GalleryInfo gallery = DataAcess.LoadGalleryInfoByGalleryID(id, "");
             Assert.Equal(new DateTime(2026, 12, 24, 17, 30, 0), gallery.PublishDate);
             Assert.Equal(DateTime.MinValue, gallery.ExpireDate);
-            Assert.True(gallery.ViewAll);
-            Assert.Equal(1L, site.Scalar("SELECT ViewPermission FROM LanraVexGallery_GalleryRolePermissions WHERE GalleryID = @p0 AND RoleID = 2", id));
+            Assert.True(gallery.ViewAll && !gallery.EditAll);
+            Assert.Equal(3L, site.Scalar("SELECT ViewPermission + 2 * EditPermission FROM LanraVexGallery_GalleryRolePermissions WHERE GalleryID = @p0 AND RoleID = 2", id));
             Assert.Equal(1L, site.Scalar("SELECT CanEdit FROM LanraVexGallery_GalleryUserPermissions WHERE GalleryID = @p0 AND UserID = 2", id));
 
             page.PostBack(page.Row("gvGalleryUserPermisionSettings", "hfUserID", 2) + "$lbDeleteGalleryUser");
@@ -118,6 +129,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.PostBack("Upload$btnGalleryPermissionsClose");
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGalleryPermissions");
             Assert.Equal("18:30", page.Fields["Upload$tbPublishTime"]);
+            Assert.True(page.Fields.ContainsKey(roleEdit()));
         }
 
         [Fact]

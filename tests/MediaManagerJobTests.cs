@@ -82,11 +82,16 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             int targetCategory = DataAcess.SelectCategoryId(0, target);
             page.PostBack("Upload$btnBackManagment");
             page.PostBack("Upload$btnBackManagment");
-            Jobs.OpenNewGallery(site, page);
+            int source = Jobs.OpenNewGallery(site, page);
             int moved = Jobs.UploadImage(site, page, "Moved"), copied = Jobs.UploadImage(site, page, "Copied", "kept");
             string folder = "/LanraVexGallery/" + targetCategory + "/" + target + "/";
 
             page.PostBack(Row(page, moved) + "$btnMoveMediaSingle");
+            page.Fields["Upload$ddlMoveCategory"] = DataAcess.SelectCategoryId(0, source).ToString();
+            page.PostBack("Upload$ddlMoveCategory");
+            page.Fields["Upload$ddlMMSelectGallery"] = source.ToString();
+            page.PostBack("Upload$btnMoveMediaMove");
+            Assert.Equal(Jobs.Resx(site, "LanraVexGallery_MessageMediaCopyNotAllowed"), page.Text("Upload_lblMoveMediaMessage"));
             page.Fields["Upload$ddlMoveCategory"] = targetCategory.ToString();
             page.PostBack("Upload$ddlMoveCategory");
             page.Fields["Upload$ddlMMSelectGallery"] = target.ToString();

@@ -184,6 +184,24 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             return null;
         }
 
+        /// <summary>
+        /// Writes "||roleId||" for each ticked View and Edit box of the role grid into the hidden fields named
+        /// hiddenFields + "View" / "Edit", as the page's script does when a permissions save button is clicked.
+        /// </summary>
+        public static void WriteRoles(Browser page, string grid, string hiddenFields)
+        {
+            string view = "", edit = "";
+            foreach (Match row in Regex.Matches(page.Html, "name=\"(Upload\\$" + grid + "\\$ctl\\d+)\\$hfRoleID\" value=\"(-?\\d+)\""))
+                foreach (string field in page.Fields.Keys)
+                    if (field.StartsWith(row.Groups[1].Value + "$"))
+                    {
+                        if (field.EndsWith("ViewRole")) view += "||" + row.Groups[2].Value + "||";
+                        if (field.EndsWith("EditRole")) edit += "||" + row.Groups[2].Value + "||";
+                    }
+            page.Fields["Upload$" + hiddenFields + "View"] = view;
+            page.Fields["Upload$" + hiddenFields + "Edit"] = edit;
+        }
+
         /// <summary>Adds a category and returns its id.</summary>
         public static int AddCategory(SiteFixture site, Browser page, string title)
         {
