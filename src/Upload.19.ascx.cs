@@ -401,6 +401,13 @@ namespace LanraVex.Modules.LanraVexGallery
                 else
                 {
                     pnlAddGallery.Visible = true;
+
+                    // The groups a new gallery can be shared with, filled as for an open gallery.
+                    lbSocialSecurityGroups.Items.Clear();
+                    foreach (DataRow row in DataAcess.GetnewsSocialSecurityGroupsByUserAndGalleryID(this.PortalId, this.UserId, -1).Tables[0].Rows)
+                    {
+                        lbSocialSecurityGroups.Items.Add(new ListItem(row["GroupName"].ToString(), row["GroupKey"].ToString()));
+                    }
                 }
             }
         }

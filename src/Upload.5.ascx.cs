@@ -167,6 +167,7 @@ namespace LanraVex.Modules.LanraVexGallery
         protected void bntClose_Click(object sender, EventArgs e)
         {
             pnlGalleryManagment.Enabled = true;
+            pnlGalleryManagment.Visible = true;
             pnlMediaManagerWrapper.Visible = false;
             pnlCategoryManagment.Enabled = true;
             gvGalleries.SelectedIndex = -1;

@@ -423,8 +423,12 @@ namespace LanraVex.Modules.LanraVexGallery
                     // the posted selection, not the new data.
                     gvGalleries.DataBind();
 
-                    Panel panel = (Panel)gvGalleries.FooterRow.FindControl("pnlMultiMove");
-                    panel.Visible = false;
+                    // Once every gallery has moved out, the grid is empty and has no footer row.
+                    if (gvGalleries.FooterRow != null)
+                    {
+                        Panel panel = (Panel)gvGalleries.FooterRow.FindControl("pnlMultiMove");
+                        panel.Visible = false;
+                    }
 
                     lblGalleryStatusMessage.Text = Localization.GetString("lblMoveGalleryMessage", this.LocalResourceFile) + movedGalleries.ToString();
 
@@ -487,8 +491,11 @@ namespace LanraVex.Modules.LanraVexGallery
 
                 gvGalleries.DataBind();
 
-                Panel panel = (Panel)gvGalleries.FooterRow.FindControl("pnlMultiMove");
-                panel.Visible = false;
+                if (gvGalleries.FooterRow != null)
+                {
+                    Panel panel = (Panel)gvGalleries.FooterRow.FindControl("pnlMultiMove");
+                    panel.Visible = false;
+                }
 
                 lblGalleryStatusMessage.Text = "Copied " + movedGalleries.ToString();
 
@@ -502,8 +509,11 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void btnCancelMultipleGalleryMove_Click(object sender, EventArgs e)
         {
-            Panel panel = (Panel)gvGalleries.FooterRow.FindControl("pnlMultiMove");
-            panel.Visible = false;
+            if (gvGalleries.FooterRow != null)
+            {
+                Panel panel = (Panel)gvGalleries.FooterRow.FindControl("pnlMultiMove");
+                panel.Visible = false;
+            }
         }
 
         private void CopyGallery(int OldGalleryID, string NewGalleryCatID)
@@ -530,9 +540,9 @@ namespace LanraVex.Modules.LanraVexGallery
             dsSubGalleryImages.Dispose();
 
             //Directory copy has to happen after the records are generated so that the folder id matches the gallery id
-            if (Directory.Exists(this.PortalSettings.HomeDirectoryMapPath.ToString() + "\\Galleries\\" + NewGalleryCatID + "\\Gallery_" + newGalleryID.ToString()) == false)
+            if (Directory.Exists(this.PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + NewGalleryCatID + "/" + newGalleryID.ToString()) == false)
             {
-                Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath.ToString() + "\\Galleries\\" + NewGalleryCatID + "\\Gallery_" + newGalleryID.ToString());
+                Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + NewGalleryCatID + "/" + newGalleryID.ToString());
             }
 
             // Media copying happens after the folder exists. Each item is copied into the new

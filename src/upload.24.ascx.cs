@@ -254,80 +254,80 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                 string postToJournal = string.Empty;
 
-                                // Each sharing row may carry one PostToJournal(n) marker. The
-                                // first marker found in each row is appended to a combined string.
-                                // The combined string is then reduced to one value by priority 0,
-                                // then 1, 2, 3. For example, rows holding (2) and (1) give
-                                // "PostToJournal(1)". If rows exist but none holds a marker, the
-                                // result falls back to (0).
+                                // Each sharing row may carry one of the levels that
+                                // btnSaveGallerySharing_Click writes. The first level found in each
+                                // row is appended to a combined string, which is then reduced to one
+                                // value by priority NO, 3rdParty, AllMinusAmFollowing, AllFollowers:
+                                // the two middle levels also write an AllFollowers row. If rows exist
+                                // but none holds a level, the result falls back to NO.
                                 var galleryShared = DataAcess.SelectGallerySharing(int.Parse(this.hfMainSelectedGallery.Value));
 
                                 if (galleryShared.Tables[0].Rows.Count > 0)
                                 {
                                     foreach (DataRow row in galleryShared.Tables[0].Rows)
                                     {
-                                        if (row["Settings"].ToString().Contains("PostToJournal(0)"))
+                                        if (row["Settings"].ToString().Contains("NO"))
                                         {
-                                            postToJournal += "PostToJournal(0)";
+                                            postToJournal += "NO";
                                         }
                                         else
-                                            if (row["Settings"].ToString().Contains("PostToJournal(1)"))
+                                            if (row["Settings"].ToString().Contains("3rdParty"))
                                             {
-                                                postToJournal += "PostToJournal(1)";
+                                                postToJournal += "3rdParty";
                                             }
                                             else
-                                                if (row["Settings"].ToString().Contains("PostToJournal(2)"))
+                                                if (row["Settings"].ToString().Contains("AllMinusAmFollowing"))
                                                 {
-                                                    postToJournal += "PostToJournal(2)";
+                                                    postToJournal += "AllMinusAmFollowing";
                                                 }
                                                 else
-                                                    if (row["Settings"].ToString().Contains("PostToJournal(3)"))
+                                                    if (row["Settings"].ToString().Contains("AllFollowers"))
                                                     {
-                                                        postToJournal += "PostToJournal(3)";
+                                                        postToJournal += "AllFollowers";
                                                     }
                                     }
 
-                                    if (postToJournal.Contains("PostToJournal(0)"))
+                                    if (postToJournal.Contains("NO"))
                                     {
-                                        postToJournal = "PostToJournal(0)";
+                                        postToJournal = "NO";
                                     }
                                     else
-                                        if (postToJournal.Contains("PostToJournal(1)"))
+                                        if (postToJournal.Contains("3rdParty"))
                                         {
-                                            postToJournal = "PostToJournal(1)";
+                                            postToJournal = "3rdParty";
                                         }
                                         else
-                                            if (postToJournal.Contains("PostToJournal(2)"))
+                                            if (postToJournal.Contains("AllMinusAmFollowing"))
                                             {
-                                                postToJournal = "PostToJournal(2)";
+                                                postToJournal = "AllMinusAmFollowing";
                                             }
                                             else
-                                                if (postToJournal.Contains("PostToJournal(3)"))
+                                                if (postToJournal.Contains("AllFollowers"))
                                                 {
-                                                    postToJournal = "PostToJournal(3)";
+                                                    postToJournal = "AllFollowers";
                                                 }
                                                 else
                                                 {
-                                                    postToJournal = "PostToJournal(0)";
+                                                    postToJournal = "NO";
                                                 }
 
                                     // The dropdown is only set to a value it contains. If neither
-                                    // the combined value nor (0) is present, the current selection
+                                    // the combined value nor NO is present, the current selection
                                     // is left unchanged.
                                     if (ddlPostToJournalSettings.Items.FindByValue(postToJournal) != null)
                                     {
                                         ddlPostToJournalSettings.SelectedValue = postToJournal;
                                     }
                                     else
-                                        if (ddlPostToJournalSettings.Items.FindByValue("PostToJournal(0)") != null)
+                                        if (ddlPostToJournalSettings.Items.FindByValue("NO") != null)
                                         {
-                                            ddlPostToJournalSettings.SelectedValue = "PostToJournal(0)";
+                                            ddlPostToJournalSettings.SelectedValue = "NO";
                                         }
                                 }
                                 else
-                                    if (ddlPostToJournalSettings.Items.FindByValue("PostToJournal(0)") != null)
+                                    if (ddlPostToJournalSettings.Items.FindByValue("NO") != null)
                                     {
-                                        ddlPostToJournalSettings.SelectedValue = "PostToJournal(0)";
+                                        ddlPostToJournalSettings.SelectedValue = "NO";
                                     }
 
                                 var postToGroups = DataAcess.GetnewsSocialSecurityGroupsByUserAndGalleryID(this.PortalId, this.UserId, int.Parse(this.hfMainSelectedGallery.Value));

@@ -25,6 +25,23 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         private static string[] GalleryIds(Browser page) =>
             Regex.Matches(page.Html, "\\$hfRowGalleryID\" value=\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 
+        /// <summary>Checks the gallery in the grid and moves or copies it (button btnmove or btnCopy) into the category.</summary>
+        private static void MoveOrCopy(Browser page, int gallery, int category, string button)
+        {
+            page.PostBack(Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$lbMoveGalleries").Value);
+            page.Fields[page.Row("gvGalleries", "hfRowGalleryID", gallery) + "$myCheckBox"] = "on";
+            page.Fields[Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$ddlMoveCategory").Value] = category.ToString();
+            page.PostBack(Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$" + button).Value);
+        }
+
+        /// <summary>Opens module 3 (community mode) and the category of the gallery from its menu.</summary>
+        private Browser OpenCommunityCategory(int gallery)
+        {
+            var page = new Browser().Get(site.Url + "?mid=3");
+            string category = (string)site.Scalar("SELECT c.Title FROM LanraVexGallery_Categories c JOIN LanraVexGallery_Galleries g ON g.Category_ID = c.Category_ID WHERE g.Gallery_ID = @p0", gallery);
+            return page.PostBack(Regex.Match(page.Html, "(Upload\\$repCommunityModeCats\\$ctl\\d+\\$lbTitle)[^>]*>" + category).Groups[1].Value);
+        }
+
         [Fact]
         public void OpeningACategoryListsItsOwnGalleriesAndBackReturnsToTheCategories()
         {
@@ -173,10 +190,8 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             int first = Jobs.AddGallery(site, page, Jobs.NewName("Shared"));
             int second = Jobs.AddGallery(site, page, Jobs.NewName("Unshared"));
 
-            page = new Browser().Get(site.Url + "?mid=3");
+            page = OpenCommunityCategory(first);
             Assert.Null(page.Text("Upload_gvCategories"));
-            string category = (string)site.Scalar("SELECT c.Title FROM LanraVexGallery_Categories c JOIN LanraVexGallery_Galleries g ON g.Category_ID = c.Category_ID WHERE g.Gallery_ID = @p0", first);
-            page.PostBack(Regex.Match(page.Html, "(Upload\\$repCommunityModeCats\\$ctl\\d+\\$lbTitle)[^>]*>" + category).Groups[1].Value);
             Assert.Equal(new[] { first.ToString(), second.ToString() }, GalleryIds(page));
 
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", first) + "$lbGallerySelect");
@@ -190,6 +205,81 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Null(page.Text("Upload_gvCategories"));
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", second) + "$lbGallerySelect");
             Assert.DoesNotContain("selected", Regex.Match(page.Html, "<select[^>]*lbGallerySocialSecurityGroups.*?</select>", RegexOptions.Singleline).Value);
+
+            Assert.Equal("NO", page.Fields["Upload$ddlPostToJournalSettings"]);
+            page.Fields["Upload$ddlPostToJournalSettings"] = "3rdParty";
+            page.PostBack("Upload$btnSaveGallerySharing");
+            page.PostBack("Upload$Button1");
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", first) + "$lbGallerySelect");
+            Assert.Equal("AllFollowers", page.Fields["Upload$ddlPostToJournalSettings"]);
+            page.PostBack("Upload$Button1");
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", second) + "$lbGallerySelect");
+            Assert.Equal("3rdParty", page.Fields["Upload$ddlPostToJournalSettings"]);
+        }
+
+        [Fact]
+        public void CommunityModeAddsAGalleryWithGroupsAndCloseShowsItsList()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewCategory(site, page);
+            page = OpenCommunityCategory(Jobs.AddGallery(site, page, Jobs.NewName("Neighbour")));
+
+            page.Fields["Upload$lbSocialSecurityGroups"] = "1";
+            int id = Jobs.AddGallery(site, page, Jobs.NewName("Grouped"));
+            Assert.Equal(1L, site.Scalar("SELECT GroupID FROM LanraVexGallery_GallerySocialGroups WHERE GalleryID = @p0", id));
+
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGallerySelect");
+            page.PostBack("Upload$bntClose");
+            Assert.Contains(id.ToString(), GalleryIds(page));
+        }
+
+        [Fact]
+        public void MovingTheLastGalleryOutOfACategoryShowsTheEmptyCategory()
+        {
+            var page = new Browser().Get(site.Url);
+            int other = Jobs.OpenNewCategory(site, page);
+            page.PostBack("Upload$btnBackManagment");
+            Jobs.OpenNewCategory(site, page);
+            int gallery = Jobs.AddGallery(site, page, Jobs.NewName("Last"));
+
+            MoveOrCopy(page, gallery, other, "btnmove");
+            Assert.Equal(Resx("lblMoveGalleryMessage") + "1", page.Text("Upload_lblGalleryStatusMessage"));
+            Assert.Empty(GalleryIds(page));
+            Assert.Equal(other, DataAcess.SelectCategoryId(0, gallery));
+        }
+
+        [Fact]
+        public void ACopiedGalleryCanBeMoved()
+        {
+            var page = new Browser().Get(site.Url);
+            int other = Jobs.OpenNewCategory(site, page);
+            page.PostBack("Upload$btnBackManagment");
+            int home = Jobs.OpenNewCategory(site, page);
+            int gallery = Jobs.AddGallery(site, page, Jobs.NewName("Original"));
+            MoveOrCopy(page, gallery, home, "btnCopy");
+            int copy = Convert.ToInt32(site.Scalar("SELECT MAX(Gallery_ID) FROM LanraVexGallery_Galleries WHERE Category_ID = @p0", home));
+
+            MoveOrCopy(page, copy, other, "btnmove");
+            Assert.Equal(other, DataAcess.SelectCategoryId(0, copy));
+            Assert.Equal(new[] { gallery.ToString() }, GalleryIds(page));
+        }
+
+        [Fact]
+        public void AddingAndCopyingGalleriesTakeTheCategorysViewerThumbnails()
+        {
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            int category = DataAcess.SelectCategoryId(0, gallery);
+            site.Scalar("INSERT INTO LanraVexGallery_ViewerThumbSettings (ThumbWidth, ThumbHeight, GalleryId) VALUES (40, 30, @p0)", gallery);
+            long image = Jobs.UploadImage(site, page, "Thumbed image");
+            page.PostBack("Upload$btnBackManagment");
+
+            int added = Jobs.AddGallery(site, page, Jobs.NewName("Added"));
+            Assert.Equal(image, site.Scalar("SELECT GalMediaID FROM LanraVexGallery_ViewerThumbs WHERE GalleryID = @p0", added));
+
+            MoveOrCopy(page, gallery, category, "btnCopy");
+            int copy = Convert.ToInt32(site.Scalar("SELECT MAX(Gallery_ID) FROM LanraVexGallery_Galleries WHERE Category_ID = @p0", category));
+            Assert.Equal(1L, site.Scalar("SELECT COUNT(*) FROM LanraVexGallery_Media WHERE GalleryID = @p0", copy));
         }
 
         [Fact]
@@ -218,10 +308,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.True(served(moved));
 
             page.PostBack(page.Row("gvCategories", "hfCategoryId", other) + "$lbCategorySelect");
-            page.PostBack(Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$lbMoveGalleries").Value);
-            page.Fields[page.Row("gvGalleries", "hfRowGalleryID", gallery) + "$myCheckBox"] = "on";
-            page.Fields[Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$ddlMoveCategory").Value] = home.ToString();
-            page.PostBack(Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$btnmove").Value);
+            MoveOrCopy(page, gallery, home, "btnmove");
             Assert.Equal(home, DataAcess.SelectCategoryId(0, gallery));
             Assert.True(served(site.Scalar("SELECT FileName FROM LanraVexGallery_Media WHERE MediaID = @p0", image)));
         }

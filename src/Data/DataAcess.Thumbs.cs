@@ -14,12 +14,19 @@ namespace LanraVex.Modules.LanraVexGallery
 
         /// <summary>
         /// The viewer thumbnails recorded for the galleries of a category. Categories are not nested, so
-        /// every level is the category's own galleries.
+        /// every level is the category's own galleries. Each row gives its columns also under the names
+        /// that adding a gallery (Content...) and copying one (ChildGalleryID...) read, in the order of
+        /// InsertViewerThumbData's arguments.
         /// </summary>
         public static DataSet GetThumbsDataForNestedCats(int categoryId, int level)
         {
             return FillDataSet(
-                "SELECT " + ViewerThumbColumns + " FROM LanraVexGallery_ViewerThumbs " +
+                "SELECT " + ViewerThumbColumns + ", " +
+                "GalMediaID AS ContentId, ThumbPath AS ContentType, MediaPosition AS ContentW, ContainerHeight AS ContentH, EValue AS ContentXPos, " +
+                "GValue AS ContentYPos, PhoneImageURL AS ContentTitle, CropVerticalImages AS ContentIsOriginalPicSize, CropMediaSquare AS ContentShowWaterMark, SSTNCornerRadius AS ShowMapLocIcon, " +
+                "GalMediaID AS ChildGalleryID, ThumbPath AS ThumbnailUrlValue, MediaPosition AS ImageOriginalWidth, ContainerHeight AS ImageOriginalHeight, EValue AS ImageThumbnailWidth, " +
+                "GValue AS ImageThumbnailHeight, PhoneImageURL AS ImageFileName, CropVerticalImages AS VideoThumbUploaded, CropMediaSquare AS VideoAutoPlay, SSTNCornerRadius AS SortBy " +
+                "FROM LanraVexGallery_ViewerThumbs " +
                 "WHERE GalleryID IN (SELECT Gallery_ID FROM LanraVexGallery_Galleries WHERE Category_ID = @CategoryID)",
                 new SqliteParameter("@CategoryID", categoryId));
         }
