@@ -56,7 +56,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         string thumbPath = MapGalleryFilePath(fuFLEReplaceThumbnail.FileName);
                         fuFLEReplaceThumbnail.SaveAs(thumbPath);
-                        Thumblink = PortalSettings.HomeDirectory + "/Categories/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + Path.GetFileName(thumbPath) + "";
+                        Thumblink = PortalSettings.HomeDirectory + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + Path.GetFileName(thumbPath) + "";
                     }
                 }
                 else if (rblVideoEditSelectNewThumb.SelectedValue == "Standard")
@@ -72,7 +72,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     // Appends a counter until the name is free, so a standard image copied into
                     // the same gallery again does not overwrite an earlier copy. For example,
                     // "audio.png" becomes "audio1.png", then "audio2.png".
-                    while (File.Exists(PortalSettings.HomeDirectoryMapPath + @"Categories\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fileToSave))
+                    while (File.Exists(PortalSettings.HomeDirectoryMapPath + @"LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fileToSave))
                     {
                         // The counter goes on the base name each time rather than on the previous
                         // result, so names come out as name1, name2 and so on, never name12.
@@ -88,7 +88,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     // avoid.
                     File.Copy(source, dest);
 
-                    Thumblink = PortalSettings.HomeDirectory + "/Categories/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileToSave;
+                    Thumblink = PortalSettings.HomeDirectory + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileToSave;
                 }
                 // Runs only when a new thumb link was built; Thumblink must be set before
                 // UpdateThumb and thumb generation read it.
@@ -106,7 +106,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     if (fileName.Contains("/"))
                     {
                         // Keeps only the text after the last slash, e.g.
-                        // "/Portals/0/Categories/3/7/a.jpg" gives "a.jpg".
+                        // "/Portals/0/LanraVexGallery/3/7/a.jpg" gives "a.jpg".
                         fileName = fileName.Substring(fileName.LastIndexOf("/") + 1);
                     }
                     DataAcess.UpdateThumb(mediaID, Thumblink, fileName);
@@ -132,7 +132,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         string startupPath = MapGalleryFilePath(fuVideoEditStartupImage.FileName);
                         fuVideoEditStartupImage.SaveAs(startupPath);
-                        StartupImageLink = PortalSettings.HomeDirectory + "/Categories/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + Path.GetFileName(startupPath) + "";
+                        StartupImageLink = PortalSettings.HomeDirectory + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + Path.GetFileName(startupPath) + "";
                     }
                 }
 
@@ -492,12 +492,12 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             // The root is normalised with GetFullPath first so the prefix check below compares two
             // paths in the same form; the trailing backslash stops a sibling folder whose name
-            // merely starts with "Categories" from passing the check.
-            string categoriesRoot = Path.GetFullPath(PortalSettings.HomeDirectoryMapPath + @"Categories\");
+            // merely starts with "LanraVexGallery" from passing the check.
+            string categoriesRoot = Path.GetFullPath(PortalSettings.HomeDirectoryMapPath + @"LanraVexGallery\");
             // Only the file-name part of the argument is kept, so any folder part in an uploaded
             // or selected name is dropped; the category and gallery come from the hidden fields.
             string target = Path.GetFullPath(categoriesRoot + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(fileName));
-            // Rejects a result that resolves outside the Categories folder, for example when a
+            // Rejects a result that resolves outside the LanraVexGallery folder, for example when a
             // hidden field holds "..", and a result with no file name. The comparison ignores case
             // because Windows paths do.
             if (!target.StartsWith(categoriesRoot, StringComparison.OrdinalIgnoreCase) || string.IsNullOrEmpty(Path.GetFileName(target)))

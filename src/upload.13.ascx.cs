@@ -40,8 +40,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     isUpdated = fuAEReplaceThumbnail.HasFile;
                     if (isUpdated)
                     {
-                        fuAEReplaceThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fuAEReplaceThumbnail.FileName);
-                        strVirtualPath = PortalSettings.HomeDirectory.ToString() + "/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fuAEReplaceThumbnail.FileName;
+                        fuAEReplaceThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fuAEReplaceThumbnail.FileName);
+                        strVirtualPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fuAEReplaceThumbnail.FileName;
                     }
                 }
                 if (rblAESelectNewThumbnail.SelectedValue == "ServerAdded")
@@ -51,14 +51,14 @@ namespace LanraVex.Modules.LanraVexGallery
                     strFullPath = ddlAESelectStandardThumb.SelectedValue.ToString();
                     string fileName = Path.GetFileNameWithoutExtension(strFullPath);
                     string fileExt = Path.GetExtension(strFullPath);
-                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + strFullPath))
+                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + strFullPath))
                     {
                         strFullPath = fileName + index.ToString() + fileExt;
                         index++;
                     }
                     string srcFilePath = Server.MapPath(strVirtualPath);
-                    File.Copy(srcFilePath, PortalSettings.HomeDirectoryMapPath.ToString() + "\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + strFullPath);
-                    strVirtualPath = PortalSettings.HomeDirectory.ToString() + "/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + strFullPath;
+                    File.Copy(srcFilePath, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + strFullPath);
+                    strVirtualPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + strFullPath;
                 }
 
                 if (isUpdated)

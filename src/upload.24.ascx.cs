@@ -435,9 +435,8 @@ namespace LanraVex.Modules.LanraVexGallery
                             lblImageEditorFilename2.Text = media.ThumbUrl.Substring(media.ThumbUrl.LastIndexOf("/") + 1);
                             tbEditImageUrl.Text = media.MediaLink;
 
-                            // The image tag box is cleared before tags are joined. The other
-                            // editors below append to their boxes without clearing, so text from
-                            // an earlier edit can remain in them.
+                            // The image tag box is cleared before tags are joined, as are the
+                            // other editors' boxes below, so no text from an earlier edit remains.
                             tbxEditImageTags.Text = string.Empty;
 
                             if (media.Tags != null && media.Tags.Count > 0)
@@ -490,6 +489,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             tbEmbedVideoEditSubTitle.Text = media.Subtitle;
                             tbEmbedVideoEditUrl.Text = Server.HtmlDecode(media.FileName);
                             tbEmbedEditURL.Text = Server.HtmlDecode(media.ShortEmbedUrl);
+                            tbEmbedEditTags.Text = string.Empty;
 
                             if (media.Tags != null && media.Tags.Count > 0)
                             {
@@ -524,6 +524,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             tbVideoEditorSubtitle.Text = media.Subtitle;
                             imgFLEThumbnail.ImageUrl = media.ThumbUrl;
                             txtVideoEditDescription.Text = Server.HtmlDecode(media.Description);
+                            tbxEditVideoTags.Text = string.Empty;
 
                             if (media.Tags != null && media.Tags.Count > 0)
                             {
@@ -618,8 +619,10 @@ namespace LanraVex.Modules.LanraVexGallery
                             pnlAudioEdit.Visible = true;
 
                             tbAEName.Text = media.Title;
+                            tbAudioEditSubtitle.Text = media.Subtitle;
                             imgAEThumbnail.ImageUrl = media.ThumbUrl;
                             txtAEDescription.Text = media.Description;
+                            tbxAudioTagsEdit.Text = string.Empty;
 
                             if (media.Tags != null && media.Tags.Count > 0)
                             {

@@ -209,6 +209,10 @@ namespace LanraVex.Modules.LanraVexGallery
             gvGalleries.PageSize = int.Parse(ddlNumOfGalSelect.SelectedValue);
             gvGalleries.DataBind();
         }
+        protected void lbImageRotate_Click(object sender, EventArgs e)
+        {
+            hfImageEditRotateValue.Value = ((int.Parse(hfImageEditRotateValue.Value) + (sender == lbImageRotateLeft ? 270 : 90)) % 360).ToString();
+        }
         protected void btnImageEditPanelSave_Click(object sender, EventArgs e)
         {
             DataAcess.UpdateGalleryImageFromPanel(int.Parse(hfEditorMediaID.Value), tbEditTitlePanel.Text, tbEditSubtitlePanel.Text, Server.HtmlDecode(txtDescHmlEdit.Text), tbEditImageUrl.Text);
@@ -347,7 +351,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     string tmpThumbURLRaw = strMainImageUrl;
                     string tmpwatermarkAssetImageFullURL = "";
                     string tmpwatermarkAssetImageFullURLRaw = "";
-                    ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, int.Parse(hfMainSelectedGallery.Value), mInt, lblFileName.Text, out tmpwatermarkAssetImageFullURL, out tmpThumbURLRaw, out tmpwatermarkAssetImageFullURLRaw);
+                    ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, int.Parse(hfMainSelectedGallery.Value), mInt, strWatermarkedImageURL, out tmpwatermarkAssetImageFullURL, out tmpThumbURLRaw, out tmpwatermarkAssetImageFullURLRaw);
 
                     //Update the DB
                     DataAcess.ReplaceImageNew(mInt, strWatermarkedImageURL, strMainImageUrl, tmpThumbURLRaw, tmpwatermarkAssetImageFullURLRaw, downloadImageURL, tmpwatermarkAssetImageFullURL);

@@ -1610,8 +1610,8 @@
                             <asp:HyperLink ID="hlIEViewImage" runat="server" Text="Ie view image" />
                             <asp:HiddenField ID="hfImageEditRotateValue" runat="server" />
                             <dnn:LabelControl ID="lblRotateImage" runat="server" Text="Rotate image" />
-                            <asp:LinkButton ID="lbImageRotateLeft" runat="server" Text="Image rotate left" />
-                            <asp:LinkButton ID="lbImageRotateRight" runat="server" Text="Image rotate right" />
+                            <asp:LinkButton ID="lbImageRotateLeft" runat="server" Text="Image rotate left" OnClick="lbImageRotate_Click" CausesValidation="false" />
+                            <asp:LinkButton ID="lbImageRotateRight" runat="server" Text="Image rotate right" OnClick="lbImageRotate_Click" CausesValidation="false" />
                             <dnn:LabelControl ID="lblImageEditorFilename" runat="server" Text="Image editor filename" />
                             <asp:Label ID="lblImageEditorFilename2" runat="server" />
                             <dnn:LabelControl ID="lblImageEditorImageTitle" runat="server" Text="Image editor image title" />
@@ -1696,7 +1696,9 @@
                                     <asp:ListItem Value="EXISTING" Text="The video service's thumbnail" />
                                 </asp:RadioButtonList>
                                 <div id="divEVEStandardThumb" runat="server">
-                                    <asp:DropDownList ID="ddlEVESTandardThumbList" runat="server" />
+                                    <asp:DropDownList ID="ddlEVESTandardThumbList" runat="server">
+                                        <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                                    </asp:DropDownList>
                                 </div>
                                 <div id="divEVEThumbUpload" runat="server">
                                     <asp:FileUpload ID="fuEVEReplaceThumb" runat="server" />
@@ -1744,7 +1746,9 @@
                             <asp:ListItem Value="Standard" Text="A standard thumbnail" />
                         </asp:RadioButtonList>
                         <div id="divVEStandardThumb" runat="server">
-                            <asp:DropDownList ID="ddlVEStandardImage" runat="server" />
+                            <asp:DropDownList ID="ddlVEStandardImage" runat="server">
+                                <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                            </asp:DropDownList>
                         </div>
                         <div id="divVEUploadThumb" runat="server">
                             <asp:FileUpload ID="fuFLEReplaceThumbnail" runat="server" />
@@ -1763,7 +1767,9 @@
                             <asp:ListItem Value="Standard" Text="A standard image" />
                         </asp:RadioButtonList>
                         <div id="DivVideoEditSelectStartupStandard" runat="server">
-                            <asp:DropDownList ID="ddlVideoEditStandardStartup" runat="server" />
+                            <asp:DropDownList ID="ddlVideoEditStandardStartup" runat="server">
+                                <asp:ListItem Value="video.jpg" Text="video.jpg" />
+                            </asp:DropDownList>
                         </div>
                         <div id="DivVideoEditSelectStartupUpload" runat="server">
                             <asp:FileUpload ID="fuVideoEditStartupImage" runat="server" />
@@ -1807,7 +1813,9 @@
                                     <asp:ListItem Value="ServerAdded" Text="A standard thumbnail" />
                                 </asp:RadioButtonList>
                                 <div id="divAESelectStandardThumb" runat="server">
-                                    <asp:DropDownList ID="ddlAESelectStandardThumb" runat="server" />
+                                    <asp:DropDownList ID="ddlAESelectStandardThumb" runat="server">
+                                        <asp:ListItem Value="audio.png" Text="audio.png" />
+                                    </asp:DropDownList>
                                 </div>
                                 <div id="divAEUploadThumb" runat="server">
                                     <asp:FileUpload ID="fuAEReplaceThumbnail" runat="server" />

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -26,7 +27,38 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
 
         private object Column(int media, string column) => site.Scalar("SELECT " + column + " FROM LanraVexGallery_Media WHERE MediaID = @p0", media);
 
-        private bool Served(object address) => File.Exists(Path.Combine(site.SiteDir, ((string)address).TrimStart('/')));
+        private bool Served(object address) => File.Exists(Path.Combine(site.SiteDir, ((string)address).Split(';')[0].TrimStart('/')));
+
+        private int Newest(int gallery) => Convert.ToInt32(site.Scalar("SELECT MAX(MediaID) FROM LanraVexGallery_Media WHERE GalleryID = @p0", gallery));
+
+        private static KeyValuePair<string, byte[]> Upload(string name, byte[] data) => new KeyValuePair<string, byte[]>(name, data);
+
+        /// <summary>Uploads a 640 x 360 video "Clip" into the open gallery and returns its media id.</summary>
+        private int UploadVideo(Browser page, int gallery)
+        {
+            page.PostBack("Upload$imgSelectVidoeUpload");
+            page.Fields["Upload$tbFlashTitle"] = "Clip";
+            page.Fields["Upload$tbFlashWidth"] = "640";
+            page.Fields["Upload$tbFlashHeight"] = "360";
+            page.Files["Upload$fuSingleVideoUpload"] = Upload("clip.mp4", new byte[] { 1, 2, 3 });
+            page.PostBack("Upload$btnVideoUpload");
+            return Newest(gallery);
+        }
+
+        /// <summary>Uploads an audio item "Song" into the open gallery and returns its media id.</summary>
+        private int UploadAudio(Browser page, int gallery)
+        {
+            page.PostBack("Upload$imgSelectAudioUpload");
+            page.Fields["Upload$tbAudioTitle"] = "Song";
+            page.Files["Upload$fuAudio"] = Upload("song.mp3", new byte[] { 4, 5 });
+            page.PostBack("Upload$btnUploadAudio");
+            return Newest(gallery);
+        }
+
+        private static int InsertEmbed(int gallery) =>
+            DataAcess.InsertEmbed(0, 1, 1, gallery, DataAcess.SelectCategoryId(0, gallery), "Embedded", "", "<iframe src=\"https://www.youtube.com/embed/x1\"></iframe>", "", "", "https://youtu.be/x1", "", "", "True", "");
+
+        private string Folder(int gallery) => "/Portals/0/LanraVexGallery/" + DataAcess.SelectCategoryId(0, gallery) + "/" + gallery + "/";
 
         [Fact]
         public void OpeningAGalleryListsItsMediaAPageAtATime()
@@ -116,11 +148,14 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             int image = Jobs.UploadImage(site, page, "Before", "red, blue");
 
             page.PostBack(Row(page, image) + "$btnEditImage");
+            page.PostBack("Upload$lbImageRotateLeft");
+            Assert.Equal("270", page.Fields["Upload$hfImageEditRotateValue"]);
+            page.PostBack("Upload$lbImageRotateRight");
+            page.PostBack("Upload$lbImageRotateRight");
             Assert.Equal("Before", page.Fields["Upload$tbEditTitlePanel"]);
             Assert.Equal("blue,red", page.Fields["Upload$tbxEditImageTags"]);
             page.Fields["Upload$tbEditTitlePanel"] = "After";
             page.Fields["Upload$tbxEditImageTags"] += ",green";
-            page.Fields["Upload$hfImageEditRotateValue"] = "90";
             page.PostBack("Upload$btnImageEditorSave");
 
             var media = DataAcess.LoadSingleMediaWithInfo(image, "");
@@ -138,8 +173,9 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public void ReplacingAnImageWithAResizedOneAndSettingItsDownloadVersion()
         {
             var page = new Browser().Get(site.Url);
-            Jobs.OpenNewGallery(site, page);
+            int gallery = Jobs.OpenNewGallery(site, page);
             int image = Jobs.UploadImage(site, page, "Replaced");
+            site.Scalar("INSERT INTO LanraVexGallery_ViewerThumbSettings (ThumbWidth, ThumbHeight, GalleryId) VALUES (30, 20, @p0)", gallery);
             page.PostBack(Row(page, image) + "$btnEditImage");
 
             page.Fields["Upload$cbIEResizeNewImage"] = "on";
@@ -151,6 +187,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             string file = (string)Column(image, "FileName");
             Assert.EndsWith("new_Resized.jpg", file);
             using (var resized = System.Drawing.Image.FromFile(Path.Combine(site.SiteDir, file.TrimStart('/')))) Assert.Equal(100, resized.Width);
+            Assert.True(Served(site.Scalar("SELECT ThumbPath FROM LanraVexGallery_ViewerThumbs WHERE GalMediaID = @p0", image)));
 
             page.Files["Upload$fuIEHiResVersion"] = new System.Collections.Generic.KeyValuePair<string, byte[]>("big.jpg", ImageHelperTests.Jpeg(800, 400));
             page.PostBack("Upload$btnHiRes");
@@ -188,13 +225,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         {
             var page = new Browser().Get(site.Url);
             int gallery = Jobs.OpenNewGallery(site, page);
-            page.PostBack("Upload$imgSelectVidoeUpload");
-            page.Fields["Upload$tbFlashTitle"] = "Clip";
-            page.Fields["Upload$tbFlashWidth"] = "640";
-            page.Fields["Upload$tbFlashHeight"] = "360";
-            page.Files["Upload$fuSingleVideoUpload"] = new System.Collections.Generic.KeyValuePair<string, byte[]>("clip.mp4", new byte[] { 1, 2, 3 });
-            page.PostBack("Upload$btnVideoUpload");
-            int video = Convert.ToInt32(site.Scalar("SELECT MediaID FROM LanraVexGallery_Media WHERE GalleryID = @p0", gallery));
+            int video = UploadVideo(page, gallery);
 
             page.PostBack(Row(page, video) + "$btnEditMedia");
             Assert.Equal(new[] { "Clip", "640", "360" }, new[] { "tbFlashEditorTitle", "tbVideoEditorWidth", "tbVideoEditorHeight" }.Select(f => page.Fields["Upload$" + f]));
@@ -208,7 +239,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal("", Column(video, "StartupImage"));
             page.PostBack("Upload$btnVideoEditCancel");
 
-            int embed = DataAcess.InsertEmbed(0, 1, 1, gallery, DataAcess.SelectCategoryId(0, gallery), "Embedded", "", "<iframe src=\"https://www.youtube.com/embed/x1\"></iframe>", "", "", "https://youtu.be/x1", "", "", "True", "");
+            int embed = InsertEmbed(gallery);
             page.Fields["Upload$ddlImagesPerPage"] = "20";
             page.PostBack("Upload$ddlImagesPerPage");
             page.PostBack(Row(page, embed) + "$btnEditMedia");
@@ -219,11 +250,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal("Embedded edited", Column(embed, "Title"));
             Assert.Equal("film", DataAcess.LoadSingleMediaWithInfo(embed, "").Tags.Single().Name);
 
-            page.PostBack("Upload$imgSelectAudioUpload");
-            page.Fields["Upload$tbAudioTitle"] = "Song";
-            page.Files["Upload$fuAudio"] = new System.Collections.Generic.KeyValuePair<string, byte[]>("song.mp3", new byte[] { 4, 5 });
-            page.PostBack("Upload$btnUploadAudio");
-            int audio = Convert.ToInt32(site.Scalar("SELECT MediaID FROM LanraVexGallery_Media WHERE GalleryID = @p0 AND MediaType = 'MP3Audio'", gallery));
+            int audio = UploadAudio(page, gallery);
             page.PostBack(Row(page, audio) + "$btnEditMedia");
             Assert.Equal("Song", page.Fields["Upload$tbAEName"]);
             page.Fields["Upload$tbAEName"] = "Song edited";
@@ -232,6 +259,95 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.PostBack(Row(page, audio) + "$btnEditMedia");
             page.PostBack("Upload$btnAudioEditCancel");
             Assert.Equal(3, Listed(page).Length);
+        }
+
+        [Fact]
+        public void DeletingMediaRemovesTheirFilesAndAllTheirViewerThumbnails()
+        {
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            site.Scalar("INSERT INTO LanraVexGallery_ViewerThumbSettings (ThumbWidth, ThumbHeight, SSTNWidth, SSTNHeight, SSTNType, GalleryId) VALUES (30, 20, 10, 10, 'SquareThumb', @p0)", gallery);
+            int image = Jobs.UploadImage(site, page, "Thumbed"), video = UploadVideo(page, gallery);
+            string[] files = site.Rows("SELECT FileName, ThumbUrl FROM LanraVexGallery_Media WHERE GalleryID = @p0 UNION ALL SELECT ThumbPath, PhoneImageURL FROM LanraVexGallery_ViewerThumbs WHERE GalleryID = @p0", gallery)
+                .Rows.Cast<System.Data.DataRow>().SelectMany(r => r.ItemArray).OfType<string>().Where(f => f.StartsWith("/Portals/")).ToArray();
+            Assert.Equal(8, files.Count(Served));
+
+            page.Fields[Row(page, image) + "$cbDelete"] = "on";
+            page.Fields[Row(page, video) + "$cbDelete"] = "on";
+            page.PostBack(Footer(page, "btnEraseChecked"));
+            Assert.DoesNotContain(files, Served);
+        }
+
+        [Fact]
+        public void TheVideoEditorTakesAThumbnailAndStartupImageFromTheComputerOrItsStandardLists()
+        {
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page), video = UploadVideo(page, gallery);
+            page.PostBack(Row(page, video) + "$btnEditMedia");
+            page.Fields["Upload$cbVideoEditAddNewThumbnail"] = page.Fields["Upload$cbVideoEditAddNewStartupImage"] = "on";
+            page.Files["Upload$fuFLEReplaceThumbnail"] = Upload("cover.jpg", ImageHelperTests.Jpeg(60, 40));
+            page.Files["Upload$fuVideoEditStartupImage"] = Upload("start.jpg", ImageHelperTests.Jpeg(60, 40));
+            page.PostBack("Upload$btnVideoEditSave");
+            Assert.Equal(new[] { Folder(gallery) + "cover.jpg", Folder(gallery) + "start.jpg" }, new[] { Column(video, "ThumbUrl"), Column(video, "StartupImage") });
+            Assert.True(Served(Column(video, "ThumbUrl")) && Served(Column(video, "StartupImage")));
+
+            page.PostBack(Row(page, video) + "$btnEditMedia");
+            page.Fields["Upload$cbVideoEditAddNewThumbnail"] = page.Fields["Upload$cbVideoEditAddNewStartupImage"] = "on";
+            page.Fields["Upload$rblVideoEditSelectNewThumb"] = page.Fields["Upload$rblVideoEditSelectNewStartupImage"] = "Standard";
+            page.PostBack("Upload$btnVideoEditSave");
+            Assert.Equal(Folder(gallery) + "video1.jpg", Column(video, "ThumbUrl"));
+            Assert.True(Served(Column(video, "ThumbUrl")) && ((string)Column(video, "StartupImage")).EndsWith("/images/video.jpg") && Served(Column(video, "StartupImage")));
+        }
+
+        [Fact]
+        public void TheAudioEditorTakesAThumbnailFromTheComputerOrItsStandardListAndTheEmbedEditorListsItsStandardOnes()
+        {
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            int embed = InsertEmbed(gallery);
+            int audio = UploadAudio(page, gallery);
+            page.PostBack(Row(page, audio) + "$btnEditMedia");
+            page.Fields["Upload$cbAEAddNewThumbnail"] = "on";
+            page.Files["Upload$fuAEReplaceThumbnail"] = Upload("cover.jpg", ImageHelperTests.Jpeg(60, 40));
+            page.PostBack("Upload$btnAudioEditSave");
+            Assert.Equal(Folder(gallery) + "cover.jpg", Column(audio, "ThumbUrl"));
+            Assert.True(Served(Column(audio, "ThumbUrl")));
+
+            page.PostBack(Row(page, audio) + "$btnEditMedia");
+            page.Fields["Upload$cbAEAddNewThumbnail"] = "on";
+            page.Fields["Upload$rblAESelectNewThumbnail"] = "ServerAdded";
+            page.PostBack("Upload$btnAudioEditSave");
+            Assert.Equal(Folder(gallery) + "audio.png", Column(audio, "ThumbUrl"));
+            Assert.True(Served(Column(audio, "ThumbUrl")));
+
+            page.PostBack(Row(page, embed) + "$btnEditMedia");
+            Assert.Equal("video.jpg", page.Fields["Upload$ddlEVESTandardThumbList"]);
+        }
+
+        [Fact]
+        public void ReopenedMediaEditorsShowTheItemsTagsOnceAndItsSubtitle()
+        {
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page), video = UploadVideo(page, gallery), audio = UploadAudio(page, gallery), embed = InsertEmbed(gallery);
+            site.Scalar("UPDATE LanraVexGallery_Media SET Subtitle = 'Live' WHERE GalleryID = @p0", gallery);
+            var editors = new[]
+            {
+                (video, "tbxEditVideoTags", "tbVideoEditorSubtitle", "btnVideoEditSave", "btnVideoEditCancel"),
+                (embed, "tbEmbedEditTags", "tbEmbedVideoEditSubTitle", "bntEmbedVideoEditSave", "btnEMbedVideoEditCancel"),
+                (audio, "tbxAudioTagsEdit", "tbAudioEditSubtitle", "btnAudioEditSave", "btnAudioEditCancel"),
+            };
+            foreach (var (media, tags, subtitle, save, cancel) in editors)
+            {
+                page.PostBack(Row(page, media) + "$btnEditMedia");
+                page.Fields["Upload$" + tags] = "p,q";
+                page.PostBack("Upload$" + save);
+                page.PostBack(Row(page, media) + "$btnEditMedia");
+                page.PostBack("Upload$" + cancel);
+                page.PostBack(Row(page, media) + "$btnEditMedia");
+                Assert.Equal(new[] { "p,q", "Live" }, new[] { page.Fields["Upload$" + tags], page.Fields["Upload$" + subtitle] });
+                page.PostBack("Upload$" + save);
+                Assert.Equal(new[] { "p", "q", "Live" }, DataAcess.LoadSingleMediaWithInfo(media, "").Tags.Select(t => t.Name).Concat(new[] { (string)Column(media, "Subtitle") }));
+            }
         }
     }
 }

@@ -15,7 +15,7 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 if (address.StartsWith(homeDirectory))
                 {
-                    File.Delete(HttpContext.Current.Server.MapPath(address.Split('?')[0]));
+                    File.Delete(HttpContext.Current.Server.MapPath(address.Split('?', ';')[0]));
                 }
             }
             DataAcess.DeleteThumbsData(mediaId, galleryId);

@@ -777,7 +777,7 @@ namespace LanraVex.Modules.LanraVexGallery
             List<string> files = new List<string>();
             DataSet ds = FillDataSet(
                 "SELECT " + string.Join(", ", MediaPathColumns) + " FROM LanraVexGallery_Media WHERE MediaID = @MediaID; " +
-                "SELECT ThumbPath FROM LanraVexGallery_ViewerThumbs WHERE GalMediaID = @MediaID",
+                "SELECT ThumbPath, PhoneImageURL FROM LanraVexGallery_ViewerThumbs WHERE GalMediaID = @MediaID",
                 new SqliteParameter("@MediaID", mediaId));
             foreach (DataTable table in ds.Tables)
             {
