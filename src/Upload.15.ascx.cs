@@ -103,7 +103,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         {
                             resizedfilepath = ImageCreation.ResizeMainImage(PortalSettings.HomeDirectoryMapPath.ToString(), PortalSettings.HomeDirectory.ToString(), newfname, Convert.ToInt32(hfMainSelectedCategory.Value), int.Parse(hfMainSelectedGallery.Value), int.Parse(tbAFImageUploadResizeWidth.Text), int.Parse(tbAFImageUploadResizeHeight.Text));
 
-                            if (resizedfilepath != "Can&#39;t resize because picture is too small!")
+                            if (resizedfilepath != ConstantStrings.NoResizeNecessary)
                             {
                                 if (cbServerFolderOriginalAsDownload.Checked)
                                 {
@@ -113,7 +113,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                     File.Delete(Server.MapPath(lblFileName.Text));
                                 }
-                                lblFileName.Text = PortalSettings.HomeDirectory + "LanraVexGallery" + "/" + categoryId + "/" + galleryId + "/" + newfname.Insert(newfname.LastIndexOf('.'), "_RESIZED");
+                                lblFileName.Text = PortalSettings.HomeDirectory + "LanraVexGallery" + "/" + categoryId + "/" + galleryId + "/" + newfname.Insert(newfname.LastIndexOf('.'), "_Resized");
                             }
                         }
 

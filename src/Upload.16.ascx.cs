@@ -251,7 +251,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
 
                                 var resizedUrl = ImageCreation.ResizeMainImage(PortalSettings.HomeDirectoryMapPath.ToString(), PortalSettings.HomeDirectory.ToString(), NewFileName, Convert.ToInt32(hfMainSelectedCategory.Value), Int32.Parse(hfMainSelectedGallery.Value), Int32.Parse(tbMultiImageUploadResizeWidth.Text), Int32.Parse(tbMultiImageUploadResizeHeight.Text));
-                                if (resizedUrl != "fail")
+                                if (resizedUrl != ConstantStrings.NoResizeNecessary)
                                 {
                                     if (cbMIUOriginalAsDownload.Checked)
                                     {
@@ -262,7 +262,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         File.Delete(Server.MapPath(lblFileName.Text));
                                     }
 
-                                    lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + categoryFolder + "/" + galleryFolder + "/" + NewFileName.Insert(NewFileName.LastIndexOf('.'), "-Resized");
+                                    lblFileName.Text = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + categoryFolder + "/" + galleryFolder + "/" + NewFileName.Insert(NewFileName.LastIndexOf('.'), "_Resized");
                                     if (!cbMIUOriginalAsDownload.Checked)
                                     {
                                         iFileInfo = new FileInfo(Server.MapPath(lblFileName.Text));

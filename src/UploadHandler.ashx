@@ -1,7 +1,8 @@
 <%@ WebHandler Language="C#" Class="LanraVex.Modules.LanraVexGallery.UploadHandler" %>
 // Receives the files that the page's multiple-file uploader posts (UploadHandler.ashx?mid=<module>&kind=image|video|audio)
 // and saves each in the portal folder where MultiImageUpload, MultiVideoUpload or MultiAudioUpload reads them, under
-// a name that starts with the module id and the id of the signed-in user.
+// a name that starts with the module id and the id of the signed-in user (an audio file's name ends in ".zip", as
+// MultiAudioUpload reads it).
 using System.IO;
 using System.Web;
 using DotNetNuke.Entities.Modules;
@@ -27,7 +28,7 @@ namespace LanraVex.Modules.LanraVexGallery
             foreach (string key in context.Request.Files)
             {
                 HttpPostedFile file = context.Request.Files[key];
-                file.SaveAs(folder + prefix + Path.GetFileName(file.FileName));
+                file.SaveAs(folder + prefix + Path.GetFileName(file.FileName) + (kind == "audio" ? ".zip" : ""));
             }
         }
     }

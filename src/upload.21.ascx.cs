@@ -643,6 +643,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     var httpres = webresponse.GetResponseStream();
                     StreamReader readstream = new StreamReader(httpres);
                     string s = readstream.ReadToEnd();
+                    webresponse.Close();
 
                     // The JSON reply is mapped onto WistiaUploadResult. A reply whose type is
                     // "error", in any letter case, is treated as a failure.

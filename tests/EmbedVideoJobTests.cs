@@ -174,6 +174,11 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(new[] { "a 1", "b 2" }, new[] { Media(gallery, 1, "Title"), Media(gallery, 2, "Title") });
             Assert.Equal(folder + "video_1.jpg", Media(gallery, 2, "ThumbUrl"));
             Assert.EndsWith((string)uploads[1]["hashed_id"], Media(gallery, 2, "ShortEmbedUrl"));
+
+            page.Fields["Upload$rblWistiaVideoThumbnail"] = "DownloadThumbnail";
+            page.Files["Upload$fuWistiaVideoFileInput"] = new KeyValuePair<string, byte[]>("bay_view.mp4", new byte[] { 2 });
+            page.PostBack("Upload$btnWistiaSingleUpload");
+            Assert.Equal("bay view", Media(gallery, 3, "Title"));
         }
 
         [Fact]

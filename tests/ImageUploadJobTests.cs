@@ -158,7 +158,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             int gallery = Jobs.OpenNewGallery(site, page);
             string handler = new Uri(new Uri(site.Url), "DesktopModules/LanraVexGallery/UploadHandler.ashx?mid=1&kind=image").ToString();
             page.PostFile(handler, "multi_a.jpg", ImageHelperTests.Jpeg(80, 60));
-            page.PostFile(handler, "multi_b.jpg", ImageHelperTests.Jpeg(80, 60));
+            page.PostFile(handler, "multi_b.jpg", ImageHelperTests.Jpeg(400, 300));
             string journal = Path.Combine(site.SiteDir, "App_Data", "Journal");
             int posts = Directory.Exists(journal) ? Directory.GetFiles(journal).Length : 0;
 
@@ -167,12 +167,15 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.Fields["Upload$tbMultiImageTitle"] = "Several";
             page.Fields["Upload$tbxMultiImagePictureTags"] = "many";
             page.Fields["Upload$cbMUIPostToJournal"] = "on";
+            page.Fields["Upload$cbMultiUploadResize"] = "on";
+            page.Fields["Upload$tbMultiImageUploadResizeWidth"] = "200";
+            page.Fields["Upload$tbMultiImageUploadResizeHeight"] = "200";
             page.PostBack("Upload$btnSaveMultiImageUpload");
 
-            var media = Media(gallery);
-            Assert.Equal(new[] { "multi_a.jpg", "multi_b.jpg" }, media.Select(m => Path.GetFileName((string)m["FileName"])));
+            var media = Media(gallery).OrderBy(m => (string)m["FileName"]).ToList();
+            Assert.Equal(new[] { "multi_a.jpg", "multi_b_Resized.jpg" }, media.Select(m => Path.GetFileName((string)m["FileName"])));
             Assert.All(media, m => Assert.Equal("many", Tags(m["MediaID"]).Single()));
-            Assert.Equal(80, ServedWidth(media[1]["FileName"]));
+            Assert.Equal(new[] { 80, 200 }, media.Select(m => ServedWidth(m["FileName"])));
             Assert.Empty(Directory.GetFiles(Path.Combine(site.SiteDir, "Portals", "0", "Images", "_Upload"), "11multi*"));
             Assert.Equal(posts + 1, Directory.GetFiles(journal).Length);
             Assert.Contains("galleryid=" + gallery, File.ReadAllText(Directory.GetFiles(journal).OrderBy(f => f).Last()));
@@ -183,7 +186,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         {
             string folder = "all" + Guid.NewGuid().ToString("N");
             File.WriteAllBytes(Path.Combine(PortalFolder(folder), "one.jpg"), ImageHelperTests.Jpeg(50, 50));
-            File.WriteAllBytes(Path.Combine(PortalFolder(folder), "two.jpg"), ImageHelperTests.Jpeg(50, 50));
+            File.WriteAllBytes(Path.Combine(PortalFolder(folder), "two.jpg"), ImageHelperTests.Jpeg(90, 90));
             File.WriteAllText(Path.Combine(PortalFolder(folder), "readme.txt"), "not an image");
             var page = new Browser().Get(site.Url);
             int gallery = Jobs.OpenNewGallery(site, page);
@@ -193,11 +196,14 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.Fields["Upload$ddlAddImageFolder"] = folder;
             page.Fields["Upload$tbServerFolderTitleName"] = "Folder image";
             page.Fields["Upload$tbxServerFolderPictureTags"] = "folder";
+            page.Fields["Upload$cbAFImageUploadResize"] = "on";
+            page.Fields["Upload$tbAFImageUploadResizeWidth"] = "60";
+            page.Fields["Upload$tbAFImageUploadResizeHeight"] = "60";
             page.PostBack("Upload$btnAddImagesFromFolder");
 
-            var media = Media(gallery);
-            Assert.Equal(2, media.Count);
-            Assert.All(media, m => Assert.Equal(50, ServedWidth(m["FileName"])));
+            var media = Media(gallery).OrderBy(m => (string)m["FileName"]).ToList();
+            Assert.Matches("^one\\d+\\.jpg\\|two\\d+_Resized\\.jpg$", string.Join("|", media.Select(m => Path.GetFileName((string)m["FileName"]))));
+            Assert.Equal(new[] { 50, 60 }, media.Select(m => ServedWidth(m["FileName"])));
             Assert.All(media, m => Assert.Equal("folder", Tags(m["MediaID"]).Single()));
         }
 

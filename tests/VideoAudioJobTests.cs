@@ -214,15 +214,18 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public void SeveralAudioFilesAtOnceArePostedToTheJournal()
         {
             var page = Open("Audio", out int gallery, out int category);
-            page.PostFile(site.Url.Replace("Default.aspx", "DesktopModules/LanraVexGallery/UploadHandler.ashx?mid=1&kind=audio&user=admin"), "tune.mp3.zip", Clip);
+            string handler = site.Url.Replace("Default.aspx", "DesktopModules/LanraVexGallery/UploadHandler.ashx?mid=1&kind=audio&user=admin");
+            page.PostFile(handler, "tune.mp3", Clip);
+            page.PostFile(handler, "song.mp3", Clip);
             Pick(page, "rblAudioUploadSelectType", "MultiUpload");
             string journal = Path.Combine(site.SiteDir, "App_Data", "Journal");
             int posts = Directory.Exists(journal) ? Directory.GetFiles(journal).Length : 0;
             Post(page, "btnSaveMultiAudioUpload", "cbMAUPostToJournal=on");
 
-            Assert.Equal(Resx("UploadSuccess.Text") + "1.", page.Text("Upload_lblMultiAudioUploadMessage"));
-            Assert.Equal("MP3Audio", Media(gallery, "MediaType").Single());
-            Assert.EndsWith("/Gallery_Content/" + category + "/" + gallery + "/_tune.mp3", Media(gallery, "FileName")[0]);
+            Assert.Equal(Resx("UploadSuccess.Text") + "2.", page.Text("Upload_lblMultiAudioUploadMessage"));
+            Assert.Equal(new[] { "MP3Audio", "MP3Audio" }, Media(gallery, "MediaType"));
+            Assert.Equal(new[] { "/Gallery_Content/" + category + "/" + gallery + "/_song.mp3", "/Gallery_Content/" + category + "/" + gallery + "/_tune.mp3" },
+                Media(gallery, "FileName").Select(f => f.Substring(f.IndexOf("/Gallery_Content/"))).OrderBy(f => f));
             Assert.Equal(posts + 1, Directory.GetFiles(journal).Length);
             Assert.Empty(Directory.GetFiles(Home("Zipp")));
         }
