@@ -60,7 +60,7 @@ namespace LanraVex.Modules.LanraVexGallery
             bool isValid = true;
             if (cbEVEReplaceThumbnail.Checked)
             {
-                string galleryFolderMapPath = PortalSettings.HomeDirectoryMapPath.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/";
+                string galleryFolderMapPath = PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/";
                 if (!IsInsideGalleryRoot(galleryFolderMapPath))
                 {
                     throw new ArgumentException("Invalid gallery folder.");
@@ -73,12 +73,12 @@ namespace LanraVex.Modules.LanraVexGallery
                     if (fuEVEReplaceThumb.HasFile)
                     {
                         string uploadFileName = System.IO.Path.GetFileName(fuEVEReplaceThumb.FileName);
-                        string uploadMapPath = PortalSettings.HomeDirectoryMapPath.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + uploadFileName;
+                        string uploadMapPath = PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + uploadFileName;
                         isValid = fuEVEReplaceThumb.HasFile && IsImageFileName(uploadFileName) && IsInsideGalleryRoot(uploadMapPath);
                         if (isValid)
                         {
                             fuEVEReplaceThumb.SaveAs(uploadMapPath);
-                            ThumbPath = PortalSettings.HomeDirectory.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + uploadFileName;
+                            ThumbPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + uploadFileName;
                         }
                     }
                 }
@@ -88,14 +88,14 @@ namespace LanraVex.Modules.LanraVexGallery
                     int nameAppend = 1;
                     ThumbFileName = ddlEVESTandardThumbList.SelectedValue.ToString();
                     string Thumbext = System.IO.Path.GetFileNameWithoutExtension(ThumbFileName), ThumFileNamekWithoutExt = System.IO.Path.GetExtension(ThumbFileName);
-                    while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName))
+                    while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName))
                     {
                         ThumbFileName = Thumbext + nameAppend.ToString() + ThumFileNamekWithoutExt;
                         nameAppend++;
                     }
                     string standardThumbToCopy = Server.MapPath(ThumbPath);
-                    System.IO.File.Copy(standardThumbToCopy, PortalSettings.HomeDirectoryMapPath.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName);
-                    ThumbPath = PortalSettings.HomeDirectory.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName;
+                    System.IO.File.Copy(standardThumbToCopy, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName);
+                    ThumbPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName;
                 }
                 else if (rblEmbedVideoEditChangeThumb.SelectedValue == "EXISTING")
                 {
@@ -119,7 +119,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             url = url.Replace("https://www.youtube.com/watch?v=", "https://img.youtube.com/vi/");
                             url = url.Replace("wwwwatch", "https://img.youtube.com/vi/");
                             urlToDownload = url + "/default.jpg";
-                            ThumbPath = PortalSettings.HomeDirectory.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg";
+                            ThumbPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg";
                             try
                             {
                                 WebClient webClient = new WebClient();
@@ -149,8 +149,8 @@ namespace LanraVex.Modules.LanraVexGallery
                             url = url.Replace("https://www.youtube.com/watch?v=", "https://img.youtube.com/vi/");
                             url = url + "/hqdefault.jpg";
                             WebClient webClient = new WebClient();
-                            webClient.DownloadFile(url, PortalSettings.HomeDirectoryMapPath.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg");
-                            ThumbPath = PortalSettings.HomeDirectory.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg";
+                            webClient.DownloadFile(url, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg");
+                            ThumbPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg";
                             webClient.Dispose();
                         }
 
@@ -162,7 +162,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         {
                             vimeoId = vimeoId.Substring(0, vimeoId.IndexOf("&"));
                         }
-                        ThumbPath = PortalSettings.HomeDirectory.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/";
+                        ThumbPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/";
                         ThumbPath = LanraVex.Modules.LanraVexGallery.ApiIntegration.VimeoAPI.DownloadVideoThumbnail(ThumbPath, ref ThumbFileName, vimeoId, false, PortalSettings.PortalAlias.HTTPAlias);
 
                     }
@@ -179,8 +179,8 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         url = "http://www.dailymotion.com/thumbnail/video/" + ThumbFileName;
                         WebClient webClient = new WebClient();
-                        webClient.DownloadFile(url, PortalSettings.HomeDirectoryMapPath.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg");
-                        ThumbPath = PortalSettings.HomeDirectory.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg";
+                        webClient.DownloadFile(url, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg");
+                        ThumbPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName + ".jpg";
                         webClient.Dispose();
                     }
                     else if (lblEVEInfo.Text == "VIDYARD")
@@ -193,8 +193,8 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         url = "http://play.vidyard.com/" + uuid + ".jpg";
                         WebClient webClient = new WebClient();
-                        webClient.DownloadFile(url, PortalSettings.HomeDirectoryMapPath.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + uuid + ".jpg");
-                        ThumbPath = PortalSettings.HomeDirectory.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + uuid + ".jpg";
+                        webClient.DownloadFile(url, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + uuid + ".jpg");
+                        ThumbPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + uuid + ".jpg";
                         webClient.Dispose();
                     }
                     else if (lblEVEInfo.Text.StartsWith("Wistia"))
@@ -202,7 +202,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         var gm = DataAcess.LoadSingleMediaWithInfo(MediaID, "");
                         string uuid = gm.ShortEmbedUrl.Substring(gm.ShortEmbedUrl.LastIndexOf("/") + 1) ;
 
-                        ThumbPath = PortalSettings.HomeDirectory.ToString() + "/lanravexGallery/2/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/";
+                        ThumbPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/";
                         ThumbPath = LanraVex.Modules.LanraVexGallery.ApiIntegration.WistiaAPI.DownloadVideoThumbnail(ThumbPath, ref ThumbFileName, uuid, false);
                         if (String.IsNullOrEmpty(ThumbPath))
                         {
@@ -244,7 +244,7 @@ namespace LanraVex.Modules.LanraVexGallery
         }
         private bool IsInsideGalleryRoot(string path)
         {
-            string root = System.IO.Path.GetFullPath(System.IO.Path.Combine(PortalSettings.HomeDirectoryMapPath.ToString(), "lanravexGallery", "2")).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+            string root = System.IO.Path.GetFullPath(System.IO.Path.Combine(PortalSettings.HomeDirectoryMapPath.ToString(), "LanraVexGallery")).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
             return System.IO.Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
         private static bool IsImageFileName(string fileName)

@@ -305,7 +305,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
-        public void TheAudioEditorTakesAThumbnailFromTheComputerOrItsStandardListAndTheEmbedEditorListsItsStandardOnes()
+        public void TheAudioEditorTakesAThumbnailFromTheComputerOrItsStandardListAndTheEmbedEditorOneOfItsStandardOnes()
         {
             var page = new Browser().Get(site.Url);
             int gallery = Jobs.OpenNewGallery(site, page);
@@ -327,6 +327,11 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
 
             page.PostBack(Row(page, embed) + "$btnEditMedia");
             Assert.Equal("video.jpg", page.Fields["Upload$ddlEVESTandardThumbList"]);
+            page.Fields["Upload$cbEVEReplaceThumbnail"] = "on";
+            page.Fields["Upload$rblEmbedVideoEditChangeThumb"] = "STANDARD";
+            page.PostBack("Upload$bntEmbedVideoEditSave");
+            Assert.Equal(Folder(gallery) + "video.jpg", Column(embed, "ThumbUrl"));
+            Assert.True(Served(Column(embed, "ThumbUrl")));
         }
 
         [Fact]
