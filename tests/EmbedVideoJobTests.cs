@@ -37,9 +37,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             gallery = Jobs.AddGallery(site, page, Jobs.NewName("Videos"));
             if (communityMode)
             {
-                page = new Browser().Get(site.Url + "?mid=3");
-                string title = (string)site.Scalar("SELECT Title FROM LanraVexGallery_Categories WHERE Category_ID = @p0", category);
-                page.PostBack(Regex.Match(page.Html, "(Upload\\$repCommunityModeCats\\$ctl\\d+\\$lbTitle)[^>]*>" + title).Groups[1].Value);
+                page = Jobs.OpenCommunityCategory(site, gallery);
             }
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", gallery) + "$lbGallerySelect");
             page.PostBack("Upload$imgSelectVidoeUpload");

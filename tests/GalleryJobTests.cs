@@ -34,14 +34,6 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.PostBack(Regex.Match(page.Html, "Upload\\$gvGalleries\\$ctl\\d+\\$" + button).Value);
         }
 
-        /// <summary>Opens module 3 (community mode) and the category of the gallery from its menu.</summary>
-        private Browser OpenCommunityCategory(int gallery)
-        {
-            var page = new Browser().Get(site.Url + "?mid=3");
-            string category = (string)site.Scalar("SELECT c.Title FROM LanraVexGallery_Categories c JOIN LanraVexGallery_Galleries g ON g.Category_ID = c.Category_ID WHERE g.Gallery_ID = @p0", gallery);
-            return page.PostBack(Regex.Match(page.Html, "(Upload\\$repCommunityModeCats\\$ctl\\d+\\$lbTitle)[^>]*>" + category).Groups[1].Value);
-        }
-
         [Fact]
         public void OpeningACategoryListsItsOwnGalleriesAndBackReturnsToTheCategories()
         {
@@ -202,7 +194,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             int first = Jobs.AddGallery(site, page, Jobs.NewName("Shared"));
             int second = Jobs.AddGallery(site, page, Jobs.NewName("Unshared"));
 
-            page = OpenCommunityCategory(first);
+            page = Jobs.OpenCommunityCategory(site, first);
             Assert.Null(page.Text("Upload_gvCategories"));
             Assert.Equal(new[] { first.ToString(), second.ToString() }, GalleryIds(page));
 
@@ -234,7 +226,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         {
             var page = new Browser().Get(site.Url);
             Jobs.OpenNewCategory(site, page);
-            page = OpenCommunityCategory(Jobs.AddGallery(site, page, Jobs.NewName("Neighbour")));
+            page = Jobs.OpenCommunityCategory(site, Jobs.AddGallery(site, page, Jobs.NewName("Neighbour")));
 
             page.Fields["Upload$lbSocialSecurityGroups"] = "1";
             int id = Jobs.AddGallery(site, page, Jobs.NewName("Grouped"));

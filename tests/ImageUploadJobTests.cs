@@ -213,9 +213,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             var setup = new Browser().Get(site.Url);
             Jobs.OpenNewCategory(site, setup);
             int gallery = Jobs.AddGallery(site, setup, Jobs.NewName("Community"));
-            string category = (string)site.Scalar("SELECT c.Title FROM LanraVexGallery_Categories c JOIN LanraVexGallery_Galleries g ON g.Category_ID = c.Category_ID WHERE g.Gallery_ID = @p0", gallery);
-            var page = new Browser().Get(site.Url + "?mid=3");
-            page.PostBack(Regex.Match(page.Html, "(Upload\\$repCommunityModeCats\\$ctl\\d+\\$lbTitle)[^>]*>" + category).Groups[1].Value);
+            var page = Jobs.OpenCommunityCategory(site, gallery);
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", gallery) + "$lbGallerySelect");
             string mail = Path.Combine(site.SiteDir, "App_Data", "Mail");
             int sent = Directory.Exists(mail) ? Directory.GetFiles(mail).Length : 0;

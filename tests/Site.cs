@@ -235,6 +235,14 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             return id;
         }
 
+        /// <summary>Opens module 3 (community mode) and the category of the gallery from its menu.</summary>
+        public static Browser OpenCommunityCategory(SiteFixture site, int gallery)
+        {
+            var page = new Browser().Get(site.Url + "?mid=3");
+            string category = (string)site.Scalar("SELECT c.Title FROM LanraVexGallery_Categories c JOIN LanraVexGallery_Galleries g ON g.Category_ID = c.Category_ID WHERE g.Gallery_ID = @p0", gallery);
+            return page.PostBack(Regex.Match(page.Html, "(Upload\\$repCommunityModeCats\\$ctl\\d+\\$lbTitle)[^>]*>" + category).Groups[1].Value);
+        }
+
         /// <summary>Uploads one image from the computer into the open gallery and returns its media id.</summary>
         public static int UploadImage(SiteFixture site, Browser page, string title, string tags = "")
         {

@@ -234,10 +234,9 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public void InCommunityModeANewVideoSendsTheApprovalNotification()
         {
             var page = new Browser().Get(site.Url);
-            var category = site.Scalar("SELECT Title FROM LanraVexGallery_Categories WHERE Category_ID = @p0", Jobs.OpenNewCategory(site, page));
+            Jobs.OpenNewCategory(site, page);
             int gallery = Jobs.AddGallery(site, page, Jobs.NewName("Gallery"));
-            page = new Browser().Get(site.Url + "?mid=3");
-            page.PostBack(Regex.Match(page.Html, "(Upload\\$repCommunityModeCats\\$ctl\\d+\\$lbTitle)[^>]*>" + category).Groups[1].Value);
+            page = Jobs.OpenCommunityCategory(site, gallery);
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", gallery) + "$lbGallerySelect");
             Post(page, "imgSelectVidoeUpload");
             Assert.Matches("value=\"WistiaVideo\"[^>]*disabled", page.Html);
