@@ -1,5 +1,18 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="LanraVex.Modules.LanraVexGallery.Upload" %>
 <%@ Register TagPrefix="dnn" Namespace="DotNetNuke.UI.UserControls" Assembly="DotNetNuke" %>
+<script type="text/javascript">
+    // Writes "||roleId||" for each ticked View and Edit box of a role grid into the hidden fields the save reads.
+    function lvgWriteRoles(grid, view, edit) {
+        var rows = document.getElementById(grid).rows, v = "", e = "";
+        for (var i = 1; i < rows.length; i++) {
+            var f = rows[i].getElementsByTagName("input");
+            if (f[2].checked) v += "||" + f[0].value + "||";
+            if (f[3].checked) e += "||" + f[0].value + "||";
+        }
+        document.getElementById(view).value = v;
+        document.getElementById(edit).value = e;
+    }
+</script>
 <asp:Panel ID="pnlMainInfo" runat="server">
     <asp:Label ID="lblPortalID" runat="server" Visible="false" />
     <asp:ObjectDataSource ID="odsCategories" runat="server" TypeName="LanraVex.Modules.LanraVexGallery.DataAcess" SelectMethod="SelectCategories" UpdateMethod="UpdateCategory" DeleteMethod="DeleteCategory">
@@ -118,19 +131,6 @@
                     </asp:TemplateField>
                 </Columns>
             </asp:GridView>
-            <script type="text/javascript">
-                // Writes "||roleId||" for each ticked View and Edit box of a role grid into the hidden fields the save reads.
-                function lvgWriteRoles(grid, view, edit) {
-                    var rows = document.getElementById(grid).rows, v = "", e = "";
-                    for (var i = 1; i < rows.length; i++) {
-                        var f = rows[i].getElementsByTagName("input");
-                        if (f[2].checked) v += "||" + f[0].value + "||";
-                        if (f[3].checked) e += "||" + f[0].value + "||";
-                    }
-                    document.getElementById(view).value = v;
-                    document.getElementById(edit).value = e;
-                }
-            </script>
             <asp:Panel ID="pnlCategoryPermissionSettings" runat="server" Visible="false">
                 <div id="pnlPermissions" runat="server">
                     <asp:Label ID="lblPermissionsSettingTitle" runat="server" Text="Permissions setting title" />

@@ -190,6 +190,8 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         /// </summary>
         public static void WriteRoles(Browser page, string grid, string hiddenFields)
         {
+            Assert.Contains("function lvgWriteRoles(", page.Html);
+            Assert.Contains("lvgWriteRoles(\"Upload_" + grid + "\", \"Upload_" + hiddenFields + "View\", \"Upload_" + hiddenFields + "Edit\")", page.Html);
             string view = "", edit = "";
             foreach (Match row in Regex.Matches(page.Html, "name=\"(Upload\\$" + grid + "\\$ctl\\d+)\\$hfRoleID\" value=\"(-?\\d+)\""))
                 foreach (string field in page.Fields.Keys)
