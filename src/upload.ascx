@@ -1,5 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="LanraVex.Modules.LanraVexGallery.Upload" %>
 <%@ Register TagPrefix="dnn" Namespace="DotNetNuke.UI.UserControls" Assembly="DotNetNuke" %>
+<%@ Import Namespace="LanraVex.Modules.LanraVexGallery" %>
 <script type="text/javascript">
     // Writes "||roleId||" for each ticked View and Edit box of a role grid into the hidden fields the save reads.
     function lvgWriteRoles(grid, view, edit) {
@@ -11,6 +12,31 @@
         }
         document.getElementById(view).value = v;
         document.getElementById(edit).value = e;
+    }
+    // Several files at once: when the Save button is clicked with files chosen in the input, each file is sent with
+    // send(file), a promise of what to list for it; the list goes into the hidden field listId as JSON, then the Save
+    // postback goes on without the files.
+    function lvgSendFiles(buttonId, inputId, listId, send) {
+        var button = document.getElementById(buttonId), input = document.getElementById(inputId);
+        button.addEventListener("click", function (click) {
+            var files = Array.prototype.slice.call(input.files), list = [];
+            if (!files.length) return;
+            click.preventDefault();
+            files.reduce(function (sent, file) {
+                return sent.then(function () { return send(file); }).then(function (item) { if (item) list.push(item); });
+            }, Promise.resolve()).then(function () {
+                if (listId) document.getElementById(listId).value = JSON.stringify(list);
+                input.value = "";
+                button.click();
+            });
+        });
+    }
+    // Posts the file in the form field "file", with the other fields given.
+    function lvgPostFile(address, file, fields) {
+        var form = new FormData();
+        for (var name in fields) form.append(name, fields[name]);
+        form.append("file", file);
+        return fetch(address, { method: "POST", body: form });
     }
 </script>
 <asp:Panel ID="pnlMainInfo" runat="server">
@@ -741,7 +767,7 @@
                             <asp:DropDownList ID="ddlMiuWatermarkrSelect" runat="server" />
                             <asp:Label ID="lblMultiImageUploadMessage" runat="server" />
                             <asp:Panel ID="pnlImageUploadUploadify" runat="server">
-                                <asp:FileUpload ID="GalfileInput" runat="server" />
+                                <asp:FileUpload ID="GalfileInput" runat="server" multiple="multiple" />
                             </asp:Panel>
                             <asp:Panel ID="pnlImageUploadfineUploader" runat="server">
                                 <asp:Label ID="galleryFineUploaderSelectFiles" runat="server" Text="Fine uploader select files" />
@@ -749,6 +775,11 @@
                                 <asp:Label ID="galleryFineUploaderDragImagesHere" runat="server" Text="Fine uploader drag images here" />
                             </asp:Panel>
                             <asp:Button ID="btnSaveMultiImageUpload" runat="server" Text="Save multi image upload" OnClick="MultiImageUpload" ValidationGroup="MultiImage" />
+                            <script type="text/javascript">
+                                lvgSendFiles("<%= btnSaveMultiImageUpload.ClientID %>", "<%= GalfileInput.ClientID %>", "", function (file) {
+                                    return lvgPostFile("<%= ControlPath %>UploadHandler.ashx?mid=<%= ModuleId %>&kind=image", file, {});
+                                });
+                            </script>
                         </asp:Panel>
                         <asp:Panel ID="pnlZipUpload" runat="server">
                             <asp:Label ID="lblZipUploadTitle" runat="server" Text="Zip upload title" />
@@ -1179,7 +1210,7 @@
                                 </div>
                                 <asp:Label ID="lblMultiVideoUploadMessage" runat="server" />
                                 <asp:Panel ID="pnlVideoUploadUploadify" runat="server">
-                                    <asp:FileUpload ID="MultiVideoFileInput" runat="server" />
+                                    <asp:FileUpload ID="MultiVideoFileInput" runat="server" multiple="multiple" />
                                 </asp:Panel>
                                 <asp:Panel ID="pnlVideoUploadfineUploader" runat="server">
                                     <asp:Label ID="galleryVideoFineUploaderSelectFiles" runat="server" Text="Video fine uploader select files" />
@@ -1187,6 +1218,11 @@
                                     <asp:Label ID="galleryVideoFineUploaderDragImagesHere" runat="server" Text="Video fine uploader drag images here" />
                                 </asp:Panel>
                                 <asp:Button ID="btnSaveMultiVideoUpload" runat="server" Text="Save multi video upload" OnClick="MultiVideoUpload" />
+                                <script type="text/javascript">
+                                    lvgSendFiles("<%= btnSaveMultiVideoUpload.ClientID %>", "<%= MultiVideoFileInput.ClientID %>", "", function (file) {
+                                        return lvgPostFile("<%= ControlPath %>UploadHandler.ashx?mid=<%= ModuleId %>&kind=video", file, {});
+                                    });
+                                </script>
                             </asp:Panel>
                         </asp:Panel>
                         <asp:Panel ID="pnlFlashEmbeedFlasf" runat="server">
@@ -1369,9 +1405,16 @@
                                 <asp:Label ID="galleryWistiaFineUploaderSelectFiles" runat="server" Text="Wistia fine uploader select files" />
                                 <asp:Label ID="galleryWistiaFineUploaderStartUpload" runat="server" Text="Wistia fine uploader start upload" />
                                 <asp:Label ID="galleryWistiaFineUploaderDragImagesHere" runat="server" Text="Wistia fine uploader drag images here" />
+                                <input type="file" id="lvgWistiaFiles" multiple="multiple" />
                                 <asp:HiddenField ID="hfWistiaUploadedVideos" runat="server" />
                             </asp:Panel>
                             <asp:Button ID="btnSaveWistiaVideoUpload" runat="server" Text="Save wistia video upload" OnClick="WistiaMultiVideoUpload" ValidationGroup="WistiaVideo" />
+                            <script type="text/javascript">
+                                lvgSendFiles("<%= btnSaveWistiaVideoUpload.ClientID %>", "lvgWistiaFiles", "<%= hfWistiaUploadedVideos.ClientID %>", function (file) {
+                                    return lvgPostFile("<%= PortalSettingsController.LoadPortalSettings(PortalId).WistiaUploadUrl %>", file, { api_password: "<%= PortalSettingsController.LoadPortalSettings(PortalId).WistiaAPIKey %>" })
+                                        .then(function (reply) { return reply.json(); });
+                                });
+                            </script>
                         </asp:Panel>
                         <asp:Panel ID="pnlVimeoVideoUpload" runat="server">
                             <asp:Label ID="lblVimeoTitle" runat="server" Text="Vimeo title" />
@@ -1436,9 +1479,17 @@
                                 <asp:Label ID="galleryVimeoFineUploaderSelectFiles" runat="server" Text="Vimeo fine uploader select files" />
                                 <asp:Label ID="galleryVimeoFineUploaderStartUpload" runat="server" Text="Vimeo fine uploader start upload" />
                                 <asp:Label ID="galleryVimeoFineUploaderDragImagesHere" runat="server" Text="Vimeo fine uploader drag images here" />
+                                <input type="file" id="lvgVimeoFiles" multiple="multiple" />
                                 <asp:HiddenField ID="hfVimeoUploadedVideos" runat="server" />
                             </asp:Panel>
                             <asp:Button ID="btnSaveVimeoVideoUpload" runat="server" Text="Save vimeo video upload" OnClick="VimeoMultiVideoUpload" ValidationGroup="VimeoVideo" />
+                            <script type="text/javascript">
+                                lvgSendFiles("<%= btnSaveVimeoVideoUpload.ClientID %>", "lvgVimeoFiles", "<%= hfVimeoUploadedVideos.ClientID %>", function (file) {
+                                    return fetch("<%= PortalSettingsController.LoadPortalSettings(PortalId).VimeoApiUrl %>me/videos", { method: "POST", headers: { "Authorization": "bearer <%= PortalSettingsController.LoadPortalSettings(PortalId).VimeoAPIToken %>", "Content-Type": "application/octet-stream" }, body: file })
+                                        .then(function (reply) { return reply.ok && reply.json(); })
+                                        .then(function (video) { return video && { url: video.uri, filename: file.name }; });
+                                });
+                            </script>
                         </asp:Panel>
                     </asp:Panel>
                     <asp:Panel ID="pnlAudioUploadContainer" runat="server">
@@ -1563,7 +1614,7 @@
                                 </tr>
                             </table>
                             <asp:Panel ID="pnlAudioUploadUploadify" runat="server">
-                                <asp:FileUpload ID="MultiAudioFileInput" runat="server" />
+                                <asp:FileUpload ID="MultiAudioFileInput" runat="server" multiple="multiple" />
                             </asp:Panel>
                             <asp:Panel ID="pnlAudioUploadfineUploader" runat="server">
                                 <asp:Label ID="galleryAudioFineUploaderSelectFiles" runat="server" Text="Audio fine uploader select files" />
@@ -1571,6 +1622,11 @@
                                 <asp:Label ID="galleryAudioFineUploaderDragImagesHere" runat="server" Text="Audio fine uploader drag images here" />
                             </asp:Panel>
                             <asp:Button ID="btnSaveMultiAudioUpload" runat="server" Text="Save multi audio upload" OnClick="MultiAudioUpload" />
+                            <script type="text/javascript">
+                                lvgSendFiles("<%= btnSaveMultiAudioUpload.ClientID %>", "<%= MultiAudioFileInput.ClientID %>", "", function (file) {
+                                    return lvgPostFile("<%= ControlPath %>UploadHandler.ashx?mid=<%= ModuleId %>&kind=audio", file, {});
+                                });
+                            </script>
                         </asp:Panel>
                         <asp:Panel ID="pnlAmazonS3AudioUpload" runat="server" Visible="false">
                             <asp:Label ID="lblAmazonS3Title0" runat="server" Text="Amazon s3 title" />

@@ -71,12 +71,12 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
 
         private int Mails() => Directory.Exists(Path.Combine(site.SiteDir, "App_Data", "Mail")) ? Directory.GetFiles(Path.Combine(site.SiteDir, "App_Data", "Mail")).Length : 0;
 
-        private JObject UploadToService(string path, HttpContent content) => JObject.Parse(http.PostAsync(services + path, content).Result.Content.ReadAsStringAsync().Result);
+        private JObject UploadToService(string address, HttpContent content) => JObject.Parse(http.PostAsync(address, content).Result.Content.ReadAsStringAsync().Result);
 
-        private string UploadToVimeo()
+        private string UploadToVimeo(string address = null, string authorization = "bearer vimeo-example-token")
         {
-            var request = new HttpRequestMessage(HttpMethod.Post, services + "/vimeo/me/videos") { Content = new ByteArrayContent(new byte[] { 7, 8, 9 }) };
-            request.Headers.Add("Authorization", "bearer vimeo-example-token");
+            var request = new HttpRequestMessage(HttpMethod.Post, address ?? services + "/vimeo/me/videos") { Content = new ByteArrayContent(new byte[] { 7, 8, 9 }) };
+            request.Headers.Add("Authorization", authorization);
             return (string)JObject.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result)["uri"];
         }
 
@@ -164,8 +164,9 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(new byte[] { 1, 0, 255 }, File.ReadAllBytes(Path.Combine(site.SiteDir, ".run", "services", "wistia", id, "sea_trip.mp4")));
             Assert.Equal("Wistia", site.Scalar("SELECT VideoService FROM LanraVexGallery_VideoServiceSchedulerItems WHERE VideoID = @p0 AND PictureID = @p1", hashedId, int.Parse(Media(gallery, 0, "MediaID"))));
 
-            var uploads = new JArray(new[] { "a_1.mp4", "b_2.mp4" }.Select(name => UploadToService("/wistia/upload",
-                new MultipartFormDataContent { { new StringContent("wistia-example-password"), "api_password" }, { new ByteArrayContent(new byte[] { 5 }), "file", name } })));
+            string address = page.UploadAddress("Upload_btnSaveWistiaVideoUpload", "lvgWistiaFiles"), password = Regex.Match(page.Html, "api_password: \"([^\"]*)\"").Groups[1].Value;
+            var uploads = new JArray(new[] { "a_1.mp4", "b_2.mp4" }.Select(name => UploadToService(address,
+                new MultipartFormDataContent { { new StringContent(password), "api_password" }, { new ByteArrayContent(new byte[] { 5 }), "file", name } })));
             page.Fields["Upload$hfWistiaUploadedVideos"] = uploads.ToString();
             page.Fields["Upload$rblWistiaVideoThumbnail"] = "SelectAvailable";
             page.PostBack("Upload$btnSaveWistiaVideoUpload");
@@ -202,7 +203,8 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal("Vimeo", site.Scalar("SELECT VideoService FROM LanraVexGallery_VideoServiceSchedulerItems WHERE VideoID = @p0 AND PictureID = @p1", id, int.Parse(Media(gallery, 0, "MediaID"))));
             Assert.Contains(VideoServiceSchedulerController.SchedulerTypeName, File.ReadAllText(Path.Combine(site.SiteDir, "App_Data", "Schedule.xml")));
 
-            page.Fields["Upload$hfVimeoUploadedVideos"] = new JArray(new JObject { ["url"] = UploadToVimeo(), ["filename"] = "harbour_walk.mp4" }).ToString();
+            string uri = UploadToVimeo(page.UploadAddress("Upload_btnSaveVimeoVideoUpload", "lvgVimeoFiles"), Regex.Match(page.Html, "\"Authorization\": \"([^\"]*)\"").Groups[1].Value);
+            page.Fields["Upload$hfVimeoUploadedVideos"] = new JArray(new JObject { ["url"] = uri, ["filename"] = "harbour_walk.mp4" }).ToString();
             page.Fields["Upload$rblVimeoVideoThumbnail"] = "1";
             page.Fields["Upload$cbVimeoUploadFilenameAsTitle"] = "on";
             page.Fields["Upload$cbVimeoVideoUploadTitleRemoveExtenzion"] = "on";

@@ -156,14 +156,14 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         {
             var page = new Browser().Get(site.Url);
             int gallery = Jobs.OpenNewGallery(site, page);
-            string handler = new Uri(new Uri(site.Url), "DesktopModules/LanraVexGallery/UploadHandler.ashx?mid=1&kind=image").ToString();
+            page.Fields["Upload$rblImageUploadType"] = "IUMulti";
+            page.PostBack("Upload$rblImageUploadType");
+            string handler = page.UploadAddress("Upload_btnSaveMultiImageUpload", "Upload_GalfileInput");
             page.PostFile(handler, "multi_a.jpg", ImageHelperTests.Jpeg(80, 60));
             page.PostFile(handler, "multi_b.jpg", ImageHelperTests.Jpeg(400, 300));
             string journal = Path.Combine(site.SiteDir, "App_Data", "Journal");
             int posts = Directory.Exists(journal) ? Directory.GetFiles(journal).Length : 0;
 
-            page.Fields["Upload$rblImageUploadType"] = "IUMulti";
-            page.PostBack("Upload$rblImageUploadType");
             page.Fields["Upload$tbMultiImageTitle"] = "Several";
             page.Fields["Upload$tbxMultiImagePictureTags"] = "many";
             page.Fields["Upload$cbMUIPostToJournal"] = "on";

@@ -153,6 +153,19 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             return m.Groups[1].Value;
         }
 
+        /// <summary>
+        /// The address that the page's script sends each file chosen in the input to when the button is clicked, before
+        /// the button's postback; the input takes several files.
+        /// </summary>
+        public string UploadAddress(string button, string input)
+        {
+            Assert.Matches("<input (?=[^>]*\\bid=\"" + input + "\")(?=[^>]*\\bmultiple=)", Html);
+            Assert.Contains("function lvgSendFiles(", Html);
+            Match call = Regex.Match(Html, "lvgSendFiles\\(\"" + button + "\", \"" + input + "\", \"[^\"]*\", function \\(file\\) \\{\\s*return \\w+\\(\"([^\"]+)\"");
+            Assert.True(call.Success, button + " sends no files chosen in " + input);
+            return new Uri(new Uri(url), call.Groups[1].Value).ToString();
+        }
+
         /// <summary>The inner text of the element with the given id.</summary>
         public string Text(string id)
         {

@@ -138,10 +138,10 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public void SeveralVideosAtOnceFromTheUploadHandler()
         {
             var page = Open("Vidoe", out int gallery, out int category);
-            string handler = site.Url.Replace("Default.aspx", "DesktopModules/LanraVexGallery/UploadHandler.ashx?mid=1&kind=video&user=admin");
+            Pick(page, "rblVideoUploadSelctSource", "Multiple");
+            string handler = page.UploadAddress("Upload_btnSaveMultiVideoUpload", "Upload_MultiVideoFileInput");
             page.PostFile(handler, "trip.flv", Clip);
             page.PostFile(handler, "notes.txt", Clip);
-            Pick(page, "rblVideoUploadSelctSource", "Multiple");
             Post(page, "btnSaveMultiVideoUpload", "cbMultiVideoUploadFilenameAsTitle=on");
 
             Assert.Equal(Resx("UploadedVideoCount.Text") + "1.", page.Text("Upload_lblMultiVideoUploadMessage"));
@@ -214,10 +214,10 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public void SeveralAudioFilesAtOnceArePostedToTheJournal()
         {
             var page = Open("Audio", out int gallery, out int category);
-            string handler = site.Url.Replace("Default.aspx", "DesktopModules/LanraVexGallery/UploadHandler.ashx?mid=1&kind=audio&user=admin");
+            Pick(page, "rblAudioUploadSelectType", "MultiUpload");
+            string handler = page.UploadAddress("Upload_btnSaveMultiAudioUpload", "Upload_MultiAudioFileInput");
             page.PostFile(handler, "tune.mp3", Clip);
             page.PostFile(handler, "song.mp3", Clip);
-            Pick(page, "rblAudioUploadSelectType", "MultiUpload");
             string journal = Path.Combine(site.SiteDir, "App_Data", "Journal");
             int posts = Directory.Exists(journal) ? Directory.GetFiles(journal).Length : 0;
             Post(page, "btnSaveMultiAudioUpload", "cbMAUPostToJournal=on");

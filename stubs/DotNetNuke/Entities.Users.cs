@@ -1,6 +1,7 @@
 // Stands in for DotNetNuke (DNN), the host program of the module, which can't be had here:
 // the users of DotNetNuke.Entities.Users, read from the site file. The current user is the one named
-// by the query-string value "user", else the site's defaultUser; a name not in the file is anonymous.
+// by the query-string value "user" (for a request the page makes, such as its upload handler's, the page's value),
+// else the site's defaultUser; a name not in the file is anonymous.
 using System;
 using System.Collections.Generic;
 using System.Web;
@@ -99,7 +100,12 @@ namespace DotNetNuke.Entities.Users
 
         internal static UserInfo GetCurrentUser(int portalId)
         {
-            string username = HttpContext.Current.Request.QueryString["user"];
+            HttpRequest request = HttpContext.Current.Request;
+            string username = request.QueryString["user"];
+            if (username == null && request.UrlReferrer != null)
+            {
+                username = HttpUtility.ParseQueryString(request.UrlReferrer.Query)["user"];
+            }
             if (username == null)
             {
                 username = SiteData.Site.GetAttribute("defaultUser");

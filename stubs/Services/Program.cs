@@ -29,9 +29,13 @@ namespace LanraVexGallery.Services
             {
                 HttpListenerContext context = listener.GetContext();
                 string[] path = context.Request.Url.AbsolutePath.Trim('/').Split('/');
+                // The site's page sends its uploads here from another port: the browser lets it read only answers
+                // that allow its origin.
+                context.Response.AddHeader("Access-Control-Allow-Origin", "*");
                 try
                 {
-                    bool answered = path[0] == "wistia" ? videos.Wistia(context, path)
+                    bool answered = context.Request.HttpMethod == "OPTIONS" ? Preflight(context)
+                        : path[0] == "wistia" ? videos.Wistia(context, path)
                         : path[0] == "vimeo" ? videos.Vimeo(context, path)
                         : path[0] == "flickr" ? photos.Flickr(context, path)
                         : path[0] == "facebook" && photos.Facebook(context, path);
@@ -47,6 +51,17 @@ namespace LanraVexGallery.Services
                 }
                 context.Response.Close();
             }
+        }
+
+        /// <summary>
+        /// Answers a browser's question before a request with other headers (Vimeo's upload with its token).
+        /// </summary>
+        private static bool Preflight(HttpListenerContext context)
+        {
+            context.Response.AddHeader("Access-Control-Allow-Methods", "GET, POST");
+            context.Response.AddHeader("Access-Control-Allow-Headers", "Authorization, Content-Type");
+            context.Response.StatusCode = 204;
+            return true;
         }
 
         public static void Json(HttpListenerContext context, int status, object value)
