@@ -1,6 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="LanraVex.Modules.LanraVexGallery.Upload" %>
 <%@ Register TagPrefix="dnn" Namespace="DotNetNuke.UI.UserControls" Assembly="DotNetNuke" %>
-<%@ Import Namespace="LanraVex.Modules.LanraVexGallery" %>
 <script type="text/javascript">
     // Writes "||roleId||" for each ticked View and Edit box of a role grid into the hidden fields the save reads.
     function lvgWriteRoles(grid, view, edit) {
@@ -1411,7 +1410,7 @@
                             <asp:Button ID="btnSaveWistiaVideoUpload" runat="server" Text="Save wistia video upload" OnClick="WistiaMultiVideoUpload" ValidationGroup="WistiaVideo" />
                             <script type="text/javascript">
                                 lvgSendFiles("<%= btnSaveWistiaVideoUpload.ClientID %>", "lvgWistiaFiles", "<%= hfWistiaUploadedVideos.ClientID %>", function (file) {
-                                    return lvgPostFile("<%= PortalSettingsController.LoadPortalSettings(PortalId).WistiaUploadUrl %>", file, { api_password: "<%= PortalSettingsController.LoadPortalSettings(PortalId).WistiaAPIKey %>" })
+                                    return lvgPostFile("<%= portalSettings.WistiaUploadUrl %>", file, { api_password: "<%= portalSettings.WistiaAPIKey %>" })
                                         .then(function (reply) { return reply.json(); });
                                 });
                             </script>
@@ -1485,7 +1484,7 @@
                             <asp:Button ID="btnSaveVimeoVideoUpload" runat="server" Text="Save vimeo video upload" OnClick="VimeoMultiVideoUpload" ValidationGroup="VimeoVideo" />
                             <script type="text/javascript">
                                 lvgSendFiles("<%= btnSaveVimeoVideoUpload.ClientID %>", "lvgVimeoFiles", "<%= hfVimeoUploadedVideos.ClientID %>", function (file) {
-                                    return fetch("<%= PortalSettingsController.LoadPortalSettings(PortalId).VimeoApiUrl %>me/videos", { method: "POST", headers: { "Authorization": "bearer <%= PortalSettingsController.LoadPortalSettings(PortalId).VimeoAPIToken %>", "Content-Type": "application/octet-stream" }, body: file })
+                                    return fetch("<%= portalSettings.VimeoApiUrl %>me/videos", { method: "POST", headers: { "Authorization": "bearer <%= portalSettings.VimeoAPIToken %>", "Content-Type": "application/octet-stream" }, body: file })
                                         .then(function (reply) { return reply.ok && reply.json(); })
                                         .then(function (video) { return video && { url: video.uri, filename: file.name }; });
                                 });

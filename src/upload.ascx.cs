@@ -1169,7 +1169,7 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         private bool? isAdminCache;
         private int parsedPosition;
-        private GalleryPortalSettings portalSettings;
+        protected GalleryPortalSettings portalSettings;
         /// <summary>
         /// Community mode starts off for every request, because a new instance of the control is
         /// created for each request.
