@@ -4,14 +4,15 @@
 <%@ Import Namespace="LanraVex.Modules.LanraVexGallery.ApiIntegration" %>
 <%@ Import Namespace="LanraVex.Modules.LanraVexGallery.Common" %>
 <%-- Where the Facebook sign-in (built in Upload.25) sends the editor back, with the sign-in's code and state: it trades
-     the code for the account's token and saves the account under the "mid" value, where the Upload control reads it. --%>
+     the code for the account's token and saves the account under the module ("mid") and user ("uid"), where the Upload
+     control reads it. --%>
 <script runat="server">
     protected void Page_Load(object sender, EventArgs e)
     {
         // The state carries the redirect address that the sign-in was given; the token request must name it again.
         string state = Encoding.UTF8.GetString(Convert.FromBase64String(Request.QueryString["state"]));
         string returnUrl = JSONHelper.Deserialize<Dictionary<string, string>>(state)["returnUrl"];
-        DataAcess.SaveFacebookAccount(Request.QueryString["mid"], FacebookApi.GetAccessToken(Request.QueryString["code"], returnUrl));
+        DataAcess.SaveFacebookAccount(Request.QueryString["mid"] + "_" + Request.QueryString["uid"], FacebookApi.GetAccessToken(Request.QueryString["code"], returnUrl));
     }
 </script>
 <!DOCTYPE html>

@@ -106,7 +106,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     lblGalleryLocalizationLocalizedLanguagesList.Text = lblGalleryLocalizationLocalizedLanguagesList.Text + dr.ItemArray[3].ToString() + ", ";
                 }
                 tbGalleryLocalizationTitle.Text = "";
-                txtGalleryLocalizationDescription.Text = ", ";
+                txtGalleryLocalizationDescription.Text = "";
                 txtGalleryLocalizationDescription.RichText.Text = "";
                 
                 // The language list gets focus, because picking a language is the first step of a

@@ -302,7 +302,7 @@ namespace LanraVex.Modules.LanraVexGallery
             if (fuIEHiResVersion.HasFile)
             {
                 string filename = Path.GetFileName(StringHelpers.CleanFileName(fuIEHiResVersion.FileName));
-                Random rand = new Random(System.DateTime.Now.Second);
+                Random rand = new Random();
                 string generatedstring = rand.Next(10000, 99999).ToString();
                 filename = generatedstring + filename;
                 string xt = System.IO.Path.GetExtension(filename);
@@ -378,10 +378,11 @@ namespace LanraVex.Modules.LanraVexGallery
 
                 odsCommunityCategories.SelectParameters[0].DefaultValue = PortalId.ToString();
                 gvCategories.DataSourceID = odsCommunityCategories.ID;
+                gvCategories.PageIndex = e.Item.ItemIndex / gvCategories.PageSize;
                 gvCategories.DataBind();
 
                 int SelectedCategoryIndex = Convert.ToInt32(e.CommandArgument);
-                gvCategories.SelectedIndex = SelectedCategoryIndex;
+                gvCategories.SelectedIndex = e.Item.ItemIndex % gvCategories.PageSize;
                 pnlGalleryContentLocalization.Visible = false;
                 pnlGalleryManagment.Visible = true;
                 pnlGalleryViewOptions.Visible = true;

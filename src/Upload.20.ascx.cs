@@ -338,8 +338,8 @@ namespace LanraVex.Modules.LanraVexGallery
                 if (DateTime.TryParse(tbPublishDate.Text, out publish_date) && publish_date <= SqlDateTime.MaxValue.Value && publish_date >= SqlDateTime.MinValue.Value)
                 {
                     // Time defaults to 00:01 when the time box is empty, lacks a colon, has more
-                    // than one colon or holds non-numbers; for example "14:30" gives 14:30 and
-                    // "abc" gives 00:01.
+                    // than one colon, holds non-numbers or an hour or minute out of range; for
+                    // example "14:30" gives 14:30 and "abc" or "25:00" gives 00:01.
                     int hour = 0;
                     int minutes = 1;
                     if (tbPublishTime.Text.Contains(":"))
@@ -347,7 +347,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         string[] time_entry = tbPublishTime.Text.Split(':');
                         if (time_entry.Length == 2)
                         {
-                            if (!Int32.TryParse(time_entry[0], out hour) || !Int32.TryParse(time_entry[1], out minutes))
+                            if (!Int32.TryParse(time_entry[0], out hour) || !Int32.TryParse(time_entry[1], out minutes) || hour < 0 || hour > 23 || minutes < 0 || minutes > 59)
                             {
                                 hour = 0;
                                 minutes = 1;
@@ -383,7 +383,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         string[] time_entry2 = tbExpireTime.Text.Split(':');
                         if (time_entry2.Length == 2)
                         {
-                            if (!Int32.TryParse(time_entry2[0], out hour2) || !Int32.TryParse(time_entry2[1], out minutes2))
+                            if (!Int32.TryParse(time_entry2[0], out hour2) || !Int32.TryParse(time_entry2[1], out minutes2) || hour2 < 0 || hour2 > 23 || minutes2 < 0 || minutes2 > 59)
                             {
                                 hour2 = 0;
                                 minutes2 = 1;

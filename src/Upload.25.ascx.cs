@@ -81,7 +81,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         Encoding.UTF8.GetBytes(
                             fb.SerializeJson(new
                                 {
-                                   returnUrl = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Authority+"/DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=" + ModuleId + UserId),
+                                   returnUrl = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Authority+"/DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=" + ModuleId + "&uid=" + UserId),
                                     
                                     someState = Guid.NewGuid().ToString()
                                 }
@@ -90,14 +90,14 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     client_id = portalSettings.FacebookAppID,
                     client_secret = portalSettings.FacebookAppSecret,
-                    redirect_uri = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Authority+"/DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=" + ModuleId + UserId),
+                    redirect_uri = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Authority+"/DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=" + ModuleId + "&uid=" + UserId),
                                 
                     response_type = "code",
                     scope = "user_photos,offline_access,publish_stream,read_stream",
                     state = state
                 });
                 hlConnectToFacebook.NavigateUrl = uri.AbsoluteUri;
-                ddlFacebookAccounts.DataSource = DataAcess.GetFacebookAccounts(ModuleId.ToString() + UserId).ToDictionary(fb.SerializeJson, account => account.Id);
+                ddlFacebookAccounts.DataSource = DataAcess.GetFacebookAccounts(ModuleId + "_" + UserId).ToDictionary(fb.SerializeJson, account => account.Id);
                 ddlFacebookAccounts.DataBind();
                 if (ddlFacebookAccounts.Items.Count > 0)
                 {

@@ -37,11 +37,11 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 if (rblAESelectNewThumbnail.SelectedValue == "MyComputer")
                 {
-                    isUpdated = fuAEReplaceThumbnail.HasFile;
+                    isUpdated = fuAEReplaceThumbnail.HasFile && IsImageFileName(fuAEReplaceThumbnail.FileName);
                     if (isUpdated)
                     {
-                        fuAEReplaceThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fuAEReplaceThumbnail.FileName);
-                        strVirtualPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fuAEReplaceThumbnail.FileName;
+                        fuAEReplaceThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery\\" + int.Parse(hfMainSelectedCategory.Value) + "\\" + int.Parse(hfMainSelectedGallery.Value) + "\\" + Path.GetFileName(fuAEReplaceThumbnail.FileName));
+                        strVirtualPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + int.Parse(hfMainSelectedCategory.Value) + "/" + int.Parse(hfMainSelectedGallery.Value) + "/" + Path.GetFileName(fuAEReplaceThumbnail.FileName);
                     }
                 }
                 if (rblAESelectNewThumbnail.SelectedValue == "ServerAdded")
@@ -51,14 +51,14 @@ namespace LanraVex.Modules.LanraVexGallery
                     strFullPath = ddlAESelectStandardThumb.SelectedValue.ToString();
                     string fileName = Path.GetFileNameWithoutExtension(strFullPath);
                     string fileExt = Path.GetExtension(strFullPath);
-                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + strFullPath))
+                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery\\" + int.Parse(hfMainSelectedCategory.Value) + "\\" + int.Parse(hfMainSelectedGallery.Value) + "\\" + strFullPath))
                     {
                         strFullPath = fileName + index.ToString() + fileExt;
                         index++;
                     }
                     string srcFilePath = Server.MapPath(strVirtualPath);
-                    File.Copy(srcFilePath, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + strFullPath);
-                    strVirtualPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + strFullPath;
+                    File.Copy(srcFilePath, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery\\" + int.Parse(hfMainSelectedCategory.Value) + "\\" + int.Parse(hfMainSelectedGallery.Value) + "\\" + strFullPath);
+                    strVirtualPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + int.Parse(hfMainSelectedCategory.Value) + "/" + int.Parse(hfMainSelectedGallery.Value) + "/" + strFullPath;
                 }
 
                 if (isUpdated)

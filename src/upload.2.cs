@@ -82,7 +82,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 }
                 //clear fields
                 tbCategoryLocalizationTitle.Text = "";
-                txtCategoryLocalizationDescription.Text = ", ";
+                txtCategoryLocalizationDescription.Text = "";
                 txtCategoryLocalizationDescription.RichText.Text = "";
 
 

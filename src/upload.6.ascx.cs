@@ -41,7 +41,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
 			//USING a delete populate to avoid inserting DUPLICATES IN TABLE 
 		DataAcess.DeleteThumbsData(int.Parse(row["GalMediaID"].ToString()),gallID);
-                    DataAcess.InsertViewerThumbData(int.Parse(row["GalMediaID"].ToString()), gallID, row["ThumbPath"].ToString(), int.Parse(row["MediaPosition"].ToString()), int.Parse(row["ContainerHeight"].ToString()), int.Parse(row["EValue"].ToString()), int.Parse(row["GValue"].ToString()), row["PhoneImageURL"].ToString(), Convert.ToBoolean(row["CropVerticalImages"].ToString()), Convert.ToBoolean(row["CropMediaSquare"].ToString()), Convert.ToInt32(row["SSTNCornerRadius"]));
+                    DataAcess.InsertViewerThumbData(int.Parse(row["GalMediaID"].ToString()), gallID, row["ThumbPath"].ToString().Replace("LanraVexGallery/" + subNum + "/" + gallID + "/", "LanraVexGallery/" + catNum + "/" + gallID + "/"), int.Parse(row["MediaPosition"].ToString()), int.Parse(row["ContainerHeight"].ToString()), int.Parse(row["EValue"].ToString()), int.Parse(row["GValue"].ToString()), row["PhoneImageURL"].ToString().Replace("LanraVexGallery/" + subNum + "/" + gallID + "/", "LanraVexGallery/" + catNum + "/" + gallID + "/"), Convert.ToBoolean(row["CropVerticalImages"].ToString()), Convert.ToBoolean(row["CropMediaSquare"].ToString()), Convert.ToInt32(row["SSTNCornerRadius"]));
                 }
                 dsAll.Dispose();
                 DataSet dsThumbs;
@@ -62,7 +62,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         {
                             try
                             {
-                                if (rowImages["GalleryMediaType"].ToString() == "IMG")
+                                if (rowImages["GalleryMediaType"].ToString() == "Image")
                                 {
                                     lblFileName.Text = rowImages["FileName"].ToString();
                                 }
@@ -78,7 +78,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
                                 ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), int.Parse(rowThumbs.ItemArray[0].ToString()), rowThumbs.ItemArray[2].ToString(), width, height, "", CornerRadius, false, 95);
                                 //for vertical img 
-                                Bitmap originalImageForVert = new Bitmap(Server.MapPath(lblFileName.Text));
+                                using (Bitmap originalImageForVert = new Bitmap(Server.MapPath(lblFileName.Text)))
+                                {
                                 if ((bool)rowThumbs.ItemArray[8] && originalImageForVert.Height >= originalImageForVert.Width)
                                 {
                                     ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), IMGID, rowThumbs.ItemArray[2].ToString(), width, height, "", CornerRadius, false, 95);
@@ -129,7 +130,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
 
                                 //generate sstn and sstn_random if applicable 
-                                if (rowThumbs.ItemArray[9].ToString() == "on")
+                                if ((bool)rowThumbs.ItemArray[9])
                                 {
                                     if (rowThumbs.ItemArray[2].ToString() == "front" || rowThumbs.ItemArray[7].ToString() == "random")
                                     {
@@ -148,16 +149,17 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
 
-                                if (rowThumbs.ItemArray[2].ToString() == "list" && rowThumbs.ItemArray[9].ToString() == "on" && rowThumbs.ItemArray[8].ToString() == "on")
+                                if (rowThumbs.ItemArray[2].ToString() == "list" && (bool)rowThumbs.ItemArray[9] && (bool)rowThumbs.ItemArray[8])
                                 {
                                     ImageCreation.GenerateViewerThumbSSTN(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), int.Parse(rowThumbs.ItemArray[0].ToString()), rowThumbs.ItemArray[2].ToString(), int.Parse(rowThumbs.ItemArray[5].ToString()), int.Parse(rowThumbs.ItemArray[6].ToString()), false, CornerRadius, false, 95);
 
                                 }
-                                if (rowThumbs.ItemArray[2].ToString() == "list" && rowThumbs.ItemArray[8].ToString() == "off" && originalImageForVert.Height > originalImageForVert.Width)
+                                if (rowThumbs.ItemArray[2].ToString() == "list" && !(bool)rowThumbs.ItemArray[8] && originalImageForVert.Height > originalImageForVert.Width)
                                 {
                                     ImageCreation.GenerateViewerThumbSSTN(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), int.Parse(rowThumbs.ItemArray[0].ToString()), rowThumbs.ItemArray[2].ToString(), int.Parse(rowThumbs.ItemArray[5].ToString()), int.Parse(rowThumbs.ItemArray[6].ToString()), false, CornerRadius, false, 95);
                                 }
                                 originalImageForVert.Dispose();
+                                }
                             }
                             catch (Exception ex)
                             {
@@ -223,7 +225,7 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 GalleryMedia mediaPicture = DataAcess.LoadSingleMediaWithInfo(int.Parse(hfEditorMediaID.Value), "");
                 string strImageFileName = Server.MapPath(mediaPicture.FileName);
-                System.Drawing.Image originalImage = System.Drawing.Image.FromFile(strImageFileName);
+                System.Drawing.Image originalImage = ImageCreation.Open(strImageFileName);
 
                 if (hfImageEditRotateValue.Value == "90")
                 {
@@ -295,7 +297,7 @@ namespace LanraVex.Modules.LanraVexGallery
             int mInt = System.Convert.ToInt32(hfEditorMediaID.Value);
             try
             {
-                if (fuReplaceImage.HasFile)
+                if (fuReplaceImage.HasFile && IsImageFileName(fuReplaceImage.FileName))
                 {
                     DataAcess.DeleteGravityThumbCreated(mInt);
                     string strMainImageUrl;

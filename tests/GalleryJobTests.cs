@@ -142,6 +142,24 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
+        public void AnHourOrMinuteOutOfRangeSavesThePublishAndExpiryDaysAtOneMinutePastMidnight()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewCategory(site, page);
+            int id = Jobs.AddGallery(site, page, Jobs.NewName("Timed"));
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGalleryPermissions");
+            page.Fields["Upload$tbPublishDate"] = "2026-12-24";
+            page.Fields["Upload$tbPublishTime"] = "24:30";
+            page.Fields["Upload$tbExpireDate"] = "2026-12-31";
+            page.Fields["Upload$tbExpireTime"] = "18:75";
+            page.PostBack("Upload$btnSaveGalleryPermissions");
+
+            Assert.Equal(Resx("SavedMessage"), page.Text("Upload_lblGalleryDatesPermissionsSaveMessage"));
+            GalleryInfo gallery = DataAcess.LoadGalleryInfoByGalleryID(id, "");
+            Assert.Equal(new[] { new DateTime(2026, 12, 23, 23, 1, 0), new DateTime(2026, 12, 30, 23, 1, 0) }, new[] { gallery.PublishDate, gallery.ExpireDate });
+        }
+
+        [Fact]
         public void LocalizingAGallerySavesItsTranslatedTitle()
         {
             var page = new Browser().Get(site.Url);
@@ -235,6 +253,46 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", id) + "$lbGallerySelect");
             page.PostBack("Upload$bntClose");
             Assert.Contains(id.ToString(), GalleryIds(page));
+        }
+
+        [Fact]
+        public void DeletingAGalleryOfACategoryOpenedFromTheCommunityMenuRemovesItsMediaFolder()
+        {
+            var page = new Browser().Get(site.Url);
+            int category = Jobs.OpenNewCategory(site, page);
+            int id = Jobs.AddGallery(site, page, Jobs.NewName("Community"));
+            // The folder that an Amazon audio upload with its own thumbnail fills.
+            string folder = Path.Combine(site.SiteDir, "Portals", "0", "LanraVexGalleryMedia", category.ToString(), id.ToString());
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, "song.mp3"), new byte[] { 1 });
+
+            page = Jobs.OpenCommunityCategory(site, id);
+            page.PostBack("Upload$gvGalleries", "Delete$" + Index(page.Row("gvGalleries", "hfRowGalleryID", id)));
+            Assert.Empty(GalleryIds(page));
+            Assert.False(Directory.Exists(folder));
+        }
+
+        [Fact]
+        public void MovingAGalleryKeepsItsViewerThumbnailsAndBuildsTheSmallOnesOfItsSquareAndListViews()
+        {
+            var page = new Browser().Get(site.Url);
+            int other = Jobs.OpenNewCategory(site, page);
+            page.PostBack("Upload$btnBackManagment");
+            Jobs.OpenNewCategory(site, page);
+            int gallery = Jobs.AddGallery(site, page, Jobs.NewName("Thumbed"));
+            site.Scalar("INSERT INTO LanraVexGallery_ViewerThumbSettings (ThumbType, ThumbWidth, ThumbHeight, SSTNWidth, SSTNHeight, CropMediaSquare, GalleryId) VALUES ('front', 30, 20, 10, 10, 1, @p0), ('list', 30, 20, 10, 10, 0, @p0)", gallery);
+            page.PostBack(page.Row("gvGalleries", "hfRowGalleryID", gallery) + "$lbGallerySelect");
+            page.Fields["Upload$tbImageTitle"] = "Upright";
+            page.Files["Upload$fuImageUpload"] = new System.Collections.Generic.KeyValuePair<string, byte[]>(Guid.NewGuid().ToString("N") + ".jpg", ImageHelperTests.Jpeg(40, 60));
+            page.PostBack("Upload$btnSingleImageUpload");
+            page.PostBack("Upload$btnBackManagment");
+
+            MoveOrCopy(page, gallery, other, "btnmove");
+            // The viewer thumbnails move with the gallery; the small ones are made anew from the image.
+            Assert.True(File.Exists(site.SiteDir + site.Scalar("SELECT ThumbPath FROM LanraVexGallery_ViewerThumbs WHERE GalleryID = @p0", gallery)));
+            string image = Path.GetFileName((string)site.Scalar("SELECT FileName FROM LanraVexGallery_Media WHERE GalleryID = @p0", gallery));
+            foreach (System.Data.DataRow row in site.Rows("SELECT ViewerThumbID FROM LanraVexGallery_ViewerThumbSettings WHERE GalleryId = @p0", gallery).Rows)
+                Assert.True(File.Exists(Path.Combine(site.SiteDir, "Portals", "0", "ViewerThumbs", row[0].ToString(), "SSTN_" + image)), "no small thumbnail of view " + row[0]);
         }
 
         [Fact]

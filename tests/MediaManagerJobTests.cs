@@ -204,6 +204,36 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
+        public void HiResVersionsOfTheSameNameUploadedWithinOneSecondAreKeptApart()
+        {
+            var page = new Browser().Get(site.Url);
+            Jobs.OpenNewGallery(site, page);
+            int[] images = { Jobs.UploadImage(site, page, "First"), Jobs.UploadImage(site, page, "Second") };
+            var editors = images.Select(image =>
+            {
+                page.PostBack(Row(page, image) + "$btnEditImage");
+                var fields = new Dictionary<string, string>(page.Fields);
+                page.PostBack("Upload$btnImageEditorCancel");
+                return fields;
+            }).ToArray();
+            // Both editors send big.jpg, again until the two uploads fall within one second of the clock.
+            for (int attempt = 0; attempt < 10; attempt++)
+            {
+                DateTime start = DateTime.Now;
+                foreach (var fields in editors)
+                {
+                    page.Fields.Clear();
+                    foreach (var field in fields) page.Fields[field.Key] = field.Value;
+                    page.Files["Upload$fuIEHiResVersion"] = Upload("big.jpg", ImageHelperTests.Jpeg(80, 40));
+                    page.PostBack("Upload$btnHiRes");
+                }
+                if (DateTime.Now.Second == start.Second && DateTime.Now - start < TimeSpan.FromSeconds(1)) break;
+            }
+            Assert.NotEqual(Column(images[0], "HiResVersion"), Column(images[1], "HiResVersion"));
+            Assert.True(Served(Column(images[0], "HiResVersion")) && Served(Column(images[1], "HiResVersion")));
+        }
+
+        [Fact]
         public void LocalizingAMediaItem()
         {
             var page = new Browser().Get(site.Url);

@@ -122,7 +122,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             string signIn = HttpUtility.HtmlDecode(Regex.Match(page.Html, "id=\"Upload_hlConnectToFacebook\" href=\"([^\"]+)\"").Groups[1].Value);
             Assert.Contains("connected", new Browser().Get(signIn).Html);
             // A second account of this module (1) and user (1), to choose between; then Facebook is chosen again.
-            DataAcess.SaveFacebookAccount("11", new FacebookAccessTokenInfo { Id = "2002", Token = "facebook-token-dan", SocialMediaStreamDataSource = "Facebook" });
+            DataAcess.SaveFacebookAccount("1_1", new FacebookAccessTokenInfo { Id = "2002", Token = "facebook-token-dan", SocialMediaStreamDataSource = "Facebook" });
 
             Choose(page, "2");
             Choose(page, "1");

@@ -61,7 +61,7 @@ CREATE TABLE IF NOT EXISTS LanraVexGallery_CategoryLocalization
     PRIMARY KEY (CategoryID, LanguageCode)
 );
 
--- Facebook accounts connected through FacebookImport.aspx, under the value the page receives in "mid".
+-- Facebook accounts connected through FacebookImport.aspx, under the module and user the page receives in "mid" and "uid" (mid_uid).
 CREATE TABLE IF NOT EXISTS LanraVexGallery_FacebookAccounts
 (
     AccountKey TEXT NOT NULL,
