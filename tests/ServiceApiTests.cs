@@ -75,9 +75,9 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
-        public void FacebookSignInSavesTheSignedInAccountUnderTheMidValue()
+        public void FacebookSignInSavesTheSignedInAccountUnderItsModuleAndUser()
         {
-            string page = site.Url.Replace("Default.aspx", "DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=97");
+            string page = site.Url.Replace("Default.aspx", "DesktopModules/LanraVexGallery/FacebookImport.aspx?mid=97&uid=5");
             string state = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"returnUrl\":\"" + page + "\",\"someState\":\"s\"}"));
             string answer = http.GetStringAsync(services + "/facebook/dialog/oauth?client_id=100200300&response_type=code&redirect_uri="
                 + Uri.EscapeDataString(page) + "&state=" + Uri.EscapeDataString(state)).Result;
@@ -87,7 +87,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             DataAcess.ConnectionString = site.ConnectionString;
             try
             {
-                var account = Assert.Single(DataAcess.GetFacebookAccounts("97"));
+                var account = Assert.Single(DataAcess.GetFacebookAccounts("97_5"));
                 Assert.Equal(new[] { "2001", Carla, "Facebook" }, new[] { account.Id, account.Token, account.SocialMediaStreamDataSource });
             }
             finally
