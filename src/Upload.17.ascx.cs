@@ -55,12 +55,12 @@ namespace LanraVex.Modules.LanraVexGallery
             int newMediaId = 0;
             string thumbittt = "";
             DirectoryInfo zippFiles = new DirectoryInfo(PortalSettings.HomeDirectoryMapPath.ToString() + @"\Zipp\");
-            FileInfo[] files = zippFiles.GetFiles(base.ModuleId.ToString() + base.UserId.ToString() + "_*.zip");
+            FileInfo[] files = zippFiles.GetFiles(base.ModuleId.ToString() + "_" + base.UserId.ToString() + "_*.zip");
 
 
             foreach (System.IO.FileInfo file in files)
             {
-                string filename = file.Name.Replace("Files_", "").Replace(base.ModuleId.ToString() + base.UserId.ToString(), "").Replace(".zip", "");
+                string filename = file.Name.Replace("Files_", "").Replace(base.ModuleId.ToString() + "_" + base.UserId.ToString(), "").Replace(".zip", "");
 
                 string extension = System.IO.Path.GetExtension(file.Name);
 
@@ -102,6 +102,12 @@ namespace LanraVex.Modules.LanraVexGallery
                         var thumbnamee = "";
                         int ix = 1;
                         thumbnamee=StringHelpers.CleanFileName(fuMultiAudioUploadThumbnail.FileName);
+                        if (!IsImageFileName(thumbnamee))
+                        {
+                            lblMultiAudioUploadMessage.Text = DotNetNuke.Services.Localization.Localization.GetString("FileTypeIncorect", this.LocalResourceFile);
+                            lblMultiAudioUploadMessage.CssClass = "NormalRed";
+                            return;
+                        }
                         var fileNameWithout = System.IO.Path.GetFileNameWithoutExtension(thumbnamee);
                         extension = System.IO.Path.GetExtension(thumbnamee);
                         while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"\Gallery_Content\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + thumbnamee))

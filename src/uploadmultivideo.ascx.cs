@@ -31,6 +31,14 @@ namespace LanraVex.Modules.LanraVexGallery
             String thumbtable;
             int fileadded = 0;
             String autoStartUp;
+            int.Parse(hfMainSelectedCategory.Value);
+            int.Parse(hfMainSelectedGallery.Value);
+            if ((this.rblMultiVideoThumbnailSelect.SelectedValue == "upload" && !IsImageFileName(this.fuMultiFlashThumbnail.FileName)) || (!this.cbMultiVideoStartUp.Checked && this.rblMultiVideoStartupImageSelect.SelectedValue == "upload" && !IsImageFileName(this.fuMultiStartupUpload.FileName)))
+            {
+                this.lblMultiVideoUploadMessage.Text = DotNetNuke.Services.Localization.Localization.GetString("FileTypeIncorect", this.LocalResourceFile);
+                this.lblMultiVideoUploadMessage.CssClass = "dnnFormMessage dnnFormValidationError";
+                return;
+            }
             if (!Directory.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value))
             {
 
@@ -40,7 +48,7 @@ namespace LanraVex.Modules.LanraVexGallery
             autoStartUp = "";
 
             DirectoryInfo dirInf = new DirectoryInfo(PortalSettings.HomeDirectoryMapPath.ToString() + "temp\\");
-            FileInfo[] FileList = dirInf.GetFiles(this.ModuleId.ToString() + this.UserId.ToString() + "*.*");
+            FileInfo[] FileList = dirInf.GetFiles(this.ModuleId.ToString() + "_" + this.UserId.ToString() + "_*.*");
             foreach (FileInfo uploadedFile in FileList)
             {
                 string fileExt = Path.GetExtension(uploadedFile.Name);
@@ -115,6 +123,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         else if (this.rblMultiVideoStartupImageSelect.SelectedValue == "upload")
                         {
                             string startUpFileName = Path.GetFileName(StringHelpers.CleanFileName(Path.GetFileName(this.fuMultiStartupUpload.FileName)));
+                            Directory.CreateDirectory(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + "StartUpImages");
                             this.fuMultiStartupUpload.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + "StartUpImages" + "\\" + startUpFileName);
                             autoStartUp = PortalSettings.HomeDirectory.ToString() + "Gallery" + "/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + "StartUpImages" + "/" + startUpFileName;
                         }

@@ -142,11 +142,13 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             string handler = page.UploadAddress("Upload_btnSaveMultiVideoUpload", "Upload_MultiVideoFileInput");
             page.PostFile(handler, "trip.flv", Clip);
             page.PostFile(handler, "notes.txt", Clip);
-            Post(page, "btnSaveMultiVideoUpload", "cbMultiVideoUploadFilenameAsTitle=on");
+            Attach(page, "fuMultiStartupUpload", "start.png", Png);
+            Post(page, "btnSaveMultiVideoUpload", "cbMultiVideoUploadFilenameAsTitle=on", "rblMultiVideoStartupImageSelect=upload");
 
             Assert.Equal(Resx("UploadedVideoCount.Text") + "1.", page.Text("Upload_lblMultiVideoUploadMessage"));
-            Assert.Equal("/Portals/0/Gallery/" + category + "/" + gallery + "/11trip.flv;w=flw_320;h=¬fhi_320", Media(gallery, "FileName").Single());
-            Assert.Equal(new[] { "FLV", "11trip.flv" }, new[] { Media(gallery, "MediaType")[0], Media(gallery, "Title")[0] });
+            Assert.Equal("/Portals/0/Gallery/" + category + "/" + gallery + "/1_1_trip.flv;w=flw_320;h=¬fhi_320", Media(gallery, "FileName").Single());
+            Assert.Equal(new[] { "FLV", "1_1_trip.flv" }, new[] { Media(gallery, "MediaType")[0], Media(gallery, "Title")[0] });
+            Assert.Equal("/Portals/0/Gallery/" + category + "/" + gallery + "/StartUpImages/start.png", Media(gallery, "StartupImage")[0]);
             Assert.Empty(Directory.GetFiles(Home("temp")));
         }
 
