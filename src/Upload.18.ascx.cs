@@ -233,8 +233,13 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         if (fuAmazonThumbnail.HasFile)
                         {
-                            fuAmazonThumbnail.SaveAs(galleryFolder + ("/") + fName);
-                            thumbImageToUse = PortalSettings.HomeDirectory.ToString() + ("LanraVexGallery/") + selectedCategoryID + ("/") + selectedGalleryID + ("/") + fName;
+                            string thumbName = Common.FileManagment.GetAvailableFilename(System.IO.Path.GetFileName(fuAmazonThumbnail.FileName), galleryFolder + ("/"));
+                            if (!IsImageFileName(thumbName))
+                            {
+                                throw new ArgumentException(("Unsupported image file type."));
+                            }
+                            fuAmazonThumbnail.SaveAs(galleryFolder + ("/") + thumbName);
+                            thumbImageToUse = PortalSettings.HomeDirectory.ToString() + ("LanraVexGallery/") + selectedCategoryID + ("/") + selectedGalleryID + ("/") + thumbName;
                         }
                         else
                         {

@@ -99,8 +99,13 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         if (fuAmazonAudioThumbnail.HasFile)
                         {
-                            fuAmazonAudioThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath + GalleryFolder + "/" + VideoFilename);
-                            ThumbToUse = PortalSettings.HomeDirectory + GalleryFolder + "/" + VideoFilename;
+                            string ThumbFilename = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuAmazonAudioThumbnail.FileName), PortalSettings.HomeDirectoryMapPath + GalleryFolder + "/");
+                            if (!IsImageFileName(ThumbFilename))
+                            {
+                                throw new ArgumentException("Unsupported image file type.");
+                            }
+                            fuAmazonAudioThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath + GalleryFolder + "/" + ThumbFilename);
+                            ThumbToUse = PortalSettings.HomeDirectory + GalleryFolder + "/" + ThumbFilename;
                         }
                         else
                         {

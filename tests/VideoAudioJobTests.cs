@@ -176,6 +176,25 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
+        public void AmazonLinksKeepTheirUploadedThumbnailsUnderTheThumbnailsNames()
+        {
+            var page = Open("Vidoe", out int gallery, out int category);
+            Pick(page, "rblVideoUploadTypeSelect", "S3Upload");
+            Attach(page, "fuAmazonThumbnail", "cover.png", Png);
+            Post(page, "btnAmazonVideoUpload", "tbAmazonVideoURL=https://bucket.s3.amazonaws.com/films/trip.mp4", "rblAmazonVideoThumbnailSelect=.Standard");
+            Post(page, "imgSelectAudioUpload");
+            Pick(page, "rblAudioUploadSelectType", "AmazonS3");
+            foreach (string bucket in new[] { "a", "b" })
+            {
+                Attach(page, "fuAmazonAudioThumbnail", "cover.png", Png);
+                Post(page, "btnAmazonAudioUpload", "tbAmazonAudioURL=https://" + bucket + ".s3.amazonaws.com/song.mp3", "rblAmazonAudioThumbnailSelect=0");
+            }
+
+            string media = "/Portals/0/LanraVexGalleryMedia/" + category + "/" + gallery + "/";
+            Assert.Equal(new[] { "/Portals/0/LanraVexGallery/" + category + "/" + gallery + "/cover.png", media + "cover.png", media + "cover_1.png" }, Media(gallery, "ThumbUrl"));
+        }
+
+        [Fact]
         public void AudioFromTheComputerWithAnUploadedThumbnail()
         {
             var page = Open("Audio", out int gallery, out int category);
