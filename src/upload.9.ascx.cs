@@ -210,7 +210,8 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         else
                         {
-                            lblAudioUploadMessage.Text = "";
+                            lblAudioUploadMessage.Text = Localization.GetString("FileTypeIncorect", LocalResourceFile);
+                            lblAudioUploadMessage.CssClass = "NormalRed";
 
                         }
                     }
@@ -268,6 +269,14 @@ namespace LanraVex.Modules.LanraVexGallery
                             if (!IsImageDecoderExtension(thumbFileName))
                             {
                                 throw new ArgumentException("Unsupported image file type.");
+                            }
+                            int inc = 1;
+                            string name = Path.GetFileNameWithoutExtension(thumbFileName);
+                            string extension = Path.GetExtension(thumbFileName);
+                            while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + thumbFileName))
+                            {
+                                thumbFileName = name + (inc).ToString() + extension;
+                                ++inc;
                             }
                             fuAudioUpload.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + thumbFileName);
                             thumb = PortalSettings.HomeDirectory.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;
@@ -430,6 +439,14 @@ namespace LanraVex.Modules.LanraVexGallery
                                 if (!IsImageDecoderExtension(thumbFileName))
                                 {
                                     throw new ArgumentException("Unsupported image file type.");
+                                }
+                                int inc = 1;
+                                string name = Path.GetFileNameWithoutExtension(thumbFileName);
+                                extension = Path.GetExtension(thumbFileName);
+                                while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + thumbFileName))
+                                {
+                                    thumbFileName = name + (inc).ToString() + extension;
+                                    ++inc;
                                 }
                                 fuAudioUpload.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + thumbFileName);
                                 thumb = PortalSettings.HomeDirectory.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;

@@ -282,6 +282,13 @@ namespace LanraVex.Modules.LanraVexGallery
                             else if (rblVideoThumbnailSelect.SelectedValue == "S")
                             {
                                 string thumbFileName = GetPermittedFileName(fuFlashThumbnail.FileName);
+                                int i = 1;
+                                string extensionWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(thumbFileName);
+                                ext = System.IO.Path.GetExtension(thumbFileName);
+                                while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName))
+                                {
+                                    thumbFileName = extensionWithoutExtension + (i++) + ext;
+                                }
                                 FileUpload thefu1 = fuFlashThumbnail;
                                 thefu1.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName);
                                 vetroThumb = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;
@@ -399,7 +406,8 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                 fileType = ext;
                                 string newExt = ext;
-                                if (newExt.ToLower() == ".avi")
+                                videoMediaType = "Image";
+                                if (newExt.ToLower() == ".avi" || ext.ToLower() == ".mp4")
                                 {
                                     videoMediaType = "Video";
                                 }
@@ -439,6 +447,13 @@ namespace LanraVex.Modules.LanraVexGallery
                                 else if (rblVideoThumbnailSelect.SelectedValue == "S")
                                 {
                                     string thumbFileName = GetPermittedFileName(fuFlashThumbnail.FileName);
+                                    int i = 1;
+                                    string extensionWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(thumbFileName);
+                                    ext = System.IO.Path.GetExtension(thumbFileName);
+                                    while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName))
+                                    {
+                                        thumbFileName = extensionWithoutExtension + (i++) + ext;
+                                    }
                                     FileUpload thefu1 = fuFlashThumbnail;
                                     thefu1.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName);
                                     vetroThumb = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;

@@ -195,6 +195,32 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
+        public void AThumbnailNamedLikeOneInTheGalleryIsSavedBesideIt()
+        {
+            var page = Open("Vidoe", out int gallery, out _);
+            string videos = Folder("a.mp4", "b.mp4"), songs = Folder("a.mp3", "b.mp3");
+            Pick(page, "rblVideoUploadSelctSource", "F");
+            Pick(page, "cbVUShowMainGalFolder", "on");
+            Pick(page, "ddlVideoUploadFolders", videos);
+            foreach (string video in new[] { "a.mp4", "b.mp4" })
+            {
+                Attach(page, "fuFlashThumbnail", "cover.png", Png);
+                Post(page, "btnVideoUpload", "ddlVUFiles=" + video, "rblVideoThumbnailSelect=S");
+            }
+            Post(page, "imgSelectAudioUpload");
+            Pick(page, "rblAudioUploadSelectType", "ser");
+            Pick(page, "cbAUShowMinGalFolder", "on");
+            Pick(page, "ddlAUFolders", songs);
+            foreach (string song in new[] { "a.mp3", "b.mp3" })
+            {
+                Attach(page, "fuAudioUpload", "cover.png", Png);
+                Post(page, "btnUploadAudio", "ddlAUFiles=" + song, "rblAudioUploadSelectThumbSource=np");
+            }
+
+            Assert.Equal(new[] { "cover.png", "cover1.png", "cover.png", "cover1.png" }, Media(gallery, "ThumbUrl").Select(Path.GetFileName));
+        }
+
+        [Fact]
         public void AudioFromTheComputerWithAnUploadedThumbnail()
         {
             var page = Open("Audio", out int gallery, out int category);
