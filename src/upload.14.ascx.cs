@@ -95,7 +95,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     // Extension includes the leading dot and is lowercased, so "clip.MP4" matches
                     // ".mp4". Files with other extensions are skipped, and an empty folder leaves
                     // the list empty.
-                    if (filevideoupload[i].Extension.ToLower() == ".mp4" || filevideoupload[i].Extension.ToLower() == ".m4v" || filevideoupload[i].Extension.ToLower() == ".webmv" || filevideoupload[i].Extension.ToLower() == ".mov" || filevideoupload[i].Extension.ToLower() == ".wmv")
+                    if (filevideoupload[i].Extension.ToLower() == ".mp4" || filevideoupload[i].Extension.ToLower() == ".m4v" || filevideoupload[i].Extension.ToLower() == ".webm" || filevideoupload[i].Extension.ToLower() == ".mov" || filevideoupload[i].Extension.ToLower() == ".wmv")
                         ddlVUFiles.Items.Add(new ListItem(filevideoupload[i].Name, filevideoupload[i].Name));
                 }
             }
@@ -161,7 +161,7 @@ namespace LanraVex.Modules.LanraVexGallery
             ddlVUFiles.Items.Clear();
             for (int i = 0; i < filevideoupload.Length; i++)
             {
-                if (filevideoupload[i].Extension.ToLower() == ".mp4" || filevideoupload[i].Extension.ToLower() == ".m4v" || filevideoupload[i].Extension.ToLower() == ".webmv" || filevideoupload[i].Extension.ToLower() == ".mov" || filevideoupload[i].Extension.ToLower() == ".wmv")
+                if (filevideoupload[i].Extension.ToLower() == ".mp4" || filevideoupload[i].Extension.ToLower() == ".m4v" || filevideoupload[i].Extension.ToLower() == ".webm" || filevideoupload[i].Extension.ToLower() == ".mov" || filevideoupload[i].Extension.ToLower() == ".wmv")
                     ddlVUFiles.Items.Add(new ListItem(filevideoupload[i].Name, filevideoupload[i].Name));
             }
         }

@@ -114,22 +114,22 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public void VideoFromAFileOfAPortalFolderAndAllVideosOfAFolder()
         {
             var page = Open("Vidoe", out int gallery, out _);
-            string one = Folder("clip.webmv"), all = Folder("a.mp4", "b.avi", "notes.txt");
+            string one = Folder("clip.webm"), all = Folder("a.mp4", "b.avi", "notes.txt");
             Pick(page, "rblVideoUploadSelctSource", "F");
             Pick(page, "cbVUShowMainGalFolder", "on");
             Pick(page, "ddlVideoUploadFolders", one);
-            Post(page, "btnVideoUpload", "ddlVUFiles=clip.webmv", "cbVUDeleteFile=on", "cbVideoStartUp=on");
+            Post(page, "btnVideoUpload", "ddlVUFiles=clip.webm", "cbVUDeleteFile=on", "cbVideoStartUp=on");
 
             Assert.Equal(Resx("ImageInserted.Text"), page.Text("Upload_lblSingleVideoUploadMessage"));
-            Assert.Equal(new[] { ".webmv", "" }, new[] { Media(gallery, "FileExtension")[0], Media(gallery, "StartupImage")[0] });
-            Assert.False(File.Exists(Home(one + "/clip.webmv")));
+            Assert.Equal(new[] { ".webm", "" }, new[] { Media(gallery, "FileExtension")[0], Media(gallery, "StartupImage")[0] });
+            Assert.False(File.Exists(Home(one + "/clip.webm")));
 
             Pick(page, "rblVideoUploadSelctSource", "A");
             Pick(page, "cbAVFShowMainGalFolder", "on");
             Assert.True(!Shown(page, "divVideoTitle") && Shown(page, "divVUFilenameAsTitle"));
             Post(page, "btnVideoUpload", "ddlAVFFolders=" + all, "cbAVFDeleteFile=on");
 
-            Assert.Equal(new[] { "a.mp4", "b.avi", "clip.webmv" }, Media(gallery, "FileName").Select(f => Regex.Match(f, "[^/;]*(?=;)").Value).OrderBy(f => f));
+            Assert.Equal(new[] { "a.mp4", "b.avi", "clip.webm" }, Media(gallery, "FileName").Select(f => Regex.Match(f, "[^/;]*(?=;)").Value).OrderBy(f => f));
             Assert.Equal(new[] { "video.jpg", "video1.jpg", "video2.jpg" }, Media(gallery, "ThumbUrl").Select(Path.GetFileName).OrderBy(f => f));
             Assert.Equal(new[] { "notes.txt" }, Directory.GetFiles(Home(all)).Select(Path.GetFileName));
         }
