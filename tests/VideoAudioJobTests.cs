@@ -114,22 +114,22 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         public void VideoFromAFileOfAPortalFolderAndAllVideosOfAFolder()
         {
             var page = Open("Vidoe", out int gallery, out _);
-            string one = Folder("clip.webmv"), all = Folder("a.mp4", "b.avi", "notes.txt");
+            string one = Folder("clip.webm"), all = Folder("a.mp4", "b.avi", "notes.txt");
             Pick(page, "rblVideoUploadSelctSource", "F");
             Pick(page, "cbVUShowMainGalFolder", "on");
             Pick(page, "ddlVideoUploadFolders", one);
-            Post(page, "btnVideoUpload", "ddlVUFiles=clip.webmv", "cbVUDeleteFile=on", "cbVideoStartUp=on");
+            Post(page, "btnVideoUpload", "ddlVUFiles=clip.webm", "cbVUDeleteFile=on", "cbVideoStartUp=on");
 
             Assert.Equal(Resx("ImageInserted.Text"), page.Text("Upload_lblSingleVideoUploadMessage"));
-            Assert.Equal(new[] { ".webmv", "" }, new[] { Media(gallery, "FileExtension")[0], Media(gallery, "StartupImage")[0] });
-            Assert.False(File.Exists(Home(one + "/clip.webmv")));
+            Assert.Equal(new[] { ".webm", "" }, new[] { Media(gallery, "FileExtension")[0], Media(gallery, "StartupImage")[0] });
+            Assert.False(File.Exists(Home(one + "/clip.webm")));
 
             Pick(page, "rblVideoUploadSelctSource", "A");
             Pick(page, "cbAVFShowMainGalFolder", "on");
             Assert.True(!Shown(page, "divVideoTitle") && Shown(page, "divVUFilenameAsTitle"));
             Post(page, "btnVideoUpload", "ddlAVFFolders=" + all, "cbAVFDeleteFile=on");
 
-            Assert.Equal(new[] { "a.mp4", "b.avi", "clip.webmv" }, Media(gallery, "FileName").Select(f => Regex.Match(f, "[^/;]*(?=;)").Value).OrderBy(f => f));
+            Assert.Equal(new[] { "a.mp4", "b.avi", "clip.webm" }, Media(gallery, "FileName").Select(f => Regex.Match(f, "[^/;]*(?=;)").Value).OrderBy(f => f));
             Assert.Equal(new[] { "video.jpg", "video1.jpg", "video2.jpg" }, Media(gallery, "ThumbUrl").Select(Path.GetFileName).OrderBy(f => f));
             Assert.Equal(new[] { "notes.txt" }, Directory.GetFiles(Home(all)).Select(Path.GetFileName));
         }
@@ -142,11 +142,13 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             string handler = page.UploadAddress("Upload_btnSaveMultiVideoUpload", "Upload_MultiVideoFileInput");
             page.PostFile(handler, "trip.flv", Clip);
             page.PostFile(handler, "notes.txt", Clip);
-            Post(page, "btnSaveMultiVideoUpload", "cbMultiVideoUploadFilenameAsTitle=on");
+            Attach(page, "fuMultiStartupUpload", "start.png", Png);
+            Post(page, "btnSaveMultiVideoUpload", "cbMultiVideoUploadFilenameAsTitle=on", "rblMultiVideoStartupImageSelect=upload");
 
             Assert.Equal(Resx("UploadedVideoCount.Text") + "1.", page.Text("Upload_lblMultiVideoUploadMessage"));
-            Assert.Equal("/Portals/0/Gallery/" + category + "/" + gallery + "/11trip.flv;w=flw_320;h=¬fhi_320", Media(gallery, "FileName").Single());
-            Assert.Equal(new[] { "FLV", "11trip.flv" }, new[] { Media(gallery, "MediaType")[0], Media(gallery, "Title")[0] });
+            Assert.Equal("/Portals/0/Gallery/" + category + "/" + gallery + "/1_1_trip.flv;w=flw_320;h=¬fhi_320", Media(gallery, "FileName").Single());
+            Assert.Equal(new[] { "FLV", "1_1_trip.flv" }, new[] { Media(gallery, "MediaType")[0], Media(gallery, "Title")[0] });
+            Assert.Equal("/Portals/0/Gallery/" + category + "/" + gallery + "/StartUpImages/start.png", Media(gallery, "StartupImage")[0]);
             Assert.Empty(Directory.GetFiles(Home("temp")));
         }
 
@@ -171,6 +173,51 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(new[] { "https://bucket.s3.amazonaws.com/films/big_trip.mp4;w=flw_320;h=¬fhi_320", "https://bucket.s3.amazonaws.com/songs/song.mp3" }, Media(gallery, "FileName"));
             Assert.Equal(new[] { "big_trip.mp4", "" }, Media(gallery, "Title"));
             Assert.Equal(new[] { "/DesktopModules/LanraVexGallery/Images/videobackimage.png", "/DesktopModules/LanraVexGallery/audio-thumbs/audio.png" }, Media(gallery, "ThumbUrl"));
+        }
+
+        [Fact]
+        public void AmazonLinksKeepTheirUploadedThumbnailsUnderTheThumbnailsNames()
+        {
+            var page = Open("Vidoe", out int gallery, out int category);
+            Pick(page, "rblVideoUploadTypeSelect", "S3Upload");
+            Attach(page, "fuAmazonThumbnail", "cover.png", Png);
+            Post(page, "btnAmazonVideoUpload", "tbAmazonVideoURL=https://bucket.s3.amazonaws.com/films/trip.mp4", "rblAmazonVideoThumbnailSelect=.Standard");
+            Post(page, "imgSelectAudioUpload");
+            Pick(page, "rblAudioUploadSelectType", "AmazonS3");
+            foreach (string bucket in new[] { "a", "b" })
+            {
+                Attach(page, "fuAmazonAudioThumbnail", "cover.png", Png);
+                Post(page, "btnAmazonAudioUpload", "tbAmazonAudioURL=https://" + bucket + ".s3.amazonaws.com/song.mp3", "rblAmazonAudioThumbnailSelect=0");
+            }
+
+            string media = "/Portals/0/LanraVexGalleryMedia/" + category + "/" + gallery + "/";
+            Assert.Equal(new[] { "/Portals/0/LanraVexGallery/" + category + "/" + gallery + "/cover.png", media + "cover.png", media + "cover_1.png" }, Media(gallery, "ThumbUrl"));
+        }
+
+        [Fact]
+        public void AThumbnailNamedLikeOneInTheGalleryIsSavedBesideIt()
+        {
+            var page = Open("Vidoe", out int gallery, out _);
+            string videos = Folder("a.mp4", "b.mp4"), songs = Folder("a.mp3", "b.mp3");
+            Pick(page, "rblVideoUploadSelctSource", "F");
+            Pick(page, "cbVUShowMainGalFolder", "on");
+            Pick(page, "ddlVideoUploadFolders", videos);
+            foreach (string video in new[] { "a.mp4", "b.mp4" })
+            {
+                Attach(page, "fuFlashThumbnail", "cover.png", Png);
+                Post(page, "btnVideoUpload", "ddlVUFiles=" + video, "rblVideoThumbnailSelect=S");
+            }
+            Post(page, "imgSelectAudioUpload");
+            Pick(page, "rblAudioUploadSelectType", "ser");
+            Pick(page, "cbAUShowMinGalFolder", "on");
+            Pick(page, "ddlAUFolders", songs);
+            foreach (string song in new[] { "a.mp3", "b.mp3" })
+            {
+                Attach(page, "fuAudioUpload", "cover.png", Png);
+                Post(page, "btnUploadAudio", "ddlAUFiles=" + song, "rblAudioUploadSelectThumbSource=np");
+            }
+
+            Assert.Equal(new[] { "cover.png", "cover1.png", "cover.png", "cover1.png" }, Media(gallery, "ThumbUrl").Select(Path.GetFileName));
         }
 
         [Fact]
