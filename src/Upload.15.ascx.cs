@@ -67,17 +67,18 @@ namespace LanraVex.Modules.LanraVexGallery
                     if (filed.Extension.ToLower() == ".flv" || filed.Extension.ToLower() == ".jpg" || filed.Extension.ToLower() == ".jpeg" || filed.Extension.ToLower() == ".png" || filed.Extension.ToLower() == ".gif")
                     {
 
-                        string fextenzion = filed.Name.Remove(0, filed.Name.Length - 4);
+                        string fextenzion = filed.Extension;
 
-                        Random random = new Random(DateTime.Now.Second);
+                        Random random = new Random();
                         string randomnum = random.Next(10000, 99999).ToString();
                         string newfname = filed.Name.Insert(filed.Name.LastIndexOf('.'), randomnum);
 
 
-                        if (!File.Exists(PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + categoryId + @"\" + galleryId + @"\" + newfname))
+                        while (File.Exists(PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + categoryId + @"\" + galleryId + @"\" + newfname) || File.Exists(PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + categoryId + @"\" + galleryId + @"\" + newfname.Insert(newfname.LastIndexOf('.'), "_Resized")))
                         {
-                            File.Copy(PortalSettings.HomeDirectoryMapPath + ddlAddImageFolder.SelectedValue + @"\" + filed.Name, PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + categoryId + @"\" + galleryId + @"\" + newfname);
+                            newfname = filed.Name.Insert(filed.Name.LastIndexOf('.'), random.Next(10000, 99999).ToString());
                         }
+                        File.Copy(PortalSettings.HomeDirectoryMapPath + ddlAddImageFolder.SelectedValue + @"\" + filed.Name, PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + categoryId + @"\" + galleryId + @"\" + newfname);
 
 
                         string imagepath = PortalSettings.HomeDirectory + "LanraVexGallery" + "/" + categoryId + "/" + galleryId + "/" + newfname;
@@ -152,12 +153,12 @@ namespace LanraVex.Modules.LanraVexGallery
                             }
                             else if (rblImageFolderTitleOptions.SelectedValue == "FirstUpper")
                             {
-                                System.Globalization.CultureInfo cultur = new System.Globalization.CultureInfo("us-US", false);
+                                System.Globalization.CultureInfo cultur = new System.Globalization.CultureInfo("en-US", false);
 
                                 System.Globalization.TextInfo textInfo = cultur.TextInfo;
                                 title = textInfo.ToTitleCase(title);
                             }
-                            else if (rblImageFolderTitleOptions.SelectedValue == "FirstLetter")
+                            else if (rblImageFolderTitleOptions.SelectedValue == "FirstLetter" && title.Length > 0)
                             {
                                 title = title[0].ToString().ToUpper() + title.Substring(1);
                             }
@@ -286,7 +287,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         sl.Add(Folder.FullName.Substring(homestringlength));
                     }
-                    else if (!Folder.FullName.Contains("Gallery\\"))
+                    else if (!(Folder.FullName.Substring(homestringlength).Replace('\\', '/') + "/").StartsWith(FoldersAndFilenames.RootFolderName))
                     {
                         sl.Add(Folder.FullName.Substring(homestringlength));
                     }

@@ -208,6 +208,33 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
+        public void AFolderImportedTwiceInOneSecondWithTitleCaseGivesEachImageItsOwnFile()
+        {
+            string folder = "again" + Guid.NewGuid().ToString("N");
+            File.WriteAllBytes(Path.Combine(PortalFolder(folder), "blue_sky.jpg"), ImageHelperTests.Jpeg(50, 50));
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            page.Fields["Upload$rblImageUploadType"] = "IUAddFolder";
+            page.PostBack("Upload$rblImageUploadType");
+
+            // both imports start in the same second of the clock
+            while (DateTime.Now.Millisecond > 100) System.Threading.Thread.Sleep(10);
+            for (int i = 0; i < 2; i++)
+            {
+                page.Fields["Upload$ddlAddImageFolder"] = folder;
+                page.Fields["Upload$cbAddImagesFromFolderTitleFilename"] = "on";
+                page.Fields["Upload$cbIUAFRemoveExtenzion"] = "on";
+                page.Fields["Upload$cbAFReplaceTitle"] = "on";
+                page.Fields["Upload$rblImageFolderTitleOptions"] = "FirstUpper";
+                page.PostBack("Upload$btnAddImagesFromFolder");
+            }
+
+            var media = Media(gallery);
+            Assert.Equal(new[] { "Blue Sky", "Blue Sky" }, media.Select(m => m["Title"]));
+            Assert.Equal(2, media.Select(m => m["FileName"]).Distinct().Count());
+        }
+
+        [Fact]
         public void InCommunityModeTheExifTitleAndPositionAreKeptAndTheApproversAreTold()
         {
             var setup = new Browser().Get(site.Url);
