@@ -180,7 +180,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     var fileTitle = "";
                     var slt = Path.GetFileNameWithoutExtension(NewFileName);
 
-                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery\" + categoryFolder + @"\" + galleryFolder + @"\" + NewFileName))
+                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery\" + categoryFolder + @"\" + galleryFolder + @"\" + NewFileName) || File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery\" + categoryFolder + @"\" + galleryFolder + @"\" + Path.GetFileNameWithoutExtension(NewFileName) + ZENVELIOConst.MainSizeFileNameExtension + ext))
                     {
                         NewFileName = slt + fileNumber.ToString() + ext;
                         fileNumber++;
@@ -310,7 +310,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     var textInfo = new CultureInfo("en-US", false).TextInfo;
                                     tbMultiImageTitle.Text = textInfo.ToTitleCase(tbMultiImageTitle.Text);
                                 }
-                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "4")
+                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "4" && tbMultiImageTitle.Text.Length > 0)
                                 {
                                     tbMultiImageTitle.Text = tbMultiImageTitle.Text[0].ToString().ToUpper() + tbMultiImageTitle.Text.Substring(1);
                                 }

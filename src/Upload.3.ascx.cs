@@ -61,7 +61,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         string Extension = System.IO.Path.GetExtension(fileNameOnly);
                         int i = 1;
                         string tempFileName = System.IO.Path.GetFileNameWithoutExtension(fileNameOnly);
-                        while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly))
+                        while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly) || File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + System.IO.Path.GetFileNameWithoutExtension(fileNameOnly) + ZENVELIOConst.MainSizeFileNameExtension + Extension))
                         {
                             // File already exists
                             fileNameOnly = tempFileName + i.ToString() + Extension;
@@ -148,7 +148,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         TextInfo ti = new CultureInfo("en", false).TextInfo;
                                         tbImageTitle.Text = ti.ToTitleCase(tbImageTitle.Text);
                                     }
-                                    else if (rblSingleImageUploadFilenameTitleOptions.SelectedValue == "3")
+                                    else if (rblSingleImageUploadFilenameTitleOptions.SelectedValue == "3" && tbImageTitle.Text.Length > 0)
                                     {
                                         //sentence case
                                         tbImageTitle.Text = tbImageTitle.Text[0].ToString().ToUpper() + tbImageTitle.Text.Substring(1);
@@ -231,15 +231,21 @@ namespace LanraVex.Modules.LanraVexGallery
                     if (ddlSIUSelectFile.SelectedIndex != -1)
                     {
                         string fileNameOrigSiu = "";
-                        string Extension = ddlSIUSelectFile.SelectedItem.Text.Remove(0, ddlSIUSelectFile.SelectedItem.Text.Length - 4);
+                        string Extension = System.IO.Path.GetExtension(ddlSIUSelectFile.SelectedItem.Text);
                         string fileNameOnly = ddlSIUSelectFile.SelectedItem.Text.Replace("FILENAME_STRIP", "");
                         string galleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly;
                         string sourceFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "\\" + ddlSIUSelectfolder.SelectedValue + "\\" + ddlSIUSelectFile.SelectedItem.Text;
 
-                        if (!File.Exists(galleryFilePath))
+                        int i = 1;
+                        string tempFileName = System.IO.Path.GetFileNameWithoutExtension(fileNameOnly);
+                        while (File.Exists(galleryFilePath) || File.Exists(System.IO.Path.ChangeExtension(galleryFilePath, null) + ZENVELIOConst.MainSizeFileNameExtension + Extension))
                         {
-                            File.Copy(sourceFilePath, galleryFilePath);
+                            // File already exists
+                            fileNameOnly = tempFileName + i.ToString() + Extension;
+                            galleryFilePath = PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileNameOnly;
+                            i++;
                         }
+                        File.Copy(sourceFilePath, galleryFilePath);
 
                         string anImagePath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
                         lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
@@ -275,7 +281,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                         if (cbSingleImageUploadFilenameAsTitle.Checked == true)
                         {
-                            tbImageTitle.Text = fileNameOnly;
+                            tbImageTitle.Text = ddlSIUSelectFile.SelectedItem.Text.Replace("FILENAME_STRIP", "");
                             if (cbSingleImageUploadRemoveExtenzion.Checked == true)
                             {
                                 if (tbImageTitle.Text.Contains("."))
@@ -305,7 +311,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 TextInfo ti = new CultureInfo("en", false).TextInfo;
                                 tbImageTitle.Text = ti.ToTitleCase(tbImageTitle.Text);
                             }
-                            else if (rblSingleImageUploadFilenameTitleOptions.SelectedValue == "3")
+                            else if (rblSingleImageUploadFilenameTitleOptions.SelectedValue == "3" && tbImageTitle.Text.Length > 0)
                             {
                                 //sentence case
                                 tbImageTitle.Text = tbImageTitle.Text[0].ToString().ToUpper() + tbImageTitle.Text.Substring(1);

@@ -91,6 +91,31 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
+        public void ImagesOfOneNameResizedInOneGalleryKeepTheirOwnFiles()
+        {
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            foreach (byte[] jpeg in new[] { ImageHelperTests.Jpeg(400, 300), ImageHelperTests.Jpeg(300, 400) })
+            {
+                page.Fields["Upload$cbImageUploadResize"] = "on";
+                page.Fields["Upload$tbImageUploadResizeWidth"] = "200";
+                page.Fields["Upload$tbImageUploadResizeHeight"] = "200";
+                page.Files["Upload$fuImageUpload"] = new KeyValuePair<string, byte[]>("photo.jpg", jpeg);
+                page.PostBack("Upload$btnSingleImageUpload");
+            }
+
+            page.Fields["Upload$rblImageUploadType"] = "IUMulti";
+            page.PostBack("Upload$rblImageUploadType");
+            page.PostFile(page.UploadAddress("Upload_btnSaveMultiImageUpload", "Upload_GalfileInput"), "photo.jpg", ImageHelperTests.Jpeg(300, 600));
+            page.Fields["Upload$cbMultiUploadResize"] = "on";
+            page.Fields["Upload$tbMultiImageUploadResizeWidth"] = "200";
+            page.Fields["Upload$tbMultiImageUploadResizeHeight"] = "200";
+            page.PostBack("Upload$btnSaveMultiImageUpload");
+
+            Assert.Equal(new[] { 200, 150, 100 }, Media(gallery).Select(m => ServedWidth(m["FileName"])));
+        }
+
+        [Fact]
         public void OneImageFromAPortalFolder()
         {
             string folder = "pics" + Guid.NewGuid().ToString("N");
@@ -109,6 +134,39 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             var media = Media(gallery).Single();
             Assert.Equal("From a folder", media["Title"]);
             Assert.Equal(120, ServedWidth(media["FileName"]));
+        }
+
+        [Fact]
+        public void AnImageOfAPortalFolderWhoseNameIsInTheGalleryGetsAFileOfItsOwn()
+        {
+            string source = Path.Combine(PortalFolder("pics" + Guid.NewGuid().ToString("N")), "same.jpg");
+            File.WriteAllBytes(source, ImageHelperTests.Jpeg(120, 90));
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            page.Fields["Upload$rblSingleImageUploadSelectSource"] = "SOURCE_FOLDER";
+            page.PostBack("Upload$rblSingleImageUploadSelectSource");
+            page.Fields["Upload$ddlSIUSelectfolder"] = Path.GetFileName(Path.GetDirectoryName(source));
+            page.PostBack("Upload$ddlSIUSelectfolder");
+            page.Fields["Upload$ddlSIUSelectFile"] = "same.jpg";
+            page.PostBack("Upload$btnSingleImageUpload");
+
+            File.WriteAllBytes(source, ImageHelperTests.Jpeg(60, 40));
+            page.Fields["Upload$ddlSIUSelectFile"] = "same.jpg";
+            page.Fields["Upload$cbSIUDeleteOriginalFile"] = "on";
+            page.PostBack("Upload$btnSingleImageUpload");
+
+            Assert.Equal(new[] { 120, 60 }, Media(gallery).Select(m => ServedWidth(m["FileName"])));
+            Assert.False(File.Exists(source));
+        }
+
+        private static byte[] Zip(params string[] names)
+        {
+            var file = new MemoryStream();
+            using (var zip = new ZipArchive(file, ZipArchiveMode.Create))
+                foreach (string name in names)
+                    using (var entry = zip.CreateEntry(name).Open())
+                        if (!name.EndsWith("/")) entry.Write(ImageHelperTests.Jpeg(60, 40), 0, ImageHelperTests.Jpeg(60, 40).Length);
+            return file.ToArray();
         }
 
         private static byte[] Zip(params string[] names)
