@@ -62,7 +62,20 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                 while ((theEntry = s.GetNextEntry()) != null)
                                 {
+                                    if (theEntry.IsDirectory)
+                                    {
+                                        continue;
+                                    }
                                     mi_FileName = StringHelpers.CleanFileName(theEntry.Name);
+                                    int i = 1;
+                                    string tempFileName = Path.GetFileNameWithoutExtension(mi_FileName);
+                                    string tempExtension = Path.GetExtension(mi_FileName);
+                                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder + mi_FileName) || File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder + Path.GetFileNameWithoutExtension(mi_FileName) + ZENVELIOConst.MainSizeFileNameExtension + tempExtension))
+                                    {
+                                        // File already exists
+                                        mi_FileName = tempFileName + i.ToString() + tempExtension;
+                                        i++;
+                                    }
 
                                     string directoryName = Path.GetDirectoryName(mi_FileName);
                                     string fileName = Path.GetFileName(mi_FileName);
@@ -76,26 +89,28 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
                                     //create the output stream.
-                                    FileStream streamWriter = File.Create(GetPathInsideFolder(PortalSettings.HomeDirectoryMapPath.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder, mi_FileName));
-
-                                    //buffer pro file.
-                                    int size = 2048;
-                                    byte[] data = new byte[2048];
-
-                                    while (true)
+                                    using (FileStream streamWriter = File.Create(GetPathInsideFolder(PortalSettings.HomeDirectoryMapPath.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder, mi_FileName)))
                                     {
-                                        size = s.Read(data, 0, data.Length);
-                                        if (size > 0)
-                                        {
-                                            streamWriter.Write(data, 0, size);
-                                        }
-                                        else
-                                        {
-                                            break;
-                                        }
-                                    }
 
-                                    streamWriter.Close();
+                                        //buffer pro file.
+                                        int size = 2048;
+                                        byte[] data = new byte[2048];
+
+                                        while (true)
+                                        {
+                                            size = s.Read(data, 0, data.Length);
+                                            if (size > 0)
+                                            {
+                                                streamWriter.Write(data, 0, size);
+                                            }
+                                            else
+                                            {
+                                                break;
+                                            }
+                                        }
+
+                                        streamWriter.Close();
+                                    }
 
                                     float ExifAndGPSAltitude = 0, ExifAndGPSLatitude = 0;
                                     string ExifAndGPSMetadataPack;
@@ -170,7 +185,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                             }
                                             else
                                             {
-                                                if (rblZipUploadTitleOptions.SelectedValue == ZENVELIOConst.OPTION4)
+                                                if (rblZipUploadTitleOptions.SelectedValue == ZENVELIOConst.OPTION4 && mi_titleTemp.Length > 0)
                                                 {
                                                     mi_titleTemp = mi_titleTemp[0].ToString().ToUpper() + mi_titleTemp.Substring(1);
                                                 }
@@ -326,38 +341,53 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                 while ((theEntry = s.GetNextEntry()) != null)
                                 {
+                                    if (theEntry.IsDirectory)
+                                    {
+                                        continue;
+                                    }
 
                                     string directoryName = Path.GetDirectoryName(theEntry.Name);
 
                                     string fileNameTemp = Path.GetFileName(theEntry.Name);
                                     string fileName = fileNameTemp.Replace(ZENVELIOConst.PNGEXTENSION, "").Replace(ZENVELIOConst.GIFEXTENSION, "");
                                     fileName = System.Text.RegularExpressions.Regex.Replace(fileName, @"[~!@#$%^&+,;*(){}\[\]¤]", ZENVELIOConst.MINUS);
+                                    int i = 1;
+                                    string tempFileName = Path.GetFileNameWithoutExtension(fileName);
+                                    string tempExtension = Path.GetExtension(fileName);
+                                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder + fileName) || File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder + Path.GetFileNameWithoutExtension(fileName) + ZENVELIOConst.MainSizeFileNameExtension + tempExtension))
+                                    {
+                                        // File already exists
+                                        fileName = tempFileName + i.ToString() + tempExtension;
+                                        i++;
+                                    }
 
                                     lblZipUploadMessage.Text = PortalSettings.HomeDirectory.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder + fileName;
                                     mi_ThumbPath = PortalSettings.HomeDirectory.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder + fileName;
                                     lblFileName.Text = mi_ThumbPath;
 
                                     //create the output stream.
-                                    FileStream streamWriter = File.Create(GetPathInsideFolder(PortalSettings.HomeDirectoryMapPath.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder, fileName));
-
-                                    //buffer pro file.
-                                    int size = 2048;
-                                    byte[] data = new byte[2048];
-
-                                    while (true)
+                                    using (FileStream streamWriter = File.Create(GetPathInsideFolder(PortalSettings.HomeDirectoryMapPath.ToString() + FoldersAndFilenames.RootFolderName + hfMainSelectedCategory.Value + FoldersAndFilenames.MediaFolder + hfMainSelectedGallery.Value + FoldersAndFilenames.MediaFolder, fileName)))
                                     {
-                                        size = s.Read(data, 0, data.Length);
-                                        if (size > 0)
-                                        {
-                                            streamWriter.Write(data, 0, size);
-                                        }
-                                        else
-                                        {
-                                            break;
-                                        }
-                                    }
 
-                                    streamWriter.Close();
+                                        //buffer pro file.
+                                        int size = 2048;
+                                        byte[] data = new byte[2048];
+
+                                        while (true)
+                                        {
+                                            size = s.Read(data, 0, data.Length);
+                                            if (size > 0)
+                                            {
+                                                streamWriter.Write(data, 0, size);
+                                            }
+                                            else
+                                            {
+                                                break;
+                                            }
+                                        }
+
+                                        streamWriter.Close();
+                                    }
 
                                     float ExifAndGPSAltitude = 0, ExifAndGPSLatitude = 0;
                                     string ExifAndGPSMetadataPack;

@@ -169,15 +169,6 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             return file.ToArray();
         }
 
-        private static byte[] Zip(params string[] names)
-        {
-            var file = new MemoryStream();
-            using (var zip = new ZipArchive(file, ZipArchiveMode.Create))
-                foreach (string name in names)
-                    using (var entry = zip.CreateEntry(name).Open()) entry.Write(ImageHelperTests.Jpeg(60, 40), 0, ImageHelperTests.Jpeg(60, 40).Length);
-            return file.ToArray();
-        }
-
         [Fact]
         public void AZipFromTheComputerAndOneFromAPortalFolderGiveEveryImageTagsAndDescription()
         {
@@ -207,6 +198,34 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(new[] { "from my computer", "from my computer", "from the site", "from the site" }, media.Select(m => m["Description"]));
             Assert.Equal(new[] { "zipped", "zipped", "served", "served" }, media.Select(m => Tags(m["MediaID"]).Single()));
             Assert.Equal(60, ServedWidth(media[3]["FileName"]));
+        }
+
+        [Fact]
+        public void ZipsOfAFolderSentTwiceKeepEveryImage()
+        {
+            string folder = "zips" + Guid.NewGuid().ToString("N");
+            File.WriteAllBytes(Path.Combine(PortalFolder(folder), "trip.zip"), Zip("trip/", "trip/a.jpg"));
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            page.Fields["Upload$rblImageUploadType"] = "IUZip";
+            page.PostBack("Upload$rblImageUploadType");
+            for (int i = 0; i < 2; i++)
+            {
+                page.Files["Upload$fuZipUpload"] = new KeyValuePair<string, byte[]>("trip.zip", Zip("trip/", "trip/a.jpg"));
+                page.PostBack("Upload$btnUploadZipFile");
+            }
+
+            page.Fields["Upload$rblZipUploadSource"] = "FromServer";
+            page.PostBack("Upload$rblZipUploadSource");
+            page.Fields["Upload$ddlZUFolders"] = folder;
+            page.PostBack("Upload$ddlZUFolders");
+            for (int i = 0; i < 2; i++)
+            {
+                page.Fields["Upload$ddlZUFiles"] = "trip.zip";
+                page.PostBack("Upload$btnUploadZipFile");
+            }
+
+            Assert.Equal(new[] { "tripa.jpg", "tripa1.jpg", "a.jpg", "a1.jpg" }, Media(gallery).Select(m => Path.GetFileName((string)m["FileName"])));
         }
 
         [Fact]
