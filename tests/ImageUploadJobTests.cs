@@ -91,6 +91,31 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
+        public void ImagesOfOneNameResizedInOneGalleryKeepTheirOwnFiles()
+        {
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            foreach (byte[] jpeg in new[] { ImageHelperTests.Jpeg(400, 300), ImageHelperTests.Jpeg(300, 400) })
+            {
+                page.Fields["Upload$cbImageUploadResize"] = "on";
+                page.Fields["Upload$tbImageUploadResizeWidth"] = "200";
+                page.Fields["Upload$tbImageUploadResizeHeight"] = "200";
+                page.Files["Upload$fuImageUpload"] = new KeyValuePair<string, byte[]>("photo.jpg", jpeg);
+                page.PostBack("Upload$btnSingleImageUpload");
+            }
+
+            page.Fields["Upload$rblImageUploadType"] = "IUMulti";
+            page.PostBack("Upload$rblImageUploadType");
+            page.PostFile(page.UploadAddress("Upload_btnSaveMultiImageUpload", "Upload_GalfileInput"), "photo.jpg", ImageHelperTests.Jpeg(300, 600));
+            page.Fields["Upload$cbMultiUploadResize"] = "on";
+            page.Fields["Upload$tbMultiImageUploadResizeWidth"] = "200";
+            page.Fields["Upload$tbMultiImageUploadResizeHeight"] = "200";
+            page.PostBack("Upload$btnSaveMultiImageUpload");
+
+            Assert.Equal(new[] { 200, 150, 100 }, Media(gallery).Select(m => ServedWidth(m["FileName"])));
+        }
+
+        [Fact]
         public void OneImageFromAPortalFolder()
         {
             string folder = "pics" + Guid.NewGuid().ToString("N");
@@ -111,12 +136,36 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(120, ServedWidth(media["FileName"]));
         }
 
+        [Fact]
+        public void AnImageOfAPortalFolderWhoseNameIsInTheGalleryGetsAFileOfItsOwn()
+        {
+            string source = Path.Combine(PortalFolder("pics" + Guid.NewGuid().ToString("N")), "same.jpg");
+            File.WriteAllBytes(source, ImageHelperTests.Jpeg(120, 90));
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            page.Fields["Upload$rblSingleImageUploadSelectSource"] = "SOURCE_FOLDER";
+            page.PostBack("Upload$rblSingleImageUploadSelectSource");
+            page.Fields["Upload$ddlSIUSelectfolder"] = Path.GetFileName(Path.GetDirectoryName(source));
+            page.PostBack("Upload$ddlSIUSelectfolder");
+            page.Fields["Upload$ddlSIUSelectFile"] = "same.jpg";
+            page.PostBack("Upload$btnSingleImageUpload");
+
+            File.WriteAllBytes(source, ImageHelperTests.Jpeg(60, 40));
+            page.Fields["Upload$ddlSIUSelectFile"] = "same.jpg";
+            page.Fields["Upload$cbSIUDeleteOriginalFile"] = "on";
+            page.PostBack("Upload$btnSingleImageUpload");
+
+            Assert.Equal(new[] { 120, 60 }, Media(gallery).Select(m => ServedWidth(m["FileName"])));
+            Assert.False(File.Exists(source));
+        }
+
         private static byte[] Zip(params string[] names)
         {
             var file = new MemoryStream();
             using (var zip = new ZipArchive(file, ZipArchiveMode.Create))
                 foreach (string name in names)
-                    using (var entry = zip.CreateEntry(name).Open()) entry.Write(ImageHelperTests.Jpeg(60, 40), 0, ImageHelperTests.Jpeg(60, 40).Length);
+                    using (var entry = zip.CreateEntry(name).Open())
+                        if (!name.EndsWith("/")) entry.Write(ImageHelperTests.Jpeg(60, 40), 0, ImageHelperTests.Jpeg(60, 40).Length);
             return file.ToArray();
         }
 
@@ -149,6 +198,34 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(new[] { "from my computer", "from my computer", "from the site", "from the site" }, media.Select(m => m["Description"]));
             Assert.Equal(new[] { "zipped", "zipped", "served", "served" }, media.Select(m => Tags(m["MediaID"]).Single()));
             Assert.Equal(60, ServedWidth(media[3]["FileName"]));
+        }
+
+        [Fact]
+        public void ZipsOfAFolderSentTwiceKeepEveryImage()
+        {
+            string folder = "zips" + Guid.NewGuid().ToString("N");
+            File.WriteAllBytes(Path.Combine(PortalFolder(folder), "trip.zip"), Zip("trip/", "trip/a.jpg"));
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            page.Fields["Upload$rblImageUploadType"] = "IUZip";
+            page.PostBack("Upload$rblImageUploadType");
+            for (int i = 0; i < 2; i++)
+            {
+                page.Files["Upload$fuZipUpload"] = new KeyValuePair<string, byte[]>("trip.zip", Zip("trip/", "trip/a.jpg"));
+                page.PostBack("Upload$btnUploadZipFile");
+            }
+
+            page.Fields["Upload$rblZipUploadSource"] = "FromServer";
+            page.PostBack("Upload$rblZipUploadSource");
+            page.Fields["Upload$ddlZUFolders"] = folder;
+            page.PostBack("Upload$ddlZUFolders");
+            for (int i = 0; i < 2; i++)
+            {
+                page.Fields["Upload$ddlZUFiles"] = "trip.zip";
+                page.PostBack("Upload$btnUploadZipFile");
+            }
+
+            Assert.Equal(new[] { "tripa.jpg", "tripa1.jpg", "a.jpg", "a1.jpg" }, Media(gallery).Select(m => Path.GetFileName((string)m["FileName"])));
         }
 
         [Fact]
@@ -205,6 +282,33 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Matches("^one\\d+\\.jpg\\|two\\d+_Resized\\.jpg$", string.Join("|", media.Select(m => Path.GetFileName((string)m["FileName"]))));
             Assert.Equal(new[] { 50, 60 }, media.Select(m => ServedWidth(m["FileName"])));
             Assert.All(media, m => Assert.Equal("folder", Tags(m["MediaID"]).Single()));
+        }
+
+        [Fact]
+        public void AFolderImportedTwiceInOneSecondWithTitleCaseGivesEachImageItsOwnFile()
+        {
+            string folder = "again" + Guid.NewGuid().ToString("N");
+            File.WriteAllBytes(Path.Combine(PortalFolder(folder), "blue_sky.jpg"), ImageHelperTests.Jpeg(50, 50));
+            var page = new Browser().Get(site.Url);
+            int gallery = Jobs.OpenNewGallery(site, page);
+            page.Fields["Upload$rblImageUploadType"] = "IUAddFolder";
+            page.PostBack("Upload$rblImageUploadType");
+
+            // both imports start in the same second of the clock
+            while (DateTime.Now.Millisecond > 100) System.Threading.Thread.Sleep(10);
+            for (int i = 0; i < 2; i++)
+            {
+                page.Fields["Upload$ddlAddImageFolder"] = folder;
+                page.Fields["Upload$cbAddImagesFromFolderTitleFilename"] = "on";
+                page.Fields["Upload$cbIUAFRemoveExtenzion"] = "on";
+                page.Fields["Upload$cbAFReplaceTitle"] = "on";
+                page.Fields["Upload$rblImageFolderTitleOptions"] = "FirstUpper";
+                page.PostBack("Upload$btnAddImagesFromFolder");
+            }
+
+            var media = Media(gallery);
+            Assert.Equal(new[] { "Blue Sky", "Blue Sky" }, media.Select(m => m["Title"]));
+            Assert.Equal(2, media.Select(m => m["FileName"]).Distinct().Count());
         }
 
         [Fact]
