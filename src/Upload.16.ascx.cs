@@ -162,7 +162,7 @@ namespace LanraVex.Modules.LanraVexGallery
             finalUri = string.Empty;
             lblPathtoSave.Text = string.Empty;
             var dir = new DirectoryInfo(PortalSettings.HomeDirectoryMapPath.ToString() + @"Images\_Upload\");
-            var smFiles = dir.GetFiles(ModuleId.ToString() + UserId.ToString() + "*");
+            var smFiles = dir.GetFiles(ModuleId.ToString() + "_" + UserId.ToString() + "_*");
             var number = 0;
             var successerNumber = 0;
             var journalImageUrl = "";
@@ -171,7 +171,7 @@ namespace LanraVex.Modules.LanraVexGallery
             foreach (var fileInfo in smFiles)
             {
 
-                var NewFileName = fileInfo.Name.Replace("Image_", "").Replace(ModuleId.ToString() + UserId.ToString(), "").Replace("591", "");
+                var NewFileName = fileInfo.Name.Replace("Image_", "").Replace(ModuleId.ToString() + "_" + UserId.ToString() + "_", "").Replace("591", "");
                 var ext = Path.GetExtension(NewFileName);
                 if (ext.ToLower() == ".jpg" || ext.ToLower() == ".JPG" || ext.ToLower() == ".png" || ext.ToLower() == ".PNG" || ext.ToLower() == ".gif")
                 {

@@ -1,8 +1,8 @@
 <%@ WebHandler Language="C#" Class="LanraVex.Modules.LanraVexGallery.UploadHandler" %>
 // Receives the files that the page's multiple-file uploader posts (UploadHandler.ashx?mid=<module>&kind=image|video|audio)
 // and saves each in the portal folder where MultiImageUpload, MultiVideoUpload or MultiAudioUpload reads them, under
-// a name that starts with the module id and the id of the signed-in user (for video and audio each followed by "_",
-// so that no other module and user have the same start; an audio file's name ends in ".zip", as MultiAudioUpload reads it).
+// a name that starts with the module id and the id of the signed-in user, each followed by "_" so that no other module
+// and user have the same start (an audio file's name ends in ".zip", as MultiAudioUpload reads it).
 using System.IO;
 using System.Web;
 using DotNetNuke.Entities.Modules;
@@ -23,8 +23,7 @@ namespace LanraVex.Modules.LanraVexGallery
             ModuleInfo module = new ModuleController().GetModule(int.Parse(context.Request.QueryString["mid"]));
             string kind = context.Request.QueryString["kind"];
             string folder = new PortalSettings(module.PortalID).HomeDirectoryMapPath + (kind == "video" ? "temp" : kind == "audio" ? "Zipp" : "Images/_Upload") + "/";
-            string separator = kind == "video" || kind == "audio" ? "_" : "";
-            string prefix = module.ModuleID.ToString() + separator + UserController.GetCurrentUserInfo().UserID + separator;
+            string prefix = module.ModuleID + "_" + UserController.GetCurrentUserInfo().UserID + "_";
             Directory.CreateDirectory(folder);
             foreach (string key in context.Request.Files)
             {

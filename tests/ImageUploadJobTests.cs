@@ -253,7 +253,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal(new[] { "multi_a.jpg", "multi_b_Resized.jpg" }, media.Select(m => Path.GetFileName((string)m["FileName"])));
             Assert.All(media, m => Assert.Equal("many", Tags(m["MediaID"]).Single()));
             Assert.Equal(new[] { 80, 200 }, media.Select(m => ServedWidth(m["FileName"])));
-            Assert.Empty(Directory.GetFiles(Path.Combine(site.SiteDir, "Portals", "0", "Images", "_Upload"), "11multi*"));
+            Assert.Empty(Directory.GetFiles(Path.Combine(site.SiteDir, "Portals", "0", "Images", "_Upload"), "1_1_multi*"));
             Assert.Equal(posts + 1, Directory.GetFiles(journal).Length);
             Assert.Contains("galleryid=" + gallery, File.ReadAllText(Directory.GetFiles(journal).OrderBy(f => f).Last()));
         }
