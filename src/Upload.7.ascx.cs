@@ -64,7 +64,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 if (rblEmbedVideoSourceSelect.SelectedIndex != -1)
                 {
                     string strmrsp = "<param name='FlashVars' value='";
-                    strmrsp = strmrsp + (String.IsNullOrEmpty(tbFlashEmbedTitle.Text) ? "vw_title=" : Server.HtmlEncode(tbFlashEmbedTitle.Text));
+                    strmrsp = strmrsp + "vw_title=" + Server.HtmlEncode(tbFlashEmbedTitle.Text);
                     strmrsp = strmrsp + "'></param>";
 
                     PreviewEmbdedVideoCode = tbVideoEmbedCode.Text;
@@ -97,7 +97,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     videoId1 = videoId1.Substring(0, videoId1.IndexOf("?"));
                                 }
                             }
-                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + strmrsp + @"<iframe width=""" + tbEmbedVideoWidth.Text + @""" height=""" + tbEmbedVideoHeight.Text + @""" src=""https://www.youtube.com/embed/" + videoId1 + @""" frameborder=""0"" allowfullscreen></iframe>";
+                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + strmrsp + @"<iframe width=""" + Server.HtmlEncode(tbEmbedVideoWidth.Text) + @""" height=""" + Server.HtmlEncode(tbEmbedVideoHeight.Text) + @""" src=""https://www.youtube.com/embed/" + Server.HtmlEncode(videoId1) + @""" frameborder=""0"" allowfullscreen></iframe>";
                             if (!tbVideoEmbedCode.Text.Contains(@"frameborder=""0"""))
                             {
                                 tbVideoEmbedCode.Text = tbVideoEmbedCode.Text.Insert(tbVideoEmbedCode.Text.IndexOf(@"<iframe ") + 7, @"frameborder=""0"" ");
@@ -108,7 +108,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             PreviewEmbdedVideoCode = tbVideoEmbedCode.Text;
                             if (rblEmbedVideoThumbnail.SelectedValue == "3")
                             {
-                                if (fuEmbedAddThumb.HasFile)
+                                if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                                 {
                                     fName = "";
                                     int i = 1;
@@ -127,6 +127,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                     lblEVUploadMessage.Text = Localization.GetString("lblVideoUploadSelectImage", LocalResourceFile);
                                     lblEVUploadMessage.CssClass = "errormessage";
+                                    return;
                                 }
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "2")
@@ -163,7 +164,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         {
                                             fUrl = fName.Remove(fName.IndexOf(@""""));
                                         }
-                                        fName = fUrl.Substring(fUrl.LastIndexOf("/") + 1);
+                                        fName = Path.GetFileName(fUrl.Substring(fUrl.LastIndexOf("/") + 1));
                                         fUrl = fUrl.Replace(@"watch?v=", "");
                                         fUrl = fUrl.Replace(@"v=", "");
                                         fUrl = fUrl.Replace(@"embed/", "");
@@ -209,7 +210,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         {
                                             fUrl = fUrl.Remove(fUrl.IndexOf(@"?"));
                                         }
-                                        fName = fUrl.Substring(fUrl.LastIndexOf("/") + 1);
+                                        fName = Path.GetFileName(fUrl.Substring(fUrl.LastIndexOf("/") + 1));
                                         fUrl = fUrl.Replace(Resources.StringTable.GetString(6640), "");
                                         fUrl = fUrl.Replace(@"v=", "");
                                         fUrl = fUrl.Replace(@"embed/", "");
@@ -250,7 +251,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         if (tbEmbedVideoURL.Text.ToLowerInvariant().Contains("vimeo.com"))
                         {
                             var videoId = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.LastIndexOf(@"/") + 1);
-                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + strmrsp + @"<iframe width=""" + tbEmbedVideoWidth.Text + @""" height=""" + tbEmbedVideoHeight.Text + Resources.StringTable.GetString(6710) + videoId + Resources.StringTable.GetString(6788);
+                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + strmrsp + @"<iframe width=""" + Server.HtmlEncode(tbEmbedVideoWidth.Text) + @""" height=""" + Server.HtmlEncode(tbEmbedVideoHeight.Text) + Resources.StringTable.GetString(6710) + Server.HtmlEncode(videoId) + Resources.StringTable.GetString(6788);
                             EmbedVideoVideoIDToDeleteThumbsFor = "v";
                             PreviewEmbdedVideoCode = tbVideoEmbedCode.Text;
                             tbVideoEmbedCode.Text = tbVideoEmbedCode.Text.Insert(tbVideoEmbedCode.Text.IndexOf(Resources.StringTable.GetString(6962)) + 8, @"frameborder=""0"" ");
@@ -261,7 +262,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             tbEmbedVideoURL.Text = fName;
                             if (rblEmbedVideoThumbnail.SelectedValue == "3")
                             {
-                                if (fuEmbedAddThumb.HasFile)
+                                if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                                 {
                                     fName = StringHelpers.CleanFileName(Path.GetFileName(fuEmbedAddThumb.FileName));
                                     fName = Common.FileManagment.GetAvailableFilename(fName, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
@@ -332,16 +333,17 @@ namespace LanraVex.Modules.LanraVexGallery
                             tbEmbedVideoURL.Text = videoSrc + @"?w=" + vWidth + @"&h=" + vHeight;
                             if (rblEmbedVideoThumbnail.SelectedValue == "3")
                             {
-                                if (fuEmbedAddThumb.HasFile)
+                                if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                                 {
-                                    fName = "";
-                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(fuEmbedAddThumb.FileName));
-                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(fuEmbedAddThumb.FileName);
+                                    fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                                 else
                                 {
                                     lblEVUploadMessage.Text = Localization.GetString("lblVideoUploadSelectImage", LocalResourceFile);
                                     lblEVUploadMessage.CssClass = "errormessage";
+                                    return;
                                 }
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "2")
@@ -389,15 +391,17 @@ namespace LanraVex.Modules.LanraVexGallery
                             tbEmbedVideoURL.Text = tbEmbedVideoURL.Text + @"?w=" + vWidth + @"&h=" + vHeight;
                             if (rblEmbedVideoThumbnail.SelectedValue == "3")
                             {
-                                if (fuEmbedAddThumb.HasFile)
+                                if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                                 {
-                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(fuEmbedAddThumb.FileName));
-                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(fuEmbedAddThumb.FileName);
+                                    fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                                 else
                                 {
                                     lblEVUploadMessage.Text = Localization.GetString("lblVideoUploadSelectImage", LocalResourceFile);
                                     lblEVUploadMessage.CssClass = "errormessage";
+                                    return;
                                 }
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "2")
@@ -419,8 +423,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
                                 fUrl = Resources.StringTable.GetString(7448) + videoName;
                                 WebClient webClient = new WebClient();
-                                var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + videoName + @".jpg";
-                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + videoName + ".jpg";
+                                var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(videoName) + @".jpg";
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(videoName) + ".jpg";
                                 webClient.DownloadFile(fUrl, fullpath);
                                 webClient.Dispose();
                             }
@@ -431,15 +435,17 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         if (rblEmbedVideoThumbnail.SelectedValue == "3")
                         {
-                            if (fuEmbedAddThumb.HasFile)
+                            if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                             {
-                                fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(fuEmbedAddThumb.FileName));
-                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(fuEmbedAddThumb.FileName);
+                                fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                             }
                             else
                             {
                                 lblEVUploadMessage.Text = Localization.GetString("lblVideoUploadSelectImage", LocalResourceFile);
                                 lblEVUploadMessage.CssClass = "errormessage";
+                                return;
                             }
                         }
                         else if (rblEmbedVideoThumbnail.SelectedValue == "2")
@@ -468,8 +474,8 @@ namespace LanraVex.Modules.LanraVexGallery
                             tbEmbedVideoURL.Text = tbEmbedVideoURL.Text.Substring(0, tbEmbedVideoURL.Text.IndexOf(@""""));
                             fUrl = Resources.StringTable.GetString(7590) + videoKey + ".jpg";
                             WebClient webClient = new WebClient();
-                            var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + videoKey + @".jpg";
-                            PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + videoKey + ".jpg";
+                            var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(videoKey) + @".jpg";
+                            PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(videoKey) + ".jpg";
                             webClient.DownloadFile(fUrl, fullpath);
                             webClient.Dispose();
                         }
@@ -499,8 +505,8 @@ namespace LanraVex.Modules.LanraVexGallery
                         if (rblEmbedVideoThumbnail.SelectedValue == "0")
                         {
                             WebClient webClient = new WebClient();
-                            var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + videoName + @".jpg";
-                            PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + videoName + ".jpg";
+                            var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(videoName) + @".jpg";
+                            PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(videoName) + ".jpg";
                             webClient.DownloadFile(thumbUrl, fullpath);
                             webClient.Dispose();
                         }
@@ -557,22 +563,23 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 mediaId = mediaId.Substring(0, mediaId.IndexOf("?"));
                             }
-                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + strmrsp + Resources.StringTable.GetString(8076) + mediaId + Resources.StringTable.GetString(8154) + tbEmbedVideoHeight.Text + Resources.StringTable.GetString(8260) + tbEmbedVideoWidth.Text + Resources.StringTable.GetString(8288) + tbEmbedVideoWidth.Text + @""" height=""" + tbEmbedVideoHeight.Text + Resources.StringTable.GetString(8540);
+                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + strmrsp + Resources.StringTable.GetString(8076) + Server.HtmlEncode(mediaId) + Resources.StringTable.GetString(8154) + Server.HtmlEncode(tbEmbedVideoHeight.Text) + Resources.StringTable.GetString(8260) + Server.HtmlEncode(tbEmbedVideoWidth.Text) + Resources.StringTable.GetString(8288) + Server.HtmlEncode(tbEmbedVideoWidth.Text) + @""" height=""" + Server.HtmlEncode(tbEmbedVideoHeight.Text) + Resources.StringTable.GetString(8540);
                             EmbedVideoVideoIDToDeleteThumbsFor = Resources.StringTable.GetString(8566) + mediaId;
                             PreviewEmbdedVideoCode = tbVideoEmbedCode.Text;
                             tbEmbedVideoURL.Text = Resources.StringTable.GetString(8584) + mediaId;
                             if (rblEmbedVideoThumbnail.SelectedValue == "3")
                             {
-                                if (fuEmbedAddThumb.HasFile)
+                                if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                                 {
-                                    fName = "";
-                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(fuEmbedAddThumb.FileName));
-                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(fuEmbedAddThumb.FileName);
+                                    fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                                 else
                                 {
                                     lblEVUploadMessage.Text = Localization.GetString("lblVideoUploadSelectImage", LocalResourceFile);
                                     lblEVUploadMessage.CssClass = "errormessage";
+                                    return;
                                 }
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "2")
@@ -612,7 +619,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         string responseJson = reader.ReadToEnd();
                                         WistiaMediaInfo mediaInfo = JsonConvert.DeserializeObject<WistiaMediaInfo>(responseJson);
                                         WebClient webClient = new WebClient();
-                                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + mediaId + ".jpg";
+                                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(mediaId) + ".jpg";
                                         webClient.DownloadFile(mediaInfo.thumbnail_url, Server.MapPath(PreviewImage));
                                         webClient.Dispose();
                                         fName = PreviewImage;
@@ -653,10 +660,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
 
-                    if (fuEmbedAddThumb.HasFile)
+                    // The branches above keep the name of the thumbnail they stored in fName; an attached file that none of them stored is saved here, under a free name.
+                    if (fuEmbedAddThumb.HasFile && String.IsNullOrEmpty(fName) && IsImageFileName(fuEmbedAddThumb.FileName))
                     {
-                        fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(fuEmbedAddThumb.FileName));
-                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(fuEmbedAddThumb.FileName);
+                        fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                        fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                         ImageCreation.GenerateAllThumbsForImage(PortalId, this.ControlPath, Int32.Parse(hfMainSelectedGallery.Value), x, PreviewImage, out thumbFull, out thumbLarge, out thumbSmall);
                     }
                     else
@@ -731,8 +740,8 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             catch (Exception ex)
             {
-                lblSingleVideoUploadMessage.Text = ex.Message.ToString();
-                lblSingleVideoUploadMessage.CssClass = "errormessage";
+                lblEVUploadMessage.Text = ex.Message.ToString();
+                lblEVUploadMessage.CssClass = "errormessage";
             }
 
             tbVideoEmbedCode.Text = "";

@@ -65,6 +65,12 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     throw new ArgumentException("Invalid gallery folder.");
                 }
+                if (rblEmbedVideoEditChangeThumb.SelectedValue == "NEW" && !(fuEVEReplaceThumb.HasFile && IsImageFileName(fuEVEReplaceThumb.FileName)))
+                {
+                    lblEmbedVideoEditorMessage.Text = Localization.GetString("lblVideoUploadSelectImage", LocalResourceFile);
+                    lblEmbedVideoEditorMessage.CssClass = "NormalRed";
+                    return;
+                }
                 //Delete old 
                 DataAcess.DeleteGravityThumbCreated(MediaID);
 
@@ -72,7 +78,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     if (fuEVEReplaceThumb.HasFile)
                     {
-                        string uploadFileName = System.IO.Path.GetFileName(fuEVEReplaceThumb.FileName);
+                        string uploadFileName = Common.FileManagment.GetAvailableFilename(System.IO.Path.GetFileName(fuEVEReplaceThumb.FileName), galleryFolderMapPath);
                         string uploadMapPath = PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + uploadFileName;
                         isValid = fuEVEReplaceThumb.HasFile && IsImageFileName(uploadFileName) && IsInsideGalleryRoot(uploadMapPath);
                         if (isValid)
@@ -112,7 +118,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             }
                             else
                             {
-                                url = ThumbFileName.Remove(ThumbFileName.IndexOf("?"));
+                                url = ThumbFileName.Split('?')[0];
                             }
                             ThumbFileName = url.Substring(url.LastIndexOf("/") + 1);
                             url = url.Replace("https://watch", "https://img.youtube.com/vi/");
@@ -137,7 +143,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         else
                         {
                             ThumbFileName = tbEmbedVideoEditUrl.Text.Substring(tbEmbedVideoEditUrl.Text.IndexOf("v=") + 5);
-                            url = ThumbFileName.Remove(ThumbFileName.IndexOf("&"));
+                            url = ThumbFileName.Split('&')[0];
 
                             if (url.Contains("#"))
                             {
@@ -186,7 +192,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     else if (lblEVEInfo.Text == "VIDYARD")
                     {
                         string uuid = tbEmbedEditURL.Text.Substring(tbEmbedEditURL.Text.LastIndexOf("/") + 8);
-                        uuid = uuid.Substring(0, uuid.IndexOf("/"));
+                        uuid = uuid.Split('/')[0];
                         if (uuid.Contains("&"))
                         {
                             uuid = uuid.Remove(uuid.IndexOf("&"));

@@ -121,6 +121,42 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
+        public void OwnThumbnailsOfOneNameAreEachKeptUnderAFreeName()
+        {
+            var page = OpenVideoPanels(false, "FlashEmbeed", out string folder, out int gallery);
+            var covers = new[] { ImageHelperTests.Jpeg(60, 40), ImageHelperTests.Jpeg(40, 60), ImageHelperTests.Jpeg(50, 50) };
+            var videos = new[] { ("y", "https://www.youtube.com/watch?v=c1"), ("y", "https://www.youtube.com/watch?v=c2"), ("d", "https://www.dailymotion.com/video/x7c3") };
+            for (int i = 0; i < 3; i++)
+            {
+                page.Files["Upload$fuEmbedAddThumb"] = new KeyValuePair<string, byte[]>("cover.jpg", covers[i]);
+                AddEmbed(page, videos[i].Item1, videos[i].Item2, "3");
+            }
+            var thumbs = Enumerable.Range(0, 3).Select(i => Media(gallery, i, "ThumbUrl")).ToArray();
+            Assert.Equal(new[] { folder + "cover.jpg", folder + "cover1.jpg", folder + "cover_1.jpg" }, thumbs);
+            Assert.Equal(covers, thumbs.Select(t => File.ReadAllBytes(site.SiteDir + t)));
+        }
+
+        [Fact]
+        public void TheEmbedEditorKeepsTheThumbnailWhenNoNewOneIsAttachedAndStoresANewOneUnderAFreeName()
+        {
+            var page = OpenVideoPanels(false, "FlashEmbeed", out string folder, out int gallery);
+            AddEmbed(page, "y", "https://www.youtube.com/watch?v=e1", "2");
+            AddEmbed(page, "y", "https://www.youtube.com/watch?v=e2", "2");
+            byte[] first = File.ReadAllBytes(site.SiteDir + folder + "video.jpg");
+            page.PostBack(page.Row("gvGalleryImages", "hfG_IImageID", Media(gallery, 1, "MediaID")) + "$btnEditMedia");
+            page.Fields["Upload$cbEVEReplaceThumbnail"] = "on";
+            page.PostBack("Upload$bntEmbedVideoEditSave");
+            Assert.Equal("Select a thumbnail.", page.Text("Upload_lblEmbedVideoEditorMessage"));
+            Assert.Equal(folder + "video1.jpg", Media(gallery, 1, "ThumbUrl"));
+
+            page.Fields["Upload$cbEVEReplaceThumbnail"] = "on";
+            page.Files["Upload$fuEVEReplaceThumb"] = new KeyValuePair<string, byte[]>("video.jpg", ImageHelperTests.Jpeg(60, 40));
+            page.PostBack("Upload$bntEmbedVideoEditSave");
+            Assert.Equal(folder + "video_1.jpg", Media(gallery, 1, "ThumbUrl"));
+            Assert.Equal(first, File.ReadAllBytes(site.SiteDir + folder + "video.jpg"));
+        }
+
+        [Fact]
         public void CommunityModeRecognisesTheSourceFromTheUrlAndTheValidatorFlagsAnEmptyEmbedCode()
         {
             var page = OpenVideoPanels(true, "FlashEmbeed", out string folder, out int gallery);
