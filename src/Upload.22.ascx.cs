@@ -95,9 +95,9 @@ namespace LanraVex.Modules.LanraVexGallery
 
             if (rblWistiaVideoThumbnail.SelectedValue == "UploadThumbnail")
             {
-                if (fuWistiaUploadThumbnail.HasFile)
+                if (fuWistiaUploadThumbnail.HasFile && IsImageFileName(fuWistiaUploadThumbnail.FileName) && IsInsideGalleryRoot(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + Path.GetFileName(fuWistiaUploadThumbnail.FileName)))
                 {
-                    thumbPathOriginal = fuWistiaUploadThumbnail.FileName;
+                    thumbPathOriginal = Path.GetFileName(fuWistiaUploadThumbnail.FileName);
 
                     thumbPathOriginal = FileManagment.GetAvailableFilename(thumbPathOriginal, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/");
                     fuWistiaUploadThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbPathOriginal);
@@ -109,6 +109,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     lblWistiaUploadMessage.Text = Localization.GetString("NoFileSelected.Text", LocalResourceFile);
                     lblWistiaUploadMessage.CssClass = "NormalRed";
+                    return;
                 }
             }
             else if (rblWistiaVideoThumbnail.SelectedValue == "SelectAvailable")
@@ -156,7 +157,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
 
-            string embedCode = "[edss_wistia width=\"" + upres.hashed_id + "\" height=\"" + tbWistiaVideoHeight.Text + "\" thumb=\"video:91026\" posterheight=\"" + tbWistiaVideoWidth.Text + "\" posterwidth=\"" + tbWistiaVideoWidth.Text + "\" right_container_width=\"" + tbWistiaVideoHeight.Text + "\"]";
+            string embedCode = "[edss_wistia id=\"" + upres.hashed_id + "\" width=\"" + tbWistiaVideoWidth.Text + "\" height=\"" + tbWistiaVideoHeight.Text + "\" thumb=\"video:91026\" posterheight=\"" + tbWistiaVideoHeight.Text + "\" posterwidth=\"" + tbWistiaVideoWidth.Text + "\" right_container_width=\"" + tbWistiaVideoWidth.Text + "\"]";
 
             //Save in database
             int pictureId = DataAcess.InsertEmbed(PortalId, ModuleId, UserId, Int32.Parse(hfMainSelectedGallery.Value), Int32.Parse(hfMainSelectedCategory.Value), tbWistiaVideoTitle.Text, tbWistiaVideoDescription.Text, embedCode, thumbPathPortal, "video/mp4", "http://h264.fast.wistia.com/embed/medias/" + upres.hashed_id, thumbPathOriginal, uniqueId, EnableApprove.ToString(), tbWistiaVideoUploadSubstitle.Text);

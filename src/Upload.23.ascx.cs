@@ -105,7 +105,7 @@ namespace LanraVex.Modules.LanraVexGallery
             var sourcetypeNep = urlSource.Substring(urlSource.IndexOf("src=\"") + 5);
             sourcetypeNep = sourcetypeNep.Substring(0, sourcetypeNep.IndexOf("\""));
             tbEmbedVideoURL.Text = sourcetypeNep;
-            tempEmbedurl = tbEmbedVideoURL.Text.Insert(tbEmbedVideoURL.Text.Length, "&wmode=transparent");
+            tempEmbedurl = tbEmbedVideoURL.Text.Insert(tbEmbedVideoURL.Text.Length, "?wmode=transparent");
             tbEmbedVideoURL.Text = tempEmbedurl;
             //end processing embed video url
 
@@ -124,7 +124,7 @@ namespace LanraVex.Modules.LanraVexGallery
             var filePath = urlSource;
             if (rblVimeoVideoThumbnail.SelectedValue == "0")
             {
-                if (fuVimeoUploadThumbnail.HasFile)
+                if (fuVimeoUploadThumbnail.HasFile && IsImageFileName(fuVimeoUploadThumbnail.FileName))
                 {
                     idParamValue = Path.GetFileName(fuVimeoUploadThumbnail.FileName);
                     idParamValue = FileManagment.GetAvailableFilename(idParamValue, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + @"/");

@@ -190,12 +190,15 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.Fields["Upload$cbWistiaUploadFilenameAsTitle"] = "on";
             page.Fields["Upload$cbWistiaVideoUploadTitleRemoveExtenzion"] = "on";
             page.Fields["Upload$cbWistiaVideoUploadTitleReplaceUnderscore"] = "on";
+            page.Fields["Upload$tbWistiaVideoWidth"] = "640";
+            page.Fields["Upload$tbWistiaVideoHeight"] = "360";
             page.Files["Upload$fuWistiaVideoFileInput"] = new KeyValuePair<string, byte[]>("sea_trip.mp4", new byte[] { 1, 0, 255 });
             page.PostBack("Upload$btnWistiaSingleUpload");
 
             Assert.Equal("Video saved.", page.Text("Upload_lblWistiaUploadMessage"));
             string hashedId = Media(gallery, 0, "ShortEmbedUrl").Split('/').Last(), id = Media(gallery, 0, "Info").Replace("WistiaUploader_", "");
             Assert.Equal("sea trip|" + folder + hashedId + ".jpg", Media(gallery, 0, "Title") + "|" + Media(gallery, 0, "ThumbUrl"));
+            Assert.Equal("[edss_wistia id=\"" + hashedId + "\" width=\"640\" height=\"360\" thumb=\"video:91026\" posterheight=\"360\" posterwidth=\"640\" right_container_width=\"640\"]", Media(gallery, 0, "FileName"));
             Assert.True(IsJpeg(folder + hashedId + ".jpg"));
             Assert.Equal(new byte[] { 1, 0, 255 }, File.ReadAllBytes(Path.Combine(site.SiteDir, ".run", "services", "wistia", id, "sea_trip.mp4")));
             Assert.Equal("Wistia", site.Scalar("SELECT VideoService FROM LanraVexGallery_VideoServiceSchedulerItems WHERE VideoID = @p0 AND PictureID = @p1", hashedId, int.Parse(Media(gallery, 0, "MediaID"))));
@@ -233,6 +236,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal("Upload finished.", page.Text("Upload_lblVimeoUploadMessage"));
             string id = Regex.Match(Media(gallery, 0, "FileName"), "player\\.vimeo\\.com/video/(\\d+)\"").Groups[1].Value;
             Assert.Contains("<iframe width=\"640\" height=\"360\"", Media(gallery, 0, "FileName"));
+            Assert.Equal("https://player.vimeo.com/video/" + id + "?wmode=transparent", Media(gallery, 0, "ShortEmbedUrl"));
             Assert.Equal("Old town|" + folder + id + ".jpg", Media(gallery, 0, "Title") + "|" + Media(gallery, 0, "ThumbUrl"));
             Assert.True(IsJpeg(folder + id + ".jpg"));
             Assert.Equal(new byte[] { 4, 0, 4 }, File.ReadAllBytes(Path.Combine(site.SiteDir, ".run", "services", "vimeo", id, "video")));
