@@ -649,11 +649,14 @@ namespace LanraVex.Modules.LanraVexGallery
                     rs.Flush();
                     rs.Close();
                     
-                    var webresponse = wrGETURL.GetResponse();                 
-                    var httpres = webresponse.GetResponseStream();
-                    StreamReader readstream = new StreamReader(httpres);
-                    string s = readstream.ReadToEnd();
-                    webresponse.Close();
+                    string s;
+                    using (var webresponse = wrGETURL.GetResponse())
+                    using (var httpres = webresponse.GetResponseStream())
+                    using (StreamReader readstream = new StreamReader(httpres))
+                    {
+                        s = readstream.ReadToEnd();
+                        webresponse.Close();
+                    }
 
                     // The JSON reply is mapped onto WistiaUploadResult. A reply whose type is
                     // "error", in any letter case, is treated as a failure.
