@@ -121,6 +121,42 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
         }
 
         [Fact]
+        public void OwnThumbnailsOfOneNameAreEachKeptUnderAFreeName()
+        {
+            var page = OpenVideoPanels(false, "FlashEmbeed", out string folder, out int gallery);
+            var covers = new[] { ImageHelperTests.Jpeg(60, 40), ImageHelperTests.Jpeg(40, 60), ImageHelperTests.Jpeg(50, 50) };
+            var videos = new[] { ("y", "https://www.youtube.com/watch?v=c1"), ("y", "https://www.youtube.com/watch?v=c2"), ("d", "https://www.dailymotion.com/video/x7c3") };
+            for (int i = 0; i < 3; i++)
+            {
+                page.Files["Upload$fuEmbedAddThumb"] = new KeyValuePair<string, byte[]>("cover.jpg", covers[i]);
+                AddEmbed(page, videos[i].Item1, videos[i].Item2, "3");
+            }
+            var thumbs = Enumerable.Range(0, 3).Select(i => Media(gallery, i, "ThumbUrl")).ToArray();
+            Assert.Equal(new[] { folder + "cover.jpg", folder + "cover1.jpg", folder + "cover_1.jpg" }, thumbs);
+            Assert.Equal(covers, thumbs.Select(t => File.ReadAllBytes(site.SiteDir + t)));
+        }
+
+        [Fact]
+        public void TheEmbedEditorKeepsTheThumbnailWhenNoNewOneIsAttachedAndStoresANewOneUnderAFreeName()
+        {
+            var page = OpenVideoPanels(false, "FlashEmbeed", out string folder, out int gallery);
+            AddEmbed(page, "y", "https://www.youtube.com/watch?v=e1", "2");
+            AddEmbed(page, "y", "https://www.youtube.com/watch?v=e2", "2");
+            byte[] first = File.ReadAllBytes(site.SiteDir + folder + "video.jpg");
+            page.PostBack(page.Row("gvGalleryImages", "hfG_IImageID", Media(gallery, 1, "MediaID")) + "$btnEditMedia");
+            page.Fields["Upload$cbEVEReplaceThumbnail"] = "on";
+            page.PostBack("Upload$bntEmbedVideoEditSave");
+            Assert.Equal("Select a thumbnail.", page.Text("Upload_lblEmbedVideoEditorMessage"));
+            Assert.Equal(folder + "video1.jpg", Media(gallery, 1, "ThumbUrl"));
+
+            page.Fields["Upload$cbEVEReplaceThumbnail"] = "on";
+            page.Files["Upload$fuEVEReplaceThumb"] = new KeyValuePair<string, byte[]>("video.jpg", ImageHelperTests.Jpeg(60, 40));
+            page.PostBack("Upload$bntEmbedVideoEditSave");
+            Assert.Equal(folder + "video_1.jpg", Media(gallery, 1, "ThumbUrl"));
+            Assert.Equal(first, File.ReadAllBytes(site.SiteDir + folder + "video.jpg"));
+        }
+
+        [Fact]
         public void CommunityModeRecognisesTheSourceFromTheUrlAndTheValidatorFlagsAnEmptyEmbedCode()
         {
             var page = OpenVideoPanels(true, "FlashEmbeed", out string folder, out int gallery);
@@ -154,12 +190,15 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             page.Fields["Upload$cbWistiaUploadFilenameAsTitle"] = "on";
             page.Fields["Upload$cbWistiaVideoUploadTitleRemoveExtenzion"] = "on";
             page.Fields["Upload$cbWistiaVideoUploadTitleReplaceUnderscore"] = "on";
+            page.Fields["Upload$tbWistiaVideoWidth"] = "640";
+            page.Fields["Upload$tbWistiaVideoHeight"] = "360";
             page.Files["Upload$fuWistiaVideoFileInput"] = new KeyValuePair<string, byte[]>("sea_trip.mp4", new byte[] { 1, 0, 255 });
             page.PostBack("Upload$btnWistiaSingleUpload");
 
             Assert.Equal("Video saved.", page.Text("Upload_lblWistiaUploadMessage"));
             string hashedId = Media(gallery, 0, "ShortEmbedUrl").Split('/').Last(), id = Media(gallery, 0, "Info").Replace("WistiaUploader_", "");
             Assert.Equal("sea trip|" + folder + hashedId + ".jpg", Media(gallery, 0, "Title") + "|" + Media(gallery, 0, "ThumbUrl"));
+            Assert.Equal("[edss_wistia id=\"" + hashedId + "\" width=\"640\" height=\"360\" thumb=\"video:91026\" posterheight=\"360\" posterwidth=\"640\" right_container_width=\"640\"]", Media(gallery, 0, "FileName"));
             Assert.True(IsJpeg(folder + hashedId + ".jpg"));
             Assert.Equal(new byte[] { 1, 0, 255 }, File.ReadAllBytes(Path.Combine(site.SiteDir, ".run", "services", "wistia", id, "sea_trip.mp4")));
             Assert.Equal("Wistia", site.Scalar("SELECT VideoService FROM LanraVexGallery_VideoServiceSchedulerItems WHERE VideoID = @p0 AND PictureID = @p1", hashedId, int.Parse(Media(gallery, 0, "MediaID"))));
@@ -197,6 +236,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
             Assert.Equal("Upload finished.", page.Text("Upload_lblVimeoUploadMessage"));
             string id = Regex.Match(Media(gallery, 0, "FileName"), "player\\.vimeo\\.com/video/(\\d+)\"").Groups[1].Value;
             Assert.Contains("<iframe width=\"640\" height=\"360\"", Media(gallery, 0, "FileName"));
+            Assert.Equal("https://player.vimeo.com/video/" + id + "?wmode=transparent", Media(gallery, 0, "ShortEmbedUrl"));
             Assert.Equal("Old town|" + folder + id + ".jpg", Media(gallery, 0, "Title") + "|" + Media(gallery, 0, "ThumbUrl"));
             Assert.True(IsJpeg(folder + id + ".jpg"));
             Assert.Equal(new byte[] { 4, 0, 4 }, File.ReadAllBytes(Path.Combine(site.SiteDir, ".run", "services", "vimeo", id, "video")));
