@@ -270,14 +270,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 throw new ArgumentException("Unsupported image file type.");
                             }
-                            int inc = 1;
-                            string name = Path.GetFileNameWithoutExtension(thumbFileName);
-                            string extension = Path.GetExtension(thumbFileName);
-                            while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + thumbFileName))
-                            {
-                                thumbFileName = name + (inc).ToString() + extension;
-                                ++inc;
-                            }
+                            thumbFileName = Common.FileManagment.GetAvailableFilename(thumbFileName, PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\");
                             fuAudioUpload.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + thumbFileName);
                             thumb = PortalSettings.HomeDirectory.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;
 
@@ -440,14 +433,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                     throw new ArgumentException("Unsupported image file type.");
                                 }
-                                int inc = 1;
-                                string name = Path.GetFileNameWithoutExtension(thumbFileName);
-                                extension = Path.GetExtension(thumbFileName);
-                                while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + thumbFileName))
-                                {
-                                    thumbFileName = name + (inc).ToString() + extension;
-                                    ++inc;
-                                }
+                                thumbFileName = Common.FileManagment.GetAvailableFilename(thumbFileName, PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\");
                                 fuAudioUpload.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + thumbFileName);
                                 thumb = PortalSettings.HomeDirectory.ToString() + "galleries\\" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;
 

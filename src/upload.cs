@@ -282,13 +282,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             else if (rblVideoThumbnailSelect.SelectedValue == "S")
                             {
                                 string thumbFileName = GetPermittedFileName(fuFlashThumbnail.FileName);
-                                int i = 1;
-                                string extensionWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(thumbFileName);
-                                ext = System.IO.Path.GetExtension(thumbFileName);
-                                while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName))
-                                {
-                                    thumbFileName = extensionWithoutExtension + (i++) + ext;
-                                }
+                                thumbFileName = Common.FileManagment.GetAvailableFilename(thumbFileName, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/");
                                 FileUpload thefu1 = fuFlashThumbnail;
                                 thefu1.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName);
                                 vetroThumb = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;
@@ -447,13 +441,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 else if (rblVideoThumbnailSelect.SelectedValue == "S")
                                 {
                                     string thumbFileName = GetPermittedFileName(fuFlashThumbnail.FileName);
-                                    int i = 1;
-                                    string extensionWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(thumbFileName);
-                                    ext = System.IO.Path.GetExtension(thumbFileName);
-                                    while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName))
-                                    {
-                                        thumbFileName = extensionWithoutExtension + (i++) + ext;
-                                    }
+                                    thumbFileName = Common.FileManagment.GetAvailableFilename(thumbFileName, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/");
                                     FileUpload thefu1 = fuFlashThumbnail;
                                     thefu1.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName);
                                     vetroThumb = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + thumbFileName;

@@ -217,7 +217,7 @@ namespace LanraVex.Modules.LanraVexGallery.Tests
                 Post(page, "btnUploadAudio", "ddlAUFiles=" + song, "rblAudioUploadSelectThumbSource=np");
             }
 
-            Assert.Equal(new[] { "cover.png", "cover1.png", "cover.png", "cover1.png" }, Media(gallery, "ThumbUrl").Select(Path.GetFileName));
+            Assert.Equal(new[] { "cover.png", "cover_1.png", "cover.png", "cover_1.png" }, Media(gallery, "ThumbUrl").Select(Path.GetFileName));
         }
 
         [Fact]
