@@ -3,7 +3,7 @@
 <%@ Import Namespace="LanraVex.Modules.LanraVexGallery" %>
 <%@ Import Namespace="LanraVex.Modules.LanraVexGallery.ApiIntegration" %>
 <%@ Import Namespace="LanraVex.Modules.LanraVexGallery.Common" %>
-<%-- Where the Facebook sign-in (built in Upload.25) sends the editor back, with the sign-in's code and state: it trades
+<%-- Where the Facebook sign-in (built in Upload.FacebookImport.ascx.cs) sends the editor back, with the sign-in's code and state: it trades
      the code for the account's token and saves the account under the module ("mid") and user ("uid"), where the Upload
      control reads it. --%>
 <script runat="server">

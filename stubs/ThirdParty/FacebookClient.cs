@@ -1,4 +1,4 @@
-// Stand-in for the FacebookClient class of the Facebook C# SDK (here in namespace Facebook235),
+// Stand-in for the FacebookClient class of the Facebook C# SDK (namespace Facebook),
 // which no package registry reachable here serves. It holds only the members the gallery calls.
 // The sign-in dialog it points at is the one of the example's stand-in service
 // (stubs/Services), whose address is the appSetting "FacebookDialogUrl".
@@ -8,7 +8,7 @@ using System.Reflection;
 using System.Text;
 using Newtonsoft.Json;
 
-namespace Facebook235
+namespace Facebook
 {
     public class FacebookClient
     {

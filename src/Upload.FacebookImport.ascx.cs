@@ -15,7 +15,7 @@ using LanraVex.Modules.LanraVexGallery.Common;
 using System.Linq;
 using System.Web.UI.HtmlControls;
 using LanraVex.Modules.LanraVexGallery.Facebook;
-using Facebook235;
+using Facebook;
 using LanraVex.Modules.LanraVexGallery.ApiIntegration;
 using System.Net;
 using System.Runtime.Serialization.Json;
