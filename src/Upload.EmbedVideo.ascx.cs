@@ -63,9 +63,9 @@ namespace LanraVex.Modules.LanraVexGallery
 
                 if (rblEmbedVideoSourceSelect.SelectedIndex != -1)
                 {
-                    string strmrsp = "<param name='FlashVars' value='";
-                    strmrsp = strmrsp + "vw_title=" + Server.HtmlEncode(tbFlashEmbedTitle.Text);
-                    strmrsp = strmrsp + "'></param>";
+                    string flashVarsParam = "<param name='FlashVars' value='";
+                    flashVarsParam = flashVarsParam + "vw_title=" + Server.HtmlEncode(tbFlashEmbedTitle.Text);
+                    flashVarsParam = flashVarsParam + "'></param>";
 
                     PreviewEmbdedVideoCode = tbVideoEmbedCode.Text;
                     if (ddlVUEVSelectThumbnail.SelectedIndex != -1)
@@ -76,28 +76,28 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         if (tbEmbedVideoURL.Text.Contains("youtu.be") || tbEmbedVideoURL.Text.Contains("v="))
                         {
-                            string videoId1 = "";
+                            string videoId = "";
                             if (tbEmbedVideoURL.Text.Contains("v="))
                             {
-                                videoId1 = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.IndexOf("v=") + 2);
-                                if (videoId1.Contains("&"))
+                                videoId = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.IndexOf("v=") + 2);
+                                if (videoId.Contains("&"))
                                 {
-                                    videoId1 = videoId1.Substring(0, videoId1.IndexOf("&"));
+                                    videoId = videoId.Substring(0, videoId.IndexOf("&"));
                                 }
                             }
                             else if (tbEmbedVideoURL.Text.Contains("youtu.be"))
                             {
-                                videoId1 = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.IndexOf("youtu.be") + 9);
-                                if (videoId1.Contains("&"))
+                                videoId = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.IndexOf("youtu.be") + 9);
+                                if (videoId.Contains("&"))
                                 {
-                                    videoId1 = videoId1.Substring(0, videoId1.IndexOf("&"));
+                                    videoId = videoId.Substring(0, videoId.IndexOf("&"));
                                 }
-                                if (videoId1.Contains("?"))
+                                if (videoId.Contains("?"))
                                 {
-                                    videoId1 = videoId1.Substring(0, videoId1.IndexOf("?"));
+                                    videoId = videoId.Substring(0, videoId.IndexOf("?"));
                                 }
                             }
-                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + strmrsp + @"<iframe width=""" + Server.HtmlEncode(tbEmbedVideoWidth.Text) + @""" height=""" + Server.HtmlEncode(tbEmbedVideoHeight.Text) + @""" src=""https://www.youtube.com/embed/" + Server.HtmlEncode(videoId1) + @""" frameborder=""0"" allowfullscreen></iframe>";
+                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + flashVarsParam + @"<iframe width=""" + Server.HtmlEncode(tbEmbedVideoWidth.Text) + @""" height=""" + Server.HtmlEncode(tbEmbedVideoHeight.Text) + @""" src=""https://www.youtube.com/embed/" + Server.HtmlEncode(videoId) + @""" frameborder=""0"" allowfullscreen></iframe>";
                             if (!tbVideoEmbedCode.Text.Contains(@"frameborder=""0"""))
                             {
                                 tbVideoEmbedCode.Text = tbVideoEmbedCode.Text.Insert(tbVideoEmbedCode.Text.IndexOf(@"<iframe ") + 7, @"frameborder=""0"" ");
@@ -251,7 +251,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         if (tbEmbedVideoURL.Text.ToLowerInvariant().Contains("vimeo.com"))
                         {
                             var videoId = tbEmbedVideoURL.Text.Substring(tbEmbedVideoURL.Text.LastIndexOf(@"/") + 1);
-                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + strmrsp + @"<iframe width=""" + Server.HtmlEncode(tbEmbedVideoWidth.Text) + @""" height=""" + Server.HtmlEncode(tbEmbedVideoHeight.Text) + Resources.StringTable.GetString(6710) + Server.HtmlEncode(videoId) + Resources.StringTable.GetString(6788);
+                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + flashVarsParam + @"<iframe width=""" + Server.HtmlEncode(tbEmbedVideoWidth.Text) + @""" height=""" + Server.HtmlEncode(tbEmbedVideoHeight.Text) + Resources.StringTable.GetString(6710) + Server.HtmlEncode(videoId) + Resources.StringTable.GetString(6788);
                             EmbedVideoVideoIDToDeleteThumbsFor = "v";
                             PreviewEmbdedVideoCode = tbVideoEmbedCode.Text;
                             tbVideoEmbedCode.Text = tbVideoEmbedCode.Text.Insert(tbVideoEmbedCode.Text.IndexOf(Resources.StringTable.GetString(6962)) + 8, @"frameborder=""0"" ");
@@ -563,7 +563,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 mediaId = mediaId.Substring(0, mediaId.IndexOf("?"));
                             }
-                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + strmrsp + Resources.StringTable.GetString(8076) + Server.HtmlEncode(mediaId) + Resources.StringTable.GetString(8154) + Server.HtmlEncode(tbEmbedVideoHeight.Text) + Resources.StringTable.GetString(8260) + Server.HtmlEncode(tbEmbedVideoWidth.Text) + Resources.StringTable.GetString(8288) + Server.HtmlEncode(tbEmbedVideoWidth.Text) + @""" height=""" + Server.HtmlEncode(tbEmbedVideoHeight.Text) + Resources.StringTable.GetString(8540);
+                            tbVideoEmbedCode.Text = Resources.StringTable.GetString(5930) + flashVarsParam + Resources.StringTable.GetString(8076) + Server.HtmlEncode(mediaId) + Resources.StringTable.GetString(8154) + Server.HtmlEncode(tbEmbedVideoHeight.Text) + Resources.StringTable.GetString(8260) + Server.HtmlEncode(tbEmbedVideoWidth.Text) + Resources.StringTable.GetString(8288) + Server.HtmlEncode(tbEmbedVideoWidth.Text) + @""" height=""" + Server.HtmlEncode(tbEmbedVideoHeight.Text) + Resources.StringTable.GetString(8540);
                             EmbedVideoVideoIDToDeleteThumbsFor = Resources.StringTable.GetString(8566) + mediaId;
                             PreviewEmbdedVideoCode = tbVideoEmbedCode.Text;
                             tbEmbedVideoURL.Text = Resources.StringTable.GetString(8584) + mediaId;
@@ -647,12 +647,12 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                     }
 
-                    var x = DataAcess.InsertEmbed(PortalId, ModuleId, UserId, Int32.Parse(hfMainSelectedGallery.Value), int.Parse(hfMainSelectedCategory.Value),
+                    var newMediaId = DataAcess.InsertEmbed(PortalId, ModuleId, UserId, Int32.Parse(hfMainSelectedGallery.Value), int.Parse(hfMainSelectedCategory.Value),
                         tbFlashEmbedTitle.Text, tbFlashEmbedDescription.Text, PreviewEmbdedVideoCode,
                         PreviewImage, Resources.StringTable.GetString(8886), tbEmbedVideoURL.Text, fName, EmbedVideoVideoIDToDeleteThumbsFor, EnableApprove.ToString(), tbEmbedVideoSubtitle.Text);
 
                     DataAcess.UpdateGalleryLastModified(Int32.Parse(hfMainSelectedGallery.Value), DateTime.UtcNow);
-                    AddTagsToMedia(x, tbxEmbedVideoTags);
+                    AddTagsToMedia(newMediaId, tbxEmbedVideoTags);
                     RefreshRotatorIntegrations();
                     string thumbFull = string.Empty;
                     string thumbLarge = string.Empty;
@@ -666,11 +666,11 @@ namespace LanraVex.Modules.LanraVexGallery
                         fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
                         fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
                         PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
-                        ImageCreation.GenerateAllThumbsForImage(PortalId, this.ControlPath, Int32.Parse(hfMainSelectedGallery.Value), x, PreviewImage, out thumbFull, out thumbLarge, out thumbSmall);
+                        ImageCreation.GenerateAllThumbsForImage(PortalId, this.ControlPath, Int32.Parse(hfMainSelectedGallery.Value), newMediaId, PreviewImage, out thumbFull, out thumbLarge, out thumbSmall);
                     }
                     else
                     {
-                        ImageCreation.GenerateAllThumbsForImage(PortalId, this.ControlPath, Int32.Parse(hfMainSelectedGallery.Value), x, PreviewImage, out thumbFull, out thumbLarge, out thumbSmall);
+                        ImageCreation.GenerateAllThumbsForImage(PortalId, this.ControlPath, Int32.Parse(hfMainSelectedGallery.Value), newMediaId, PreviewImage, out thumbFull, out thumbLarge, out thumbSmall);
                     }
 
                     lblEVUploadMessage.Text = Localization.GetString("lblMediaUploadedSuccesfully", LocalResourceFile);
@@ -681,7 +681,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         if (gravityGallerySettings.SendApproveNotification)
                         {
-                            edsNotifications.SendNewMediaNotification(PortalId, UserInfo, ModuleId, x, Resources.StringTable.GetString(3686), PreviewImage);
+                            edsNotifications.SendNewMediaNotification(PortalId, UserInfo, ModuleId, newMediaId, Resources.StringTable.GetString(3686), PreviewImage);
                         }
 
                     }
@@ -694,15 +694,15 @@ namespace LanraVex.Modules.LanraVexGallery
                             includeGroupFooter = true;
                         }
                         string messageToPost = PreviewImage;
-                        bool postedToJournal = true;
+                        bool postToProfile = true;
                         try
                         {
                             foreach (ListItem item in lbGallerySocialSecurityGroups.Items)
                             {
                                 if (item.Selected)
                                 {
-                                    JournalControler.PostVideoInfoToJournal(PortalSettings, ModuleId, TabId, UserId, ModuleSettings.ModuleToOpenDetails, ModuleSettings.ModuleToOpenGroupDetails, messageToPost, Convert.ToInt32(item.Value), x, Int32.Parse(hfMainSelectedGallery.Value), lblSelectedGalleryName.Text, includeGroupFooter);
-                                    postedToJournal = false;
+                                    JournalControler.PostVideoInfoToJournal(PortalSettings, ModuleId, TabId, UserId, ModuleSettings.ModuleToOpenDetails, ModuleSettings.ModuleToOpenGroupDetails, messageToPost, Convert.ToInt32(item.Value), newMediaId, Int32.Parse(hfMainSelectedGallery.Value), lblSelectedGalleryName.Text, includeGroupFooter);
+                                    postToProfile = false;
                                 }
                             }
                         }
@@ -712,9 +712,9 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         try
                         {
-                            if (postedToJournal)
+                            if (postToProfile)
                             {
-                                JournalControler.PostVideoInfoToJournal(PortalSettings, ModuleId, TabId, UserId, ModuleSettings.ModuleToOpenDetails, ModuleSettings.ModuleToOpenGroupDetails, messageToPost, 0, x, Int32.Parse(hfMainSelectedGallery.Value), lblSelectedGalleryName.Text, includeGroupFooter);
+                                JournalControler.PostVideoInfoToJournal(PortalSettings, ModuleId, TabId, UserId, ModuleSettings.ModuleToOpenDetails, ModuleSettings.ModuleToOpenGroupDetails, messageToPost, 0, newMediaId, Int32.Parse(hfMainSelectedGallery.Value), lblSelectedGalleryName.Text, includeGroupFooter);
                             }
                         }
                         catch

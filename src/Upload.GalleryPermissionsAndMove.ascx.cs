@@ -634,41 +634,41 @@ namespace LanraVex.Modules.LanraVexGallery
                     // requests created afterwards.
                     ServicePointManager.Expect100Continue = false;
 
-                    HttpWebRequest wrGETURL = (HttpWebRequest) WebRequest.Create(portalSettings.WistiaUploadUrl);
+                    HttpWebRequest request = (HttpWebRequest) WebRequest.Create(portalSettings.WistiaUploadUrl);
 
-                   wrGETURL.Method = "POST";
-                   wrGETURL.Expect = string.Empty;
+                   request.Method = "POST";
+                   request.Expect = string.Empty;
                    // Headers are cleared before ContentType and ContentLength are set.
                    // ContentLength must equal the exact byte count of the buffer written below.
-                   wrGETURL.Headers.Clear();
-                   wrGETURL.ContentType = "multipart/form-data; boundary=" + boundary;
-                   wrGETURL.ContentLength = formItemByteString.Length;
-                  var rs = wrGETURL.GetRequestStream();
+                   request.Headers.Clear();
+                   request.ContentType = "multipart/form-data; boundary=" + boundary;
+                   request.ContentLength = formItemByteString.Length;
+                  var rs = request.GetRequestStream();
 
                     rs.Write(formItemByteString, 0, formItemByteString.Length);
                     rs.Flush();
                     rs.Close();
                     
-                    string s;
-                    using (var webresponse = wrGETURL.GetResponse())
+                    string responseJson;
+                    using (var webresponse = request.GetResponse())
                     using (var httpres = webresponse.GetResponseStream())
                     using (StreamReader readstream = new StreamReader(httpres))
                     {
-                        s = readstream.ReadToEnd();
+                        responseJson = readstream.ReadToEnd();
                         webresponse.Close();
                     }
 
                     // The JSON reply is mapped onto WistiaUploadResult. A reply whose type is
                     // "error", in any letter case, is treated as a failure.
-                    WistiaUploadResult value = JsonConvert.DeserializeObject<WistiaUploadResult>(s);
+                    WistiaUploadResult wistiaUploadResult = JsonConvert.DeserializeObject<WistiaUploadResult>(responseJson);
 
-                    if (value.type.ToLowerInvariant() != "error")
+                    if (wistiaUploadResult.type.ToLowerInvariant() != "error")
                     {
                         // The service's filename is replaced with the name of the uploaded local
                         // file before the gallery record is created.
-                        value.filename = fuWistiaVideoFileInput.FileName;
+                        wistiaUploadResult.filename = fuWistiaVideoFileInput.FileName;
 
-                        ProcessWistiaUpload(gravityGallerySettings, value);
+                        ProcessWistiaUpload(gravityGallerySettings, wistiaUploadResult);
 
                         gvGalleryImages.DataBind();
                     }
