@@ -179,8 +179,8 @@ namespace LanraVex.Modules.LanraVexGallery
 
                             AddTagsToMedia(mediaId, tbxUploadAudioTags);
 
-                            string ResotureType = "";
-                            string CustomW = "";
+                            string thumbUrl = "";
+                            string smallThumbUrl = "";
                             string AssociatedImage = thumb;
 
                             if (AssociatedImage.Contains("/"))
@@ -190,7 +190,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
 
-                            ImageCreation.GenerateAllThumbsForImage(this.PortalId, ControlPath, int.Parse(hfMainSelectedGallery.Value), mediaId, thumb, out ResotureType, out thumb, out CustomW);
+                            ImageCreation.GenerateAllThumbsForImage(this.PortalId, ControlPath, int.Parse(hfMainSelectedGallery.Value), mediaId, thumb, out thumbUrl, out thumb, out smallThumbUrl);
 
 
 

@@ -461,15 +461,15 @@ namespace LanraVex.Modules.LanraVexGallery
                     verifiedUniqueFileName = projectedUniqueFileName1;
                 }
 
-                string resizeImageUrl = "";
-                string height = "";
-                string width = "";
+                string thumbUrl = "";
+                string imageThumbUrl = "";
+                string smallThumbUrl = "";
 
                 // All thumbnail sizes are rebuilt for the new gallery from the chosen source file.
                 // The out values are not used here.
                 ImageCreation.GenerateAllThumbsForImage
                     (PortalId, ControlPath, mediaGalleryID, mediaId, verifiedUniqueFileName,
-                     out resizeImageUrl, out height, out width);
+                     out thumbUrl, out imageThumbUrl, out smallThumbUrl);
 
                 gvGalleryImages.DataBind();
                 gvGalleryImages.SelectedIndex = -1;

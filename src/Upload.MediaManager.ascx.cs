@@ -97,8 +97,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     //Delete ThumbCreated Flags for Gallery Images, so they are generated on next Gallery Request
                     DataAcess.DeleteGravityThumbCreated(mediaID);
 
-                    System.String ExifLongDesc = "";
-                    System.String ExifLongDateTimeOriginal = "";
+                    System.String thumbUrl = "";
+                    System.String smallThumbUrl = "";
 
                     String fileName = Thumblink;
 
@@ -113,7 +113,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                     // Thumblink is passed in and also received as an out value, so after this call
                     // it holds whatever link the generator returns.
-                    ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), mediaID, Thumblink, out ExifLongDesc, out Thumblink, out ExifLongDateTimeOriginal);
+                    ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), mediaID, Thumblink, out thumbUrl, out Thumblink, out smallThumbUrl);
                 }
                 #endregion
             }
@@ -535,11 +535,11 @@ namespace LanraVex.Modules.LanraVexGallery
                 else
                 {
                     string[] arMoveList = hfMultiMediaMoveList.Value.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                    foreach (string iMediaID in arMoveList)
+                    foreach (string id in arMoveList)
                     {
                         // Each id is parsed as it is reached, so a non-numeric entry throws after
                         // earlier items have already been moved.
-                        MoveSelectedMedia(int.Parse(iMediaID));
+                        MoveSelectedMedia(int.Parse(id));
                     }
                 }
                 // Cleared once for the whole portal after all moves, since items leave one gallery

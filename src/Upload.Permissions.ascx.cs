@@ -330,7 +330,7 @@ namespace LanraVex.Modules.LanraVexGallery
             // date is entered, which returns early below; the expiry default is pushed far into
             // the future.
             DateTime publish_date = DateTime.SpecifyKind(TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PortalSettings.TimeZone), DateTimeKind.Unspecified);
-            DateTime publish_date2 = publish_date.AddYears(1000);
+            DateTime expire_date = publish_date.AddYears(1000);
             if (!string.IsNullOrEmpty(tbPublishDate.Text))
             {
                 // The date must fit SQL datetime, whose range is narrower than DateTime, or the
@@ -374,7 +374,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
             if (!string.IsNullOrEmpty(tbExpireDate.Text))
             {
-                if (DateTime.TryParse(tbExpireDate.Text, out publish_date2) && publish_date2 <= SqlDateTime.MaxValue.Value && publish_date2 >= SqlDateTime.MinValue.Value)
+                if (DateTime.TryParse(tbExpireDate.Text, out expire_date) && expire_date <= SqlDateTime.MaxValue.Value && expire_date >= SqlDateTime.MinValue.Value)
                 {
                     int hour2 = 0;
                     int minutes2 = 1;
@@ -390,7 +390,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             }
                         }
                     }
-                    publish_date2 = DateTimeHelpers.ConvertDateTimeToUTC(new DateTime(publish_date2.Year, publish_date2.Month, publish_date2.Day, hour2, minutes2, 0), PortalSettings);
+                    expire_date = DateTimeHelpers.ConvertDateTimeToUTC(new DateTime(expire_date.Year, expire_date.Month, expire_date.Day, hour2, minutes2, 0), PortalSettings);
                 }
                 else
                 {
@@ -404,7 +404,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     // With no expiry date or time, MinValue is stored as the marker for no expiry,
                     // and the date order check below skips it.
-                    publish_date2 = DateTime.MinValue;
+                    expire_date = DateTime.MinValue;
                 }
                 else
                 {
@@ -419,7 +419,7 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 // Expiry must not come before publish; both are UTC at this point so they compare
                 // directly.
-                if (publish_date != DateTime.MinValue && publish_date2 != DateTime.MinValue && publish_date > publish_date2)
+                if (publish_date != DateTime.MinValue && expire_date != DateTime.MinValue && publish_date > expire_date)
                 {
                     lblMainDateMessage.Visible = true;
                     lblMainDateMessage.Text = Localization.GetString("ExpireGTMain.Text", LocalResourceFile);
@@ -430,7 +430,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     int galleryID = Convert.ToInt32(hfPermissionsGalleryID.Value);
 
                     //Update datesandstuff
-                    DataAcess.UpdateGalleryPublishExpireDateActive(galleryID, publish_date, publish_date2, Convert.ToBoolean(rblGalleryActiveMode.SelectedValue), cbGalleryApproved.Checked);
+                    DataAcess.UpdateGalleryPublishExpireDateActive(galleryID, publish_date, expire_date, Convert.ToBoolean(rblGalleryActiveMode.SelectedValue), cbGalleryApproved.Checked);
 
                     ////update roles permissions
                     bool bAnonUsersCanView = false;

@@ -79,10 +79,10 @@ namespace LanraVex.Modules.LanraVexGallery
                         newFilePath = System.Text.RegularExpressions.Regex.Replace(newFilePath, @"[\s!@#$%^&*()+=,?/<>~``|\\]", "-");
                         string ext = System.IO.Path.GetExtension(fuSingleVideoUpload.FileName);
                         int i = 1;
-                        string extensionWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePath);
+                        string fileNameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePath);
                         while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + newFilePath))
                         {
-                            newFilePath = extensionWithoutExtension + (i++) + ext;
+                            newFilePath = fileNameWithoutExtension + (i++) + ext;
                         }
                         if (ext.ToLower() == ".mp4" || ext.ToLower() == ".webm" || ext.ToLower() == ".ogg" || ext.ToLower() == ".avi" || ext.ToLower() == ".mov")
                         {
@@ -111,11 +111,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                     i = 1;
 
                                     string newFilePathNewThumb = ddlVUThumbSelect.SelectedValue.ToString();
-                                    extensionWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePathNewThumb);
+                                    fileNameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePathNewThumb);
                                     ext = System.IO.Path.GetExtension(newFilePathNewThumb);
                                     while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + newFilePathNewThumb))
                                     {
-                                        newFilePathNewThumb = extensionWithoutExtension + (i++) + ext;
+                                        newFilePathNewThumb = fileNameWithoutExtension + (i++) + ext;
                                     }
                                     string existingThumb = Server.MapPath(vetroThumb);
                                     System.IO.File.Copy(existingThumb, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + newFilePathNewThumb);
@@ -127,11 +127,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                     i = 1;
 
                                     newFilePathNewThumb = GetPermittedFileName(StringHelpers.CleanFileName(fuFlashThumbnail.FileName));
-                                    extensionWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePathNewThumb);
+                                    fileNameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePathNewThumb);
                                     ext = System.IO.Path.GetExtension(newFilePathNewThumb);
                                     while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + newFilePathNewThumb))
                                     {
-                                        newFilePathNewThumb = extensionWithoutExtension + (i++) + ext;
+                                        newFilePathNewThumb = fileNameWithoutExtension + (i++) + ext;
                                     }
 
                                     FileUpload thefu1 = fuFlashThumbnail;
@@ -186,8 +186,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                         tbFlashTitle.Text = tbFlashTitle.Text[0].ToString().ToUpper() + tbFlashTitle.Text.Substring(1);
                                     }
                                 }
-                                System.IO.FileInfo theFile = new System.IO.FileInfo(Server.MapPath(fullImageFilePath)); string dindex = "";
-                                string dvindex = ""; string localOriginalImageURL = vetroThumb;
+                                System.IO.FileInfo theFile = new System.IO.FileInfo(Server.MapPath(fullImageFilePath)); string thumbUrl = "";
+                                string smallThumbUrl = ""; string localOriginalImageURL = vetroThumb;
 
                                 if (localOriginalImageURL.Contains("/"))
                                 {
@@ -212,7 +212,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     }
                                 }
 
-                                ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), mediaid, vetroThumb, out dindex, out vetroThumb, out dvindex);
+                                ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), mediaid, vetroThumb, out thumbUrl, out vetroThumb, out smallThumbUrl);
                                 DataAcess.UpdateGalleryLastModified(Int32.Parse(hfMainSelectedGallery.Value), DateTime.UtcNow);
                                 AddTagsToMedia(mediaid, tbxUploadVideoTags);
                                 RefreshRotatorIntegrations();
@@ -269,11 +269,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                 int i = 1;
 
                                 string newFilePath = ddlVUThumbSelect.SelectedValue.ToString();
-                                string extensionWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePath);
+                                string fileNameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePath);
                                 ext = System.IO.Path.GetExtension(newFilePath);
                                 while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + newFilePath))
                                 {
-                                    newFilePath = extensionWithoutExtension + (i++) + ext;
+                                    newFilePath = fileNameWithoutExtension + (i++) + ext;
                                 }
                                 string existingThumb = Server.MapPath(vetroThumb);
                                 System.IO.File.Copy(existingThumb, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + newFilePath);
@@ -336,8 +336,8 @@ namespace LanraVex.Modules.LanraVexGallery
 
                             System.IO.FileInfo theFile = new System.IO.FileInfo(Server.MapPath(fullImageFilePath));
 
-                            string dindex = "";
-                            string dvindex = ""; string localOriginalImageURL = vetroThumb;
+                            string thumbUrl = "";
+                            string smallThumbUrl = ""; string localOriginalImageURL = vetroThumb;
 
                             if (localOriginalImageURL.Contains("/"))
                             {
@@ -362,7 +362,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
                             }
 
-                            ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), mediaid, vetroThumb, out dindex, out vetroThumb, out dvindex);
+                            ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), mediaid, vetroThumb, out thumbUrl, out vetroThumb, out smallThumbUrl);
 
                             DataAcess.UpdateGalleryLastModified(Int32.Parse(hfMainSelectedGallery.Value), DateTime.UtcNow);
                             AddTagsToMedia(mediaid, tbxUploadVideoTags);
@@ -428,11 +428,11 @@ namespace LanraVex.Modules.LanraVexGallery
                                     int i = 1;
 
                                     string newFilePath = ddlVUThumbSelect.SelectedValue.ToString();
-                                    string extensionWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePath);
+                                    string fileNameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(newFilePath);
                                     ext = System.IO.Path.GetExtension(newFilePath);
                                     while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + newFilePath))
                                     {
-                                        newFilePath = extensionWithoutExtension + (i++) + ext;
+                                        newFilePath = fileNameWithoutExtension + (i++) + ext;
                                     }
                                     string existingThumb = Server.MapPath(vetroThumb);
                                     System.IO.File.Copy(existingThumb, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + newFilePath);
@@ -494,8 +494,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
 
                                 System.IO.FileInfo theFile = new System.IO.FileInfo(Server.MapPath(fullImageFilePath));
-                                string dindex = "";
-                                string dvindex = ""; string localOriginalImageURL = vetroThumb;
+                                string thumbUrl = "";
+                                string smallThumbUrl = ""; string localOriginalImageURL = vetroThumb;
 
                                 if (localOriginalImageURL.Contains("/"))
                                 {
@@ -520,7 +520,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                     }
                                 }
 
-                                ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), mediaid, vetroThumb, out dindex, out vetroThumb, out dvindex);
+                                ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), mediaid, vetroThumb, out thumbUrl, out vetroThumb, out smallThumbUrl);
 
                                 DataAcess.UpdateGalleryLastModified(Int32.Parse(hfMainSelectedGallery.Value), DateTime.UtcNow);
                                 AddTagsToMedia(mediaid, tbxUploadVideoTags);
