@@ -386,15 +386,15 @@ namespace LanraVex.Modules.LanraVexGallery
                 gvCategories.PageIndex = e.Item.ItemIndex / gvCategories.PageSize;
                 gvCategories.DataBind();
 
-                int SelectedCategoryIndex = Convert.ToInt32(e.CommandArgument);
+                int SelectedCategoryID = Convert.ToInt32(e.CommandArgument);
                 gvCategories.SelectedIndex = e.Item.ItemIndex % gvCategories.PageSize;
                 pnlGalleryContentLocalization.Visible = false;
                 pnlGalleryManagment.Visible = true;
                 pnlGalleryViewOptions.Visible = true;
-                hfMainSelectedCategory.Value = SelectedCategoryIndex.ToString();
+                hfMainSelectedCategory.Value = SelectedCategoryID.ToString();
 
 
-                odsGalleries.SelectParameters[0].DefaultValue = SelectedCategoryIndex.ToString();
+                odsGalleries.SelectParameters[0].DefaultValue = SelectedCategoryID.ToString();
                 odsGalleries.SelectParameters[1].DefaultValue = this.UserId.ToString();
                 odsGalleries.SelectParameters[2].DefaultValue = "0";
                 gvGalleries.DataBind();

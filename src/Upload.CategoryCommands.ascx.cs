@@ -256,14 +256,14 @@ namespace LanraVex.Modules.LanraVexGallery
 
             // A detached grid is bound to the same data source so every gallery is visited, not
             // just the current page of gvGalleries.
-            gvAllGalleries.DataSource = (System.Web.UI.WebControls.ObjectDataSource)odsGalleries;
+            gvAllGalleries.DataSource = odsGalleries;
             gvAllGalleries.DataBind();
 
             foreach (GridViewRow gvr in gvAllGalleries.Rows)
             {
 
 
-                TextBox y = (TextBox)(gvr.FindControl("tbGalleryListGalPosition"));
+                TextBox tbGalleryPosition = (TextBox)(gvr.FindControl("tbGalleryListGalPosition"));
 
                 // The first cell must hold the gallery ID as plain text, or int.Parse throws.
                 DataAcess.UpdateGalleryPosition(int.Parse(gvr.Cells[0].Text), (newPos * 10));

@@ -327,10 +327,10 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void btncopy_Click(object sender, System.EventArgs e)
         {
-            int imageid = Convert.ToInt32(hfMainSelectedGallery.Value);
-            string newcategoryid = ddlCategoryMove.SelectedValue.ToString();
+            int galleryId = Convert.ToInt32(hfMainSelectedGallery.Value);
+            string newcategoryid = ddlCategoryMove.SelectedValue;
 
-            CopyGallery(imageid, newcategoryid);
+            CopyGallery(galleryId, newcategoryid);
             CacheController.ClearGalleryCacheByPortal(PortalId);
         }
 

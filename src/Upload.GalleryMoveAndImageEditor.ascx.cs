@@ -19,29 +19,29 @@ namespace LanraVex.Modules.LanraVexGallery
     {
        
 
-        private void MoveGalleryAndRebuildThumbs(int gallID, int catNum, int subNum)
+        private void MoveGalleryAndRebuildThumbs(int gallID, int newCategoryId, int oldCategoryId)
         {
 
-            if (Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + subNum + "/" + gallID)))
+            if (Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + oldCategoryId + "/" + gallID)))
             {
-                if (!Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/")))
+                if (!Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + newCategoryId + "/")))
                 {
-                    Directory.CreateDirectory(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/"));
+                    Directory.CreateDirectory(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + newCategoryId + "/"));
                 }
-                if (Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/" + gallID)))
+                if (Directory.Exists(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + newCategoryId + "/" + gallID)))
                 {
-                    Directory.Delete(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/" + gallID), true);
+                    Directory.Delete(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + newCategoryId + "/" + gallID), true);
                 }
-                DataAcess.MoveGalley( gallID, catNum);
-                DataAcess.UpdateMovedGalleyMediaPaths(gallID, catNum, subNum);
+                DataAcess.MoveGalley( gallID, newCategoryId);
+                DataAcess.UpdateMovedGalleyMediaPaths(gallID, newCategoryId, oldCategoryId);
                DataSet dsAll;
-                dsAll = DataAcess.GetThumbsDataForNestedCats(catNum, 1);
-                Directory.Move(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + subNum + "/" + gallID), Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + catNum + "/" + gallID));
+                dsAll = DataAcess.GetThumbsDataForNestedCats(newCategoryId, 1);
+                Directory.Move(Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + oldCategoryId + "/" + gallID), Server.MapPath(PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + newCategoryId + "/" + gallID));
                 foreach (DataRow row in dsAll.Tables[0].Rows)
                 {
 			//USING a delete populate to avoid inserting DUPLICATES IN TABLE 
 		DataAcess.DeleteThumbsData(int.Parse(row["GalMediaID"].ToString()),gallID);
-                    DataAcess.InsertViewerThumbData(int.Parse(row["GalMediaID"].ToString()), gallID, row["ThumbPath"].ToString().Replace("LanraVexGallery/" + subNum + "/" + gallID + "/", "LanraVexGallery/" + catNum + "/" + gallID + "/"), int.Parse(row["MediaPosition"].ToString()), int.Parse(row["ContainerHeight"].ToString()), int.Parse(row["EValue"].ToString()), int.Parse(row["GValue"].ToString()), row["PhoneImageURL"].ToString().Replace("LanraVexGallery/" + subNum + "/" + gallID + "/", "LanraVexGallery/" + catNum + "/" + gallID + "/"), Convert.ToBoolean(row["CropVerticalImages"].ToString()), Convert.ToBoolean(row["CropMediaSquare"].ToString()), Convert.ToInt32(row["SSTNCornerRadius"]));
+                    DataAcess.InsertViewerThumbData(int.Parse(row["GalMediaID"].ToString()), gallID, row["ThumbPath"].ToString().Replace("LanraVexGallery/" + oldCategoryId + "/" + gallID + "/", "LanraVexGallery/" + newCategoryId + "/" + gallID + "/"), int.Parse(row["MediaPosition"].ToString()), int.Parse(row["ContainerHeight"].ToString()), int.Parse(row["EValue"].ToString()), int.Parse(row["GValue"].ToString()), row["PhoneImageURL"].ToString().Replace("LanraVexGallery/" + oldCategoryId + "/" + gallID + "/", "LanraVexGallery/" + newCategoryId + "/" + gallID + "/"), Convert.ToBoolean(row["CropVerticalImages"].ToString()), Convert.ToBoolean(row["CropMediaSquare"].ToString()), Convert.ToInt32(row["SSTNCornerRadius"]));
                 }
                 dsAll.Dispose();
                 DataSet dsThumbs;
@@ -70,7 +70,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                     lblFileName.Text = rowImages["MediaThumbPath"].ToString();
                                 }
-                                int IMGID = int.Parse(rowThumbs.ItemArray[0].ToString());
+                                int viewerThumbId = int.Parse(rowThumbs.ItemArray[0].ToString());
                                 width = int.Parse(rowThumbs.ItemArray[3].ToString());
                                 height = int.Parse(rowThumbs.ItemArray[4].ToString());
                                 if(!int.TryParse(rowThumbs["SSTNCornerRadius"].ToString(), out CornerRadius)){
@@ -82,7 +82,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 {
                                 if ((bool)rowThumbs.ItemArray[8] && originalImageForVert.Height >= originalImageForVert.Width)
                                 {
-                                    ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), IMGID, rowThumbs.ItemArray[2].ToString(), width, height, "", CornerRadius, false, 95);
+                                    ImageCreation.CropVerticalImage(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), viewerThumbId, rowThumbs.ItemArray[2].ToString(), width, height, "", CornerRadius, false, 95);
                                 }
                                 else
                                 {
@@ -93,11 +93,11 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                     if (rowThumbs.ItemArray[13].ToString() != "" && rowThumbs.ItemArray[13].ToString() == "off")
                                     {
-                                        ImageCreation.SmartResizeAndCrop2GrayScale(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), IMGID, rowThumbs.ItemArray[2].ToString(), width, height, "", false, 95);
+                                        ImageCreation.SmartResizeAndCrop2GrayScale(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), viewerThumbId, rowThumbs.ItemArray[2].ToString(), width, height, "", false, 95);
                                     }
                                     else
                                     {
-                                        ImageCreation.SmartResizeAndCrop2(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), IMGID, rowThumbs.ItemArray[2].ToString(), width, height, "", false, 95);
+                                        ImageCreation.SmartResizeAndCrop2(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), viewerThumbId, rowThumbs.ItemArray[2].ToString(), width, height, "", false, 95);
                                     }
 
 
@@ -106,15 +106,15 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                 if (rowThumbs.ItemArray[7].ToString() == "front" || rowThumbs.ItemArray[7].ToString() == "random")
                                 {
-                                    ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), IMGID, rowThumbs.ItemArray[2].ToString(), int.Parse(rowThumbs.ItemArray[5].ToString()), int.Parse(rowThumbs.ItemArray[6].ToString()), "SSTN_", CornerRadius, false, 95);
+                                    ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), viewerThumbId, rowThumbs.ItemArray[2].ToString(), int.Parse(rowThumbs.ItemArray[5].ToString()), int.Parse(rowThumbs.ItemArray[6].ToString()), "SSTN_", CornerRadius, false, 95);
 
                                     if (rowThumbs.ItemArray[13].ToString() != "" && rowThumbs.ItemArray[13].ToString() == "off")
                                     {
-                                        ImageCreation.SmartResizeAndCrop2GrayScale(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), IMGID, rowThumbs.ItemArray[2].ToString(), width, height, "", false, 95);
+                                        ImageCreation.SmartResizeAndCrop2GrayScale(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), viewerThumbId, rowThumbs.ItemArray[2].ToString(), width, height, "", false, 95);
                                     }
                                     else
                                     {
-                                        ImageCreation.SmartResizeAndCrop2(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), IMGID, rowThumbs.ItemArray[2].ToString(), width, height, "", false, 95);
+                                        ImageCreation.SmartResizeAndCrop2(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory.ToString(), Server.MapPath(lblFileName.Text), viewerThumbId, rowThumbs.ItemArray[2].ToString(), width, height, "", false, 95);
                                     }
 
 
@@ -294,12 +294,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void btnReplacemage_Click(object sender, EventArgs e)
         {
-            int mInt = System.Convert.ToInt32(hfEditorMediaID.Value);
+            int mediaId = System.Convert.ToInt32(hfEditorMediaID.Value);
             try
             {
                 if (fuReplaceImage.HasFile && IsImageFileName(fuReplaceImage.FileName))
                 {
-                    DataAcess.DeleteGravityThumbCreated(mInt);
+                    DataAcess.DeleteGravityThumbCreated(mediaId);
                     string strMainImageUrl;
                     string strWatermarkedImageURL;
                     int selectedCategoryID = System.Convert.ToInt32(hfMainSelectedCategory.Value);
@@ -353,17 +353,17 @@ namespace LanraVex.Modules.LanraVexGallery
                     string tmpThumbURLRaw = strMainImageUrl;
                     string tmpwatermarkAssetImageFullURL = "";
                     string tmpwatermarkAssetImageFullURLRaw = "";
-                    ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, int.Parse(hfMainSelectedGallery.Value), mInt, strWatermarkedImageURL, out tmpwatermarkAssetImageFullURL, out tmpThumbURLRaw, out tmpwatermarkAssetImageFullURLRaw);
+                    ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, int.Parse(hfMainSelectedGallery.Value), mediaId, strWatermarkedImageURL, out tmpwatermarkAssetImageFullURL, out tmpThumbURLRaw, out tmpwatermarkAssetImageFullURLRaw);
 
                     //Update the DB
-                    DataAcess.ReplaceImageNew(mInt, strWatermarkedImageURL, strMainImageUrl, tmpThumbURLRaw, tmpwatermarkAssetImageFullURLRaw, downloadImageURL, tmpwatermarkAssetImageFullURL);
+                    DataAcess.ReplaceImageNew(mediaId, strWatermarkedImageURL, strMainImageUrl, tmpThumbURLRaw, tmpwatermarkAssetImageFullURLRaw, downloadImageURL, tmpwatermarkAssetImageFullURL);
 
                     imgEditPanelthumb.ImageUrl = strMainImageUrl;
                     imgEditPanelthumbDownload.Width = Unit.Empty;
                     imgEditPanelthumbDownload.Height = Unit.Empty;
                     imgEditPanelthumbDownload.ImageUrl = imgEditPanelthumb.ImageUrl;
                     imgEditPanelthumbDownload.Visible = true;
-                    string ImageViewURL = DataAcess.SelectFileName(mInt);
+                    string ImageViewURL = DataAcess.SelectFileName(mediaId);
                     hlIEViewImage.NavigateUrl = ImageViewURL;
                     hlIEDownloadImage.NavigateUrl = downloadImageURL;
                     RefreshRotatorIntegrations();
@@ -374,7 +374,7 @@ namespace LanraVex.Modules.LanraVexGallery
             catch (Exception ex)
             {
 
-                Response.Output.Write(ex.Message.ToString());
+                Response.Output.Write(ex.Message);
 
             }
         }

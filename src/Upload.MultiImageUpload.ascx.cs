@@ -178,11 +178,11 @@ namespace LanraVex.Modules.LanraVexGallery
 
                     var fileNumber = 1;
                     var fileTitle = "";
-                    var slt = Path.GetFileNameWithoutExtension(NewFileName);
+                    var baseFileName = Path.GetFileNameWithoutExtension(NewFileName);
 
                     while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery\" + categoryFolder + @"\" + galleryFolder + @"\" + NewFileName) || File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"LanraVexGallery\" + categoryFolder + @"\" + galleryFolder + @"\" + Path.GetFileNameWithoutExtension(NewFileName) + ZENVELIOConst.MainSizeFileNameExtension + ext))
                     {
-                        NewFileName = slt + fileNumber.ToString() + ext;
+                        NewFileName = baseFileName + fileNumber.ToString() + ext;
                         fileNumber++;
                     }
 
@@ -297,20 +297,20 @@ namespace LanraVex.Modules.LanraVexGallery
                                     tbMultiImageTitle.Text = tbMultiImageTitle.Text.Replace("-", " ");
                                 }
 
-                                if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "1")
+                                if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == ZENVELIOConst.OPTION1)
                                 {
                                     tbMultiImageTitle.Text = tbMultiImageTitle.Text.ToUpper();
                                 }
-                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "2")
+                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == ZENVELIOConst.OPTION2)
                                 {
                                     tbMultiImageTitle.Text = tbMultiImageTitle.Text.ToLower();
                                 }
-                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "3")
+                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == ZENVELIOConst.OPTION3)
                                 {
                                     var textInfo = new CultureInfo("en-US", false).TextInfo;
                                     tbMultiImageTitle.Text = textInfo.ToTitleCase(tbMultiImageTitle.Text);
                                 }
-                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "4" && tbMultiImageTitle.Text.Length > 0)
+                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == ZENVELIOConst.OPTION4 && tbMultiImageTitle.Text.Length > 0)
                                 {
                                     tbMultiImageTitle.Text = tbMultiImageTitle.Text[0].ToString().ToUpper() + tbMultiImageTitle.Text.Substring(1);
                                 }

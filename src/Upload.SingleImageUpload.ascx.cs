@@ -77,13 +77,13 @@ namespace LanraVex.Modules.LanraVexGallery
                             lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
                             anImagePath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
 
-                            float Longitude = 0;
                             float Latitude = 0;
+                            float Longitude = 0;
 
                             // read Metadada tags
-                            string metadataDetails = ExifTagsManipulation.GetExifAndGPSMetada(anImagePath, ref Longitude, ref Latitude);
+                            string metadataDetails = ExifTagsManipulation.GetExifAndGPSMetada(anImagePath, ref Latitude, ref Longitude);
 
-                            if (cbSiuAddWatermark.Checked) ImageCreation.AddWatermark(lblFileName.Text.ToString(), ddlSiuWatermarkrSelect.SelectedValue, portalSettings.WaterMarkTransparency / 100f, portalSettings.WaterMarkPosition, portalSettings.WaterMarkSize);
+                            if (cbSiuAddWatermark.Checked) ImageCreation.AddWatermark(lblFileName.Text, ddlSiuWatermarkrSelect.SelectedValue, portalSettings.WaterMarkTransparency / 100f, portalSettings.WaterMarkPosition, portalSettings.WaterMarkSize);
 
                             fileNameSiu = ImageCreation.GenerateMainThumb(PortalSettings.HomeDirectoryMapPath.ToString(), PortalSettings.HomeDirectory.ToString(), fileNameOnly, Convert.ToInt32(hfMainSelectedCategory.Value), int.Parse(hfMainSelectedGallery.Value), 150, 150);
 
@@ -170,7 +170,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                 }
 
-                                int newImageId = DataAcess.InsertImage(PortalId, ModuleId, UserId, int.Parse(hfMainSelectedGallery.Value), int.Parse(hfMainSelectedCategory.Value), tbImageTitle.Text, tbImageDescription.Text, lblFileName.Text.ToString(), fileNameSiu, "", imgIptcHeadline, imgIptcCaption, "", Extension, tbSIImageUrl.Text, EnableApprove.ToString(), imgIptcCreator, fileNameOrigSiu, null, fi.Length, metadataDetails, Longitude, Latitude, tbSingleImageSubtitle.Text);
+                                int newImageId = DataAcess.InsertImage(PortalId, ModuleId, UserId, int.Parse(hfMainSelectedGallery.Value), int.Parse(hfMainSelectedCategory.Value), tbImageTitle.Text, tbImageDescription.Text, lblFileName.Text, fileNameSiu, "", imgIptcHeadline, imgIptcCaption, "", Extension, tbSIImageUrl.Text, EnableApprove.ToString(), imgIptcCreator, fileNameOrigSiu, null, fi.Length, metadataDetails, Latitude, Longitude, tbSingleImageSubtitle.Text);
 
                                 DataAcess.UpdateGalleryLastModified(int.Parse(hfMainSelectedGallery.Value), System.DateTime.UtcNow);
 
@@ -186,7 +186,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
 
-                                ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), newImageId, lblFileName.Text.ToString(), out imgIptcCreator, out imgIptcHeadline, out imgIptcCaption);
+                                ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), newImageId, lblFileName.Text, out imgIptcCreator, out imgIptcHeadline, out imgIptcCaption);
 
 
                                 tbImageTitle.Text = "";
@@ -250,13 +250,13 @@ namespace LanraVex.Modules.LanraVexGallery
                         string anImagePath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
                         lblFileName.Text = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileNameOnly;
 
-                        float Longitude = 0;
                         float Latitude = 0;
+                        float Longitude = 0;
 
                         // read Metadada tags
-                        string metadataDetails = ExifTagsManipulation.GetExifAndGPSMetada(anImagePath, ref Longitude, ref Latitude);
+                        string metadataDetails = ExifTagsManipulation.GetExifAndGPSMetada(anImagePath, ref Latitude, ref Longitude);
 
-                        if (cbSiuAddWatermark.Checked) ImageCreation.AddWatermark(lblFileName.Text.ToString(), ddlSiuWatermarkrSelect.SelectedValue, portalSettings.WaterMarkTransparency / 100f, portalSettings.WaterMarkPosition, portalSettings.WaterMarkSize);
+                        if (cbSiuAddWatermark.Checked) ImageCreation.AddWatermark(lblFileName.Text, ddlSiuWatermarkrSelect.SelectedValue, portalSettings.WaterMarkTransparency / 100f, portalSettings.WaterMarkPosition, portalSettings.WaterMarkSize);
 
                         string fileNameSiu = ImageCreation.GenerateMainThumb(PortalSettings.HomeDirectoryMapPath.ToString(), PortalSettings.HomeDirectory.ToString(), fileNameOnly, Convert.ToInt32(hfMainSelectedCategory.Value), int.Parse(hfMainSelectedGallery.Value), 150, 150);
                         if (fileNameSiu.Contains("\\")) fileNameSiu = lblFileName.Text;
@@ -328,7 +328,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             tbImageDescription.Text = ExifTagsManipulation.GetSelectedExifMetaData(metadataDetails, cbSingleImageUploadseExifMetadataDescriptionOptions);
                         }
 
-                        int newImageId = DataAcess.InsertImage(PortalId, ModuleId, UserId, int.Parse(hfMainSelectedGallery.Value), int.Parse(hfMainSelectedCategory.Value), tbImageTitle.Text, tbImageDescription.Text, lblFileName.Text.ToString(), fileNameSiu, "", imgIptcHeadline, imgIptcCaption, "", Extension, tbSIImageUrl.Text, EnableApprove.ToString(), imgIptcCreator, fileNameOrigSiu, null, fi.Length, metadataDetails, Longitude, Latitude, tbSingleImageSubtitle.Text);
+                        int newImageId = DataAcess.InsertImage(PortalId, ModuleId, UserId, int.Parse(hfMainSelectedGallery.Value), int.Parse(hfMainSelectedCategory.Value), tbImageTitle.Text, tbImageDescription.Text, lblFileName.Text, fileNameSiu, "", imgIptcHeadline, imgIptcCaption, "", Extension, tbSIImageUrl.Text, EnableApprove.ToString(), imgIptcCreator, fileNameOrigSiu, null, fi.Length, metadataDetails, Latitude, Longitude, tbSingleImageSubtitle.Text);
 
                         DataAcess.UpdateGalleryLastModified(int.Parse(hfMainSelectedGallery.Value), System.DateTime.UtcNow);
 
@@ -337,7 +337,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                         RefreshRotatorIntegrations();
 
-                        ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), newImageId, lblFileName.Text.ToString(), out imgIptcCreator, out imgIptcHeadline, out imgIptcCaption);
+                        ImageCreation.GenerateAllThumbsForImage(PortalId, ControlPath, Int32.Parse(hfMainSelectedGallery.Value), newImageId, lblFileName.Text, out imgIptcCreator, out imgIptcHeadline, out imgIptcCaption);
 
                         if (cbSIUDeleteOriginalFile.Checked)
                         {
