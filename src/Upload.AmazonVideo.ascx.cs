@@ -210,8 +210,8 @@ namespace LanraVex.Modules.LanraVexGallery
                 if (fileExt.ToLower() == (".mp4") || fileExt.ToLower() == (".wmv") || fileExt.ToLower() == (".webm") || fileExt.ToLower() == (".avi") || fileExt.ToLower() == (".mov"))
                 {
                     videoExtension = fileExt;
-                    string prevFileOfThumb = System.IO.Path.GetExtension(tbAmazonVideoURL.Text);
-                    if (prevFileOfThumb.ToLower() == (".avi") || fileExt.ToLower() == (".mp4"))
+                    string urlExtension = System.IO.Path.GetExtension(tbAmazonVideoURL.Text);
+                    if (urlExtension.ToLower() == (".avi") || fileExt.ToLower() == (".mp4"))
                     {
                         thumbImageToUseURL = (".mp4");
                     }

@@ -93,10 +93,10 @@ namespace LanraVex.Modules.LanraVexGallery
                     ThumbPath = ControlPath + "/Images/MediaThumbs/" + ddlEVESTandardThumbList.SelectedValue.ToString();
                     int nameAppend = 1;
                     ThumbFileName = ddlEVESTandardThumbList.SelectedValue.ToString();
-                    string Thumbext = System.IO.Path.GetFileNameWithoutExtension(ThumbFileName), ThumFileNamekWithoutExt = System.IO.Path.GetExtension(ThumbFileName);
+                    string thumbNameWithoutExt = System.IO.Path.GetFileNameWithoutExtension(ThumbFileName), thumbExt = System.IO.Path.GetExtension(ThumbFileName);
                     while (System.IO.File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + ThumbFileName))
                     {
-                        ThumbFileName = Thumbext + nameAppend.ToString() + ThumFileNamekWithoutExt;
+                        ThumbFileName = thumbNameWithoutExt + nameAppend.ToString() + thumbExt;
                         nameAppend++;
                     }
                     string standardThumbToCopy = Server.MapPath(ThumbPath);

@@ -19,7 +19,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 // The admin check runs once per control instance and is cached, so repeated calls
                 // while the page renders reuse the first result.
                 if ((this.isAdminCache == null)) {
-                    this.isAdminCache = new Nullable<bool>(base.UserInfo.IsSuperUser || base.UserInfo.IsInRole(base.PortalSettings.AdministratorRoleName));
+                    this.isAdminCache = base.UserInfo.IsSuperUser || base.UserInfo.IsInRole(base.PortalSettings.AdministratorRoleName);
                 }
                 return this.isAdminCache.Value;
             }
@@ -27,13 +27,13 @@ namespace LanraVex.Modules.LanraVexGallery
         
         public bool EnableApprove {
             get {
-                bool e = true;
+                bool enabled = true;
                 // ViewState keeps the setting across postbacks; if it was never set, approval
                 // defaults to enabled.
                 if((this.ViewState[Resources.StringTable.GetString(0)] != null)) {
-                    e = ((bool)(this.ViewState[Resources.StringTable.GetString(0)]));
+                    enabled = ((bool)(this.ViewState[Resources.StringTable.GetString(0)]));
                 }
-                return e;
+                return enabled;
             }
             set {
                 this.ViewState[Resources.StringTable.GetString(0)] = value;

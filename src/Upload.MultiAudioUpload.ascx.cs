@@ -53,7 +53,7 @@ namespace LanraVex.Modules.LanraVexGallery
             string sImageIdForSharing = "";
             int iNumberOfItemsApproved = 0;
             int newMediaId = 0;
-            string thumbittt = "";
+            string thumbPath = "";
             DirectoryInfo zippFiles = new DirectoryInfo(PortalSettings.HomeDirectoryMapPath.ToString() + @"\Zipp\");
             FileInfo[] files = zippFiles.GetFiles(base.ModuleId.ToString() + "_" + base.UserId.ToString() + "_*.zip");
 
@@ -78,7 +78,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
                     if (rblMultiAudioUploadSelectThumbSource.SelectedValue == "1")
                     {
-                        thumbittt = base.ControlPath + "\\images\\" + ddlMultiAUSelectSTandThumb.SelectedValue.ToString();
+                        thumbPath = base.ControlPath + "\\images\\" + ddlMultiAUSelectSTandThumb.SelectedValue.ToString();
 
                         int i = 1;
                         var filenam = ddlMultiAUSelectSTandThumb.SelectedValue.ToString();
@@ -90,12 +90,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
                             i++;
                         }
-                        string sourceFile = Server.MapPath(thumbittt);
+                        string sourceFile = Server.MapPath(thumbPath);
                         EnsurePathWithinFolder(Server.MapPath(base.ControlPath + "images"), sourceFile);
                         EnsurePathWithinFolder(galleryFolder, galleryFolder + @"\" + filenam);
                         System.IO.File.Copy(sourceFile, PortalSettings.HomeDirectoryMapPath.ToString() + @"\Gallery_Content\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + filenam);
 
-                        thumbittt = PortalSettings.HomeDirectory.ToString() + @"/Gallery_Content" + @"/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + filenam;
+                        thumbPath = PortalSettings.HomeDirectory.ToString() + @"/Gallery_Content" + @"/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + filenam;
                     }
                     else if (rblMultiAudioUploadSelectThumbSource.SelectedValue == "2")
                     {
@@ -119,7 +119,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         fuMultiAudioUploadThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\Gallery_Content\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + thumbnamee);
 
 
-                        thumbittt = PortalSettings.HomeDirectory.ToString() + @"/Gallery_Content" + @"/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + thumbnamee;
+                        thumbPath = PortalSettings.HomeDirectory.ToString() + @"/Gallery_Content" + @"/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + thumbnamee;
                     }
                     int imageNumber = 1;
 
@@ -140,7 +140,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                     if (string.IsNullOrEmpty(socialMessage))
                     {
-                        socialMessage = thumbittt;
+                        socialMessage = thumbPath;
                     }
 
 
@@ -178,7 +178,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             tbMultiAudioTitle.Text = tbMultiAudioTitle.Text[0].ToString().ToUpper() + tbMultiAudioTitle.Text.Substring(1);
                         }
                     }
-                    FileInfo gose = new FileInfo(Server.MapPath(sImageToInsert));
+                    FileInfo audioFile = new FileInfo(Server.MapPath(sImageToInsert));
                     newMediaId = DataAcess.InsertVideoAudioMediaDataIntoGallery(base.PortalId,
                                                                     base.ModuleId,
                                                                     base.UserId, int.Parse(hfMainSelectedGallery.Value),
@@ -186,12 +186,12 @@ namespace LanraVex.Modules.LanraVexGallery
                                                                     tbMultiAudioTitle.Text,
                                                                     tbMultiAudioDescription.Text,
                                                                     sImageToInsert,
-                                                                    thumbittt,
+                                                                    thumbPath,
                                                                     "false",
                                                                     sImageToInsert,
                                                                     sImageIdForSharing,
                                                                     "false",
-                                                                    "1", EnableApprove.ToString(), "", gose.Length, tbMultiAudioUploadSubtitle.Text);
+                                                                    "1", EnableApprove.ToString(), "", audioFile.Length, tbMultiAudioUploadSubtitle.Text);
 
                     AddTagsToMedia(newMediaId, tbxMultiAudioTags);
                     string err1 = "";
@@ -200,8 +200,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     ImageCreation.GenerateAllThumbsForImage(base.PortalId, this.ControlPath,
                                                                      int.Parse(hfMainSelectedGallery.Value),
                                                                     newMediaId,
-                                                                    thumbittt, out err1,
-                                                                    out thumbittt, out err2);
+                                                                    thumbPath, out err1,
+                                                                    out thumbPath, out err2);
 
 
                     DataAcess.UpdateGalleryLastModified(int.Parse(hfMainSelectedGallery.Value), DateTime.UtcNow);
@@ -212,7 +212,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         if (gravityGallerySettings.SendApproveNotification)
                         {
-                            LanraVex.Modules.LanraVexGallery.Notifications.edsNotifications.SendNewMediaNotification(base.PortalId, base.UserInfo, base.ModuleId, newMediaId, "", thumbittt);
+                            LanraVex.Modules.LanraVexGallery.Notifications.edsNotifications.SendNewMediaNotification(base.PortalId, base.UserInfo, base.ModuleId, newMediaId, "", thumbPath);
                         }
                     }
 
@@ -237,7 +237,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     isShort = true;
                 }
 
-                bool wasChecked = true;
+                bool noGroupChecked = true;
                 try
                 {
 
@@ -254,7 +254,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                 PostGalleryJournal(iNumberOfItemsApproved, socialMessage, Convert.ToInt32(li.Value), 0, int.Parse(hfMainSelectedGallery.Value), isShort);
                             }
 
-                            wasChecked = false;
+                            noGroupChecked = false;
 
                         }
                     }
@@ -264,7 +264,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
 
 
-                    if (wasChecked)
+                    if (noGroupChecked)
                     {
                         if (iNumberOfItemsApproved == 1)
                         {

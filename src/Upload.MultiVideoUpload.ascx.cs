@@ -88,15 +88,15 @@ namespace LanraVex.Modules.LanraVexGallery
                         strPath = ControlPath + "video/" + this.ddlMultiVUThumbSelect.SelectedItem.Text;
 
                         int fileAddNumber3 = 1;
-                        string fileName3 = this.ddlMultiVUThumbSelect.SelectedItem.Text;
-                        fileName = Path.GetFileNameWithoutExtension(fileName3);
-                        fileExt = Path.GetExtension(fileName3);
+                        string standardThumbName = this.ddlMultiVUThumbSelect.SelectedItem.Text;
+                        fileName = Path.GetFileNameWithoutExtension(standardThumbName);
+                        fileExt = Path.GetExtension(standardThumbName);
 
-                        while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileName3))
-                            fileName3 = fileName + fileAddNumber3++ + fileExt;
+                        while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + standardThumbName))
+                            standardThumbName = fileName + fileAddNumber3++ + fileExt;
 
-                        File.Copy(Server.MapPath(strPath), PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + fileName3);
-                        strPath = PortalSettings.HomeDirectory.ToString() + "Gallery" + "/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + fileName3;
+                        File.Copy(Server.MapPath(strPath), PortalSettings.HomeDirectoryMapPath.ToString() + "Gallery\\" + hfMainSelectedCategory.Value + "\\" + hfMainSelectedGallery.Value + "\\" + standardThumbName);
+                        strPath = PortalSettings.HomeDirectory.ToString() + "Gallery" + "/" + hfMainSelectedCategory.Value + "/" + hfMainSelectedGallery.Value + "/" + standardThumbName;
                     }
                     else if (this.rblMultiVideoThumbnailSelect.SelectedValue == "upload")
                     {
@@ -177,20 +177,20 @@ namespace LanraVex.Modules.LanraVexGallery
                     String realthumbPath = "";
                     String realcorefilepathpart = "";
 
-                    String pathdir = strPath;
-                    if (pathdir.Contains("/"))
+                    String thumbFileName = strPath;
+                    if (thumbFileName.Contains("/"))
                     {
-                        pathdir = pathdir.Substring(pathdir.LastIndexOf("/") + 1);
+                        thumbFileName = thumbFileName.Substring(thumbFileName.LastIndexOf("/") + 1);
                     }
                     int returnedGalleryCoreId = DataAcess.InsertVideoAudioMediaDataIntoGallery(PortalId, ModuleId, UserId,
-                                int.Parse(this.hfMainSelectedGallery.Value), int.Parse(this.hfMainSelectedCategory.Value), this.tbMultiFlashTitle.Text, this.tbMultiFlashDescription.Text, realFilepath + "width=" + tbMultiFlashWidth.Text + ",height=" + tbMultiFlashHeight.Text, strPath, thumbtable, "width=" + tbMultiFlashWidth.Text + ",height=" + tbMultiFlashHeight.Text, pathdir, coreMediaType,
+                                int.Parse(this.hfMainSelectedGallery.Value), int.Parse(this.hfMainSelectedCategory.Value), this.tbMultiFlashTitle.Text, this.tbMultiFlashDescription.Text, realFilepath + "width=" + tbMultiFlashWidth.Text + ",height=" + tbMultiFlashHeight.Text, strPath, thumbtable, "width=" + tbMultiFlashWidth.Text + ",height=" + tbMultiFlashHeight.Text, thumbFileName, coreMediaType,
                                 ext, this.EnableApprove.ToString(), autoStartUp, coreFile1.Length, tbMultiVideoUploadSubtitle.Text);
 
                     if (ModuleSettings.EnableCommunityMode || userMediaManager)
                     {
                         if (gravityGallerySettings.SendApproveNotification)
                         {
-                            LanraVex.Modules.LanraVexGallery.Notifications.edsNotifications.SendNewMediaNotification(PortalId, UserInfo, ModuleId, returnedGalleryCoreId, pathdir, strPath);
+                            LanraVex.Modules.LanraVexGallery.Notifications.edsNotifications.SendNewMediaNotification(PortalId, UserInfo, ModuleId, returnedGalleryCoreId, thumbFileName, strPath);
                         }
                     }
 

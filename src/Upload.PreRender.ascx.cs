@@ -51,10 +51,10 @@ namespace LanraVex.Modules.LanraVexGallery
                 // The settings file name is the portal id followed by "jqueryupdate.xml", so each
                 // portal can have its own jQuery choice.
                 doc.Load(Server.MapPath(this.ControlPath + this.PortalId + "jqueryupdate.xml"));
-                XmlNode x;
-                x = doc.DocumentElement;
-                ggs.jQuery = x.SelectSingleNode("jQuery").ChildNodes[0].Value.ToString();
-                ggs.jQueryNoConflict = x.SelectSingleNode("Noconflict").ChildNodes[0].Value.ToString();
+                XmlNode root;
+                root = doc.DocumentElement;
+                ggs.jQuery = root.SelectSingleNode("jQuery").ChildNodes[0].Value.ToString();
+                ggs.jQueryNoConflict = root.SelectSingleNode("Noconflict").ChildNodes[0].Value.ToString();
             }
             catch
             {

@@ -99,12 +99,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
             //embed video url processing
             var tempEmbedurl = string.Empty;
-            var idParamValue = string.Empty;
+            var thumbFileName = string.Empty;
             var embed_type = string.Empty;
             string urlSource = "<iframe width=\"" + tbVimeoVideoWidth.Text + @""" height=""" + tbVimeoVideoHeight.Text + "\" src=\"https://player.vimeo.com/video/" + videoId + @""" frameborder=""0"" webkitallowfullscreen mozallowfullscreen allowfullscreen></iframe>";
-            var sourcetypeNep = urlSource.Substring(urlSource.IndexOf("src=\"") + 5);
-            sourcetypeNep = sourcetypeNep.Substring(0, sourcetypeNep.IndexOf("\""));
-            tbEmbedVideoURL.Text = sourcetypeNep;
+            var iframeSrc = urlSource.Substring(urlSource.IndexOf("src=\"") + 5);
+            iframeSrc = iframeSrc.Substring(0, iframeSrc.IndexOf("\""));
+            tbEmbedVideoURL.Text = iframeSrc;
             tempEmbedurl = tbEmbedVideoURL.Text.Insert(tbEmbedVideoURL.Text.Length, "?wmode=transparent");
             tbEmbedVideoURL.Text = tempEmbedurl;
             //end processing embed video url
@@ -126,11 +126,11 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 if (fuVimeoUploadThumbnail.HasFile && IsImageFileName(fuVimeoUploadThumbnail.FileName))
                 {
-                    idParamValue = Path.GetFileName(fuVimeoUploadThumbnail.FileName);
-                    idParamValue = FileManagment.GetAvailableFilename(idParamValue, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + @"/");
-                    idParamValue = Path.GetFileName(idParamValue);
-                    fuVimeoUploadThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + @"/" + idParamValue);
-                    thumbAPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + "/" + idParamValue;
+                    thumbFileName = Path.GetFileName(fuVimeoUploadThumbnail.FileName);
+                    thumbFileName = FileManagment.GetAvailableFilename(thumbFileName, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + @"/");
+                    thumbFileName = Path.GetFileName(thumbFileName);
+                    fuVimeoUploadThumbnail.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + @"/" + thumbFileName);
+                    thumbAPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + "/" + thumbFileName;
                 }
                 else
                 {
@@ -143,24 +143,24 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 var defaultThumbName = Path.GetFileName(ddlVimeoVideoThumbSelect.SelectedValue.ToString());
                 thumbAPath = this.ControlPath + @"VideoDefaults/" + defaultThumbName;
-                idParamValue = defaultThumbName;
-                idParamValue = FileManagment.GetAvailableFilename(idParamValue, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + @"/");
-                idParamValue = Path.GetFileName(idParamValue);
+                thumbFileName = defaultThumbName;
+                thumbFileName = FileManagment.GetAvailableFilename(thumbFileName, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + @"/");
+                thumbFileName = Path.GetFileName(thumbFileName);
                 var tpath = Server.MapPath(thumbAPath);
                 
-                File.Copy(tpath, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + @"/" + idParamValue);
-                thumbAPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + "/" + idParamValue;
+                File.Copy(tpath, PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + @"/" + thumbFileName);
+                thumbAPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + "/" + thumbFileName;
             }
             else if (rblVimeoVideoThumbnail.SelectedValue == "2") //generated
             {
                 thumbAPath = PortalSettings.HomeDirectory.ToString() + "LanraVexGallery/" + categoryFolder + @"/" + galleryFolder + "/";
-                thumbAPath = VimeoAPI.DownloadVideoThumbnail(thumbAPath, ref idParamValue, videoId, false, PortalSettings.PortalAlias.HTTPAlias);
+                thumbAPath = VimeoAPI.DownloadVideoThumbnail(thumbAPath, ref thumbFileName, videoId, false, PortalSettings.PortalAlias.HTTPAlias);
             }
 
             //end thumbnail stuffs
 
             //insert item and save pictureId
-            var pictureId = DataAcess.InsertEmbed(PortalId, ModuleId, UserId, Convert.ToInt32(hfMainSelectedGallery.Value), Convert.ToInt32(hfMainSelectedCategory.Value), tbVimeoVideoTitle.Text, tbVimeoVideoDescription.Text, filePath, thumbAPath, "Vimeo", tbEmbedVideoURL.Text, idParamValue, embed_type, this.EnableApprove.ToString(), tbVimeoVideoUploadSubstitle.Text);
+            var pictureId = DataAcess.InsertEmbed(PortalId, ModuleId, UserId, Convert.ToInt32(hfMainSelectedGallery.Value), Convert.ToInt32(hfMainSelectedCategory.Value), tbVimeoVideoTitle.Text, tbVimeoVideoDescription.Text, filePath, thumbAPath, "Vimeo", tbEmbedVideoURL.Text, thumbFileName, embed_type, this.EnableApprove.ToString(), tbVimeoVideoUploadSubstitle.Text);
 
             if (rblVimeoVideoThumbnail.SelectedValue == "2")
             {
