@@ -9,12 +9,12 @@ namespace LanraVex.Modules.LanraVexGallery
     {
         /// <summary>
         /// Adds an embedded or hosted video (media type "EmbedVideo") at the end of its gallery's list and
-        /// returns its id. embedCode is kept as the media's FileName, url as its ShortEmbedUrl and value13
+        /// returns its id. embedCode is kept as the media's FileName, url as its ShortEmbedUrl and info
         /// (the video's source: "y", "v", "WistiaUploader_" + id, ...) as its Info, which the embed
         /// video editor reads; approved is "True" or "False". value10 carries what the callers put there
         /// (a type or provider name) and is not stored.
         /// </summary>
-        public static int InsertEmbed(int portalId, int moduleId, int userId, int galleryId, int categoryId, string title, string description, string embedCode, string thumbUrl, string value10, string url, string thumbFileName, string value13, string approved, string subtitle)
+        public static int InsertEmbed(int portalId, int moduleId, int userId, int galleryId, int categoryId, string title, string description, string embedCode, string thumbUrl, string value10, string url, string thumbFileName, string info, string approved, string subtitle)
         {
             return InsertMedia(portalId, moduleId, userId, galleryId, categoryId, "EmbedVideo",
                 new SqliteParameter("@Title", title),
@@ -23,7 +23,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 new SqliteParameter("@ThumbUrl", thumbUrl),
                 new SqliteParameter("@ShortEmbedUrl", url),
                 new SqliteParameter("@ThumbFileName", thumbFileName),
-                new SqliteParameter("@Info", value13),
+                new SqliteParameter("@Info", info),
                 new SqliteParameter("@Approved", approved),
                 new SqliteParameter("@Subtitle", subtitle));
         }

@@ -16,10 +16,10 @@ namespace LanraVex.Modules.LanraVexGallery
         /// ("^flw_W¬fhi_H", "width=W,height=H" or "width=W&amp;height=H"); for audio, size is the
         /// address itself. FileName keeps the address and the size in the form the video editor reads:
         /// address;w=flw_W;h=¬fhi_H. MediaType follows the file's extension: "MP3Audio" for .mp3, "FLV"
-        /// for .flv, else "Video". value10 (the provider or kind the caller names) is the Info; value13
+        /// for .flv, else "Video". info (the provider or kind the caller names) is the Info; value13
         /// is not stored.
         /// </summary>
-        public static int InsertVideoAudioMediaDataIntoGallery(int portalId, int moduleId, int userId, int galleryId, int categoryId, string title, string description, string fileName, string thumbUrl, string value10, string size, string thumbFileName, string value13, string fileType, string approved, string startupImage, long fileSize, string subtitle)
+        public static int InsertVideoAudioMediaDataIntoGallery(int portalId, int moduleId, int userId, int galleryId, int categoryId, string title, string description, string fileName, string thumbUrl, string info, string size, string thumbFileName, string value13, string fileType, string approved, string startupImage, long fileSize, string subtitle)
         {
             fileName = VideoFileName(fileName, size);
             string extension = Path.GetExtension(fileName.Split(';')[0]).ToLowerInvariant();
@@ -28,7 +28,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 new SqliteParameter("@Description", description),
                 new SqliteParameter("@FileName", fileName),
                 new SqliteParameter("@ThumbUrl", thumbUrl),
-                new SqliteParameter("@Info", value10),
+                new SqliteParameter("@Info", info),
                 new SqliteParameter("@ThumbFileName", thumbFileName),
                 new SqliteParameter("@FileExtension", fileType),
                 new SqliteParameter("@Approved", approved),
