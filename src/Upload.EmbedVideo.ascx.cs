@@ -115,13 +115,13 @@ namespace LanraVex.Modules.LanraVexGallery
                                     fName = StringHelpers.CleanFileName(Path.GetFileName(fuEmbedAddThumb.FileName));
                                     string strNoExt = Path.GetFileNameWithoutExtension(fName);
                                     string strExt = Path.GetExtension(fName);
-                                    while (File.Exists(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
+                                    while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
                                     {
                                         fName = strNoExt + i.ToString() + strExt;
                                         i++;
                                     }
-                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                    PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                                 else
                                 {
@@ -132,21 +132,21 @@ namespace LanraVex.Modules.LanraVexGallery
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "2")
                             {
-                                PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue;
+                                PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue.ToString();
 
                                 int i = 1;
-                                fName = ddlVUEVSelectThumbnail.SelectedValue;
+                                fName = ddlVUEVSelectThumbnail.SelectedValue.ToString();
                                 string strNoExt = Path.GetFileNameWithoutExtension(fName);
                                 string strExt = Path.GetExtension(fName);
-                                while (File.Exists(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
+                                while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
                                 {
                                     fName = strNoExt + i.ToString() + strExt;
                                     i++;
                                 }
                                 string strSrc = Server.MapPath(PreviewImage);
                                 File.Copy(strSrc,
-                                    PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
 
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "0")
@@ -170,7 +170,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         fUrl = fUrl.Replace(@"embed/", "");
                                         string thumbUrl = fUrl + Resources.StringTable.GetString(6584);
 
-                                        PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + @".jpg";
+                                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + @".jpg";
                                         try
                                         {
                                             WebClient webClient = new WebClient();
@@ -193,8 +193,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                         fUrl = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
 
 
-                                        var fullpath = PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
-                                        PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
+                                        var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
+                                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
                                         webClient.DownloadFile(Server.MapPath(fUrl), fullpath);
                                         webClient.Dispose();
                                         fName = fName + ".jpg";
@@ -216,8 +216,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                         fUrl = fUrl.Replace(@"embed/", "");
                                         fUrl = fUrl + Resources.StringTable.GetString(6624);
                                         WebClient webClient = new WebClient();
-                                        string fullpath = PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
-                                        PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
+                                        string fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
+                                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
                                         webClient.DownloadFile(fUrl, fullpath);
                                         webClient.Dispose();
                                     }
@@ -229,8 +229,8 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
 
-                                        var fullpath = PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
-                                        PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
+                                        var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
+                                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
                                         webClient.DownloadFile(Server.MapPath(fUrl), fullpath);
                                         webClient.Dispose();
                                         fName = fName + ".jpg";
@@ -265,9 +265,9 @@ namespace LanraVex.Modules.LanraVexGallery
                                 if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                                 {
                                     fName = StringHelpers.CleanFileName(Path.GetFileName(fuEmbedAddThumb.FileName));
-                                    fName = Common.FileManagment.GetAvailableFilename(fName, PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
-                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                    PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    fName = Common.FileManagment.GetAvailableFilename(fName, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                                 else
                                 {
@@ -278,18 +278,18 @@ namespace LanraVex.Modules.LanraVexGallery
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "2")
                             {
-                                PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue;
-                                fName = ddlVUEVSelectThumbnail.SelectedValue;
-                                fName = Common.FileManagment.GetAvailableFilename(fName, PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue.ToString();
+                                fName = ddlVUEVSelectThumbnail.SelectedValue.ToString();
+                                fName = Common.FileManagment.GetAvailableFilename(fName, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
                                 string strSrc = Server.MapPath(PreviewImage);
                                 File.Copy(strSrc,
-                                    PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
 
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "0")
                             {
-                                PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/";
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/";
                                 PreviewImage = VimeoAPI.DownloadVideoThumbnail(PreviewImage, ref fName, videoId, false, PortalSettings.PortalAlias.HTTPAlias);
                                 if (string.IsNullOrEmpty(PreviewImage))
                                 {
@@ -297,19 +297,19 @@ namespace LanraVex.Modules.LanraVexGallery
                                     {
                                         PreviewImage = ControlPath + Resources.StringTable.GetString(7022);
                                         fName = Resources.StringTable.GetString(7058);
-                                        fName = Common.FileManagment.GetAvailableFilename(fName, PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                        fName = Common.FileManagment.GetAvailableFilename(fName, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
                                         string strSrc = Server.MapPath(PreviewImage);
                                         File.Copy(strSrc,
-                                            PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                            PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
                                     }
                                     catch (IOException)
                                     {
                                         // No default image at that address: the thumbnail chosen in the list stands in, as in the YouTube branch.
-                                        fName = Common.FileManagment.GetAvailableFilename(ddlVUEVSelectThumbnail.SelectedValue, PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                        fName = Common.FileManagment.GetAvailableFilename(ddlVUEVSelectThumbnail.SelectedValue, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
                                         File.Copy(Server.MapPath(ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue),
-                                            PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                            PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
                                     }
-                                    PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                             }
                         }
@@ -335,9 +335,9 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                                 {
-                                    fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
-                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                    PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                                 else
                                 {
@@ -348,21 +348,21 @@ namespace LanraVex.Modules.LanraVexGallery
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "2")
                             {
-                                PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue;
+                                PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue.ToString();
 
                                 int i = 1;
-                                fName = ddlVUEVSelectThumbnail.SelectedValue;
+                                fName = ddlVUEVSelectThumbnail.SelectedValue.ToString();
                                 string strNoExt = Path.GetFileNameWithoutExtension(fName);
                                 string strExt = Path.GetExtension(fName);
-                                while (File.Exists(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
+                                while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
                                 {
                                     fName = strNoExt + i.ToString() + strExt;
                                     i++;
                                 }
                                 string strSrc = Server.MapPath(PreviewImage);
                                 File.Copy(strSrc,
-                                    PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "0")
                             {
@@ -372,8 +372,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                 fName = fUrl.Substring(fUrl.IndexOf("/") + 1);
                                 fUrl = Resources.StringTable.GetString(7314) + fUrl + Resources.StringTable.GetString(7370);
                                 WebClient webClient = new WebClient();
-                                string fullpath = PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
-                                PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
+                                string fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
                                 webClient.DownloadFile(fUrl, fullpath);
                                 webClient.Dispose();
                                 fName = fName + ".jpg";
@@ -393,9 +393,9 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                                 {
-                                    fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
-                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                    PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                                 else
                                 {
@@ -409,8 +409,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                 WebClient webClient = new WebClient();
                                 fName = ddlVUEVSelectThumbnail.SelectedItem.Text.Substring(0, ddlVUEVSelectThumbnail.SelectedItem.Text.Length - 4);
                                 fUrl = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedItem.Text;
-                                var fullpath = PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
-                                PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
+                                var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName + @".jpg";
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName + ".jpg";
                                 webClient.DownloadFile(Server.MapPath(fUrl), fullpath);
                                 webClient.Dispose();
                                 fName = fName + ".jpg";
@@ -423,8 +423,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                 }
                                 fUrl = Resources.StringTable.GetString(7448) + videoName;
                                 WebClient webClient = new WebClient();
-                                var fullpath = PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(videoName) + @".jpg";
-                                PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(videoName) + ".jpg";
+                                var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(videoName) + @".jpg";
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(videoName) + ".jpg";
                                 webClient.DownloadFile(fUrl, fullpath);
                                 webClient.Dispose();
                             }
@@ -437,9 +437,9 @@ namespace LanraVex.Modules.LanraVexGallery
                         {
                             if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                             {
-                                fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
-                                fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                             }
                             else
                             {
@@ -450,21 +450,21 @@ namespace LanraVex.Modules.LanraVexGallery
                         }
                         else if (rblEmbedVideoThumbnail.SelectedValue == "2")
                         {
-                            PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue;
+                            PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue.ToString();
 
                             int i = 1;
-                            fName = ddlVUEVSelectThumbnail.SelectedValue;
+                            fName = ddlVUEVSelectThumbnail.SelectedValue.ToString();
                             string strNoExt = Path.GetFileNameWithoutExtension(fName);
                             string strExt = Path.GetExtension(fName);
-                            while (File.Exists(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
+                            while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
                             {
                                 fName = strNoExt + i.ToString() + strExt;
                                 i++;
                             }
                             string strSrc = Server.MapPath(PreviewImage);
                             File.Copy(strSrc,
-                                PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                            PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                            PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                         }
                         else if (rblEmbedVideoThumbnail.SelectedValue == "0")
                         {
@@ -474,8 +474,8 @@ namespace LanraVex.Modules.LanraVexGallery
                             tbEmbedVideoURL.Text = tbEmbedVideoURL.Text.Substring(0, tbEmbedVideoURL.Text.IndexOf(@""""));
                             fUrl = Resources.StringTable.GetString(7590) + videoKey + ".jpg";
                             WebClient webClient = new WebClient();
-                            var fullpath = PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(videoKey) + @".jpg";
-                            PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(videoKey) + ".jpg";
+                            var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(videoKey) + @".jpg";
+                            PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(videoKey) + ".jpg";
                             webClient.DownloadFile(fUrl, fullpath);
                             webClient.Dispose();
                         }
@@ -505,8 +505,8 @@ namespace LanraVex.Modules.LanraVexGallery
                         if (rblEmbedVideoThumbnail.SelectedValue == "0")
                         {
                             WebClient webClient = new WebClient();
-                            var fullpath = PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(videoName) + @".jpg";
-                            PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(videoName) + ".jpg";
+                            var fullpath = PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + Path.GetFileName(videoName) + @".jpg";
+                            PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(videoName) + ".jpg";
                             webClient.DownloadFile(thumbUrl, fullpath);
                             webClient.Dispose();
                         }
@@ -571,9 +571,9 @@ namespace LanraVex.Modules.LanraVexGallery
                             {
                                 if (fuEmbedAddThumb.HasFile && IsImageFileName(fuEmbedAddThumb.FileName))
                                 {
-                                    fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
-                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                    PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                    fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                                 else
                                 {
@@ -584,21 +584,21 @@ namespace LanraVex.Modules.LanraVexGallery
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "2")
                             {
-                                PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue;
+                                PreviewImage = ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue.ToString();
 
                                 int i = 1;
-                                fName = ddlVUEVSelectThumbnail.SelectedValue;
+                                fName = ddlVUEVSelectThumbnail.SelectedValue.ToString();
                                 string strNoExt = Path.GetFileNameWithoutExtension(fName);
                                 string strExt = Path.GetExtension(fName);
-                                while (File.Exists(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
+                                while (File.Exists(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName))
                                 {
                                     fName = strNoExt + i.ToString() + strExt;
                                     i++;
                                 }
                                 string strSrc = Server.MapPath(PreviewImage);
                                 File.Copy(strSrc,
-                                    PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                    PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                             }
                             else if (rblEmbedVideoThumbnail.SelectedValue == "0")
                             {
@@ -619,7 +619,7 @@ namespace LanraVex.Modules.LanraVexGallery
                                         string responseJson = reader.ReadToEnd();
                                         WistiaMediaInfo mediaInfo = JsonConvert.DeserializeObject<WistiaMediaInfo>(responseJson);
                                         WebClient webClient = new WebClient();
-                                        PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(mediaId) + ".jpg";
+                                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + Path.GetFileName(mediaId) + ".jpg";
                                         webClient.DownloadFile(mediaInfo.thumbnail_url, Server.MapPath(PreviewImage));
                                         webClient.Dispose();
                                         fName = PreviewImage;
@@ -632,10 +632,10 @@ namespace LanraVex.Modules.LanraVexGallery
                                 catch
                                 {
                                     // The service's address is a hidden string: the thumbnail chosen in the list stands in, as in the YouTube branch.
-                                    fName = Common.FileManagment.GetAvailableFilename(ddlVUEVSelectThumbnail.SelectedValue, PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                                    fName = Common.FileManagment.GetAvailableFilename(ddlVUEVSelectThumbnail.SelectedValue, PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
                                     File.Copy(Server.MapPath(ControlPath + "FileVerification/Thumb0/" + ddlVUEVSelectThumbnail.SelectedValue),
-                                        PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                                    PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                                        PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                                    PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                                 }
                             }
                         }
@@ -663,9 +663,9 @@ namespace LanraVex.Modules.LanraVexGallery
                     // The branches above keep the name of the thumbnail they stored in fName; an attached file that none of them stored is saved here, under a free name.
                     if (fuEmbedAddThumb.HasFile && String.IsNullOrEmpty(fName) && IsImageFileName(fuEmbedAddThumb.FileName))
                     {
-                        fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
-                        fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
-                        PreviewImage = PortalSettings.HomeDirectory + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
+                        fName = Common.FileManagment.GetAvailableFilename(Path.GetFileName(fuEmbedAddThumb.FileName), PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\");
+                        fuEmbedAddThumb.SaveAs(PortalSettings.HomeDirectoryMapPath.ToString() + @"\LanraVexGallery\" + hfMainSelectedCategory.Value + @"\" + hfMainSelectedGallery.Value + @"\" + fName);
+                        PreviewImage = PortalSettings.HomeDirectory.ToString() + @"LanraVexGallery/" + hfMainSelectedCategory.Value + @"/" + hfMainSelectedGallery.Value + @"/" + fName;
                         ImageCreation.GenerateAllThumbsForImage(PortalId, this.ControlPath, Int32.Parse(hfMainSelectedGallery.Value), newMediaId, PreviewImage, out thumbFull, out thumbLarge, out thumbSmall);
                     }
                     else

@@ -540,9 +540,9 @@ namespace LanraVex.Modules.LanraVexGallery
             dsSubGalleryImages.Dispose();
 
             //Directory copy has to happen after the records are generated so that the folder id matches the gallery id
-            if (Directory.Exists(this.PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + NewGalleryCatID + "/" + newGalleryID.ToString()) == false)
+            if (Directory.Exists(this.PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + NewGalleryCatID + "/" + newGalleryID.ToString()) == false)
             {
-                Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath + "LanraVexGallery/" + NewGalleryCatID + "/" + newGalleryID.ToString());
+                Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath.ToString() + "LanraVexGallery/" + NewGalleryCatID + "/" + newGalleryID.ToString());
             }
 
             // Media copying happens after the folder exists. Each item is copied into the new

@@ -182,9 +182,9 @@ namespace LanraVex.Modules.LanraVexGallery
                         int categoryFolderId = Convert.ToInt32(this.hfMainSelectedCategory.Value);
                         int galleryFolderId = Convert.ToInt32(this.hfMainSelectedGallery.Value);
 
-                        if (!Directory.Exists(this.PortalSettings.HomeDirectoryMapPath + PathConsts.GalleriesDefaultFolder + categoryFolderId + "/" + galleryFolderId))
+                        if (!Directory.Exists(this.PortalSettings.HomeDirectoryMapPath.ToString() + PathConsts.GalleriesDefaultFolder + categoryFolderId + "/" + galleryFolderId))
                         {
-                            Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath + PathConsts.GalleriesDefaultFolder + categoryFolderId + "/" + galleryFolderId);
+                            Directory.CreateDirectory(this.PortalSettings.HomeDirectoryMapPath.ToString() + PathConsts.GalleriesDefaultFolder + categoryFolderId + "/" + galleryFolderId);
                         }
 
                         // The move-to-category list is filtered by the current user through the
@@ -212,7 +212,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         this.pnlAudioUploadContainer.Visible = false;
                         this.pnlMediaListingWrapper.Visible = true;
 
-                        this.lblSelectedGalleryName.Text = DataAcess.GetGalleryName(Convert.ToInt32(this.hfMainSelectedGallery.Value));
+                        this.lblSelectedGalleryName.Text = DataAcess.GetGalleryName(Convert.ToInt32(this.hfMainSelectedGallery.Value)).ToString();
 
                         this.hfMainSelectedGallery.Value = this.hfMainSelectedGallery.Value;
                         this.lblImagesNumber.Text = DataAcess.GetNumberOfImages(int.Parse(this.hfMainSelectedGallery.Value)).ToString();
