@@ -297,20 +297,20 @@ namespace LanraVex.Modules.LanraVexGallery
                                     tbMultiImageTitle.Text = tbMultiImageTitle.Text.Replace("-", " ");
                                 }
 
-                                if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == ZENVELIOConst.OPTION1)
+                                if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "1")
                                 {
                                     tbMultiImageTitle.Text = tbMultiImageTitle.Text.ToUpper();
                                 }
-                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == ZENVELIOConst.OPTION2)
+                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "2")
                                 {
                                     tbMultiImageTitle.Text = tbMultiImageTitle.Text.ToLower();
                                 }
-                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == ZENVELIOConst.OPTION3)
+                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "3")
                                 {
                                     var textInfo = new CultureInfo("en-US", false).TextInfo;
                                     tbMultiImageTitle.Text = textInfo.ToTitleCase(tbMultiImageTitle.Text);
                                 }
-                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == ZENVELIOConst.OPTION4 && tbMultiImageTitle.Text.Length > 0)
+                                else if (rblMultiImageUploadFilenameTitleOptions.SelectedValue == "4" && tbMultiImageTitle.Text.Length > 0)
                                 {
                                     tbMultiImageTitle.Text = tbMultiImageTitle.Text[0].ToString().ToUpper() + tbMultiImageTitle.Text.Substring(1);
                                 }

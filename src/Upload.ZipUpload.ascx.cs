@@ -112,10 +112,10 @@ namespace LanraVex.Modules.LanraVexGallery
                                         streamWriter.Close();
                                     }
 
-                                    float ExifAndGPSAltitude = 0, ExifAndGPSLatitude = 0;
+                                    float ExifAndGPSLatitude = 0, ExifAndGPSLongitude = 0;
                                     string ExifAndGPSMetadataPack;
 
-                                    ExifAndGPSMetadataPack = ExifTagsManipulation.GetExifAndGPSMetada(lblFileName.Text, ref ExifAndGPSAltitude, ref ExifAndGPSLatitude);
+                                    ExifAndGPSMetadataPack = ExifTagsManipulation.GetExifAndGPSMetada(lblFileName.Text, ref ExifAndGPSLatitude, ref ExifAndGPSLongitude);
 
                                     //Thumbnail creation
                                     mi_ThumbPath = ImageCreation.GenerateMainThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, mi_FileName, Convert.ToInt32(hfMainSelectedCategory.Value), Int32.Parse(hfMainSelectedGallery.Value), 150, 150);                                                                      
@@ -246,8 +246,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                         null,
                                         mii_ImageFileInfo.Length,
                                         ExifAndGPSMetadataPack,
-                                        ExifAndGPSAltitude,
                                         ExifAndGPSLatitude,
+                                        ExifAndGPSLongitude,
                      tbZipSubtitle.Text);
 
 
@@ -389,10 +389,10 @@ namespace LanraVex.Modules.LanraVexGallery
                                         streamWriter.Close();
                                     }
 
-                                    float ExifAndGPSAltitude = 0, ExifAndGPSLatitude = 0;
+                                    float ExifAndGPSLatitude = 0, ExifAndGPSLongitude = 0;
                                     string ExifAndGPSMetadataPack;
 
-                                    ExifAndGPSMetadataPack = ExifTagsManipulation.GetExifAndGPSMetada(lblFileName.Text, ref ExifAndGPSAltitude, ref ExifAndGPSLatitude);
+                                    ExifAndGPSMetadataPack = ExifTagsManipulation.GetExifAndGPSMetada(lblFileName.Text, ref ExifAndGPSLatitude, ref ExifAndGPSLongitude);
 
                                     mi_FileName = fileName;
 
@@ -488,8 +488,8 @@ namespace LanraVex.Modules.LanraVexGallery
                                         null,
                                         mii_ImageFileInfo.Length,
                                         ExifAndGPSMetadataPack,
-                                        ExifAndGPSAltitude,
                                         ExifAndGPSLatitude,
+                                        ExifAndGPSLongitude,
                                         "");
 
                                     //alternative thumbnail and resized smaller (for the mobile upload) image
